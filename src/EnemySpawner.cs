@@ -1,0 +1,138 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Spawns enemies on a circle of the camera's visible radius, aimed at the home planet. Over time
+/// the spawn interval shrinks and enemy speed grows until each reaches its stop condition.
+/// </summary>
+public class EnemySpawner : MonoBehaviour
+{
+    public bool m_enableSpawning;
+    public bool m_enableFacterSpawning;
+    public float m_time;
+    public float m_spawnMinini;
+    public float m_timerConst;
+    public float m_mintimer;
+    public bool m_enableEnemyIncreaseSpeed;
+    public float m_enemyTimeIncrease;
+    public float m_enemyIncreaseSpeed;
+    public float m_enemyMaxSpeed;
+    public float m_enemyMinSpeed;
+    [HideInInspector]
+    public List<DamageTakerScript> EnemyList = new List<DamageTakerScript>();
+    public EnemyBaseScript m_enemyPrefab;
+
+    private static EnemySpawner m_instance;
+
+    static EnemySpawner()
+    {
+    }
+
+    float _timerspawn;
+    float _timerTimerspawn;
+    float _enemySpeed;
+    float _deltaSpeedspawn;
+    float _tipOfArrow;
+    [HideInInspector]
+    public static EnemySpawner Instance
+    {
+        get { return m_instance; }
+    }
+
+    void Start()
+    {
+        // Instance stays null until Start has run.
+        m_instance = this;
+        _timerspawn = GameStateScript.Instance.GetElapsedTime() + m_spawnMinini;
+        _timerTimerspawn = GameStateScript.Instance.GetElapsedTime() + m_time;
+        _enemySpeed = m_enemyMaxSpeed;
+        // Speed starts at m_enemyMaxSpeed. Growth stops at the first check after it exceeds ten
+        // times that, so it can overshoot. With max 5 and factor 2, speed goes 5, 10, 20, 40, 80,
+        // then stops.
+        _deltaSpeedspawn = 10 * m_enemyMaxSpeed;
+        _tipOfArrow = GameStateScript.Instance.GetElapsedTime() + m_enemyTimeIncrease;
+    }
+
+    void Update()
+    {
+        if (PlayerHomePlanetScript.Instance == null || GamePlayCamera.Instance == null)
+        {
+            return ;
+        }
+        if(m_enableSpawning && GameStateScript.Instance.GetElapsedTime() > _timerspawn)
+        {
+            DoSpawnEnemy();
+            _timerspawn = GameStateScript.Instance.GetElapsedTime() + m_mintimer;
+        }
+
+        if(m_enableFacterSpawning && GameStateScript.Instance.GetElapsedTime() > _timerTimerspawn)
+        {
+            DoReductSpawnTime();
+            _timerTimerspawn = GameStateScript.Instance.GetElapsedTime() + m_time;
+        }
+
+        if(m_enableEnemyIncreaseSpeed && GameStateScript.Instance.GetElapsedTime() > _tipOfArrow)
+        {
+            DoIncreaseEnemySpeed();
+            _tipOfArrow = GameStateScript.Instance.GetElapsedTime() + m_enemyTimeIncrease;
+        }
+    }
+
+    public void DamageTakerDied (DamageTakerScript enemy)
+    {
+        EnemyList.Remove(enemy);
+    }
+
+    private void DoIncreaseEnemySpeed()
+    {
+        if (_enemySpeed > _deltaSpeedspawn)
+        {
+            m_enableEnemyIncreaseSpeed = false;
+            return ;
+        }
+        _enemySpeed *= m_enemyIncreaseSpeed;
+    }
+
+    private void DoSpawnEnemy()
+    {
+        Vector3 playerPosition = Vector3.zero;
+
+        if (PlayerHomePlanetScript.Instance.gameObject != null)
+        {
+            playerPosition = PlayerHomePlanetScript.Instance.transform.position;
+        }
+        
+        Vector3 positionMe;
+        
+        positionMe.z = playerPosition.z;
+        
+        float angle = (Mathf.PI * Random.Range(0f, 2f));
+        float spawnRadius = GamePlayCamera.Instance.m_cameraVisibleRadius;
+        // The circle is centred on the world origin in X and Y. Only Z is taken from the planet.
+        positionMe.x = spawnRadius * Mathf.Cos(angle);
+        positionMe.y = spawnRadius * Mathf.Sin(angle);
+        
+        Vector3 normalizedVelocity = (playerPosition - positionMe);
+        normalizedVelocity.Normalize();
+        
+        EnemyBaseScript clone = (EnemyBaseScript)Instantiate(m_enemyPrefab, positionMe, Quaternion.identity);
+        DamageTakerScript damageTaker = clone.GetComponent<DamageTakerScript>();
+        damageTaker.Died += DamageTakerDied;
+        
+        clone.gameObject.rigidbody.velocity = new Vector3((_enemySpeed * normalizedVelocity.x), (_enemySpeed * normalizedVelocity.y), 0);
+        
+        EnemyList.Add(damageTaker);
+    }
+
+    private void DoReductSpawnTime()
+    {
+        // With m_timerConst below 1 the interval shrinks until it drops under 1.5. For example, 4
+        // * 0.5 gives 2, then 1, then it stops. At 1 or above it never drops under 1.5.
+        if (m_mintimer < 1.5f)
+        {
+            m_enableFacterSpawning = false;
+            return ;
+        }
+        m_mintimer *= m_timerConst;
+    }
+}

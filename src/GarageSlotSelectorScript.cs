@@ -1,0 +1,844 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Drives the slot picker of the garage: fills up to ten slot entries from the owned equipment of
+/// one garage button, lets the player pick, buy or upgrade, and writes the choice back to the save
+/// data.
+/// </summary>
+public class GarageSlotSelectorScript : MonoBehaviour {
+   public Color disabledLabelColor;
+   public Color disabledSpriteColor;
+   public Color selectedIconColor;
+   public Color unselectedIconColor;
+   public Color selectedNameColor;
+   public Color unselectedNameColor;
+   public UIDraggablePanel draggablePanel;
+   public UIGrid slotGrid;
+   public UILabel creditsLabel;
+   public GarageScreenScript garageScreen;
+   public GameObject slotSelectorRoot;
+   public AudioClip buySound;
+   public AudioClip upgradeSound;
+   private GameObject buyButton;
+   private GameObject selectButton;
+   private UILabel buyButtonLabel;
+   private UILabel selectButtonLabel;
+   private UILabel costLabel;
+   private UILabel itemCountTitleLabel;
+   private UILabel itemCountLabel;
+   private UISlicedSprite buyButtonBackground;
+   private UISlicedSprite selectButtonBackground;
+   private UILocalize itemCountTitleLocalize;
+   private UILocalize spareLocalize;
+   private UILocalize buyButtonLocalize;
+   private UILocalize infoLocalize;
+   private UILocalize emptySlotLocalize;
+   private Color normalLabelColor;
+   private Color normalSpriteColor;
+   private int selectedIndex;
+   private int initialIndex;
+   private GameObject previousSelectedObject;
+   private List<SlotChangeItem> slotItems = new List<SlotChangeItem>();
+   /// <summary>
+   /// Both item buttons share one equipment array, as do the three primary and the four secondary
+   /// weapon buttons, so several slots choose from the same list.
+   /// </summary>
+   private Dictionary<GarageButtonType, xsd_ct_Equipment[]> equipmentByButton = new Dictionary<GarageButtonType, xsd_ct_Equipment[]>();
+   private List<string> slotEquipmentIds = new List<string>();
+   private xsd_ct_Equipment currentEquipment;
+   private xsd_ct_GarageSlot currentSlotDetails;
+   private GarageButtonType currentButtonType;
+   private ItemLevels property1Levels = new ItemLevels();
+   private ItemLevels property2Levels = new ItemLevels();
+   private int visibleSlotCount;
+   private string selectedProperty;
+   private float spareValue;
+   private void Awake() {
+      // None maps to null so ShowSlots can look up any button without a missing-key exception and
+      // simply return.
+      equipmentByButton[GarageButtonType.None] = null;
+      equipmentByButton[GarageButtonType.Item_01] = SaveData.ffv.ffu.Item;
+      equipmentByButton[GarageButtonType.Item_02] = SaveData.ffv.ffu.Item;
+      equipmentByButton[GarageButtonType.Shield] = SaveData.ffv.ffu.Shield;
+      equipmentByButton[GarageButtonType.Weapon_Primary_01] = SaveData.ffv.ffu.WeaponPrimary;
+      equipmentByButton[GarageButtonType.Weapon_Primary_02] = SaveData.ffv.ffu.WeaponPrimary;
+      equipmentByButton[GarageButtonType.Weapon_Primary_03] = SaveData.ffv.ffu.WeaponPrimary;
+      equipmentByButton[GarageButtonType.Weapon_Secondary_01] = SaveData.ffv.ffu.WeaponSecondary;
+      equipmentByButton[GarageButtonType.Weapon_Secondary_02] = SaveData.ffv.ffu.WeaponSecondary;
+      equipmentByButton[GarageButtonType.Weapon_Secondary_03] = SaveData.ffv.ffu.WeaponSecondary;
+      equipmentByButton[GarageButtonType.Weapon_Secondary_04] = SaveData.ffv.ffu.WeaponSecondary;
+      // Slot entries must be collected before ShowSlotList(0) runs below, since that call walks
+      // slotItems to hide them.
+      CollectSlotItems();
+      this.selectButton = Utility.cim(f.ay.eun());
+      this.buyButton = Utility.cim(f.ay.eux());
+      this.buyButtonLabel = Utility.cim(f.ay.euy()).GetComponent<UILabel>();
+      this.selectButtonLabel = Utility.cim(f.ay.euz()).GetComponent<UILabel>();
+      this.buyButtonBackground = Utility.cim(f.ay.eva()).GetComponent<UISlicedSprite>();
+      this.selectButtonBackground = Utility.cim(f.ay.evb()).GetComponent<UISlicedSprite>();
+      // The colors read here are the enabled colors that SetBuyButtonState and
+      // SetSelectButtonState restore later, so they must be taken before either method first runs.
+      this.normalLabelColor = selectButtonLabel.color;
+      this.normalSpriteColor = buyButtonBackground.color;
+      this.costLabel = Utility.cim(f.ay.evc()).GetComponent<UILabel>();
+      this.buyButtonLocalize = Utility.cim(f.ay.euy()).GetComponent<UILocalize>();
+      this.infoLocalize = Utility.cim(f.ay.evd()).GetComponent<UILocalize>();
+      this.emptySlotLocalize = Utility.cim(f.ay.eve()).GetComponent<UILocalize>();
+      this.itemCountTitleLabel = Utility.cim(f.ay.evf()).GetComponent<UILabel>();
+      this.itemCountLabel = Utility.cim(f.ay.evg()).GetComponent<UILabel>();
+      this.itemCountTitleLocalize = this.itemCountTitleLabel.GetComponent<UILocalize>();
+      this.selectButton = Utility.cim(f.ay.eun());
+      this.buyButton = Utility.cim(f.ay.eux());
+      this.property1Levels.Initialize(f.ay.evh(), f.ay.evi(), true);
+      this.property2Levels.Initialize(f.ay.evj(), f.ay.evi(), true);
+      ShowSlotList(0);
+   }
+
+   /************************************************************************/
+   /* PUBLIC                                                               */
+   /************************************************************************/
+   public void ShowSlots(GarageButtonType buttonType) {
+      // Throws KeyNotFoundException for a button type that Awake did not register.
+      xsd_ct_Equipment[] array = this.equipmentByButton[buttonType];
+      if (array == null) {
+         return;
+      }
+
+      this.currentEquipment = null;
+      this.currentSlotDetails = null;
+      this.selectedIndex = 0;
+      this.currentButtonType = buttonType;
+      this.slotEquipmentIds.Clear();
+
+      int i;
+      // Array position i is used as the slot index, so the array may hold at most as many entries
+      // as slotItems; an entry that is null or has no garage slot details leaves its slot showing
+      // whatever it held before.
+      for (i = 0; i < array.Length; i++) {
+         xsd_ct_Equipment equipment = array[i];
+         if (equipment == null) {
+            continue;
+         }
+         xsd_ct_GarageSlot garageSlotDetails = GameData.ffq.cca(equipment.Id);
+         if (garageSlotDetails == null) {
+            continue;
+         }
+
+         this.slotEquipmentIds.Add(equipment.Id);
+         SlotChangeItem slot = this.slotItems[i];
+         slot.equipment = equipment;
+         slot.nameLocalize.buf = garageSlotDetails.LocalizationKey;
+         slot.nameLocalize.Localize();
+         slot.icon.spriteName = garageSlotDetails.IconId;
+         if (string.IsNullOrEmpty(garageSlotDetails.IconId)) {
+            slot.icon.enabled = false;
+         }
+         else {
+            slot.icon.enabled = true;
+            Utility.ScaleSprite(ref slot.icon, true);
+         }
+      }
+
+      // The list shows array.Length entries, including any skipped above, while slotEquipmentIds
+      // holds only the accepted ones, so slot and id indexes line up only while nothing is
+      // skipped.
+      ShowSlotList(array.Length);
+      TryGetEquippedItem(buttonType, out this.currentEquipment);
+      if (this.currentEquipment != null) {
+         this.currentSlotDetails = GameData.ffq.cca(this.currentEquipment.Id);
+         for (i = 0; i < array.Length; i++) {
+            // Matches by reference, so the equipped item must be the same object as the array
+            // entry, not an equal copy.
+            if ((object)array[i] == (object)this.currentEquipment) {
+               this.selectedIndex = i;
+               break;
+            }
+         }
+      }
+      // Kept so Cancel can restore the slot that was equipped when the list opened.
+      this.initialIndex = this.selectedIndex;
+      RefreshView(true);
+   }
+
+   /// <summary>
+   /// Colors every filled slot as selected or not and, when asked, moves gamepad focus and scrolls
+   /// to the selected one. num counts only filled slots, so it is the scroll index only while the
+   /// filled slots come first.
+   /// </summary>
+   public void UpdateSlotStates(bool focusSelected) {
+      int num = 0;
+      foreach (SlotChangeItem slotChangeItem in this.slotItems) {
+         if (slotChangeItem.equipment != (xsd_ct_Equipment)null) {
+            if (slotChangeItem.equipment.Available) {
+               if (slotChangeItem.availableLabel != null) {
+                  slotChangeItem.availableLabel.enabled = true;
+               }
+            }
+            else {
+               if (slotChangeItem.availableLabel != null) {
+                  slotChangeItem.availableLabel.enabled = false;
+               }
+               if (slotChangeItem.extraLabel != null) {
+                  slotChangeItem.extraLabel.enabled = false;
+               }
+            }
+            if ((UnityEngine.Object)slotChangeItem.lockedLabel != (UnityEngine.Object)null) {
+               // The equipment with the id from erh never shows as locked, even when not
+               // available.
+               slotChangeItem.lockedLabel.enabled = !slotChangeItem.equipment.Available && slotChangeItem.equipment.Id != f.ay.erh();
+            }
+            bool flag = (object)this.currentEquipment == (object)slotChangeItem.equipment;
+            if ((bool)((UnityEngine.Object)slotChangeItem.icon)) {
+               slotChangeItem.icon.color = flag ? this.selectedIconColor : this.unselectedIconColor;
+            }
+            if ((bool)((UnityEngine.Object)slotChangeItem.nameLabel)) {
+               slotChangeItem.nameLabel.color = flag ? this.selectedNameColor : this.unselectedNameColor;
+            }
+            if (focusSelected && flag) {
+               UICamera.selectedObject = slotChangeItem.root;
+               ScrollToSlot(num, slotChangeItem.root.name);
+            }
+            num++;
+         }
+      }
+      if (AssignGamepadButtonsScript.Instance != null) {
+         AssignGamepadButtonsScript.Instance.cux(true);
+      }
+   }
+
+   public void OnMessageProperty1() {
+      if (this.currentSlotDetails != null) {
+         this.selectedProperty = this.currentSlotDetails.Property1;
+      }
+      // The chosen property row is set to full value and the other one is reset, so only one
+      // property is marked at a time.
+      this.property1Levels.dap(1f);
+      this.property2Levels.dap();
+      RefreshView(false);
+   }
+
+   public void OnMessageProperty2() {
+      if (this.currentSlotDetails != null) {
+         this.selectedProperty = this.currentSlotDetails.Property2;
+      }
+      this.property2Levels.dap(1f);
+      this.property1Levels.dap();
+      RefreshView(false);
+   }
+   
+   public void OnMessageSlotSelectorCancel() {
+      // Cancel writes back the initial selection, undoing any selection that was applied while
+      // browsing.
+      ApplySlotSelection(this.initialIndex);
+      this.slotEquipmentIds.Clear();
+      ShowSlotList(0);
+      this.garageScreen.cwr(true);
+   }
+
+   public void OnMessageSlotSelectorSelect() {
+      ApplySlotSelection(this.selectedIndex);
+      this.slotEquipmentIds.Clear();
+      ShowSlotList(0);
+      this.garageScreen.cwr(true);
+   }
+
+   /// <summary>
+   /// Three paths: count-based items add one unit at the fixed cost, available equipment upgrades
+   /// the selected property by one level, and locked equipment is unlocked at the fixed cost with
+   /// its used properties reset to 0. Every path returns without change when the cost exceeds the
+   /// credits.
+   /// </summary>
+   public void OnMessageSlotSelectorBuy() {
+      if (this.currentEquipment == null) {
+         return;
+      }
+      if (this.currentSlotDetails == null) {
+         return;
+      }
+      GameData instance = GameData.ffq;
+      int credits = SaveData.ffv.ffu.Credits;
+      int num = 0;
+
+      if (this.currentSlotDetails.CountBased) {
+         num = currentSlotDetails.Cost;
+         if (num > credits) {
+            return;
+         }
+         this.currentEquipment.Number++;
+      }
+      else if (this.currentEquipment.Available) {
+         int level = instance.cbz(this.currentEquipment, this.selectedProperty);
+         // A level of -1 is kept as is rather than raised, so no upgrade step is priced or applied
+         // from it.
+         if (level > -1) {
+            level++;
+         }
+         num = instance.cca(this.currentEquipment, this.selectedProperty, level);
+         if (num > credits) {
+            return;
+         }
+         instance.cbz(this.currentEquipment, this.selectedProperty, level);
+      }
+      else {
+         num = this.currentSlotDetails.Cost;
+         if (num > credits) {
+            return;
+         }
+         if (!string.IsNullOrEmpty(this.currentSlotDetails.Property1)) {
+            this.currentEquipment.Property1 = 0;
+         }
+         if (!string.IsNullOrEmpty(this.currentSlotDetails.Property2)) {
+            this.currentEquipment.Property2 = 0;
+         }
+      }
+      // Also set on the count and upgrade paths, where it is usually already true.
+      this.currentEquipment.Available = true;
+      // Credits are taken only after the checks pass, then the slot is applied and the save is
+      // written, in that order, so the saved data includes the purchase.
+      SaveData.ffv.ffu.Credits = credits - num;
+      ApplySlotSelection(this.selectedIndex);
+      SaveData.ffv.ccu();
+      RefreshView(true);
+   }
+
+   public void OnMessageSlotSelectorItem_00() {
+      SelectSlot(0);
+   }
+
+   public void OnMessageSlotSelectorItem_01() {
+      SelectSlot(1);
+   }
+
+   public void OnMessageSlotSelectorItem_02() {
+      SelectSlot(2);
+   }
+
+   public void OnMessageSlotSelectorItem_03() {
+      SelectSlot(3);
+   }
+
+   public void OnMessageSlotSelectorItem_04() {
+      SelectSlot(4);
+   }
+
+   public void OnMessageSlotSelectorItem_05() {
+      SelectSlot(5);
+   }
+
+   public void OnMessageSlotSelectorItem_06() {
+      SelectSlot(6);
+   }
+
+   public void OnMessageSlotSelectorItem_07() {
+      SelectSlot(7);
+   }
+
+   public void OnMessageSlotSelectorItem_08() {
+      SelectSlot(8);
+   }
+
+   public void OnMessageSlotSelectorItem_09() {
+      SelectSlot(9);
+   }
+
+   /************************************************************************/
+   /* PRIVATE                                                              */
+   /************************************************************************/
+   private void SelectSlot(int index) {
+      // A new slot starts with no property chosen, so the upgrade view asks the player to pick one
+      // first.
+      this.selectedProperty = string.Empty;
+      this.selectedIndex = index;
+      ApplySlotSelection(this.selectedIndex);
+      RefreshView(true);
+      this.property1Levels.dap();
+      this.property2Levels.dap();
+      if (AssignGamepadButtonsScript.Instance != null) {
+         AssignGamepadButtonsScript.Instance.cux(false);
+      }
+   }
+
+   /// <summary>
+   /// Shows the first count slot entries and hides the rest; a count of 0 hides the whole list.
+   /// Focus is remembered when the list opens and restored when it closes.
+   /// </summary>
+   private void ShowSlotList(int count) {
+      this.visibleSlotCount = count;
+      bool flag = count > 0;
+      if (flag) {
+         this.previousSelectedObject = UICamera.selectedObject;
+         UICamera.selectedObject = null;
+      }
+      
+      NGUITools.SetActiveChildren(slotSelectorRoot, flag);
+      NGUITools.SetActive(slotSelectorRoot, flag);
+
+      UIButtonKeys uibuttonKeys = null;
+      for (int i = 0; i < this.slotItems.Count; i++) {
+         SlotChangeItem changeItem = this.slotItems[i];
+         flag = (i < count);
+         // Links each slot's gamepad navigation to the previous one, so up and down moves stay
+         // among the visible slots; a hidden slot cuts the chain.
+         if (uibuttonKeys) {
+            changeItem.buttonKeys.asq = (flag ? uibuttonKeys : null);
+            uibuttonKeys.asr = (flag ? changeItem.buttonKeys : null);
+         }
+         NGUITools.SetActiveChildren(changeItem.root, flag);
+         NGUITools.SetActive(changeItem.root, flag);
+         uibuttonKeys = changeItem.buttonKeys;
+      }
+      if (draggablePanel) {
+         draggablePanel.ResetPosition();
+      }
+      // flag here holds the visibility of the last slot, not whether count is above 0, so focus is
+      // restored only when the last slot is hidden.
+      if (!flag) {
+         UICamera.selectedObject = this.previousSelectedObject;
+      }
+   }
+
+   private void CollectSlotItems() {
+      string text = f.ay.evk();
+      // At most ten slots; the search stops at the first missing panel, so slot panels must be
+      // numbered without gaps.
+      for (int i = 0; i < 10; i++) {
+         string text2 = string.Format(f.ay.evl(), text, i);
+         GameObject top_Panel = Utility.cim(text2);
+         if (top_Panel == null) {
+            return;
+         }
+         GameObject gameObject = Utility.cim(string.Format(f.ay.evm(), text2));
+         GameObject gameObject2 = Utility.cim(string.Format(f.ay.evn(), text2));
+         GameObject gameObject3 = Utility.cim(string.Format(f.ay.evo(), text2));
+         GameObject gameObject4 = Utility.cim(string.Format(f.ay.evp(), text2));
+         GameObject gameObject5 = Utility.cim(string.Format(f.ay.evq(), text2));
+         GameObject gameObject6 = Utility.cim(string.Format(f.ay.evr(), text2));
+         this.slotItems.Add(new SlotChangeItem {
+            root = top_Panel,
+            buttonKeys = top_Panel.GetComponent<UIButtonKeys>(),
+            lockedLabel = (gameObject2 ? gameObject2.GetComponent<UILabel>() : null),
+            nameLabel = (gameObject ? gameObject.GetComponent<UILabel>() : null),
+            availableLabel = (gameObject3 ? gameObject3.GetComponent<UILabel>() : null),
+            extraLabel = (gameObject4 ? gameObject4.GetComponent<UILabel>() : null),
+            lockedLocalize = (gameObject2 ? gameObject2.GetComponent<UILocalize>() : null),
+            nameLocalize = (gameObject ? gameObject.GetComponent<UILocalize>() : null),
+            availableLocalize = (gameObject3 ? gameObject3.GetComponent<UILocalize>() : null),
+            icon = (gameObject5 ? gameObject5.GetComponent<UISprite>() : null),
+            background = (gameObject6 ? gameObject6.GetComponent<UISlicedSprite>() : null)
+         });
+      }
+      if (AddButtonSoundsScript.Instance != null) {
+         AddButtonSoundsScript.Instance.cta(true);
+      }
+   }
+
+   /// <summary>
+   /// Builds the buy, upgrade and select state for equipment without a count. Locked equipment
+   /// shows the unlock price, an upgradable property shows the next level's price, and a property
+   /// at its top level disables buying.
+   /// </summary>
+   private void UpdatePropertyView() {
+      bool flag = !this.currentEquipment.Available;
+      if (flag) {
+         this.selectedProperty = string.Empty;
+      }
+      bool flag2 = !flag && this.currentSlotDetails.Property != null;
+      GameData instance = GameData.ffq;
+      int num = instance.cbz(this.currentEquipment, this.selectedProperty);
+      int num2 = instance.cca(this.currentEquipment, this.selectedProperty);
+      // Treated as the top level when the current level reaches the maximum minus one; for
+      // example, a maximum of 5 stops at level 4.
+      bool flag3 = flag2 && num >= num2 - 1;
+      bool canPurchaseEquipment = flag2 && SaveData.ffv.ccz(this.currentEquipment.Id);
+      bool flag4 = false;
+      int num3 = 0;
+      int credits = SaveData.ffv.ffu.Credits;
+      if (flag) {
+         num3 = this.currentSlotDetails.Cost;
+      }
+      else if (flag2 && !flag3) {
+         num3 = instance.cca(this.currentEquipment, this.selectedProperty, num + 1);
+      }
+      // With no price, num3 stays 0, so this check passes even when no purchase is possible.
+      flag4 = (num3 <= credits);
+      SetSelectButtonState(canPurchaseEquipment);
+
+      if (flag2) {
+         if (flag3) {
+            this.buyButtonLocalize.buf = f.ay.evs();
+            this.infoLocalize.buf = f.ay.evt();
+            this.buyButton.GetComponent<UIButtonSound>().aum = null;
+         }
+         else {
+            this.buyButtonLocalize.buf = f.ay.evu();
+            this.infoLocalize.buf = f.ay.evv();
+            this.buyButton.GetComponent<UIButtonSound>().aum = this.upgradeSound;
+         }
+      }
+      else if (flag) {
+         this.buyButtonLocalize.buf = f.ay.evw();
+         this.infoLocalize.buf = f.ay.evx();
+         this.buyButton.GetComponent<UIButtonSound>().aum = this.buySound;
+      }
+      else {
+         this.buyButtonLocalize.buf = f.ay.evs();
+         this.infoLocalize.buf = f.ay.evy();
+         this.buyButton.GetComponent<UIButtonSound>().aum = null;
+      }
+      // Overrides the hint chosen above whenever owned equipment has no property selected yet.
+      if (!flag && string.IsNullOrEmpty(this.selectedProperty)) {
+         this.infoLocalize.buf = f.ay.evz();
+      }
+      this.property1Levels.daq(flag2);
+      this.property2Levels.daq(flag2);
+      this.costLabel.enabled = !flag3;
+      this.costLabel.text = string.Format(f.ay.esw(), flag3 ? f.ay.ewa() : num3.ToString());
+      this.buyButtonLocalize.Localize();
+      this.infoLocalize.Localize();
+      SetBuyButtonState((flag2 || flag) && flag4 && !flag3);
+
+      int matchingPropertyLevel1 = -1;
+      int matchingPropertyLevel2 = -1;
+      if (!string.IsNullOrEmpty(this.currentSlotDetails.Property1)) {
+         matchingPropertyLevel1 = this.currentEquipment.Property1;
+      }
+      if (!string.IsNullOrEmpty(this.currentSlotDetails.Property2)) {
+         matchingPropertyLevel2 = this.currentEquipment.Property2;
+      }
+      // A level of -1 marks a property this equipment does not have; locked equipment gets an
+      // empty key, so no property names show.
+      this.property1Levels.dap(matchingPropertyLevel1, flag ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty1, string.IsNullOrEmpty(this.currentSlotDetails.Property1) || this.selectedProperty != this.currentSlotDetails.Property1);
+      this.property2Levels.dap(matchingPropertyLevel2, flag ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty2, string.IsNullOrEmpty(this.currentSlotDetails.Property2) || this.selectedProperty != this.currentSlotDetails.Property2);
+      if (this.selectedProperty == this.currentSlotDetails.Property1) {
+         this.property1Levels.dap(Color.white);
+      }
+      else {
+         this.property1Levels.daq();
+      }
+      if (this.selectedProperty == this.currentSlotDetails.Property2) {
+         this.property2Levels.dap(Color.white);
+      }
+      else {
+         this.property2Levels.daq();
+      }
+      float alpha = (this.selectedProperty == this.currentSlotDetails.Property1) ? 1f : 0.5f;
+      float alpha2 = (this.selectedProperty == this.currentSlotDetails.Property2) ? 1f : 0.5f;
+      this.property1Levels.dap(alpha, 0, matchingPropertyLevel1, false);
+      this.property2Levels.dap(alpha2, 0, matchingPropertyLevel2, false);
+   }
+
+   private void HidePropertyLevels() {
+      this.property1Levels.dap(-2, string.Empty, true);
+      this.property2Levels.dap(-2, string.Empty, true);
+      this.property1Levels.daq(false);
+      this.property2Levels.daq(false);
+      this.costLabel.enabled = false;
+   }
+
+   private void UpdateCountBasedView() {
+      bool flag = this.currentEquipment.Number > 0 && SaveData.ffv.ccz(this.currentEquipment.Id);
+      bool flag2 = this.currentEquipment.Id != f.ay.erh();
+      bool flag3 = false;
+      int num = 0;
+      int credits = SaveData.ffv.ffu.Credits;
+      if (flag2) {
+         num = this.currentSlotDetails.Cost;
+         flag3 = (num <= credits);
+         this.buyButtonLocalize.buf = f.ay.evw();
+         this.infoLocalize.buf = f.ay.evx();
+         this.buyButton.GetComponent<UIButtonSound>().aum = this.buySound;
+      }
+      else {
+         this.buyButtonLocalize.buf = f.ay.evs();
+         this.infoLocalize.buf = f.ay.evs();
+         this.buyButton.GetComponent<UIButtonSound>().aum = null;
+      }
+      this.costLabel.enabled = flag2;
+      this.costLabel.text = string.Format(f.ay.esw(), flag2 ? num.ToString() : f.ay.ewa());
+      this.itemCountTitleLocalize.buf = f.ay.ewb();
+      this.itemCountTitleLocalize.Localize();
+      this.itemCountTitleLabel.enabled = true;
+      this.itemCountLabel.enabled = true;
+      this.itemCountLabel.text = string.Format(f.ay.esw(), this.currentEquipment.Number);
+      this.buyButtonLocalize.Localize();
+      this.infoLocalize.Localize();
+      SetBuyButtonState(flag3);
+      SetSelectButtonState(flag);
+   }
+
+   /// <summary>
+   /// The collider is what takes clicks, so turning it off makes the button inert; the background
+   /// hides while the label has no text.
+   /// </summary>
+   private void SetBuyButtonState(bool flag) {
+      this.buyButton.collider.enabled = flag;
+      this.buyButtonLabel.color = (flag ? this.normalLabelColor : this.disabledLabelColor);
+      this.buyButtonBackground.color = (flag ? this.normalSpriteColor : this.disabledSpriteColor);
+      this.buyButtonBackground.enabled = !string.IsNullOrEmpty(this.buyButtonLabel.text);
+   }
+
+   private void SetSelectButtonState(bool flag) {
+      this.selectButton.collider.enabled = flag;
+      this.selectButtonLabel.color = (flag ? this.normalLabelColor : this.disabledLabelColor);
+      this.selectButtonBackground.color = (flag ? this.normalSpriteColor : this.disabledSpriteColor);
+      this.selectButtonBackground.enabled = !string.IsNullOrEmpty(this.selectButtonLabel.text);
+   }
+
+   private void HideItemCount() {
+      this.costLabel.enabled = false;
+      this.itemCountTitleLabel.enabled = false;
+      this.itemCountLabel.enabled = false;
+      this.buyButtonLocalize.buf = f.ay.evs();
+      this.infoLocalize.buf = f.ay.evs();
+      this.buyButtonLocalize.Localize();
+      this.infoLocalize.Localize();
+   }
+
+   /// <summary>
+   /// Chooses one of three views: empty slot, count-based item (Number above -1) or property-based
+   /// equipment. Slot states and focus are refreshed after every view.
+   /// </summary>
+   private void RefreshView(bool focusSelected) {
+      this.creditsLabel.text = string.Format(f.ay.esw(), SaveData.ffv.ffu.Credits);
+      // The equipment with the id from erh counts as an empty slot.
+      bool flag = this.currentEquipment == null || this.currentSlotDetails == null || this.currentEquipment.Id == f.ay.erh();
+      Utility.cim(this.emptySlotLocalize.gameObject, false, false);
+      if (flag) {
+         HidePropertyLevels();
+         HideItemCount();
+         this.infoLocalize.buf = f.ay.evy();
+         this.infoLocalize.Localize();
+         this.infoLocalize.enabled = true;
+         Utility.cim(this.emptySlotLocalize.gameObject, true, false);
+         this.emptySlotLocalize.buf = f.ay.ewc();
+         this.emptySlotLocalize.Localize();
+         SetSelectButtonState(true);
+         SetBuyButtonState(false);
+      }
+      else if (this.currentEquipment.Number > -1) {
+         HidePropertyLevels();
+         UpdateCountBasedView();
+      }
+      else {
+         HideItemCount();
+         UpdatePropertyView();
+      }
+      UpdateSlotStates(focusSelected);
+   }
+
+   private void ScrollToObject(GameObject target) {
+      int i;
+      for (i = 0; i < this.slotGrid.transform.GetChildCount(); i++) {
+         GameObject gameObject = this.slotGrid.transform.GetChild(i).gameObject;
+         if (target == gameObject) {
+            break;
+         }
+      }
+      if (i < this.slotGrid.transform.GetChildCount()) {
+         ScrollToSlot(i, target.name);
+      }
+   }
+
+   private void ScrollToSlot(int index, string slotName) {
+      if (this.draggablePanel == null || this.slotGrid == null) {
+         return;
+      }
+      // Scrolls only for gamepad input, never while the mouse is in use.
+      if (!OuyaInputWrapper.UseGamepad || UICamera.MouseUsed) {
+         return;
+      }
+      if (!this.draggablePanel.axv || !this.draggablePanel.shouldMoveHorizontally) {
+         return;
+      }
+      // Maps the index to a 0..1 scroll position, with an inner slot pushed by half a slot width;
+      // for example, with 5 visible slots, index 2 gives 2/4 + 0.5/5 = 0.6.
+      float num = (float)((this.visibleSlotCount > 1) ? (this.visibleSlotCount - 1) : 1);
+      float num2 = (float)index / num;
+      if (index > 0 && index < this.visibleSlotCount - 1) {
+         num2 += 0.5f / (float)this.visibleSlotCount;
+      }
+      this.draggablePanel.axt = new Vector2(num2, 0f);
+      this.draggablePanel.ResetPosition();
+   }
+
+   /// <summary>
+   /// Returns false, with a null item, for a button type that has no equip slot.
+   /// </summary>
+   private bool TryGetEquippedItem(GarageButtonType buttonType, out xsd_ct_Equipment equipment) {
+      bool result = true;
+      switch (buttonType) {
+         case GarageButtonType.Weapon_Primary_01:
+            equipment = SaveData.ffv.ccu(SaveData.ffv.ffu.WeaponPrimarySlot_1);
+            break;
+         case GarageButtonType.Weapon_Primary_02:
+            equipment = SaveData.ffv.ccu(SaveData.ffv.ffu.WeaponPrimarySlot_2);
+            break;
+         case GarageButtonType.Weapon_Primary_03:
+            equipment = SaveData.ffv.ccu(SaveData.ffv.ffu.WeaponPrimarySlot_3);
+            break;
+         case GarageButtonType.Item_01:
+            equipment = SaveData.ffv.ccx(SaveData.ffv.ffu.ItemSlot_1);
+            break;
+         case GarageButtonType.Item_02:
+            equipment = SaveData.ffv.ccx(SaveData.ffv.ffu.ItemSlot_2);
+            break;
+         case GarageButtonType.Shield:
+            equipment = SaveData.ffv.ccy(SaveData.ffv.ffu.ShieldSlot);
+            break;
+         case GarageButtonType.Weapon_Secondary_01:
+            equipment = SaveData.ffv.ccv(SaveData.ffv.ffu.WeaponSecondarySlotLeft_1);
+            break;
+         case GarageButtonType.Weapon_Secondary_02:
+            equipment = SaveData.ffv.ccv(SaveData.ffv.ffu.WeaponSecondarySlotLeft_2);
+            break;
+         case GarageButtonType.Weapon_Secondary_03:
+            equipment = SaveData.ffv.ccv(SaveData.ffv.ffu.WeaponSecondarySlotRight_1);
+            break;
+         case GarageButtonType.Weapon_Secondary_04:
+            equipment = SaveData.ffv.ccv(SaveData.ffv.ffu.WeaponSecondarySlotRight_2);
+            break;
+         default:
+            equipment = null;
+            result = false;
+            break;
+      }
+      return result;
+
+   }
+
+   /// <summary>
+   /// Writes the chosen id into the save slot for the current button and refreshes the garage; an
+   /// index out of range does nothing. The bool arrays tell the garage screen which slot groups of
+   /// that category to update.
+   /// </summary>
+   private void ApplySlotSelection(int index) {
+      if (index < 0 || index >= this.slotEquipmentIds.Count) {
+         return;
+      }
+      bool flag = false;
+      bool flag2 = false;
+      bool flag3 = false;
+      bool flag4 = false;
+      bool flag5 = false;
+      bool flag6 = false;
+      bool flag7 = false;
+      bool flag8 = false;
+      bool flag9 = false;
+      bool flag10 = false;
+      switch (this.currentButtonType) {
+         case GarageButtonType.Weapon_Primary_01:
+            flag = true;
+            flag2 = true;
+            flag3 = true;
+            SaveData.ffv.ffu.WeaponPrimarySlot_1 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccu(this.slotEquipmentIds[index]);
+            break;
+         case GarageButtonType.Weapon_Primary_02:
+            flag = true;
+            flag2 = true;
+            flag3 = true;
+            SaveData.ffv.ffu.WeaponPrimarySlot_2 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccu(this.slotEquipmentIds[index]);
+            break;
+         case GarageButtonType.Weapon_Primary_03:
+            flag = true;
+            flag2 = true;
+            flag3 = true;
+            SaveData.ffv.ffu.WeaponPrimarySlot_3 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccu(this.slotEquipmentIds[index]);
+            break;
+         case GarageButtonType.Item_01:
+            flag4 = true;
+            flag5 = true;
+            SaveData.ffv.ffu.ItemSlot_1 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccx(this.slotEquipmentIds[index]);
+            break;
+         case GarageButtonType.Item_02:
+            flag4 = true;
+            flag5 = true;
+            SaveData.ffv.ffu.ItemSlot_2 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccx(this.slotEquipmentIds[index]);
+            break;
+         case GarageButtonType.Shield:
+            flag10 = true;
+            SaveData.ffv.ffu.ShieldSlot = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccy(this.slotEquipmentIds[index]);
+            break;
+         case GarageButtonType.Weapon_Secondary_01:
+            flag6 = true;
+            flag7 = true;
+            flag8 = true;
+            flag9 = true;
+            SaveData.ffv.ffu.WeaponSecondarySlotLeft_1 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccv(this.slotEquipmentIds[index]);
+            break;
+         case GarageButtonType.Weapon_Secondary_02:
+            flag6 = true;
+            flag7 = true;
+            flag8 = true;
+            flag9 = true;
+            SaveData.ffv.ffu.WeaponSecondarySlotLeft_2 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccv(this.slotEquipmentIds[index]);
+            break;
+         case GarageButtonType.Weapon_Secondary_03:
+            flag6 = true;
+            flag7 = true;
+            flag8 = true;
+            flag9 = true;
+            SaveData.ffv.ffu.WeaponSecondarySlotRight_1 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccv(this.slotEquipmentIds[index]);
+            break;
+         case GarageButtonType.Weapon_Secondary_04:
+            flag6 = true;
+            flag7 = true;
+            flag8 = true;
+            flag9 = true;
+            SaveData.ffv.ffu.WeaponSecondarySlotRight_2 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.ffv.ccv(this.slotEquipmentIds[index]);
+            break;
+         default:
+            this.currentEquipment = null;
+            break;
+      }
+      // Slot details are updated only when the lookup found equipment, so they may otherwise stay
+      // from the previous selection.
+      if (this.currentEquipment != null) {
+         this.currentSlotDetails = GameData.ffq.cca(this.slotEquipmentIds[index]);
+      }
+      this.garageScreen.cwr(new bool[] {
+         flag,
+         flag2,
+         flag3
+      });
+      this.garageScreen.cwt(new bool[] {
+         flag4,
+         flag5
+      });
+      this.garageScreen.cws(new bool[] {
+         flag6,
+         flag7,
+         flag8,
+         flag9
+      });
+      if (flag10) {
+         this.garageScreen.cws();
+      }
+   }
+   
+   private class SlotChangeItem {
+      public GameObject root;
+      public UIButtonKeys buttonKeys;
+      public UILabel lockedLabel;
+      public UILabel nameLabel;
+      public UILabel availableLabel;
+      public UILabel extraLabel;
+      public UILocalize lockedLocalize;
+      public UILocalize nameLocalize;
+      public UILocalize availableLocalize;
+      public UISprite icon;
+      public UISlicedSprite background;
+      public xsd_ct_Equipment equipment;
+   }
+}

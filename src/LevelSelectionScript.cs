@@ -1,0 +1,166 @@
+using UnityEngine;
+using System;
+
+public class LevelSelectionScript : MonoBehaviour 
+{
+	public UIButton m_WorldLeft;	
+	public UIButton m_WorldRight;
+	public UILabel m_Worldname;
+	public StarRatingScript m_StarRating;
+
+	/// <summary>
+	/// Switch music in Awake so it changes as the scene loads.
+	/// </summary>
+	void Awake()
+	{
+		MusicManagerScript.Instance.SwitchToCue("Jungle_Level_Select_Music", MusicManagerScript.SwitchMode.IMMEDIATE, true);
+	}
+		
+	void Start()
+	{
+		UpdateWorld();
+	}
+
+	public void OnMessageStory()
+	{
+		Application.LoadLevel("StoryScene");
+	}
+
+	public void OnMessageStore()
+	{
+		OnlineStoreSelectorScript.m_ReturnScene = "LevelSelectionScene";
+		Application.LoadLevel("OnlineStoreSelectorScene");
+	}
+
+	public void OnMessageWorldLeft()
+	{
+		// An empty result means there is no world that way. The selection is kept, but the view is
+		// still refreshed.
+		string leftWorld = SaveData.Instance.GetNextWorld(-1);
+
+		if(!String.IsNullOrEmpty(leftWorld))
+		{
+			SaveData.Instance.SaveGame.SelectedWorld = leftWorld;
+		}
+
+		UpdateWorld();
+	}	
+
+	public void OnMessageWorldRight()
+	{
+		string rightWorld = SaveData.Instance.GetNextWorld(1);
+
+		if(!String.IsNullOrEmpty(rightWorld))
+		{			
+			SaveData.Instance.SaveGame.SelectedWorld = rightWorld;
+		}
+
+		UpdateWorld();
+	}	
+
+	public void OnMessageLevel_01()
+	{
+		SetLevel(0);
+	}
+
+	public void OnMessageLevel_02()
+	{
+		SetLevel(1);
+	}
+
+	public void OnMessageLevel_03()
+	{
+		SetLevel(2);
+	}
+
+	public void OnMessageLevel_04()
+	{
+		SetLevel(3);
+	}
+
+	public void OnMessageLevel_05()
+	{
+		SetLevel(4);
+	}
+
+	public void OnMessageLevel_06()
+	{
+		SetLevel(5);
+	}
+
+	public void OnMessageLevel_07()
+	{
+		SetLevel(6);
+	}
+
+	public void OnMessageLevel_08()
+	{
+		SetLevel(7);
+	}
+
+	public void OnMessageLevel_09()
+	{
+		SetLevel(8);
+	}
+
+	public void OnMessageLevel_10()
+	{
+		SetLevel(9);
+	}	
+
+	public void OnMessageBack()
+	{
+		Application.LoadLevel("MenuScene");
+	}
+
+	private void UpdateWorld()
+	{
+		string previousWorld = SaveData.Instance.GetNextWorld(-1);
+		string nextWorld = SaveData.Instance.GetNextWorld(1);
+
+		// Hide an arrow when there is no world in its direction.
+		Utility.SetActive(m_WorldLeft.gameObject, !String.IsNullOrEmpty(previousWorld));
+		Utility.SetActive(m_WorldRight.gameObject, !String.IsNullOrEmpty(nextWorld));
+
+		if (AssignGamepadButtonsScript.Instance != null) {
+				AssignGamepadButtonsScript.Instance.SetButtonsActiveStatus (false);
+		}
+		// If gamepad focus sits on an arrow that is now hidden, move it to the opposite arrow so
+		// selection stays on a shown control.
+		if (UICamera.selectedObject == m_WorldLeft.gameObject && String.IsNullOrEmpty (previousWorld)) {
+				UICamera.selectedObject = m_WorldRight.gameObject;
+		}
+		if (UICamera.selectedObject == m_WorldRight.gameObject && String.IsNullOrEmpty (nextWorld)) {
+				UICamera.selectedObject = m_WorldLeft.gameObject;
+		}
+
+		System.String selectedWorldRawName = Localization.Localize("studsWorldName"); 
+		String selectedWorld = SaveData.Instance.SaveGame.SelectedWorld;
+		// The localized heading goes on the first line and the raw selected world name on the
+		// second.
+		string texttoDisplay = selectedWorldRawName + "\n" + selectedWorld ;
+		m_Worldname.text = texttoDisplay;
+		m_StarRating.UpdateStarRating();
+
+	}
+
+	/// <summary>
+	/// levelIndex is zero-based, so OnMessageLevel_01 passes 0. With no saved state for the
+	/// selected world, the player stays on this screen.
+	/// </summary>
+	private void SetLevel(int levelIndex)
+	{
+		SaveData localSaveData = SaveData.Instance;
+
+		String selectedWorld = localSaveData.SaveGame.SelectedWorld;
+		xsd_ct_WorldInfo worldSave = localSaveData.GetSelectedWorldState(selectedWorld);
+
+		if(worldSave == null)
+		{
+			return;
+		}
+			
+		worldSave.SelectedLevel = levelIndex;
+		Application.LoadLevel("PreLevel");
+	}
+}

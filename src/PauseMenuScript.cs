@@ -1,0 +1,106 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+public class PauseMenuScript : MonoBehaviour 
+{
+	public GameObject m_PauseRoot;
+	public GameObject[] m_LeftHandControls;
+	public GameObject[] m_LeftHandGamepadControls;
+	public GameObject[] m_RightHandGamepadControls;
+
+	List<UITweener> m_AllTweeners = new List<UITweener>();
+
+	void Awake()
+	{
+		// Only tweeners that are active when this Awake runs are collected. Each is re-enabled and
+		// reset on resume.
+		UnityEngine.Object[] tweeners = UnityEngine.Object.FindObjectsOfType( typeof(UITweener) );
+		
+		foreach(UnityEngine.Object obj in tweeners)
+		{
+			m_AllTweeners.Add( (UITweener)obj );
+		}
+
+		// Hidden only after collection, so tweeners under the pause root are included.
+		Utility.SetActive(m_PauseRoot, false, false);
+	}
+
+	public void OnMessageEnter()
+	{
+		Utility.SetActive(m_PauseRoot, true, true);
+		SetVisiblity();
+		GameStateScript.Instance.Pause();
+		GameStateScript.Instance.IsPaused = true; 
+		if (AssignGamepadButtonsScript.Instance != null) {
+				AssignGamepadButtonsScript.Instance.SetButtonsActiveStatus (true);
+		}
+		SoundManagerScript.Play(base.gameObject, SoundManagerScript.SoundType.FIRE_SIZE, 0);
+	}
+
+	public void OnMessageResume()
+	{
+		GameStateScript.Instance.Resume(0.2f);
+		GameStateScript.Instance.IsPaused = false; 
+
+		Utility.SetActive(m_PauseRoot, false, false);
+		GameStateScript.Instance.Resume();
+
+		foreach(UITweener tweenObject in m_AllTweeners)
+		{
+			tweenObject.enabled = true;
+			tweenObject.Reset();
+		}
+	}
+
+	public void OnMessageRestart()
+	{
+		GameStateScript.Instance.Resume(0.2f);
+		Application.LoadLevel( SaveData.Instance.GetWorldPath() );
+	}
+
+	public void OnMessageBack()
+	{
+		GameStateScript.Instance.Resume();
+		Application.LoadLevel("LevelSelectionScene");
+	}
+
+	private void SetVisiblity()
+	{
+		// A gamepad hides both gamepad control sets. Touch play hides the left-hand controls and
+		// one gamepad set.
+		if(OuyaInputWrapper.UseGamepad)
+		{
+			foreach(GameObject gameObject in m_LeftHandGamepadControls)
+			{
+				Utility.SetActive(gameObject, false);
+			}
+
+			foreach(GameObject gameObject in m_RightHandGamepadControls)
+			{
+				Utility.SetActive(gameObject, false);
+			}
+		}
+		else
+		{
+			foreach(GameObject gameObject in m_LeftHandControls)
+			{
+				Utility.SetActive(gameObject, false);
+			}
+
+			// Controls is lower-cased before the check, so the marker must be lower case to match.
+			// A match hides the right-hand set.
+			GameObject[] active = SaveData.Instance.SaveGame.Controls.ToLowerInvariant().Contains(Utility.m_LeftHandControls) ? m_RightHandGamepadControls : m_LeftHandGamepadControls;
+			foreach(GameObject gameObject in active)
+			{
+				Utility.SetActive(gameObject, false);
+			}
+
+			GameObject cubeControlsObject = Utility.FindChildGameObject("CubeControls");
+			if(cubeControlsObject != null)
+			{
+				Utility.SetActive(cubeControlsObject, SaveData.Instance.SaveGame.Controls.ToLowerInvariant().Contains(Utility.m_cubeControlCheck));
+			}
+		}		
+	}
+}

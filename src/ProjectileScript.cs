@@ -1,0 +1,288 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// A fired shot that deals one-off or per-second damage, tracks contact and destroys itself when
+/// out of range or off camera.
+/// </summary>
+public class ProjectileScript : MonoBehaviour
+{
+	public delegate void ProjectileDepleted(ProjectileScript sender);
+
+	public enum OwnerType
+	{
+		Unknown,
+		Player,
+		Ally,
+		Enemy
+	}
+
+	public bool DestroyOnCollision;
+	public bool DestroyOnOffCamera;
+
+	// damage per weaponUpgrade level:
+	public float[] WeaponDamages;
+	public float[] WeaponSpeeds;
+	public float[] WeaponLifetimes;
+
+	public SoundManagerScript.SoundType WeaponSound;
+	public bool FractionalDamage;
+	public OwnerType OwningType;
+
+	[HideInInspector]
+	public float _CurDamage;
+	[HideInInspector]
+	public float _CurSpeed;
+	[HideInInspector]
+	public float _CurLifetime;
+	[HideInInspector]
+	public WeaponBaseScript OriginalWeapon;
+
+	private bool _hasCollision;
+
+	private bool _needsToAssignHomePlanet = true;
+
+	private Dictionary<DamageTakerScript, float> onTriggerStayUpdate = new Dictionary<DamageTakerScript, float>();
+
+	[HideInInspector]
+	public bool HasCollision
+	{
+		get { return _hasCollision; }
+	}
+
+	private void Awake()
+	{
+		if (WeaponDamages.Length > 0)
+		{
+			_CurDamage = WeaponDamages[0];
+		}
+		
+		if (WeaponSpeeds.Length > 0)
+		{
+			_CurSpeed = WeaponSpeeds[0];
+		}
+		
+		if (WeaponLifetimes.Length > 0)
+		{
+			_CurLifetime = WeaponLifetimes[0];
+		}
+		
+		_needsToAssignHomePlanet = true;
+	}
+
+	private void Update()
+	{
+		// if we've passed the distance threshold from the home planet
+		// then destroy the projectile if it's moving away from it
+		bool isLost = false;
+		if (CheckForAutoKillRange && PlayerHomePlanetScript.Instance != null)
+		{
+			bool isAway = MathHelpers.IsMovingInDirection(transform.position, 
+														  PlayerHomePlanetScript.Instance.transform.position, 
+				                                          rigidbody.velocity);
+			float radarRange = (transform.position - PlayerHomePlanetScript.Instance.transform.position).sqrMagnitude;
+
+			// Squared distance is compared to 600 squared, so shots are removed only when more
+			// than 600 units out and moving away.
+			isLost = radarRange > 600 * 600 && isAway;
+		}
+
+		// if it's off screen vertically stop tracking it
+		if (DestroyOnOffCamera && !GamePlayCamera.Instance.HorizontalPlaneContainsCollider(collider) ||
+				CheckForAutoKillRange && isLost)
+		{
+			DepleteMyself();
+		}
+	}
+
+	private void OnCollisionEnter(Collision hit)
+	{
+		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
+		{
+			HandleDamageTaker(hitScript, transform.position);
+			_hasCollision = true;
+		}
+	}
+
+	private void OnCollisionStay(Collision hit)
+	{
+		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
+		{
+			// no damage here because presumably you were damaged before
+			// since it can't be immediate every frame you're touching it
+			_hasCollision = true;
+		}
+	}
+
+	private void OnCollisionExit(Collision hit)
+	{
+		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
+		{
+			_hasCollision = false;
+		}
+	}
+
+	private void OnTriggerEnter(Collider hit)
+	{
+		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
+		{
+			HandleDamageTaker(hitScript, transform.position);
+			_hasCollision = true;
+		}
+	}
+
+	private void OnTriggerStay(Collider hit)
+	{
+		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
+		{
+			// Fractional damage scales with the time since the last contact, so damage per second
+			// equals _CurDamage regardless of frame rate.
+			if (FractionalDamage)
+			{
+				float now = GameStateScript.Instance.GetElapsedTimeWithinGame();
+				if (onTriggerStayUpdate.ContainsKey(hitScript))
+				{
+					DamageTakerScript.DamageType type = DamageTakerScript.DamageType.Unknown;
+					switch (OwningType)
+					{
+					case OwnerType.Player:
+					case OwnerType.Ally:
+						type = DamageTakerScript.DamageType.Player;
+						break;
+					case OwnerType.Enemy:
+						type = DamageTakerScript.DamageType.Enemy;
+						break;
+					}
+
+					float deltaTime = now - onTriggerStayUpdate[hitScript];
+					hitScript.TakeDamage(_CurDamage * deltaTime, type, hit.transform.position);
+				}
+
+				// The first contact only records a time; damage starts on the next stay callback.
+				onTriggerStayUpdate[hitScript] = now;
+			}
+
+			_hasCollision = true;
+		}
+	}
+
+	private void OnTriggerExit(Collider hit)
+	{
+		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
+		{
+			if (FractionalDamage)
+			{
+				onTriggerStayUpdate.Remove(hitScript);
+			}
+
+			_hasCollision = false;
+		}
+	}
+
+	public DamageTakerScript GetOnTriggerStayClosest(Vector3 position)
+	{
+		DamageTakerScript closest = null;
+		float minSqrDist = float.MaxValue;
+		foreach (KeyValuePair<DamageTakerScript, float> kv in onTriggerStayUpdate)
+		{
+			if (kv.Key == null) continue;
+			float sqrDist = (position - kv.Key.transform.position).sqrMagnitude;
+			if (sqrDist < minSqrDist)
+			{
+				minSqrDist = sqrDist;
+				closest = kv.Key;
+			}
+		}
+
+		return closest;
+	}
+
+	/// <summary>
+	/// Player and ally shots ignore the home planet, and enemy shots ignore parts of enemies.
+	/// </summary>
+	private bool ValidateDamageTaker(GameObject gameObject)
+	{
+		// special exceptions for player projectiles:
+		PlayerHomePlanetScript playerHomePlanet = gameObject.GetComponent<PlayerHomePlanetScript>();
+		if (playerHomePlanet != null)
+		{
+			if (OwningType == OwnerType.Player ||
+				OwningType == OwnerType.Ally)
+			{
+				return false;
+			}
+		}
+		
+		// special exceptions for enemy projectiles:
+		if (gameObject.transform.parent != null &&
+			gameObject.transform.parent.GetComponent<EnemyBaseScript>() != null &&
+		    OwningType == OwnerType.Enemy)
+		{
+			return false;
+		}
+
+		return true;
+	}
+
+	private void HandleDamageTaker(DamageTakerScript taker, Vector3 pos)
+	{
+		if (WeaponSound != SoundManagerScript.SoundType.None)
+		{
+			SoundManagerScript.PlaySoundEffect(taker.gameObject, WeaponSound);
+		}
+
+		// Counts each player shot once toward lifetime shots, on its first hit.
+		if (OwningType == OwnerType.Player && _needsToAssignHomePlanet)
+		{
+			_needsToAssignHomePlanet = false;
+			PlayerHomePlanetScript.Instance.NumLifetimeShots++;
+		}
+
+		if (FractionalDamage)
+		{
+			onTriggerStayUpdate[taker] = GameStateScript.Instance.GetElapsedTimeWithinGame();
+		}
+		else
+		{
+			DamageTakerScript.DamageType type = DamageTakerScript.DamageType.Unknown;
+			switch (OwningType)
+			{
+			case OwnerType.Player:
+			case OwnerType.Ally:
+				type = DamageTakerScript.DamageType.Player;
+				break;
+			case OwnerType.Enemy:
+				type = DamageTakerScript.DamageType.Enemy;
+				break;
+			}
+
+			taker.TakeDamage(_CurDamage, type, pos);
+			if (DestroyOnCollision)
+			{
+				DepleteMyself();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Listeners run before destruction so they can still read the projectile.
+	/// </summary>
+	public void DepleteMyself()
+	{
+		if (Depleted != null)
+		{
+			Depleted(this);
+		}
+
+		Destroy(gameObject);
+	}
+
+	public event ProjectileDepleted Depleted;
+	public bool CheckForAutoKillRange = true;
+}

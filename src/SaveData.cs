@@ -1,0 +1,573 @@
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using System.Xml.Serialization;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Singleton that owns the player's progress and writes it to an XML save file under the persistent
+/// data path.
+/// </summary>
+public class SaveData : MonoBehaviour {
+	private const string SaveFilename = "save_game.xml";
+	private static SaveData _instance = null;
+
+	public bool cce;
+	public TextAsset ccf;
+	public TextAsset ccg;
+	public TextAsset cch;
+	public string[] cci;
+	public int[] ccj;
+	public int[] cck;
+	private string _savePath;
+	private Texture2D _texture;
+
+	private Type _xsd_CT_EDF_Data = typeof(xsd_EDF_Config);
+	
+	private static xsd_EDF_Config _edf = null;
+	private static int _resHeight = 0;
+	private static int _resWidth = 0;
+	public static Dictionary<string, string> ccs = new Dictionary<string, string> ();
+
+	[HideInInspector]
+	public static bool fft { get {return _instance != null;} }
+	
+	[HideInInspector]
+	public xsd_EDF_Config ffu { get {return _edf; } }
+	
+	[HideInInspector]
+	public static SaveData ffv {
+		get {
+			if (_instance == null)
+			{
+				_instance = FindObjectOfType(typeof(SaveData)) as SaveData;
+			}				
+			return _instance;
+		}
+	}
+
+	void Awake () {
+		if (_instance == null) {
+			_instance = this;
+			DontDestroyOnLoad (gameObject);
+			_instance.Initialize ();
+		} else {
+			Destroy (gameObject);
+		}
+	}
+	
+	void OnEnable() {
+		if (_instance == null)
+			_instance = this;
+	}
+
+	void Start () {
+		// The static height marks the resolution list as already built, so a later Start does not
+		// add duplicate dictionary keys, which would throw.
+		if (_resHeight == 0) {
+			_resHeight = Screen.currentResolution.height;
+			_resWidth = Screen.currentResolution.width;
+
+			string r = string.Format (LanguageSupport.esk (), _resWidth, _resHeight);
+			ccs.Add (LanguageSupport.esl (), r);
+			
+			// Scaled choices: at 1920x1080, dividing by 1.25, 1.5 and 2 gives 1536x864, 1280x720
+			// and 960x540.
+			r = string.Format (LanguageSupport.esk (), (int)(_resWidth / 1.25f), (int)(_resHeight / 1.25f));
+			ccs.Add (LanguageSupport.esm (), r);
+			
+			r = string.Format (LanguageSupport.esk (), (int)(_resWidth / 1.5f), (int)(_resHeight / 1.5f));
+			ccs.Add (LanguageSupport.esn (), r);
+			
+			r = string.Format (LanguageSupport.esk (), (int)(_resWidth / 2f), _resHeight / 2);
+			ccs.Add (LanguageSupport.eso (), r);
+		}
+		ApplyOptions ();
+	}
+
+	void OnDestroy() {
+		if (_instance == this)
+			_instance = null;
+	}
+
+	/// <summary>
+	/// Only a strictly greater score counts, so equalling the high score does not replace it.
+	/// </summary>
+	public bool cct (xsd_ct_LevelInfo info, int score) {
+		if (info == null)
+			return false;
+		return score > info.Highscore;
+	}
+
+	/// <summary>
+	/// On a new high score the old value is kept as the previous one before being overwritten.
+	/// </summary>
+	public bool cct(int score) {
+		xsd_ct_LevelInfo currentLevel = cdb ();
+		bool newHighscore = cct (currentLevel, score);
+		if (newHighscore) {
+			currentLevel.HighscorePrevious = currentLevel.Highscore;
+			currentLevel.Highscore = score;
+			currentLevel.HighscoreDate = DateTime.Now;
+		}
+		return newHighscore;
+	}
+
+	public bool cct() {
+		if (HasSaveFile ())
+			return LoadConfig (_savePath);
+		return false;
+	}
+	
+	public void ccu () {
+		SaveConfig (_savePath);
+	}
+	
+	public xsd_ct_WorldInfo cct (string id) {
+		// Returns null for an empty id or an empty world list; the first world whose reference
+		// matches id is returned.
+		if (!string.IsNullOrEmpty (id) && ffu.WorldInfo != null) {
+			foreach (xsd_ct_WorldInfo wi in ffu.WorldInfo) {
+				if (wi.ReferencesTo.Equals (id)) {
+					return wi;
+				}
+			}
+		}
+		return null;
+	}
+	
+	public xsd_ct_Equipment ccu (string id) {
+		if (!string.IsNullOrEmpty (id) && ffu.WeaponPrimary != null) {
+			foreach (xsd_ct_Equipment eq in ffu.WeaponPrimary) {
+				if (eq.Id.Equals (id)) {
+					return eq;
+				}
+			}
+		}
+		return null;
+	}
+	
+	public xsd_ct_Equipment ccv (string id) {
+		if (!string.IsNullOrEmpty (id) && ffu.WeaponSecondary != null) {
+			foreach (xsd_ct_Equipment eq in ffu.WeaponSecondary) {
+				if (eq.Id.Equals (id)) {
+					return eq;
+				}
+			}
+		}
+		return null;
+	}
+	
+	public xsd_ct_Equipment ccx (string id) {
+		if (!string.IsNullOrEmpty (id) && ffu.Item != null) {
+			foreach (xsd_ct_Equipment eq in ffu.Item) {
+				if (eq.Id.Equals (id)) {
+					return eq;
+				}
+			}
+		}
+		return null;
+	}
+	
+	public xsd_ct_Equipment ccy (string id) {
+		if (!string.IsNullOrEmpty (id) && ffu.Shield != null) {
+			foreach (xsd_ct_Equipment eq in ffu.Shield) {
+				if (eq.Id.Equals (id)) {
+					return eq;
+				}
+			}
+		}
+		return null;
+	}
+	
+	public string ccv () {
+		if (string.IsNullOrEmpty (ffu.SelectedWorld))
+			return null;
+		
+		string currentWorld = ffu.SelectedWorld;
+		xsd_ct_WorldInfo info = cct (currentWorld);
+		
+		if (info == null)
+			return null;
+		// Scene name of the selected level in the selected world, or null when either selection is
+		// unknown.
+		return GameData.ffq.cbz (currentWorld, info.SelectedLevel);
+	}
+	
+	/// <summary>
+	/// When the loaded scene is not the selected level, selects the first world and level whose
+	/// scene name matches it; nothing changes if no match is found.
+	/// </summary>
+	public void ccx () {
+		string current = Application.loadedLevelName;
+		if (ccv () != current) {
+			foreach (xsd_ct_WorldInfo info in ffu.WorldInfo) {
+				int numLevels = GameData.ffq.cbz (info.ReferencesTo);
+				for (int i = 0; i < numLevels; ++i) {
+					string level = GameData.ffq.cbz (info.ReferencesTo, i);
+					if (level == current) {
+						ffu.SelectedWorld = info.ReferencesTo;
+						info.SelectedLevel = i;
+						return;
+					}
+				}
+			}
+		}
+		return;
+	}
+	
+	/// <summary>
+	/// Reference of the world v places from the selected one, for example 1 for next and -1 for
+	/// previous; null when out of range or when no world is selected.
+	/// </summary>
+	public string ccu (int v) {
+		int index = -1;
+		for (int i = 0; i != ffu.WorldInfo.Length; ++i) {
+			if (ffu.WorldInfo [i].ReferencesTo == ffu.SelectedWorld) {
+				index = i + v;
+				break;
+			}
+		}
+		return index > -1 && index < ffu.WorldInfo.Length ? ffu.WorldInfo [index].ReferencesTo : null;
+	}
+	
+	public void ccy () {
+		string currentWorld = ffu.SelectedWorld;
+		xsd_ct_WorldInfo info = cct (currentWorld);
+		if (info == null || info.SelectedLevel < 0)
+			return;
+		// Advances the selection but never beyond the last open level.
+		info.SelectedLevel = Mathf.Min (info.SelectedLevel + 1, info.LastOpenLevel);
+	}
+	
+	public bool ccz () {
+		string currentWorld = ffu.SelectedWorld;
+		xsd_ct_WorldInfo info = cct (currentWorld);
+		return info.SelectedLevel == info.LevelInfo.Length - 1;
+	}
+
+	public void cda () {
+		string currentWorld = ffu.SelectedWorld;
+		xsd_ct_WorldInfo info = cct (currentWorld);
+		
+		if (info == null || info.SelectedLevel < 0)
+			return;
+		
+		// Opens the level after the selected one, capped at the final level; LastOpenLevel never
+		// decreases.
+		int levelToBeOpen = Mathf.Min (info.SelectedLevel + 1, info.LevelInfo.Length - 1);
+		info.LastOpenLevel = Mathf.Max (levelToBeOpen, info.LastOpenLevel);
+		if (info.LastOpenLevel < info.LevelInfo.Length)
+			info.LevelInfo [info.LastOpenLevel].Open = true;
+	}
+	
+	public xsd_ct_LevelInfo cdb () {
+		xsd_ct_WorldInfo info = cct (ffu.SelectedWorld);
+		if (info == null)
+			return null;
+		
+		// Only the upper bound is checked; a negative selection is not filtered here.
+		if (info.SelectedLevel >= info.LevelInfo.Length)
+			return null;
+		
+		return info.LevelInfo [info.SelectedLevel];
+	}
+	
+	public void cdc () {
+		string path = Path.Combine (LanguageSupport.esq (), LanguageSupport.esr ()) + LanguageSupport.ess ();
+		if (!File.Exists (path)) {
+			Application.CaptureScreenshot (path);
+		}
+	}
+	
+	/// <summary>
+	/// The texture loads asynchronously, so the value returned is whatever a previous load left
+	/// behind, possibly null.
+	/// </summary>
+	public Texture2D GetLevelTexture(string levelName) {
+		string imageURL = LanguageSupport.est() + levelName + LanguageSupport.ess();
+		if (File.Exists(imageURL)) {
+			string fileURL = LanguageSupport.esu() + Application.dataPath + LanguageSupport.esv() + imageURL;
+			Debug.Log (string.Format(LanguageSupport.esw(), fileURL));
+			StartCoroutine(LoadImageFromFile (fileURL));
+			Debug.Log (string.Format(LanguageSupport.esx()));
+			if (_texture != null) {
+				Debug.Log (string.Format(LanguageSupport.esy()));
+			}
+			return _texture;
+		}
+		return null;
+	}
+	
+	IEnumerator LoadImageFromFile (string url)
+    {
+        WWW www = new WWW(url);
+        yield return www;
+
+        _texture = www.texture;
+    }	
+
+	/// <summary>
+	/// Creates or extends the progress for a world from the built-in level data; returns at once
+	/// when levelIndex is already covered.
+	/// </summary>
+	public void cct (string levelID, int levelIndex, int numLevels) {
+		xsd_ct_WorldInfo worldInfo = cct (levelID);
+		if (worldInfo != null && worldInfo.LevelInfo.Length > levelIndex)
+			return;
+		
+		GameData gameData = GameData.ffq;
+		
+		xsd_ct_LevelData[] levelData = gameData.ccb (levelID);
+		
+		if (levelData != null) {
+			// We should ensure that levels already played are not overwritten
+			int newNumLevels = levelIndex + numLevels;
+			// Ensure newNumLevels is within bounds
+			newNumLevels = Mathf.Min (levelData.Length, newNumLevels);
+			
+			bool createNewWorldInfo = false;
+			bool levelsAdded = false;
+			if (worldInfo == null) {
+				worldInfo = new xsd_ct_WorldInfo ();
+				worldInfo.ReferencesTo = levelID;
+				worldInfo.LastOpenLevel = 0;
+				worldInfo.SelectedLevel = 0;
+				worldInfo.LevelInfo = new xsd_ct_LevelInfo[newNumLevels];
+				createNewWorldInfo = true;
+			}
+			else {
+				// level data array already exist, we need to expand it
+				worldInfo.LevelInfo = Utility.Resize (worldInfo.LevelInfo, numLevels);
+				// The new first level opens only when the last open level is the one just before
+				// it and has a score.
+				levelsAdded = 
+					worldInfo.LastOpenLevel == levelIndex - 1 &&
+					worldInfo.LevelInfo [worldInfo.LastOpenLevel].Highscore > 0;
+			}
+			// Add new levels
+			for (int index = levelIndex; index < newNumLevels; index++) {
+				worldInfo.LevelInfo [index] = new xsd_ct_LevelInfo ();
+				worldInfo.LevelInfo [index].ReferencesTo = levelData [index].SceneName;
+				worldInfo.LevelInfo [index].Open = levelData [index].InitiallyOpen;
+			}
+			
+			// Applied after the loop because the loop resets Open to the built-in InitiallyOpen
+			// value.
+			if (levelsAdded) {
+				worldInfo.LevelInfo [levelIndex].Open = true;
+				worldInfo.LastOpenLevel = levelIndex;
+			}
+			
+			if (createNewWorldInfo) {
+				AddWorld (worldInfo);
+			}
+		}
+	}
+	
+	public void cct (xsd_ct_WorldInfo worldInfo, int levelIndex, int numRemaining) {
+		int index = Array.IndexOf (_edf.WorldInfo, worldInfo);
+		if (index > -1 && worldInfo.LevelInfo.Length > levelIndex)
+		{
+			int remaining = levelIndex;
+			if (remaining == 0) {
+				// remove the world
+				Utility.RemoveAt (_edf.WorldInfo, index);
+			}
+			else {
+				// remove the levels
+				_edf.WorldInfo [index].LevelInfo = Utility.Resize (worldInfo.LevelInfo, remaining - worldInfo.LevelInfo.Length);
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Whether the equipment may be assigned: a primary weapon or item may fill at most one of its
+	/// slots, while secondary weapons and shields always qualify; unknown ids give false.
+	/// </summary>
+	public bool ccz (string id) {
+		xsd_ct_Equipment p = ccu (id);
+		if (p != null) {
+			int c = 0;
+			if (_edf.WeaponPrimarySlot_1 == p.Id)
+				++c;
+			if (_edf.WeaponPrimarySlot_2 == p.Id)
+				++c;
+			if (_edf.WeaponPrimarySlot_3 == p.Id)
+				++c;
+			return c <= 1;
+		}
+		
+		p = ccx (id);
+		if (p != null) {
+			int c = 0;
+			if (_edf.ItemSlot_1 == p.Id)
+				++c;
+			if (_edf.ItemSlot_2 == p.Id)
+				++c;
+			return c <= 1;
+		}
+		 
+		p = ccv (id);
+		if (p != null) {
+			return true;
+		}
+		
+		p = ccy (id);
+		if (p != null) {
+			return true;
+		}
+		
+		return false;
+	}
+	
+	public void cct (xsd_ct_Equipment p) {
+		_edf.WeaponPrimary = AddEquipmentTo (_edf.WeaponPrimary, p);
+	}
+	
+	public void ccu (xsd_ct_Equipment p) {
+		_edf.WeaponSecondary = AddEquipmentTo (_edf.WeaponSecondary, p);
+	}
+	
+	public void ccv (xsd_ct_Equipment p) {
+		_edf.Item = AddEquipmentTo (_edf.Item, p);
+	}
+	
+	public void ccx (xsd_ct_Equipment p) {
+		_edf.Shield = AddEquipmentTo (_edf.Shield, p);
+	}
+
+	public void ccy (xsd_ct_Equipment p) {
+		_edf.WeaponPrimary = RemoveEquipmentFrom (_edf.WeaponPrimary, p);
+	}
+
+	public void ccz (xsd_ct_Equipment p) {
+		_edf.WeaponSecondary = RemoveEquipmentFrom (_edf.WeaponSecondary, p);
+	}
+
+	public void cda (xsd_ct_Equipment p) {
+		_edf.Item = RemoveEquipmentFrom (_edf.Item, p);
+	}
+
+	public void cdb (xsd_ct_Equipment p) {
+		_edf.Shield = RemoveEquipmentFrom (_edf.Shield, p);
+	}
+
+	/// <summary>
+	/// Grows the world array by one; the stored array is replaced, never changed in place.
+	/// </summary>
+	private void AddWorld (xsd_ct_WorldInfo elem) {
+		int size = (_edf.WorldInfo != null) ? _edf.WorldInfo.Length + 1 : 1;
+		xsd_ct_WorldInfo[] newArray = new xsd_ct_WorldInfo[size];
+		if (size > 1)
+			Array.Copy (_edf.WorldInfo, newArray, _edf.WorldInfo.Length);
+		newArray [size - 1] = elem;
+		_edf.WorldInfo = newArray;
+	}
+	
+	private xsd_ct_Equipment[] AddEquipmentTo (xsd_ct_Equipment[] arr, xsd_ct_Equipment elem) {
+		int size = (arr != null) ? arr.Length + 1 : 1;
+		xsd_ct_Equipment[] newArray = new xsd_ct_Equipment[size];
+		if (size > 1)
+			Array.Copy (arr, newArray, arr.Length);
+		newArray [size - 1] = elem;
+		return newArray;
+	}
+	
+	/// <summary>
+	/// Returns the array unchanged when elem is not in it.
+	/// </summary>
+	private xsd_ct_Equipment[] RemoveEquipmentFrom (xsd_ct_Equipment[] arr, xsd_ct_Equipment elem) {
+		int index = Array.IndexOf (arr, elem);
+		return index > -1 ? Utility.RemoveAt (arr, index) : arr;
+	}
+
+	private void ApplyOptions () {
+		SettingsScript.SetResolution (_edf.Resolution);
+		
+		string currentWorld = _edf.SelectedWorld;
+		xsd_ct_WorldInfo wi = cct (currentWorld);
+		// Falls back to the first world when the saved selection names no known world.
+		if (wi == null && _edf.WorldInfo != null) _edf.SelectedWorld = _edf.WorldInfo [0].ReferencesTo;
+
+		Localization.instance.currentLanguage = _edf.Language;
+	}
+
+	private void Initialize () {
+		GameData gameData = GameData.ffq;
+		_savePath = Path.Combine (Application.persistentDataPath, LanguageSupport.esz ());
+		// Starts a new game whenever no save file exists or the existing one cannot be read.
+		if (!cct ()) {
+			cdj ();
+		}
+	}
+	
+	private bool HasSaveFile () {
+		bool fileExist = File.Exists (_savePath);
+		return fileExist;
+	}
+	
+	/// <summary>
+	/// Each world listed in cci is set up starting at the level in ccj with the count in cck; the
+	/// three arrays are read by the same index.
+	/// </summary>
+	void SetupNewGame () {
+		NewConfig ();
+		for (int i = 0; i != cci.Length; ++i) {
+			cct (cci [i], ccj [i], cck [i]);
+		}
+	}
+	
+	void NewConfig () {
+		// Create a reader.
+		TextAsset t = cce ? cch : ccg;
+		
+		XmlReader r = XmlTools.cir (t, (TextAsset)null, _xsd_CT_EDF_Data);
+		if (r != null) {
+			
+			// Deserialize the file, get settings.
+			_edf = (xsd_EDF_Config)XmlTools.Serializer.Deserialize (r);
+			XmlTools.cir ();
+		} else {
+			Application.Quit ();
+		}
+	}
+	
+	private void ResetConfig () {
+		_edf = new xsd_EDF_Config ();
+	}
+	
+	string PlayerLabel (int world, int level) {
+		return string.Format (LanguageSupport.eta (), LanguageSupport.etb (), world, level);
+	}
+
+	/// <summary>
+	/// Deletes the save, rebuilds the default progress and writes it out immediately.
+	/// </summary>
+	public void cdj () {
+		if (HasSaveFile ()) {
+			File.Delete (_savePath);
+		}
+		SetupNewGame ();
+		ccu ();
+	}
+
+	bool LoadConfig (string path) {
+		// ccf is passed to the reader together with the schema type used when reading the save
+		// file.
+		XmlReader r = XmlTools.cir (path, false, ccf, _xsd_CT_EDF_Data);
+		if (r == null)
+			return false;
+
+		_edf = (xsd_EDF_Config)XmlTools.Serializer.Deserialize (r);
+		XmlTools.cir ();
+
+		return _edf != null;
+	}
+
+	void SaveConfig (string path) {
+		bool r = XmlTools.cir (path, _xsd_CT_EDF_Data, _edf);
+	}
+}

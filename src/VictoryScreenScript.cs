@@ -1,0 +1,209 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Fills the results screen when the level ends in victory, shows it after a delay and posts
+/// results to Facebook or Twitter.
+/// </summary>
+public class VictoryScreenScript : MonoBehaviour {
+    public GameObject VictoryScreen;
+    public StatusBoxScript StatusBox;
+    public float DelayBeforeShown;
+    public GameObject FirstButton;
+    public GameObject Buttons;
+    public UILabel TimeLabel;
+    public UILabel MosGotLabel;
+    public UILabel TotalScoreLabel;
+    public UILabel GoalScoreLabel;
+    public UILabel GoalTimeLabel;
+    public UILabel GoalDamageLabel;
+    public UILabel FriendlyLossesLabel;
+    public UILabel CurrentScoreLabel;
+    public UILabel CurrentLevelLabel;
+    public UILabel DamageTakenLabel;
+    public UILabel RatingLabel;
+    public UILabel BestScoreLabel;
+    public UILabel GoalHeaderLabel;
+
+    SocialLayerManagerScript.StateChanged _onSocialStateChanged;
+    TwitterManagerScript.StateChanged _onTwitterStateChanged;
+    LevelScript _levelScript;
+    LevelStars _levelStars;
+    float _onTimeToShow;
+    
+    public class LevelStars {
+        public GameObject starsGameObject;
+        public UISlicedSprite sprite1;
+        public UISlicedSprite sprite2;
+        public UISlicedSprite sprite3;
+        public UISlicedSprite sprite4;
+        public UISlicedSprite sprite5;
+        public UISlicedSprite sprite6;
+    }
+
+    void Awake() {
+        _levelStars = new LevelStars();
+        // All star sprites must exist; a missing one throws and Awake stops before subscribing to
+        // the level end.
+        _levelStars.starsGameObject = Utility.FindObject(string.Format(Strings.LevelStarContainerFormatString, Strings.ParBeatsStarMosPrefix));
+        _levelStars.sprite1 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarOutlineLeftFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite2 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarOutlineMiddleFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite3 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarOutlineRightFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite4 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarGoldLeftFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite5 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarGoldMiddleFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite6 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarGoldRightFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        
+        _levelScript = (LevelScript)FindObjectOfType(typeof(LevelScript));
+        if (_levelScript != null) {
+            _levelScript.Ended += LevelEnded;
+        }
+        Utility.SetActive(VictoryScreen, false, false);
+        // A negative time means the screen is not pending; Update only acts on a positive target.
+        _onTimeToShow = -1.0F;
+    }
+
+    void Update() {
+        // Uses alive game time, not Time.time, so the delay counts in the game's own clock.
+        if (_onTimeToShow > 0.0F && GameStateScript.Instance.GetLastCalculatedAliveGameTime() > _onTimeToShow) {
+            MusicManagerScript.Instance.MusicSource_PlayStartingAtIntroPointImmediately(Strings.MainMusicName, MusicManagerScript.SwitchMode.StayPaused, false);
+            // Cleared first so the screen is shown only once.
+            _onTimeToShow = -1.0f;
+            Utility.SetActive(VictoryScreen, true, false);
+            // Levels with Mos show total score; others show the goal header and score instead.
+            Utility.SetActive(TotalScoreLabel.gameObject, PlayerHomePlanetScript.Instance.levelHasMos, false);
+            Utility.SetActive(GoalHeaderLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasMos, false);
+            Utility.SetActive(GoalScoreLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasMos, false);
+            
+            SetLevelStars(true);
+            SoundManagerScript.PlaySoundOnCameraLocalPosition(gameObject, SoundManagerScript.SoundType.UIVictoryFlyIn, 0f);
+            bool controller = SaveData.CurrentSaveData.IsControllerForMenu();
+            if (controller) {
+                // With a controller the buttons are turned off before the gamepad mapping is
+                // refreshed, then the first button gets focus.
+                Utility.SetActive(Buttons, false, true);
+            }
+            if (AssignGamepadButtonsScript.Instance != null) {
+                AssignGamepadButtonsScript.Instance.Refresh(true);
+            }
+            if (controller) {
+                UICamera.selectedObject = FirstButton;
+            }
+        }
+    }
+
+    public void LevelEnded(LevelScript sender) {
+        if (sender.CurrentResult == LevelScript.Result.Victory) {
+            CurrentLevelLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.level);
+            MosGotLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.mosGot);
+            CurrentScoreLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.score);
+            BestScoreLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.bestScore);
+            DamageTakenLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.damageTaken);
+            FriendlyLossesLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.friendlyLosses);
+            RatingLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.rating);
+            // The damage limit is a fraction shown as a whole percentage, e.g. 0.35 gives 35; the
+            // cast truncates.
+            GoalDamageLabel.text =  string.Format(Strings.ScoreFormatStrings, (int)(100 * PlayerHomePlanetScript.Instance.aMOScorer._nemesisDamageLimit));
+            GoalTimeLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.goalTime);
+            if (!PlayerHomePlanetScript.Instance.levelHasMos) {
+                xsd_ct_LevelInfo info = SaveData.CurrentSaveData.GetCurrentLevel();
+                if (info != null) {
+                    // For levels without Mos the goal shows the saved high score; a missing level
+                    // record leaves the label unchanged.
+                    GoalScoreLabel.text = string.Format(Strings.ScoreFormatStrings, info.Highscore);
+                }
+            }
+            int periodLength = (int)PlayerHomePlanetScript.Instance.period;
+            // e.g. a period of 125 seconds gives 2 minutes and 5 seconds; fractions are dropped by
+            // the cast.
+            TimeLabel.text = string.Format(Strings.MinuteSecondFormatStrings, periodLength / 60, periodLength % 60);
+
+            // The screen appears DelayBeforeShown seconds after the level ended.
+            _onTimeToShow = GameStateScript.Instance.GetLastCalculatedAliveGameTime() + DelayBeforeShown;
+
+            GameStateScript.Instance.pauseOn = true;
+        }
+    }
+
+    public void OnMessageNext() {
+        // Advances the saved level before loading the scene name derived from it.
+        SaveData.CurrentSaveData.IncrementLevel();
+        Application.LoadLevel(SaveData.CurrentSaveData.GetSelectedSceneName());
+    }
+    
+    public void OnMessageBack() {
+        Application.LoadLevel(Strings.MainMenuGameObjectName);
+    }
+    
+    public void OnMessageFacebook() {
+        if (SocialLayerManagerScript.GetInstance() != null) {
+            StatusBox.Show(Localization.Localize(Strings.VictoryScreenPostingToFacebookStatus), Localization.Localize(Strings.OneMomentStringId), 20f);
+            // One delegate is created and reused so the status box can remove that same instance
+            // later.
+            if (_onSocialStateChanged == null) {
+                _onSocialStateChanged = new SocialLayerManagerScript.StateChanged(FacebookChanged);
+            }
+            // Subscribes on each press; repeated presses before removal add the handler again.
+            SocialLayerManagerScript.GetInstance().Changed += _onSocialStateChanged;
+            string worldName = SaveData.CurrentSaveData.SaveInfo.SelectedWorld;
+            xsd_ct_WorldInfo world = SaveData.CurrentSaveData.GetWorld(worldName);
+            string victoryMessage = PlayerHomePlanetScript.Instance.levelHasMos ? Strings.FacebookVictoryStringsScored : Strings.FacebookVictoryStringsParBeatsStar;
+            String body = Localization.Localize(victoryMessage);
+            body += string.Format(Strings.FacebookVictorySubstitutionFormat,
+                Localization.Localize(Strings.WorldFacebookComment), worldName,
+                Localization.Localize(Strings.LevelString), world.SelectedLevel + 1,
+                PlayerHomePlanetScript.Instance.level);
+            SocialLayerManagerScript.PostToWall(body,
+                Localization.Localize(Strings.ShootEmUpComment),
+                Localization.Localize(victoryMessage),
+                Localization.Localize(Strings.FacebookVictoryLinkCaption), 
+                Localization.Localize(Strings.FacebookVictoryLink));
+        } else {
+            // With no social layer the failure status is shown directly.
+            FacebookChanged(SocialLayerManagerScript.RequestState.Failed);
+        }
+    }
+    
+    public void OnMessageTwitter() {
+        if (TwitterManagerScript.GetInstance() != null) {
+            StatusBox.Show(Localization.Localize(Strings.VictoryScreenPostingToTwitterStatus), Localization.Localize(Strings.OneMomentStringId), 20f);
+            if (_onTwitterStateChanged == null) {
+                _onTwitterStateChanged = new TwitterManagerScript.StateChanged(TwitterChanged);
+            }
+            TwitterManagerScript.GetInstance().Changed += _onTwitterStateChanged;
+            string worldName = SaveData.CurrentSaveData.SaveInfo.SelectedWorld;
+            xsd_ct_WorldInfo world = SaveData.CurrentSaveData.GetWorld(worldName);
+            string postInformation = string.Format(Strings.TwitterVictoryLocalizationFormat,
+                Localization.Localize(Strings.WorldFacebookComment), worldName,
+                Localization.Localize(Strings.LevelString), world.SelectedLevel + 1,
+                PlayerHomePlanetScript.Instance.level);
+            string victoryMessage = PlayerHomePlanetScript.Instance.levelHasMos ? Strings.TwitterVictoryStringsScored : Strings.TwitterVictoryStringsParBeatsStar;
+            String body = Localization.Localize(victoryMessage) + Strings.TwitterNewLine + postInformation + Strings.TwitterNewLine + Localization.Localize(Strings.TwitterLinkDescription);
+            // Result arrives through the Changed event, not a return value.
+            TwitterManagerScript.Post(body, null);
+        } else {
+            TwitterChanged(TwitterManagerScript.RequestState.Failed);
+        }
+    }
+
+    void FacebookChanged(SocialLayerManagerScript.RequestState state) {
+        StatusBoxScript.ShowFacebookStatus(StatusBox, state, _onSocialStateChanged);
+    }
+
+    void TwitterChanged(TwitterManagerScript.RequestState state) {
+        StatusBoxScript.ShowTwitterStatus(StatusBox, state, _onTwitterStateChanged);
+    }
+
+    /// <summary>
+    /// Three stars follow the count: one, two or three lit for counts above 0, 1 and 2.
+    /// </summary>
+    void SetLevelStars(bool sparkleOn) {
+        int localCount = PlayerHomePlanetScript.Instance.starCount;
+        NGUITools.SetActive(_levelStars.starsGameObject, sparkleOn);
+        NGUITools.SetActive(_levelStars.sprite1.gameObject, sparkleOn);
+        NGUITools.SetActive(_levelStars.sprite3.gameObject, sparkleOn);
+        NGUITools.SetActive(_levelStars.sprite5.gameObject, sparkleOn);
+        NGUITools.SetActive(_levelStars.sprite2.gameObject, sparkleOn && localCount > 0);
+        NGUITools.SetActive(_levelStars.sprite4.gameObject, sparkleOn && localCount > 1);
+        NGUITools.SetActive(_levelStars.sprite6.gameObject, sparkleOn && localCount > 2);
+    }
+}
