@@ -20,7 +20,7 @@ public class GameData : MonoBehaviour {
 	[HideInInspector]
 	public static bool ffp { get	{ return _instance != null;} }
 	[HideInInspector]
-	public static GameData ffq {
+	public static GameData Instance {
 		get {
 			// Falls back to a scene search so callers reaching it before Awake still get the
 			// instance; logs an error and returns null if none exists.
@@ -70,12 +70,12 @@ public class GameData : MonoBehaviour {
 		// Cleared first; a failed read quits the application instead of leaving partial data.
 		_dataIsLoaded = false;
 		// Create a reader.
-		XmlReader r = XmlTools.cir (cbt, (TextAsset)null, _xsd_ct_EDF_Data);
+		XmlReader r = XmlTools.LoadFromTextAsset (cbt, (TextAsset)null, _xsd_ct_EDF_Data);
 		if (r != null) {			
 			// Deserialize the file, get settings.
 			_edf = (xsd_EDF_Data)XmlTools.Serializer.Deserialize (r);
 			// Releases the reader once deserialization has finished.
-			XmlTools.cir ();
+			XmlTools.ReleaseReader ();
 		} else {
 			Debug.LogError(string.Format(LanguageSupport.erg(), cbt));
 			Application.Quit ();

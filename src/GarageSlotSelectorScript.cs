@@ -121,7 +121,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          if (equipment == null) {
             continue;
          }
-         xsd_ct_GarageSlot garageSlotDetails = GameData.ffq.cca(equipment.Id);
+         xsd_ct_GarageSlot garageSlotDetails = GameData.Instance.cca(equipment.Id);
          if (garageSlotDetails == null) {
             continue;
          }
@@ -147,7 +147,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       ShowSlotList(array.Length);
       TryGetEquippedItem(buttonType, out this.currentEquipment);
       if (this.currentEquipment != null) {
-         this.currentSlotDetails = GameData.ffq.cca(this.currentEquipment.Id);
+         this.currentSlotDetails = GameData.Instance.cca(this.currentEquipment.Id);
          for (i = 0; i < array.Length; i++) {
             // Matches by reference, so the equipped item must be the same object as the array
             // entry, not an equal copy.
@@ -257,7 +257,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       if (this.currentSlotDetails == null) {
          return;
       }
-      GameData instance = GameData.ffq;
+      GameData instance = GameData.Instance;
       int credits = SaveData.ffv.ffu.Credits;
       int num = 0;
 
@@ -445,7 +445,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          this.selectedProperty = string.Empty;
       }
       bool flag2 = !flag && this.currentSlotDetails.Property != null;
-      GameData instance = GameData.ffq;
+      GameData instance = GameData.Instance;
       int num = instance.cbz(this.currentEquipment, this.selectedProperty);
       int num2 = instance.cca(this.currentEquipment, this.selectedProperty);
       // Treated as the top level when the current level reaches the maximum minus one; for
@@ -805,7 +805,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       // Slot details are updated only when the lookup found equipment, so they may otherwise stay
       // from the previous selection.
       if (this.currentEquipment != null) {
-         this.currentSlotDetails = GameData.ffq.cca(this.slotEquipmentIds[index]);
+         this.currentSlotDetails = GameData.Instance.cca(this.slotEquipmentIds[index]);
       }
       this.garageScreen.cwr(new bool[] {
          flag,

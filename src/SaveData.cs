@@ -193,7 +193,7 @@ public class SaveData : MonoBehaviour {
 			return null;
 		// Scene name of the selected level in the selected world, or null when either selection is
 		// unknown.
-		return GameData.ffq.cbz (currentWorld, info.SelectedLevel);
+		return GameData.Instance.cbz (currentWorld, info.SelectedLevel);
 	}
 	
 	/// <summary>
@@ -204,9 +204,9 @@ public class SaveData : MonoBehaviour {
 		string current = Application.loadedLevelName;
 		if (ccv () != current) {
 			foreach (xsd_ct_WorldInfo info in ffu.WorldInfo) {
-				int numLevels = GameData.ffq.cbz (info.ReferencesTo);
+				int numLevels = GameData.Instance.cbz (info.ReferencesTo);
 				for (int i = 0; i < numLevels; ++i) {
-					string level = GameData.ffq.cbz (info.ReferencesTo, i);
+					string level = GameData.Instance.cbz (info.ReferencesTo, i);
 					if (level == current) {
 						ffu.SelectedWorld = info.ReferencesTo;
 						info.SelectedLevel = i;
@@ -318,7 +318,7 @@ public class SaveData : MonoBehaviour {
 		if (worldInfo != null && worldInfo.LevelInfo.Length > levelIndex)
 			return;
 		
-		GameData gameData = GameData.ffq;
+		GameData gameData = GameData.Instance;
 		
 		xsd_ct_LevelData[] levelData = gameData.ccb (levelID);
 		
@@ -496,7 +496,7 @@ public class SaveData : MonoBehaviour {
 	}
 
 	private void Initialize () {
-		GameData gameData = GameData.ffq;
+		GameData gameData = GameData.Instance;
 		_savePath = Path.Combine (Application.persistentDataPath, LanguageSupport.esz ());
 		// Starts a new game whenever no save file exists or the existing one cannot be read.
 		if (!cct ()) {

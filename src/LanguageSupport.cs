@@ -1,0 +1,90 @@
+/// <summary>
+/// Holder of the string literals that an obfuscator hid from the game's code. The class that held
+/// them is not in the files, and the strings are not decoded or guessed here: each member returns
+/// its own name, so distinct keys stay distinct and the code runs.
+/// </summary>
+public static class LanguageSupport
+{
+	public static string erf() { return "erf"; }
+	public static string erg() { return "erg"; }
+	public static string erh() { return "erh"; }
+	public static string eri() { return "eri"; }
+	public static string erj() { return "erj"; }
+	public static string erk() { return "erk"; }
+	public static string erl() { return "erl"; }
+	public static string erm() { return "erm"; }
+	public static string ern() { return "ern"; }
+	public static string ero() { return "ero"; }
+	public static string erp() { return "erp"; }
+	public static string erq() { return "erq"; }
+	public static string err() { return "err"; }
+	public static string ers() { return "ers"; }
+	public static string ert() { return "ert"; }
+	public static string eru() { return "eru"; }
+	public static string erv() { return "erv"; }
+	public static string erw() { return "erw"; }
+	public static string erx() { return "erx"; }
+	public static string ery() { return "ery"; }
+	public static string erz() { return "erz"; }
+	public static string esa() { return "esa"; }
+	public static string esb() { return "esb"; }
+	public static string esc() { return "esc"; }
+	public static string esd() { return "esd"; }
+	public static string ese() { return "ese"; }
+	public static string esf() { return "esf"; }
+	public static string esg() { return "esg"; }
+	public static string esh() { return "esh"; }
+	public static string esi() { return "esi"; }
+	public static string esj() { return "esj"; }
+	public static string esk() { return "esk"; }
+	public static string esl() { return "esl"; }
+	public static string esm() { return "esm"; }
+	public static string esn() { return "esn"; }
+	public static string eso() { return "eso"; }
+	public static string esq() { return "esq"; }
+	public static string esr() { return "esr"; }
+	public static string ess() { return "ess"; }
+	public static string est() { return "est"; }
+	public static string esu() { return "esu"; }
+	public static string esv() { return "esv"; }
+	public static string esw() { return "esw"; }
+	public static string esx() { return "esx"; }
+	public static string esy() { return "esy"; }
+	public static string esz() { return "esz"; }
+	public static string eta() { return "eta"; }
+	public static string etb() { return "etb"; }
+	public static string eun() { return "eun"; }
+	public static string eux() { return "eux"; }
+	public static string euy() { return "euy"; }
+	public static string euz() { return "euz"; }
+	public static string eva() { return "eva"; }
+	public static string evb() { return "evb"; }
+	public static string evc() { return "evc"; }
+	public static string evd() { return "evd"; }
+	public static string eve() { return "eve"; }
+	public static string evf() { return "evf"; }
+	public static string evg() { return "evg"; }
+	public static string evh() { return "evh"; }
+	public static string evi() { return "evi"; }
+	public static string evj() { return "evj"; }
+	public static string evk() { return "evk"; }
+	public static string evl() { return "evl"; }
+	public static string evm() { return "evm"; }
+	public static string evn() { return "evn"; }
+	public static string evo() { return "evo"; }
+	public static string evp() { return "evp"; }
+	public static string evq() { return "evq"; }
+	public static string evr() { return "evr"; }
+	public static string evs() { return "evs"; }
+	public static string evt() { return "evt"; }
+	public static string evu() { return "evu"; }
+	public static string evv() { return "evv"; }
+	public static string evw() { return "evw"; }
+	public static string evx() { return "evx"; }
+	public static string evy() { return "evy"; }
+	public static string evz() { return "evz"; }
+	public static string ewa() { return "ewa"; }
+	public static string ewb() { return "ewb"; }
+	public static string ewc() { return "ewc"; }
+	public static string ewd() { return "ewd"; }
+}

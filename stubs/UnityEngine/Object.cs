@@ -1,0 +1,321 @@
+// Stand-in for the Unity engine's object model (Object, GameObject, Component, Behaviour,
+// MonoBehaviour), written for this project so that its scripts run without Unity.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int _nextId = 1;
+        readonly int _id = _nextId++;
+        string _name = "";
+        internal bool _destroyed;
+        internal bool _destroyPending;
+
+        public virtual string name { get { return _name; } set { _name = value ?? ""; } }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() { return _id; }
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+        public override bool Equals(object o) { return o is Object other ? this == other : o == null && _destroyed; }
+        public override int GetHashCode() { return _id; }
+
+        // Unity's "fake null": a destroyed object compares equal to null.
+        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return !IsNull(o); }
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
+        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
+        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject._keepOnLoad = true;
+        }
+
+        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
+
+        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type, false); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+        public static Object[] FindSceneObjectsOfType(Type type) { return Engine.FindObjects(type, false); }
+        public static Object[] FindObjectsOfTypeAll(Type type) { return Engine.FindObjects(type, true); }
+    }
+
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    public class Component : Object
+    {
+        internal GameObject _gameObject;
+
+        public GameObject gameObject { get { return _gameObject; } }
+        public Transform transform { get { return _gameObject?.transform; } }
+        public override string name { get { return _gameObject != null ? _gameObject.name : base.name; } set { if (_gameObject != null) _gameObject.name = value; } }
+        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public Light light { get { return GetComponent<Light>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+        public GUIText guiText { get { return GetComponent<GUIText>(); } }
+        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
+
+        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
+        public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
+        public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
+        public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type); }
+        public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
+        public Component[] GetComponents(Type type) { return _gameObject.GetComponents(type); }
+        public T[] GetComponents<T>() where T : Component { return _gameObject.GetComponents<T>(); }
+        public Component[] GetComponentsInChildren(Type type) { return _gameObject.GetComponentsInChildren(type); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return _gameObject.GetComponentsInChildren(type, includeInactive); }
+        public T[] GetComponentsInChildren<T>() where T : Component { return _gameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public bool CompareTag(string t) { return _gameObject.CompareTag(t); }
+        public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
+        public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
+        public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.SendMessageUpwards(methodName, value, options); }
+        public void BroadcastMessage(string methodName) { _gameObject.BroadcastMessage(methodName); }
+        public void BroadcastMessage(string methodName, object value) { _gameObject.BroadcastMessage(methodName, value); }
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, value, options); }
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, null, options); }
+
+        internal virtual void CopyFrom(Component source) { }
+        internal virtual void OnAttached() { }
+    }
+
+    public class Behaviour : Component
+    {
+        bool _enabled = true;
+        internal bool _awoken;
+
+        public bool enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                if (_awoken && _gameObject != null && _gameObject.activeInHierarchy)
+                    Engine.Message(this, value ? "OnEnable" : "OnDisable");
+            }
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool _started;
+        public bool useGUILayout { get; set; } = true;
+
+        public static void print(object message) { Debug.Log(message); }
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            MethodInfo m = Engine.FindMethod(GetType(), methodName);
+            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+            object r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
+            return r is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
+        }
+        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
+        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
+        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
+
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> _components = new List<Component>();
+        internal bool _activeSelf = true;
+        internal bool _keepOnLoad;
+        internal bool _inScene;
+        string _tag = "Untagged";
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, new Type[0]) { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            AddInternal(new Transform());
+            Engine.Register(this);
+            foreach (Type t in components) AddComponent(t);
+        }
+
+        public Transform transform { get { return (Transform)_components[0]; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get { return _tag; } set { _tag = value; } }
+        public int layer { get; set; }
+        public bool isStatic { get; set; }
+        public bool activeSelf { get { return _activeSelf; } }
+        public bool activeInHierarchy { get { return _activeSelf && !_destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public Light light { get { return GetComponent<Light>(); } }
+        public Animation animation { get { return GetComponent<Animation>(); } }
+        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+        public GUIText guiText { get { return GetComponent<GUIText>(); } }
+        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
+
+        public void SetActive(bool value)
+        {
+            if (_activeSelf == value) return;
+            List<Behaviour> before = ActiveBehaviours();
+            _activeSelf = value;
+            Engine.ActivationChanged(this, before);
+        }
+        public void SetActiveRecursively(bool state)
+        {
+            foreach (Transform t in transform.SelfAndDescendants().ToList()) t.gameObject.SetActive(state);
+        }
+
+        internal List<Behaviour> ActiveBehaviours()
+        {
+            return transform.SelfAndDescendants().Where(t => t.gameObject.activeInHierarchy)
+                .SelectMany(t => t.gameObject._components.OfType<Behaviour>()).ToList();
+        }
+
+        internal void AddInternal(Component c)
+        {
+            c._gameObject = this;
+            _components.Add(c);
+            c.OnAttached();
+        }
+
+        public Component AddComponent(Type type)
+        {
+            Component c = (Component)Activator.CreateInstance(type, true);
+            AddInternal(c);
+            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                    if (req != null && GetComponent(req) == null) AddComponent(req);
+            Engine.ComponentAdded(c);
+            return c;
+        }
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
+
+        public Component GetComponent(Type type) { return _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed); }
+        public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+        public Component GetComponent(string type) { return _components.FirstOrDefault(c => c.GetType().Name == type && !c._destroyed); }
+        public Component[] GetComponents(Type type) { return _components.Where(c => type.IsInstanceOfType(c) && !c._destroyed).ToArray(); }
+        public T[] GetComponents<T>() where T : Component { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
+        public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+        public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
+        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            return transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
+                .SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
+        }
+        public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren(typeof(T), false).Cast<T>().ToArray(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
+        public bool CompareTag(string t) { return _tag == t; }
+
+        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool any = false;
+            for (Transform t = transform; t != null; t = t.parent) any |= Engine.Send(t.gameObject, methodName, value);
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool any = false;
+            foreach (Transform t in transform.SelfAndDescendants().ToList())
+                if (t.gameObject.activeInHierarchy) any |= Engine.Send(t.gameObject, methodName, value);
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name == null) return null;
+            if (name.Contains("/"))
+            {
+                string[] parts = name.TrimStart('/').Split('/');
+                foreach (GameObject root in Engine.LiveObjects().Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
+                {
+                    Transform t = root.transform.Find(string.Join("/", parts.Skip(1)));
+                    if (parts.Length == 1) return root;
+                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                }
+                return null;
+            }
+            return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject go = new GameObject(type.ToString());
+            go.AddComponent<MeshFilter>();
+            go.AddComponent<MeshRenderer>();
+            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
+            else if (type == PrimitiveType.Capsule) go.AddComponent<CapsuleCollider>();
+            else go.AddComponent<BoxCollider>();
+            return go;
+        }
+    }
+
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0, m_Type1, m_Type2;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+    }
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
+}

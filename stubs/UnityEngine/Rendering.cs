@@ -1,0 +1,264 @@
+// Stand-in for the Unity engine's rendering, audio and immediate GUI: they keep their state and
+// draw or play nothing. Camera does the plain projection math between world and screen.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+        public bool isSupported { get { return true; } }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> _props = new Dictionary<string, object>();
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; foreach (var p in source._props) _props[p.Key] = p.Value; }
+        public Shader shader { get; set; }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public void SetFloat(string name, float value) { _props[name] = value; }
+        public float GetFloat(string name) { return _props.TryGetValue(name, out object v) && v is float f ? f : 0f; }
+        public void SetColor(string name, Color value) { _props[name] = value; }
+        public Color GetColor(string name) { return _props.TryGetValue(name, out object v) && v is Color c ? c : Color.white; }
+        public void SetTexture(string name, Texture value) { _props[name] = value; }
+        public Texture GetTexture(string name) { return _props.TryGetValue(name, out object v) ? v as Texture : null; }
+        public void SetVector(string name, Vector4 value) { _props[name] = value; }
+        public bool HasProperty(string name) { return _props.ContainsKey(name); }
+    }
+
+    public class Texture : Object { public int width { get; set; } public int height { get; set; } }
+    public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+    public class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
+
+    public static class Graphics
+    {
+        /// <summary>Draws nothing; it only records the last blit, for the host and tests.</summary>
+        public static Material LastBlitMaterial { get; private set; }
+        public static void Blit(Texture source, RenderTexture dest) { LastBlitMaterial = null; }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) { LastBlitMaterial = mat; }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { LastBlitMaterial = mat; }
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector3[] normals { get; set; } = new Vector3[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
+        public void RecalculateBounds()
+        {
+            if (vertices.Length == 0) return;
+            Bounds b = new Bounds(vertices[0], Vector3.zero);
+            foreach (Vector3 v in vertices) b.Encapsulate(v);
+            bounds = b;
+        }
+        public void RecalculateNormals() { }
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; }
+    }
+    public class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
+
+    public class Renderer : Component
+    {
+        Material[] _materials = { new Material((Shader)null) };
+        public bool enabled { get; set; } = true;
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+        public bool castShadows { get; set; }
+        public bool receiveShadows { get; set; }
+        public Material material { get { return _materials[0]; } set { _materials[0] = value; } }
+        public Material sharedMaterial { get { return _materials[0]; } set { _materials[0] = value; } }
+        public Material[] materials { get { return _materials; } set { _materials = value; } }
+        public Material[] sharedMaterials { get { return _materials; } set { _materials = value; } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        internal override void CopyFrom(Component source) { _materials = ((Renderer)source)._materials.Select(m => m == null ? null : new Material(m)).ToArray(); }
+    }
+    public class MeshRenderer : Renderer { }
+    public class LineRenderer : Renderer
+    {
+        public void SetVertexCount(int count) { }
+        public void SetPosition(int index, Vector3 position) { }
+        public void SetWidth(float start, float end) { }
+        public void SetColors(Color start, Color end) { }
+        public bool useWorldSpace { get; set; } = true;
+    }
+
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main { get { return allCameras.FirstOrDefault(c => c.gameObject.CompareTag("MainCamera")); } }
+        public static Camera mainCamera { get { return main; } }
+        public static Camera current { get { return main; } }
+        public static Camera[] allCameras { get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray(); } }
+
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public Color backgroundColor { get; set; }
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+        public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
+        public float pixelWidth { get { return pixelRect.width; } }
+        public float pixelHeight { get { return pixelRect.height; } }
+        public float aspect { get { return pixelRect.height == 0 ? 1f : pixelRect.width / pixelRect.height; } }
+        public RenderTexture targetTexture { get; set; }
+
+        // Half the view's extent at distance 1 (perspective) or at any distance (orthographic).
+        Vector2 HalfExtent(float dist)
+        {
+            float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * dist;
+            return new Vector2(h * aspect, h);
+        }
+        Vector3 ToCamera(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
+        Vector3 FromCamera(Vector3 local) { return transform.position + transform.rotation * local; }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 l = ToCamera(position);
+            Vector2 h = HalfExtent(orthographic ? 1f : l.z);
+            return new Vector3((l.x / h.x + 1f) * 0.5f, (l.y / h.y + 1f) * 0.5f, l.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            Vector2 h = HalfExtent(orthographic ? 1f : position.z);
+            return FromCamera(new Vector3((position.x * 2f - 1f) * h.x, (position.y * 2f - 1f) * h.y, position.z));
+        }
+        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
+        public Vector3 ViewportToScreenPoint(Vector3 p) { Rect r = pixelRect; return new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z); }
+        public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
+        public Ray ViewportPointToRay(Vector3 p)
+        {
+            Vector3 near = ViewportToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
+            Vector3 far = ViewportToWorldPoint(new Vector3(p.x, p.y, nearClipPlane + 1f));
+            return new Ray(orthographic ? near : transform.position, far - near);
+        }
+        public Ray ScreenPointToRay(Vector3 p) { return ViewportPointToRay(ScreenToViewportPoint(p)); }
+    }
+
+    public enum LightType { Spot, Directional, Point }
+    public class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1f; public float range { get; set; } = 10f; public LightType type { get; set; } = LightType.Point; }
+
+    public class AnimationClip : Object { public float length { get; set; } }
+    public class AnimationState { public string name { get; set; } public float speed { get; set; } = 1f; public float time { get; set; } public float length { get; set; } public bool enabled { get; set; } }
+    public class Animation : Behaviour, IEnumerable
+    {
+        readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
+        public AnimationClip clip { get; set; }
+        public bool playAutomatically { get; set; } = true;
+        public bool isPlaying { get; private set; }
+        public AnimationState this[string name] { get { if (!_states.ContainsKey(name)) _states[name] = new AnimationState { name = name }; return _states[name]; } }
+        public bool Play() { isPlaying = true; return true; }
+        public bool Play(string name) { this[name].enabled = true; isPlaying = true; return true; }
+        public void CrossFade(string name) { Play(name); }
+        public void Stop() { isPlaying = false; }
+        public void Stop(string name) { this[name].enabled = false; isPlaying = _states.Values.Any(s => s.enabled); }
+        public bool IsPlaying(string name) { return _states.TryGetValue(name, out AnimationState s) && s.enabled; }
+        public void Sample() { }
+        public IEnumerator GetEnumerator() { return _states.Values.GetEnumerator(); }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public bool loop { get; set; }
+        public float duration { get; set; } = 5f;
+        public float startSpeed { get; set; } = 5f;
+        public float startSize { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public float emissionRate { get; set; } = 10f;
+        public bool enableEmission { get; set; } = true;
+        public int particleCount { get { return 0; } }
+        public void Play() { isPlaying = true; }
+        public void Play(bool withChildren) { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { isPlaying = false; }
+        public void Clear() { }
+        public void Emit(int count) { }
+    }
+
+    public class Font : Object { }
+    public class GUIElement : Behaviour { }
+    public class GUIText : GUIElement
+    {
+        public string text { get; set; } = "";
+        public Material material { get; set; } = new Material((Shader)null);
+        public Color color { get { return material.color; } set { material.color = value; } }
+        public Font font { get; set; }
+        public Vector2 pixelOffset { get; set; }
+    }
+    public class GUITexture : GUIElement
+    {
+        public Texture texture { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Rect pixelInset { get; set; }
+    }
+
+    public class GUIContent { public string text; public GUIContent() { } public GUIContent(string text) { this.text = text; } }
+    public class GUIStyle
+    {
+        public int fontSize { get; set; }
+        public Font font { get; set; }
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other) { }
+        public Vector2 CalcSize(GUIContent content) { return new Vector2((content.text ?? "").Length * 8f, 16f); }
+    }
+    public static class GUI
+    {
+        public static Color color { get; set; } = Color.white;
+        public static int depth { get; set; }
+        public static bool enabled { get; set; } = true;
+        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Box(Rect position, string text) { }
+        public static bool Button(Rect position, string text) { return false; }
+        public static void DrawTexture(Rect position, Texture image) { }
+    }
+
+    public class AudioClip : Object { public float length { get; set; } public int samples { get; set; } public int frequency { get; set; } = 44100; }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public float pitch { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool ignoreListenerVolume { get; set; }
+        public float time { get; set; }
+        public bool isPlaying { get; private set; }
+        /// <summary>Stand-in only: the clip last started with PlayOneShot.</summary>
+        public AudioClip LastOneShot { get; private set; }
+        public void Play() { isPlaying = clip != null; time = 0f; }
+        public void Play(ulong delay) { Play(); }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void PlayOneShot(AudioClip clip) { LastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { LastOneShot = clip; }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
+    }
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty engine with the example's scenes registered and a save folder
+/// of its own.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	protected GameTest()
+	{
+		Debug.Quiet = true;
+		Engine.Reset();
+		Engine.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Scenes.Register();
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		if (System.IO.Directory.Exists(Engine.PersistentDataPath))
+			System.IO.Directory.Delete(Engine.PersistentDataPath, true);
+	}
+}

@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class LaunchTests : GameTest
+{
+	[Fact]
+	public void SplashLoadsGameDataAndMovesToTheMenuAfterItsPause()
+	{
+		Engine.LoadScene(Scenes.First);
+		Assert.Equal(5, GameData.Instance.cbz("Earth"));
+
+		Engine.RunSeconds(Scenes.SplashPause - 0.1f);
+		Assert.Equal(Scenes.First, Application.loadedLevelName);
+		Engine.RunSeconds(0.2f);
+		Assert.Equal(Scenes.Menu, Application.loadedLevelName);
+		// GameData is kept across scene loads.
+		Assert.NotNull(GameData.Instance);
+	}
+
+	[Fact]
+	public void GameDataLookupsOnTheShippedData()
+	{
+		Engine.LoadScene(Scenes.First);
+		GameData data = GameData.Instance;
+
+		Assert.Equal("Level01", data.cbz("Earth", 0));
+		Assert.Null(data.cbz("Earth", 5));
+		Assert.Null(data.cbz("Mars", 0));
+		Assert.Equal(-1, data.cbz("Mars"));
+
+		// Star rating at and around each limit of the first level (15000/30000/50000).
+		Assert.Equal(0, data.cbz("Earth", 0, 14999));
+		Assert.Equal(1, data.cbz("Earth", 0, 15000));
+		Assert.Equal(1, data.cbz("Earth", 0, 29999));
+		Assert.Equal(2, data.cbz("Earth", 0, 30000));
+		Assert.Equal(2, data.cbz("Earth", 0, 49999));
+		Assert.Equal(3, data.cbz("Earth", 0, 50000));
+		Assert.Equal(-1, data.cbz("Earth", 9, 50000));
+
+		// Upgrade levels and costs of a weapon property.
+		xsd_ct_Equipment cannon = new xsd_ct_Equipment { Id = "Cannon", Property1 = 2, Property2 = 0 };
+		Assert.Equal(5, data.cca(cannon, "WeaponSpeed"));
+		Assert.Equal(500, data.cca(cannon, "WeaponSpeed", 1));
+		Assert.Equal(-1, data.cca(cannon, "WeaponSpeed", 5));
+		Assert.Equal(2, data.cbz(cannon, "WeaponSpeed"));
+		Assert.Equal(0, data.cbz(cannon, "NoSuchProperty"));
+		data.cbz(cannon, "ProjectileSize", 3);
+		Assert.Equal(3, cannon.Property2);
+
+		xsd_ct_Equipment unknown = new xsd_ct_Equipment { Id = "NoSuchThing" };
+		Assert.Null(data.cca("NoSuchThing"));
+		Assert.Equal(-1, data.cbz(unknown, "WeaponSpeed"));
+		Assert.Equal(-1, data.cca(unknown, "WeaponSpeed", 1));
+	}
+
+	[Fact]
+	public void XmlToolsLoadsADocumentAndSavesItBack()
+	{
+		var reader = XmlTools.LoadFromTextAsset(Scenes.Data("GameData.xml"), null, typeof(xsd_EDF_Data));
+		xsd_EDF_Data data = (xsd_EDF_Data)XmlTools.Serializer.Deserialize(reader);
+		XmlTools.ReleaseReader();
+		Assert.Null(XmlTools.LoadFromTextAsset(null, null, typeof(xsd_EDF_Data)));
+
+		Directory.CreateDirectory(Engine.PersistentDataPath);
+		string path = Path.Combine(Engine.PersistentDataPath, "copy.xml");
+		Assert.True(XmlTools.Save(path, typeof(xsd_EDF_Data), data));
+
+		reader = XmlTools.LoadFromFile(path, false, (string)null, typeof(xsd_EDF_Data));
+		xsd_EDF_Data back = (xsd_EDF_Data)XmlTools.Serializer.Deserialize(reader);
+		XmlTools.ReleaseReader();
+		Assert.Equal(data.WorldData[0].LevelData.Length, back.WorldData[0].LevelData.Length);
+		Assert.Equal(data.Equipment[1].Property[0].Level[1].Cost, back.Equipment[1].Property[0].Level[1].Cost);
+	}
+}
