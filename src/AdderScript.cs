@@ -47,13 +47,13 @@ public class AdderScript : MonoBehaviour {
             var id = AddIds[ii];
             xsd_ct_Equipment eq = null;
             if (EquipType[ii] == EqType.Armor) {
-                eq = sd.GetArmor(id);
+                eq = sd.FindShieldSlot(id);
             } else if (EquipType[ii] == EqType.Weapon) {
-                eq = sd.GetWeapon(id);
+                eq = sd.FindWeaponPrimarySlot(id);
             } else if (EquipType[ii] == EqType.Skill) {
-                eq = sd.GetSkill(id);
+                eq = sd.FindWeaponSecondarySlot(id);
             } else if (EquipType[ii] == EqType.Item) {
-                eq = sd.GetItem(id);
+                eq = sd.FindItemSlot(id);
             }
 
             // Adding only when absent keeps duplicates out of the save data.
@@ -109,7 +109,7 @@ public class AdderScript : MonoBehaviour {
         
         for (int ii = 0; ii < AddIds.Length; ii++) {
             var id = AddIds[ii];
-            var level = sd.GetLevel(id);
+            var level = sd.GetWorld(id);
 
 
             // An owned product calls AddLevel on every check, whether or not the level already
@@ -134,7 +134,7 @@ public class AdderScript : MonoBehaviour {
         
         var shouldAdd = iap != null && iap.IsProductConsumable(key);
         // Credits grow by 5000 on each call with a listed key, regardless of shouldAdd.
-        sd.Profile.Credits += 5000;
+        sd.PlayerData.Credits += 5000;
         sd.Save();
     }
 }

@@ -171,7 +171,7 @@ public class AssignGamepadButtonsScript : MonoBehaviour
 				// link; otherwise an existing link is kept when nothing is found.
 				if (neighbor != null || kIncludeButtonsOffCollidersAmongNeighbors)
 				{
-					ourButton.onKeyDown = neighbor;
+					ourButton.selectOnDown = neighbor;
 				}
 				// Up
 				neighbor = GetButtonNeighbor(ourButton, _cachedButtons, Direction.kUp, true);
@@ -181,7 +181,7 @@ public class AssignGamepadButtonsScript : MonoBehaviour
 				}
 				if (neighbor != null || kIncludeButtonsOffCollidersAmongNeighbors)
 				{
-					ourButton.onKeyUp = neighbor;
+					ourButton.selectOnUp = neighbor;
 				}
 			}
 
@@ -195,7 +195,7 @@ public class AssignGamepadButtonsScript : MonoBehaviour
 				}
 				if (neighbor != null || kIncludeButtonsOffCollidersAmongNeighbors)
 				{
-					ourButton.onKeyRight = neighbor;
+					ourButton.selectOnRight = neighbor;
 				}		
 				// Left
 				neighbor = GetButtonNeighbor(ourButton, _cachedButtons, Direction.kLeft, true);
@@ -205,7 +205,7 @@ public class AssignGamepadButtonsScript : MonoBehaviour
 				}
 				if (neighbor != null || kIncludeButtonsOffCollidersAmongNeighbors)
 				{
-					ourButton.onKeyLeft = neighbor;
+					ourButton.selectOnLeft = neighbor;
 				}			
 			}
 		}

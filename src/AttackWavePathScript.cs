@@ -22,6 +22,10 @@ public class AttackWavePathScript : MonoBehaviour
 		public float m_scalingFactor = 1.0f;
 		public bool m_sideScrollingWave = false;
 		public bool m_horizontalBoundaries = false;
+		public float m_speedChangeFactor = 1.0f;
+		public bool m_repeat = false;
+		public bool m_switchDirection = false;
+		public bool m_pathFacePoint = false;
 		
 		public MovementPathPointProxyScript m_waveEntrance;
 		public MovementPathPointProxyScript[] m_controlPoints;
@@ -104,9 +108,9 @@ public class AttackWavePathScript : MonoBehaviour
 				// planet itself.
 				if (m_allPathPointsAsList.Count == 0) {				
 						if (m_waveEntrance != null) {
-								Vector3 currentCameraPos = PlayerHomePlanetScript.s_instance.transform.position;
+								Vector3 currentCameraPos = PlayerHomePlanetScript.Instance.transform.position;
 								float rads = Mathf.PI * UnityEngine.Random.Range (0f, 2f);
-								float attackRange = GamePlayCamera.s_instance.m_attackRange;
+								float attackRange = GamePlayCamera.Instance.maxExtent;
 								Vector3 entrancePoint = new Vector3 (currentCameraPos.x + attackRange * Mathf.Cos (rads), currentCameraPos.y + attackRange * Mathf.Sin (rads), currentCameraPos.z);
 								MovementPathPointProxyScript entrance = (MovementPathPointProxyScript)Instantiate (m_waveEntrance, entrancePoint, Quaternion.identity);
 								entrance.m_pathIndex = 0;
@@ -116,7 +120,7 @@ public class AttackWavePathScript : MonoBehaviour
 								m_allPathPointsAsList.Add (exit);
 								CalculatePath ();
 						} else {
-								Debug.LogError (LocalizationManager.Instance.GetString ("debug_FATALASAT_attackWavePath002"));
+								Debug.LogError (Localization.Localize ("debug_FATALASAT_attackWavePath002"));
 						}
 				}
 		}
@@ -196,7 +200,7 @@ public class AttackWavePathScript : MonoBehaviour
 						}
 				}
 				//Should never happen
-				Debug.LogError (string.Format(LocalizationManager.Instance.GetString ("debug_FATALASAT_attackWavePath003"), distance));
+				Debug.LogError (string.Format(Localization.Localize ("debug_FATALASAT_attackWavePath003"), distance));
 				return Vector3.zero;
 		}
 		private int ConvertDistanceToElevation (float distance)
@@ -208,9 +212,9 @@ public class AttackWavePathScript : MonoBehaviour
 
 		private float PositionAsDistance (Vector3 position, int startSegmentIndex, int endSegmentIndex)
 		{
-				float distance = MathHelpers.DistancePointFromPoint (position, m_allPathPointsAsList [startSegmentIndex].Target, m_allPathPointsAsList [endSegmentIndex].Target);
+				float distance = MathHelpers.FindPercentageAtPoint (position, m_allPathPointsAsList [startSegmentIndex].Target, m_allPathPointsAsList [endSegmentIndex].Target);
 				bool below;
-				bool inLine = MathHelpers.IsPointInLine (position, m_allPathPointsAsList [startSegmentIndex].Target, m_allPathPointsAsList [endSegmentIndex].Target, out below);
+				bool inLine = MathHelpers.IsOtherPointCloser (position, m_allPathPointsAsList [startSegmentIndex].Target, m_allPathPointsAsList [endSegmentIndex].Target, out below);
 				float direction = (!inLine && below) ? -1 : 1;
 				// Result is the segment's start distance plus a signed distance scaled by segment
 				// length, negative when the point lies off and below the segment start.
@@ -225,7 +229,7 @@ public class AttackWavePathScript : MonoBehaviour
 				// Keep start below end so start always names the earlier path point and indexes
 				// m_pathSegments.
 				if (absoluteStartSegmentIndex > absoluteEndSegmentIndex) {
-						Utility.Swap<int> (ref absoluteStartSegmentIndex, ref absoluteEndSegmentIndex);
+						Utility.Swap (ref absoluteStartSegmentIndex, ref absoluteEndSegmentIndex);
 				}
 				// With emphasis on, the segment index may only stay put or advance by one from the
 				// last call, so a path that doubles back near itself cannot snap the unit to a
@@ -236,17 +240,17 @@ public class AttackWavePathScript : MonoBehaviour
 								absoluteEndSegmentIndex = GetAdjacentPointIndex (position, absoluteStartSegmentIndex);
 					
 								if (absoluteStartSegmentIndex > absoluteEndSegmentIndex) {
-										Utility.Swap<int> (ref absoluteStartSegmentIndex, ref absoluteEndSegmentIndex);
+										Utility.Swap (ref absoluteStartSegmentIndex, ref absoluteEndSegmentIndex);
 								}
 						}
 				}
 				m_lastAbsoluteSegmentIndex = absoluteStartSegmentIndex;
 				Vector3 directionUnitVector = m_allPathPointsAsList [absoluteEndSegmentIndex].Target - m_allPathPointsAsList [absoluteStartSegmentIndex].Target;
 				directionUnitVector.Normalize ();
-				Vector3 segmentPosition = MathHelpers.ProjectPoint (position, m_allPathPointsAsList [absoluteStartSegmentIndex].Target, directionUnitVector);
+				Vector3 segmentPosition = MathHelpers.GetNearestPointOnLineSegment (position, m_allPathPointsAsList [absoluteStartSegmentIndex].Target, directionUnitVector);
 				
 				bool below;
-				bool inLine = MathHelpers.IsPointInLine (segmentPosition, m_allPathPointsAsList [absoluteStartSegmentIndex].Target, m_allPathPointsAsList [absoluteEndSegmentIndex].Target, out below);
+				bool inLine = MathHelpers.IsOtherPointCloser (segmentPosition, m_allPathPointsAsList [absoluteStartSegmentIndex].Target, m_allPathPointsAsList [absoluteEndSegmentIndex].Target, out below);
 				// A projection outside the chosen segment shifts one segment toward the travel
 				// direction, never past the first or last point, and projects again onto it.
 				if (!inLine) {
@@ -263,7 +267,7 @@ public class AttackWavePathScript : MonoBehaviour
 						if (adjusted) {
 								directionUnitVector = m_allPathPointsAsList [absoluteEndSegmentIndex].Target - m_allPathPointsAsList [absoluteStartSegmentIndex].Target;
 								directionUnitVector.Normalize ();
-								segmentPosition =  MathHelpers.ProjectPoint (position, m_allPathPointsAsList [absoluteStartSegmentIndex].Target, directionUnitVector);
+								segmentPosition =  MathHelpers.GetNearestPointOnLineSegment (position, m_allPathPointsAsList [absoluteStartSegmentIndex].Target, directionUnitVector);
 						}
 				}
 				return segmentPosition;

@@ -16,6 +16,8 @@ public class AttackWaveScript : MonoBehaviour
 	public bool m_repeated = false;
 	public int m_startNode;
 	public int m_repeatNode = -1;
+	// Order in which LevelScript launches the indexed waves; waves sharing an index launch together.
+	public int AttackWaveIndex;
 	public AttackWavePathScript[] m_paths; // Paths the wave will travel along		
 	public bool m_clampToSpawnPosition = false;
 	[HideInInspector]
@@ -79,7 +81,7 @@ public class AttackWaveScript : MonoBehaviour
 		// frame it first goes negative.
 		if (m_timeLeftForLaunch >= 0)
 		{								
-			m_timeLeftForLaunch -= GameStateScript.Instance.GetTimeStep();
+			m_timeLeftForLaunch -= GameStateScript.Instance.DeltaTime();
 			if (m_timeLeftForLaunch < 0)
 			{
 				Launch();					 
@@ -95,9 +97,9 @@ public class AttackWaveScript : MonoBehaviour
 			float speedFactor = 1.0f;
 			foreach(DamageTakerScript dt in m_enemiesAlive)
 			{
-				if(dt != null && dt.m_comboScript != null)
+				if(dt != null && dt.MapDot != null)
 				{
-					speedFactor = Mathf.Min(dt.m_comboScript.FactorFromPlayer,speedFactor);
+					speedFactor = Mathf.Min(dt.MapDot.FactorFromPlayer,speedFactor);
 				}
 			}
 			m_currentFormationSpeedFactor = speedFactor;
@@ -145,9 +147,9 @@ public class AttackWaveScript : MonoBehaviour
 		// spawn enemies
 		m_currentSpawnNode = 0;
 		m_formationManager.m_wayPointProxy = m_currentSpawnNode < m_activePaths.Count ? m_activePaths[m_currentSpawnNode] : null;
-		// Only level 0 spawns; on any other level the wave disarms itself without raising Launched
+		// Once the level has a result, the wave disarms itself without spawning or raising Launched
 		// or Ended.
-		if (LevelScript.Instance.m_level != 0)
+		if (LevelScript.Instance.levelResult != LevelScript.Result.None)
 		{
 			m_launched = false;
 			return;
@@ -184,9 +186,9 @@ public class AttackWaveScript : MonoBehaviour
 		if(enemy.gameObject.rigidbody)
 		{			
 			float oldMass = enemy.gameObject.rigidbody.mass;
-			// Mass is randomly raised by up to 20%, so ships in a group react a little differently
-			// to forces.
-			float newMass = oldMass * (1.0f + .2f * MathHelpers.RandomValue());
+			// Mass is randomly raised or lowered by up to 20%, so ships in a group react a little
+			// differently to forces.
+			float newMass = oldMass * (1.0f + .2f * MathHelpers.Random());
 			enemy.gameObject.rigidbody.mass = newMass;
 		}
 		

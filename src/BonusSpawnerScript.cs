@@ -138,7 +138,7 @@ public class BonusSpawnerScript : MonoBehaviour
 			spawn.active = true;
 		}
 		if (soundOnBonus != SoundManagerScript.SoundType.None) {
-			SoundManagerScript.RequestSound(newBonus.gameObject, soundOnBonus, 0f);
+			SoundManagerScript.PlaySound(newBonus.gameObject, soundOnBonus, 0f);
 		}
 		activeBonuses.Add(newBonus);
 		newBonus.Died += new DamageTakerScript.DamageTakerDied(BonusDespawned);

@@ -41,6 +41,11 @@ public class DamageTakerScript : MonoBehaviour
 	public int shatterProcesses;
 	public float shatterProcessTime;
 	public int shatterProcessCount;
+	// Movement of an enemy ship (EnemyBaseScript): cruise speed, speed change per second and
+	// turn in degrees per second.
+	public float maxSpeed;
+	public float m_acceleration;
+	public float m_rotationSpeed;
 		
 	public RadarDotScript radarDotModel;
 	public GameObject spawnObjectOnHit;
@@ -49,10 +54,21 @@ public class DamageTakerScript : MonoBehaviour
 	public AudioClip impactAudio;
 	public AudioClip destroyedAudio;
 	public bool deactivateCollisionAfterShatter;
+	// What the planet collects when the player destroys this object, and the damage the object
+	// deals when it crashes into the planet.
+	public int Kills;
+	public int Credits;
+	public float EnergyBonus;
+	public float Damage;
+	[HideInInspector]
+	public bool RestoreRateWithEnemiesPresent;
 	[HideInInspector]
 	public bool isBeingDeleted;
 	[HideInInspector]
 	public bool isInMaintenanceMode;
+	// Set on enemies spawned by an attack wave.
+	[HideInInspector]
+	public bool m_persistent;
 		
 	private float lastHitEffectTime = -1.0f;
 	private DamageType damageTaken = DamageType.None;
@@ -117,7 +133,7 @@ public class DamageTakerScript : MonoBehaviour
 		if(radarDotModel && RadarControlScript.Instance != null)
 		{
 			radarDotInstance = (RadarDotScript)Instantiate(radarDotModel, transform.position, Quaternion.identity);
-			radarDotInstance.objectMapped = gameObject;
+			radarDotInstance.m_enemy = gameObject;
 		}
 		
 		// Raised after the radar dot exists, so handlers can read MapDot.
@@ -184,14 +200,14 @@ public class DamageTakerScript : MonoBehaviour
 			damageReceived -= amount;
 			if(healthBar != null)
 			{
-				healthBar.ShowHealthBar(CurrentHealthPercentage);
+				healthBar.Set(CurrentHealthPercentage);
 			}
 		}
 		
 		if (damageReceived <= 0 && destroyedAudio) {
-			SoundManagerScript.RequestSound(transform.position, destroyedAudio, 0f);
+			SoundManagerScript.PlaySound(transform.position, destroyedAudio, 0f);
 		} else if(damageReceived > 0 && impactAudio) {
-			SoundManagerScript.RequestSound(transform.position, impactAudio, 0f);
+			SoundManagerScript.PlaySound(transform.position, impactAudio, 0f);
 		}
 
 		float time = GameStateScript.Instance.GameTime();

@@ -75,7 +75,7 @@ public class DefeatScreenScript : MonoBehaviour
 
     public void OnMessageRetry()
     {
-        Application.LoadLevel (SaveData.Instance.LastLevelName);
+        Application.LoadLevel (SaveData.Instance.GetSelectedSceneName());
     }
 
     public void OnMessageBack()

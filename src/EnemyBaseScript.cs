@@ -40,9 +40,9 @@ public class EnemyBaseScript : MonoBehaviour
 	public void Start()
 	{	                           
 		// set target position to match home position
-		if(PlayerHomePlanetScript.hpInstance != null)
+		if(PlayerHomePlanetScript.Instance != null)
 		{
-			m_targetPosition = PlayerHomePlanetScript.hpInstance.transform.position;
+			m_targetPosition = PlayerHomePlanetScript.Instance.transform.position;
 		}		
 	}
 	
@@ -56,11 +56,11 @@ public class EnemyBaseScript : MonoBehaviour
 		
 		// find direction, update velocity towards it
 		dir.Normalize();
-		velocity = new Vector3(m_myDamageTaker.m_moveSpeed*dir.x,m_myDamageTaker.m_moveSpeed*dir.y,0);
+		velocity = new Vector3(m_myDamageTaker.maxSpeed*dir.x,m_myDamageTaker.maxSpeed*dir.y,0);
 		velocity *= m_targetSpeedRatio;
 		
 		Rigidbody body = gameObject.rigidbody;			
-		float fTimeDelta = GameStateScript.Instance.GetTimeStep();	
+		float fTimeDelta = GameStateScript.Instance.DeltaTime();	
 		
 		// Acceleration caps how much the velocity may change per step; for example, an
 		// acceleration of 10 and a step of 0.02 give at most 0.2 per step.

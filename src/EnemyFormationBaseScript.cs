@@ -92,7 +92,7 @@ public class EnemyFormationBaseScript : MonoBehaviour
 	{
 		get
 		{
-			Vector3 toPlayer = PlayerHomePlanetScript.hpInstance == null ? m_lastPredictHomePlanetPos : PlayerHomePlanetScript.hpInstance.transform.position;
+			Vector3 toPlayer = PlayerHomePlanetScript.Instance == null ? m_lastPredictHomePlanetPos : PlayerHomePlanetScript.Instance.transform.position;
 			// A ratio of the current distance to home over the distance at prep; it is 1 at the
 			// start and falls as the formation closes in.
 			return (toPlayer-transform.position).magnitude/m_targetDistanceFromInitial;
@@ -116,25 +116,25 @@ public class EnemyFormationBaseScript : MonoBehaviour
 			return;
 		
 		bool isPathCompleted = false;			
-		Vector3 targetT = m_wayPointProxy == null?m_lastTarget:m_wayPointProxy.GetNearestPathPoint(m_pathTargetFormation1, m_pathToSlotDistanceFromTarget,transform.position,m_averageSpeed, m_currentDir,m_maxDistanceFromSlot,out isPathCompleted);
+		Vector3 targetT = m_wayPointProxy == null?m_lastTarget:m_wayPointProxy.CalculatePosition(m_pathTargetFormation1, m_pathToSlotDistanceFromTarget,transform.position,m_averageSpeed, m_currentDir,m_maxDistanceFromSlot,out isPathCompleted);
 		
 		// On a repeating path, the target is resampled from the path start so the loop continues.
 		if(m_wayPointProxy != null && isPathCompleted && m_wayPointProxy.m_repeat)
 		{
 			TrackAttackWaveFormation2Alternation();
-			targetT = m_wayPointProxy.GetNearestPathPoint(false, m_pathToSlotDistanceFromTarget, m_wayPointProxy.StartingPoint,m_averageSpeed, m_currentDir,m_maxDistanceFromSlot,out isPathCompleted);
+			targetT = m_wayPointProxy.CalculatePosition(false, m_pathToSlotDistanceFromTarget, m_wayPointProxy.StartingPoint,m_averageSpeed, m_currentDir,m_maxDistanceFromSlot,out isPathCompleted);
 		}
 		
 		// if enough time passed and enemies left their slots, reassign the slots
-		if (m_updateTargetPosLastTime+m_enforceFormationToBorderTimeInterval < GameStateScript.Instance.GetTimeElapsed() && RemoveDisplacedEnemies(5.0f) > 0)
+		if (m_updateTargetPosLastTime+m_enforceFormationToBorderTimeInterval < GameStateScript.Instance.GameTime() && RemoveDisplacedEnemies(5.0f) > 0)
 		{	
 			RepositionRosterBasedOnProximity();		
-			m_updateTargetPosLastTime = GameStateScript.Instance.GetTimeElapsed();
+			m_updateTargetPosLastTime = GameStateScript.Instance.GameTime();
 		}
 		
 		// Sets "formation" position(HomePlanet position as of this moment)
-		Vector3 homePlanetPos = PlayerHomePlanetScript.hpInstance == null ? m_lastPredictHomePlanetPos : PlayerHomePlanetScript.hpInstance.transform.position;
-		if(PlayerHomePlanetScript.hpInstance != null)
+		Vector3 homePlanetPos = PlayerHomePlanetScript.Instance == null ? m_lastPredictHomePlanetPos : PlayerHomePlanetScript.Instance.transform.position;
+		if(PlayerHomePlanetScript.Instance != null)
 		{
 			// Keeps the last known planet position, so targeting continues after the planet is
 			// gone.
@@ -199,7 +199,7 @@ public class EnemyFormationBaseScript : MonoBehaviour
 			Debug.DrawLine(e.transform.position, e.m_targetPosition, Color.cyan);
 		}
 		
-		float currentTime = GameStateScript.Instance.GetTimeElapsed();
+		float currentTime = GameStateScript.Instance.GameTime();
 		if( m_averageSpeedCalcWhen < currentTime )
 		{
 			// compute time(seconds) that elapsed
@@ -263,12 +263,12 @@ public class EnemyFormationBaseScript : MonoBehaviour
 		// anchor here is still the path start from Launch.
 		UpdateTarget();
 		m_averageSpeedEvalPosition = transform.position;		
-		m_prepWhen = GameStateScript.Instance.GetTimeElapsed();
+		m_prepWhen = GameStateScript.Instance.GameTime();
 		m_averageSpeedCalcWhen = m_prepWhen;				
 
 		// This needs a live home planet, and a zero result makes LiveDistanceFactorFromInitial
 		// divide by zero.
-		m_targetDistanceFromInitial = (PlayerHomePlanetScript.hpInstance.transform.position - transform.position).magnitude;
+		m_targetDistanceFromInitial = (PlayerHomePlanetScript.Instance.transform.position - transform.position).magnitude;
 		
 		if(m_formation1 == FormationType.Swarm && m_swarmStaticRadius)
 		{
@@ -504,8 +504,8 @@ public class EnemyFormationBaseScript : MonoBehaviour
 			dt.Died += RemoveEnemy;
 		}
 		bool isPathCompleted;
-		Vector3 dir = m_wayPointProxy.GetNearestPathPoint(m_pathTargetFormation1, m_pathToSlotDistanceFromTarget, initialWPProyLocation, m_averageSpeed, m_currentDir ,m_maxDistanceFromSlot, out isPathCompleted);
-		Vector3 dirFromPlayer = m_pathFacingFormation1 ? dir - initialWPProyLocation : PlayerHomePlanetScript.hpInstance.transform.position-initialWPProyLocation;
+		Vector3 dir = m_wayPointProxy.CalculatePosition(m_pathTargetFormation1, m_pathToSlotDistanceFromTarget, initialWPProyLocation, m_averageSpeed, m_currentDir ,m_maxDistanceFromSlot, out isPathCompleted);
+		Vector3 dirFromPlayer = m_pathFacingFormation1 ? dir - initialWPProyLocation : PlayerHomePlanetScript.Instance.transform.position-initialWPProyLocation;
 		// Below one unit the direction is unreliable, so it falls back to straight up.
 		if(dirFromPlayer.sqrMagnitude < 1.0f)
 			dirFromPlayer = Vector3.up;

@@ -14,6 +14,8 @@ public class GameData : MonoBehaviour {
 	
 	public TextAsset cbt;
 	public TextAsset cbu;
+	[HideInInspector]
+	public bool useAlternateCoreLoss;
 	private static xsd_EDF_Data _edf = null;
 	private bool _dataIsLoaded = false;
 
@@ -86,8 +88,8 @@ public class GameData : MonoBehaviour {
 	/// Returns the value of whichever of the two equipment properties the slot names s; -1 when the
 	/// slot or its property list is missing, 0 when s matches neither.
 	/// </summary>
-	public int cbz (xsd_ct_Equipment p, string s) {
-		xsd_ct_GarageSlot slot = cca (p.Id);
+	public int GetUpgradeLevel (xsd_ct_Equipment p, string s) {
+		xsd_ct_GarageSlot slot = GetGarageEntry (p.Id);
 		if (slot == null || slot.Property == null)
 			return -1;
 		
@@ -106,7 +108,7 @@ public class GameData : MonoBehaviour {
 	/// level list is missing.
 	/// </summary>
 	public int cca (xsd_ct_Equipment p, string s) {
-		xsd_ct_GarageSlot slot = cca (p.Id);
+		xsd_ct_GarageSlot slot = GetGarageEntry (p.Id);
 		if (slot == null || slot.Property == null)
 			return -1;
 		foreach (xsd_ct_PropertyInfo pi in slot.Property) {
@@ -122,7 +124,7 @@ public class GameData : MonoBehaviour {
 	/// names match.
 	/// </summary>
 	public void cbz (xsd_ct_Equipment p, string s, int i) {
-		xsd_ct_GarageSlot slot = cca (p.Id);
+		xsd_ct_GarageSlot slot = GetGarageEntry (p.Id);
 		if (slot == null || slot.Property == null)
 			return;
 		
@@ -137,7 +139,7 @@ public class GameData : MonoBehaviour {
 	/// Cost of reaching upgrade value v of property s; -1 when no matching entry exists.
 	/// </summary>
 	public int cca (xsd_ct_Equipment p, string s, int v) {
-		xsd_ct_GarageSlot slot = cca (p.Id);
+		xsd_ct_GarageSlot slot = GetGarageEntry (p.Id);
 		if (slot == null || slot.Property == null)
 			return -1;
 		
@@ -193,7 +195,7 @@ public class GameData : MonoBehaviour {
 	/// Star rating for score j: the highest threshold reached wins. With limits 15000/30000/50000,
 	/// a score of 30000 gives 2 and 14999 gives 0. Unknown level gives -1.
 	/// </summary>
-	public int cbz (string s, int i, int j) {
+	public int GetLocalizedStarCount (string s, int i, int j) {
 		xsd_ct_LevelData d = cca (s, i);
 		
 		if (d == null)
@@ -214,7 +216,7 @@ public class GameData : MonoBehaviour {
 	/// <summary>
 	/// Linear search by Id; the first match wins if Ids repeat.
 	/// </summary>
-	public xsd_ct_GarageSlot cca (string id) {
+	public xsd_ct_GarageSlot GetGarageEntry (string id) {
 		if (_edf == null || _edf.Equipment == null)
 			return null;
 		

@@ -91,7 +91,7 @@ public class GamePlayCamera : MonoBehaviour
 		float deltaDegrees = currentRotationBound * GameStateScript.Instance.DeltaTime();
 		totalRotationAngle += deltaDegrees;
 		UpdateCameraPosition();
-		WeaponSystemScript.Instance.ModifyShootingRotation();
+		WeaponSystemScript.Instance.AlignWithPlayer();
 	}
 	#endregion;
 	
@@ -131,7 +131,7 @@ public class GamePlayCamera : MonoBehaviour
 	private void UpdateCameraPosition()
 	{
 		// The camera holds still while the planet is missing or in maintenance mode.
-		if (PlayerHomePlanetScript.Instance == null || PlayerHomePlanetScript.Instance.IsInMaintenanceMode()) {
+		if (PlayerHomePlanetScript.Instance == null || PlayerHomePlanetScript.Instance.mDamageTaker.isInMaintenanceMode) {
 			return;
 		}
 		

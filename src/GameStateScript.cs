@@ -10,9 +10,14 @@ public class GameStateScript : MonoBehaviour
 		Regular,
 		Quit,
 		Dead,
+		EndAnimation,
 	}
 	
 	public InfoBoxScript youDiedInfo;
+	// The in-game help box and the localization keys of its pages, as the scene assigns them.
+	public InfoBoxScript helpInfo;
+	public string[] helpTitleIds;
+	public string[] helpTextIds;
 	
 	private GameState currentState;
 	[HideInInspector]
@@ -34,7 +39,7 @@ public class GameStateScript : MonoBehaviour
 	public bool PauseWeaponSystem {
 		set {
 			if (WeaponSystemScript.Instance != null) {
-				WeaponSystemScript.Instance.ModifyShootingState(value);
+				WeaponSystemScript.Instance.FireWeapons(value);
 			}
 		}
 	}
@@ -96,7 +101,7 @@ public class GameStateScript : MonoBehaviour
 		PrepareToShow();
 		pauseGame = true;
 		if (AssignGamepadButtonsScript.Instance != null) {
-			AssignGamepadButtonsScript.Instance.SetIsActive(true);
+			AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(true);
 		}
 	}
 
@@ -115,7 +120,7 @@ public class GameStateScript : MonoBehaviour
 	public void PrepareToHide()
 	{
 		currentState = GameState.Regular;
-        MusicManagerScript.Instance.RequestCombatPauseMusic(false);
+        MusicManagerScript.Instance.PlayOrStop(false);
 		ModifySystems();
 	}
 	
@@ -126,13 +131,21 @@ public class GameStateScript : MonoBehaviour
 		currentState = GameState.Quit;
 		PauseWeaponSystem = false;
 		ModifySystems();
-		MusicManagerScript.Instance.RequestCombatPauseMusic(true);
+		MusicManagerScript.Instance.PlayOrStop(true);
 	}
 	
 
 	public void PlayerDied(PlayerHomePlanetScript player)
 	{
 		currentState = GameState.Dead;
+	}
+
+	public void ToggleHelp()
+	{
+		// Opens the help box on its first page; a scene without one shows nothing.
+		if (helpInfo != null) {
+			helpInfo.Show(helpTitleIds, helpTextIds, 0f);
+		}
 	}
 	#endregion
 	

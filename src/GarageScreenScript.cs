@@ -204,7 +204,7 @@ public class GarageScreenScript : MonoBehaviour
         // without them.
         ResetInvalidSlots();
 
-        string nextSceneName = SaveData.Instance.ChooseNextLevel();
+        string nextSceneName = SaveData.Instance.GetSelectedSceneName();
         // If no next level comes back, nothing is saved and the player stays in the garage with
         // the music playing.
         if (!string.IsNullOrEmpty(nextSceneName))
@@ -386,7 +386,7 @@ public class GarageScreenScript : MonoBehaviour
 
         if (equipment != null && equipment.Available)
         {
-            xsd_ct_GarageSlot slot = GameData.Instance.FindSlot(equipment.Id);
+            xsd_ct_GarageSlot slot = GameData.Instance.GetGarageEntry(equipment.Id);
             // If no slot definition matches the id, the icon and level displays keep their
             // previous state.
             if (slot != null)

@@ -59,16 +59,16 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       // None maps to null so ShowSlots can look up any button without a missing-key exception and
       // simply return.
       equipmentByButton[GarageButtonType.None] = null;
-      equipmentByButton[GarageButtonType.Item_01] = SaveData.ffv.ffu.Item;
-      equipmentByButton[GarageButtonType.Item_02] = SaveData.ffv.ffu.Item;
-      equipmentByButton[GarageButtonType.Shield] = SaveData.ffv.ffu.Shield;
-      equipmentByButton[GarageButtonType.Weapon_Primary_01] = SaveData.ffv.ffu.WeaponPrimary;
-      equipmentByButton[GarageButtonType.Weapon_Primary_02] = SaveData.ffv.ffu.WeaponPrimary;
-      equipmentByButton[GarageButtonType.Weapon_Primary_03] = SaveData.ffv.ffu.WeaponPrimary;
-      equipmentByButton[GarageButtonType.Weapon_Secondary_01] = SaveData.ffv.ffu.WeaponSecondary;
-      equipmentByButton[GarageButtonType.Weapon_Secondary_02] = SaveData.ffv.ffu.WeaponSecondary;
-      equipmentByButton[GarageButtonType.Weapon_Secondary_03] = SaveData.ffv.ffu.WeaponSecondary;
-      equipmentByButton[GarageButtonType.Weapon_Secondary_04] = SaveData.ffv.ffu.WeaponSecondary;
+      equipmentByButton[GarageButtonType.Item_01] = SaveData.Instance.PlayerData.Item;
+      equipmentByButton[GarageButtonType.Item_02] = SaveData.Instance.PlayerData.Item;
+      equipmentByButton[GarageButtonType.Shield] = SaveData.Instance.PlayerData.Shield;
+      equipmentByButton[GarageButtonType.Weapon_Primary_01] = SaveData.Instance.PlayerData.WeaponPrimary;
+      equipmentByButton[GarageButtonType.Weapon_Primary_02] = SaveData.Instance.PlayerData.WeaponPrimary;
+      equipmentByButton[GarageButtonType.Weapon_Primary_03] = SaveData.Instance.PlayerData.WeaponPrimary;
+      equipmentByButton[GarageButtonType.Weapon_Secondary_01] = SaveData.Instance.PlayerData.WeaponSecondary;
+      equipmentByButton[GarageButtonType.Weapon_Secondary_02] = SaveData.Instance.PlayerData.WeaponSecondary;
+      equipmentByButton[GarageButtonType.Weapon_Secondary_03] = SaveData.Instance.PlayerData.WeaponSecondary;
+      equipmentByButton[GarageButtonType.Weapon_Secondary_04] = SaveData.Instance.PlayerData.WeaponSecondary;
       // Slot entries must be collected before ShowSlotList(0) runs below, since that call walks
       // slotItems to hide them.
       CollectSlotItems();
@@ -121,7 +121,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          if (equipment == null) {
             continue;
          }
-         xsd_ct_GarageSlot garageSlotDetails = GameData.Instance.cca(equipment.Id);
+         xsd_ct_GarageSlot garageSlotDetails = GameData.Instance.GetGarageEntry(equipment.Id);
          if (garageSlotDetails == null) {
             continue;
          }
@@ -147,7 +147,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       ShowSlotList(array.Length);
       TryGetEquippedItem(buttonType, out this.currentEquipment);
       if (this.currentEquipment != null) {
-         this.currentSlotDetails = GameData.Instance.cca(this.currentEquipment.Id);
+         this.currentSlotDetails = GameData.Instance.GetGarageEntry(this.currentEquipment.Id);
          for (i = 0; i < array.Length; i++) {
             // Matches by reference, so the equipped item must be the same object as the array
             // entry, not an equal copy.
@@ -258,7 +258,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          return;
       }
       GameData instance = GameData.Instance;
-      int credits = SaveData.ffv.ffu.Credits;
+      int credits = SaveData.Instance.PlayerData.Credits;
       int num = 0;
 
       if (this.currentSlotDetails.CountBased) {
@@ -269,7 +269,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          this.currentEquipment.Number++;
       }
       else if (this.currentEquipment.Available) {
-         int level = instance.cbz(this.currentEquipment, this.selectedProperty);
+         int level = instance.GetUpgradeLevel(this.currentEquipment, this.selectedProperty);
          // A level of -1 is kept as is rather than raised, so no upgrade step is priced or applied
          // from it.
          if (level > -1) {
@@ -297,9 +297,9 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       this.currentEquipment.Available = true;
       // Credits are taken only after the checks pass, then the slot is applied and the save is
       // written, in that order, so the saved data includes the purchase.
-      SaveData.ffv.ffu.Credits = credits - num;
+      SaveData.Instance.PlayerData.Credits = credits - num;
       ApplySlotSelection(this.selectedIndex);
-      SaveData.ffv.ccu();
+      SaveData.Instance.Save();
       RefreshView(true);
    }
 
@@ -446,15 +446,15 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       }
       bool flag2 = !flag && this.currentSlotDetails.Property != null;
       GameData instance = GameData.Instance;
-      int num = instance.cbz(this.currentEquipment, this.selectedProperty);
+      int num = instance.GetUpgradeLevel(this.currentEquipment, this.selectedProperty);
       int num2 = instance.cca(this.currentEquipment, this.selectedProperty);
       // Treated as the top level when the current level reaches the maximum minus one; for
       // example, a maximum of 5 stops at level 4.
       bool flag3 = flag2 && num >= num2 - 1;
-      bool canPurchaseEquipment = flag2 && SaveData.ffv.ccz(this.currentEquipment.Id);
+      bool canPurchaseEquipment = flag2 && SaveData.Instance.ccz(this.currentEquipment.Id);
       bool flag4 = false;
       int num3 = 0;
-      int credits = SaveData.ffv.ffu.Credits;
+      int credits = SaveData.Instance.PlayerData.Credits;
       if (flag) {
          num3 = this.currentSlotDetails.Cost;
       }
@@ -538,11 +538,11 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    }
 
    private void UpdateCountBasedView() {
-      bool flag = this.currentEquipment.Number > 0 && SaveData.ffv.ccz(this.currentEquipment.Id);
+      bool flag = this.currentEquipment.Number > 0 && SaveData.Instance.ccz(this.currentEquipment.Id);
       bool flag2 = this.currentEquipment.Id != f.ay.erh();
       bool flag3 = false;
       int num = 0;
-      int credits = SaveData.ffv.ffu.Credits;
+      int credits = SaveData.Instance.PlayerData.Credits;
       if (flag2) {
          num = this.currentSlotDetails.Cost;
          flag3 = (num <= credits);
@@ -601,7 +601,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    /// equipment. Slot states and focus are refreshed after every view.
    /// </summary>
    private void RefreshView(bool focusSelected) {
-      this.creditsLabel.text = string.Format(f.ay.esw(), SaveData.ffv.ffu.Credits);
+      this.creditsLabel.text = string.Format(f.ay.esw(), SaveData.Instance.PlayerData.Credits);
       // The equipment with the id from erh counts as an empty slot.
       bool flag = this.currentEquipment == null || this.currentSlotDetails == null || this.currentEquipment.Id == f.ay.erh();
       Utility.cim(this.emptySlotLocalize.gameObject, false, false);
@@ -670,34 +670,34 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       bool result = true;
       switch (buttonType) {
          case GarageButtonType.Weapon_Primary_01:
-            equipment = SaveData.ffv.ccu(SaveData.ffv.ffu.WeaponPrimarySlot_1);
+            equipment = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_1);
             break;
          case GarageButtonType.Weapon_Primary_02:
-            equipment = SaveData.ffv.ccu(SaveData.ffv.ffu.WeaponPrimarySlot_2);
+            equipment = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_2);
             break;
          case GarageButtonType.Weapon_Primary_03:
-            equipment = SaveData.ffv.ccu(SaveData.ffv.ffu.WeaponPrimarySlot_3);
+            equipment = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_3);
             break;
          case GarageButtonType.Item_01:
-            equipment = SaveData.ffv.ccx(SaveData.ffv.ffu.ItemSlot_1);
+            equipment = SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_1);
             break;
          case GarageButtonType.Item_02:
-            equipment = SaveData.ffv.ccx(SaveData.ffv.ffu.ItemSlot_2);
+            equipment = SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_2);
             break;
          case GarageButtonType.Shield:
-            equipment = SaveData.ffv.ccy(SaveData.ffv.ffu.ShieldSlot);
+            equipment = SaveData.Instance.FindShieldSlot(SaveData.Instance.PlayerData.ShieldSlot);
             break;
          case GarageButtonType.Weapon_Secondary_01:
-            equipment = SaveData.ffv.ccv(SaveData.ffv.ffu.WeaponSecondarySlotLeft_1);
+            equipment = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_1);
             break;
          case GarageButtonType.Weapon_Secondary_02:
-            equipment = SaveData.ffv.ccv(SaveData.ffv.ffu.WeaponSecondarySlotLeft_2);
+            equipment = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_2);
             break;
          case GarageButtonType.Weapon_Secondary_03:
-            equipment = SaveData.ffv.ccv(SaveData.ffv.ffu.WeaponSecondarySlotRight_1);
+            equipment = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotRight_1);
             break;
          case GarageButtonType.Weapon_Secondary_04:
-            equipment = SaveData.ffv.ccv(SaveData.ffv.ffu.WeaponSecondarySlotRight_2);
+            equipment = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotRight_2);
             break;
          default:
             equipment = null;
@@ -732,71 +732,71 @@ public class GarageSlotSelectorScript : MonoBehaviour {
             flag = true;
             flag2 = true;
             flag3 = true;
-            SaveData.ffv.ffu.WeaponPrimarySlot_1 = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccu(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.WeaponPrimarySlot_1 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindWeaponPrimarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Primary_02:
             flag = true;
             flag2 = true;
             flag3 = true;
-            SaveData.ffv.ffu.WeaponPrimarySlot_2 = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccu(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.WeaponPrimarySlot_2 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindWeaponPrimarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Primary_03:
             flag = true;
             flag2 = true;
             flag3 = true;
-            SaveData.ffv.ffu.WeaponPrimarySlot_3 = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccu(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.WeaponPrimarySlot_3 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindWeaponPrimarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Item_01:
             flag4 = true;
             flag5 = true;
-            SaveData.ffv.ffu.ItemSlot_1 = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccx(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.ItemSlot_1 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindItemSlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Item_02:
             flag4 = true;
             flag5 = true;
-            SaveData.ffv.ffu.ItemSlot_2 = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccx(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.ItemSlot_2 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindItemSlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Shield:
             flag10 = true;
-            SaveData.ffv.ffu.ShieldSlot = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccy(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.ShieldSlot = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindShieldSlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Secondary_01:
             flag6 = true;
             flag7 = true;
             flag8 = true;
             flag9 = true;
-            SaveData.ffv.ffu.WeaponSecondarySlotLeft_1 = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccv(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_1 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindWeaponSecondarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Secondary_02:
             flag6 = true;
             flag7 = true;
             flag8 = true;
             flag9 = true;
-            SaveData.ffv.ffu.WeaponSecondarySlotLeft_2 = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccv(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_2 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindWeaponSecondarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Secondary_03:
             flag6 = true;
             flag7 = true;
             flag8 = true;
             flag9 = true;
-            SaveData.ffv.ffu.WeaponSecondarySlotRight_1 = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccv(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.WeaponSecondarySlotRight_1 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindWeaponSecondarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Secondary_04:
             flag6 = true;
             flag7 = true;
             flag8 = true;
             flag9 = true;
-            SaveData.ffv.ffu.WeaponSecondarySlotRight_2 = this.slotEquipmentIds[index];
-            this.currentEquipment = SaveData.ffv.ccv(this.slotEquipmentIds[index]);
+            SaveData.Instance.PlayerData.WeaponSecondarySlotRight_2 = this.slotEquipmentIds[index];
+            this.currentEquipment = SaveData.Instance.FindWeaponSecondarySlot(this.slotEquipmentIds[index]);
             break;
          default:
             this.currentEquipment = null;
@@ -805,7 +805,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       // Slot details are updated only when the lookup found equipment, so they may otherwise stay
       // from the previous selection.
       if (this.currentEquipment != null) {
-         this.currentSlotDetails = GameData.Instance.cca(this.slotEquipmentIds[index]);
+         this.currentSlotDetails = GameData.Instance.GetGarageEntry(this.slotEquipmentIds[index]);
       }
       this.garageScreen.cwr(new bool[] {
          flag,

@@ -40,8 +40,8 @@ public class HealthBarScript : MonoBehaviour
 
     public void Show(bool v)
     {
-        Utility.Show (Slider.gameObject, v, true);
-        Utility.Show (Fill.gameObject, v, true);
+        Utility.SetVisible (Slider.gameObject, v, true);
+        Utility.SetVisible (Fill.gameObject, v, true);
     }
 
     public void Set(float progress)

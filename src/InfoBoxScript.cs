@@ -30,8 +30,8 @@ public class InfoBoxScript : MonoBehaviour {
    ///////////////
    // METHODS
    void Awake() {
-      this.nextButtonSprite = Utility.cim(this.nextButton, f.ay.ewd(), true).GetComponent<UISprite>();
-      Utility.cim(this.boxRoot, false, false);
+      this.nextButtonSprite = Utility.FindChildByName(this.nextButton, LanguageSupport.ewd(), true).GetComponent<UISprite>();
+      Utility.SetVisible(this.boxRoot, false, false);
    }
 
    /// <summary>
@@ -44,21 +44,21 @@ public class InfoBoxScript : MonoBehaviour {
       this.titleIds.AddRange(titleIds);
       this.textIds.AddRange(localizationIds);
       DisableCollidersScript.ReInitialize();
-      this.pageCountLabel.text = string.Format(f.ay.esw(), localizationIds.Length);
+      this.pageCountLabel.text = string.Format(LanguageSupport.esw(), localizationIds.Length);
       this.currentIndex = 0;
       // The delay is put on every scale and alpha tween, including inactive ones, before the box
       // is shown, so the opening animation and sound start together.
       TweenScale[] componentsInChildren = this.boxRoot.GetComponentsInChildren<TweenScale>(true);
       for (int i = 0; i < componentsInChildren.Length; i++) {
-         componentsInChildren[i].bme = delay;
+         componentsInChildren[i].delay = delay;
       }
       TweenAlpha[] componentsInChildren2 = this.boxRoot.GetComponentsInChildren<TweenAlpha>(true);
       for (int i = 0; i < componentsInChildren2.Length; i++) {
-         componentsInChildren2[i].bme = delay;
+         componentsInChildren2[i].delay = delay;
       }
-      Utility.cim(this.boxRoot, true, false);
+      Utility.SetVisible(this.boxRoot, true, false);
       UpdateText(this.currentIndex);
-      SoundManagerScript.dtr(this.boxRoot.gameObject, SoundManagerScript.SoundType.Info_Open, delay);
+      SoundManagerScript.PlaySound(this.boxRoot.gameObject, SoundManagerScript.SoundType.Info_Open, delay);
    }
    
    private void OnButtonMessageClose()
@@ -85,8 +85,8 @@ public class InfoBoxScript : MonoBehaviour {
    }
 
    private void CloseMyself() {
-      Utility.cim(this.boxRoot);
-      Utility.cim(this.boxRoot, false, false);
+      Utility.ResetTweeners(this.boxRoot);
+      Utility.SetVisible(this.boxRoot, false, false);
       if (this.callbackTarget) {
          this.callbackTarget.SendMessage(this.callbackMessage, SendMessageOptions.DontRequireReceiver);
       }
@@ -96,26 +96,26 @@ public class InfoBoxScript : MonoBehaviour {
       this.currentIndex = index;
       // A page with no own title reuses the last title; for example, 1 title with 3 texts shows
       // that title on all three pages.
-      this.titleLocalize.buf = (index < this.titleIds.Count ? this.titleIds[index] : this.titleIds[this.titleIds.Count - 1]);
-      this.textLocalize.buf = this.textIds[index];
-      this.currentPageLabel.text = string.Format(f.ay.esw(), this.currentIndex + 1);
+      this.titleLocalize.key = (index < this.titleIds.Count ? this.titleIds[index] : this.titleIds[this.titleIds.Count - 1]);
+      this.textLocalize.key = this.textIds[index];
+      this.currentPageLabel.text = string.Format(LanguageSupport.esw(), this.currentIndex + 1);
       // Gamepad focus is set to next only on the first page, so paging back keeps the current
       // focus.
       if (this.currentIndex == 0) {
          UICamera.selectedObject = this.nextButton;
       }
-      Utility.cim(this.previousButton, this.currentIndex > 0, true);
-      Utility.cim(this.pageButtonsRoot, this.textIds.Count > 1, true);
-      Utility.cim(this.pageCountLabel.gameObject, this.textIds.Count > 1, true);
-      Utility.cim(this.pageSeparatorLabel.gameObject, this.textIds.Count > 1, true);
-      Utility.cim(this.currentPageLabel.gameObject, this.textIds.Count > 1, true);
+      Utility.SetVisible(this.previousButton, this.currentIndex > 0, true);
+      Utility.SetVisible(this.pageButtonsRoot, this.textIds.Count > 1, true);
+      Utility.SetVisible(this.pageCountLabel.gameObject, this.textIds.Count > 1, true);
+      Utility.SetVisible(this.pageSeparatorLabel.gameObject, this.textIds.Count > 1, true);
+      Utility.SetVisible(this.currentPageLabel.gameObject, this.textIds.Count > 1, true);
       if (this.nextButtonSprite != null) {
          this.nextButtonSprite.spriteName = (this.currentIndex >= this.textIds.Count - 1 ? this.closeSpriteName : this.nextSpriteName);
       }
       this.textLocalize.Localize();
       this.titleLocalize.Localize();
       if (AssignGamepadButtonsScript.Instance != null) {
-         AssignGamepadButtonsScript.Instance.cux(true);
+         AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(true);
       }
    }
 }

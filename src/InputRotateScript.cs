@@ -31,7 +31,7 @@ public class InputRotateScript : MonoBehaviour
 	{
 		// Squared because it is compared with sqrMagnitude. A width of 0.1 gives 0.01.
 		inchingControllmentLimit = inchingControllmentWidth * inchingControllmentWidth;
-		Utility.CreateChildGameObject(slaveSlice, false, false);
+		Utility.SetVisible(slaveSlice, false, false);
 	}
 
 	void Update()
@@ -113,8 +113,8 @@ public class InputRotateScript : MonoBehaviour
 		Vector3 relativeInitialPosition = previousDirection - collidingObject.transform.position;
 		Vector3 relativePositionToBeRotated = direction - collidingObject.transform.position;
 
-		float angle0 = Utility.GetAngleFromDirection(relativeInitialPosition);
-		float angle1 = Utility.GetAngleFromDirection(relativePositionToBeRotated);
+		float angle0 = Utility.GetAngle(relativeInitialPosition);
+		float angle1 = Utility.GetAngle(relativePositionToBeRotated);
 
 		// Handles the wrap at 0/2pi so a small drag across it stays small. Example: 350 degrees to
 		// 10 degrees turns angle0 into -10, giving +20.

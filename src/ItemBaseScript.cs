@@ -35,7 +35,7 @@ public class ItemBaseScript : MonoBehaviour
 	    // Items with no time factors never count down and never deplete by themselves.
 	    if (templateTimeFactor.Length > 0)
 	    {
-	        _timeLeftSeconds -= GameStateScript.Instance.GetScaledDeltaTime();
+	        _timeLeftSeconds -= GameStateScript.Instance.DeltaTime();
 
 	        // Strictly below zero, so a zero lifetime still lasts one frame.
 	        if (_timeLeftSeconds < 0)

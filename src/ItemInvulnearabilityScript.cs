@@ -40,7 +40,7 @@ public class ItemInvulnearabilityScript : MonoBehaviour
         if (projectile != null)
         {
             // play a sound:
-            SoundManagerScript.PlayGlobal(gameObject, SoundManagerScript.SoundType.DeflectorShieldHit, 0);
+            SoundManagerScript.PlaySound(gameObject, SoundManagerScript.SoundType.DeflectorShieldHit, 0);
 
             if (_onDestroyAttachedObj)
             {

@@ -24,7 +24,7 @@ public class ItemMineLauncherScript : MonoBehaviour
         if (PlayerHomePlanetScript.Instance == null)
             return;
 
-        Vector3 middlePoint = (WeaponSystemScript.Instance.GetReferencedWeaponPoint());
+        Vector3 middlePoint = (WeaponSystemScript.Instance.GetPrimaryWeaponPosition());
         Vector3 toMiddle = middlePoint - PlayerHomePlanetScript.Instance.transform.position;
 
         // extraForward pushes the point outward in units of its distance from the planet, e.g. 0.5

@@ -28,15 +28,15 @@ public class ItemSystemScript : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
-		actualSpotForItem = Utility.CreateChildGameObject(spotForItem, Schema.entityContainerForGame, true).transform;
+		actualSpotForItem = Utility.FindChildByName(spotForItem, Schema.entityContainerForGame, true).transform;
 	}
 	
 	void Start()
 	{		
 		transform.position = PlayerHomePlanetScript.Instance.transform.position;
 		PlayerHomePlanetScript.Instance.Died += new PlayerHomePlanetScript.PlayerDied(PlayerDied);
-		xsd_ct_Equipment item1 = SaveData.Instance.GetEquipmentById(SaveData.Instance.app.ItemSlot_1);
-		xsd_ct_Equipment item2 = SaveData.Instance.GetEquipmentById(SaveData.Instance.app.ItemSlot_2);
+		xsd_ct_Equipment item1 = SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_1);
+		xsd_ct_Equipment item2 = SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_2);
 		equipmentSlots = new xsd_ct_Equipment[] {item1, item2};
 			
 		// Parallel to equipmentSlots by index. A null entry means an empty slot or an id with no
@@ -121,14 +121,14 @@ public class ItemSystemScript : MonoBehaviour
 			// Each table is indexed by the equipment's progress level for that stat. An empty
 			// table leaves the recorded value unset. Example: lifeTime {5, 8, 12} with progress 1
 			// gives 8.
-			if(actualItem.lifeTime.Length > 0) {
-				actualItem.recordedLifeTime = actualItem.lifeTime[monitoringProxy.GetProgressValue(item, Schema.progressIdLifeTime)];
+			if(actualItem.templateTimeFactor.Length > 0) {
+				actualItem.customTimeMultiplier = actualItem.templateTimeFactor[monitoringProxy.GetUpgradeLevel(item, Schema.progressIdLifeTime)];
 			}
-			if(actualItem.speedBonus.Length > 0) {
-				actualItem.recordedSpeedBonus = actualItem.speedBonus[monitoringProxy.GetProgressValue(item, Schema.progressIdEffectiveness)];
+			if(actualItem.templateHealthFactor.Length > 0) {
+				actualItem.customHealthMultiplier = actualItem.templateHealthFactor[monitoringProxy.GetUpgradeLevel(item, Schema.progressIdEffectiveness)];
 			}
-			if(actualItem.damageBonus.Length > 0) {
-				actualItem.recordedDamageBonus = actualItem.damageBonus[monitoringProxy.GetProgressValue(item, Schema.progressIdDamage)];
+			if(actualItem.templateCostFactor.Length > 0) {
+				actualItem.customCostMultiplier = actualItem.templateCostFactor[monitoringProxy.GetUpgradeLevel(item, Schema.progressIdDamage)];
 			}
 			actualItem.Depleted += new ItemBaseScript.ItemDepleted(ItemDepleted);
 			createdItems.Add(actualItem);

@@ -183,16 +183,13 @@ public class LevelScript : MonoBehaviour
     private void Start()
     {
         // Set the start time.
-        this.levelStartTime = GameStateScript.Instance.GetCurrentTime();
+        this.levelStartTime = GameStateScript.Instance.GameTime();
 
         // Register to the player's death notification.
         PlayerHomePlanetScript.Instance.Died += this.PlayerDied;
         // Both subscriptions dereference the home planet singleton, so it must already be assigned
         // when Start runs. The planet hears Ended for both a win and a loss.
         this.Ended += PlayerHomePlanetScript.Instance.LevelEnded;
-
-        // Reset the victory state.
-        GameStateScript.Instance.Victory = false;
 
         // Reset the level result.
         this.levelResult = Result.None;
@@ -214,9 +211,9 @@ public class LevelScript : MonoBehaviour
         foreach (var wave in waves)
         {
             // Disabled waves are neither launched nor counted.
-            if (wave.IsEnabled)
+            if (wave.enabled)
             {
-                if (wave.IsContinuousPattern)
+                if (wave.m_repeat)
                 {
                     // Continuous waves are launched at level start.
                     this.rawWaves.Add(wave);
@@ -231,7 +228,7 @@ public class LevelScript : MonoBehaviour
                     this.indices.Add(wave.AttackWaveIndex);
 
                     // Count the total number of enemies.
-                    foreach (var attack in wave.Attacks)
+                    foreach (var attack in wave.m_enemyAmounts)
                     {
                         // Each entry of Attacks adds to the enemy total. For example, waves with
                         // attacks {3, 2} and {4} give a total of 9.
@@ -291,11 +288,11 @@ public class LevelScript : MonoBehaviour
     private void Update()
     {
         // Check for showing help screen.
-        if (SaveData.Instance.Data.ShowInGameHelp)
+        if (SaveData.Instance.PlayerData.ShowInGameHelp)
         {
             // The flag is cleared and saved before the help is toggled, so the help opens once per
             // save data rather than every frame.
-            SaveData.Instance.Data.ShowInGameHelp = false;
+            SaveData.Instance.PlayerData.ShowInGameHelp = false;
             SaveData.Instance.Save();
             GameStateScript.Instance.ToggleHelp();
         }
@@ -310,7 +307,7 @@ public class LevelScript : MonoBehaviour
         }
 
         // Do nothing during the end animation.
-        if (GameStateScript.Instance.State == GameStateScript.GameState.EndAnimation)
+        if (GameStateScript.Instance.CurrentState == GameStateScript.GameState.EndAnimation)
         {
             return;
         }
@@ -354,7 +351,7 @@ public class LevelScript : MonoBehaviour
 
         // Round robin: one wave advances per frame. With 3 running waves, each advances every
         // third frame.
-        this.currentWaves[this.currentWaveSliceIndex].ContinueAttackingProcesses();
+        this.currentWaves[this.currentWaveSliceIndex].UpdateFormation();
         this.currentWaveSliceIndex++;
     }
 
@@ -368,7 +365,7 @@ public class LevelScript : MonoBehaviour
     {
         // Continuous waves restart as soon as they end and are never removed from the running
         // lists.
-        if (wave.IsContinuousPattern == true)
+        if (wave.m_repeat == true)
         {
             wave.StartWave();
             return;
@@ -398,7 +395,7 @@ public class LevelScript : MonoBehaviour
 
         // Only kills by the player count toward completion. Enemies removed any other way leave
         // the count unchanged.
-        if (source.wasDestroyedByPlayer == true)
+        if (source.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayer || source.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayerWeapons)
         {
             this.numberOfEnemiesDestroyed++;
         }
@@ -420,8 +417,8 @@ public class LevelScript : MonoBehaviour
 
             foreach (var damageTaker in this.damageTakers)
             {
-                actualHP += damageTaker.MaxHitPoints;
-                currentHP += damageTaker.CurrentHitPoints;
+                actualHP += damageTaker.maxHealth;
+                currentHP += damageTaker.damageReceived;
             }
 
             return 1f - currentHP / actualHP;
@@ -480,7 +477,7 @@ public class LevelScript : MonoBehaviour
 
         foreach (var wave in this.currentWaves)
         {
-            maxAlarmFactor = Mathf.Min(maxAlarmFactor, wave.CurrentAlarmFactor);
+            maxAlarmFactor = Mathf.Min(maxAlarmFactor, wave.m_formationSpeedFactor);
         }
 
         if (PlayerHomePlanetScript.Instance != null)
@@ -495,10 +492,10 @@ public class LevelScript : MonoBehaviour
     private void levelFinished()
     {
         // The game is no longer being played.
-        GameStateScript.Instance.IsPlaying = false;
+        GameStateScript.Instance.PauseGame = true;
 
         // Remind the end time.
-        this.levelEndTime = GameStateScript.Instance.GetCurrentTime();
+        this.levelEndTime = GameStateScript.Instance.GameTime();
         // LevelTime is measured on the GameStateScript clock, the same one used in Start.
         PlayerHomePlanetScript.Instance.LevelTime = this.levelEndTime - this.levelStartTime;
 
@@ -511,50 +508,50 @@ public class LevelScript : MonoBehaviour
             int creditsFromBase = (int)(this.achievementRequirement * factor);
 
             PlayerHomePlanetScript.Instance.creditsForPlanet = creditsFromBase;
-            PlayerHomePlanetScript.Instance.TotalCredits += creditsFromBase;
+            PlayerHomePlanetScript.Instance.CreditsEarned += creditsFromBase;
 
             int creditsFromShield = 0;
-            // A zero initial strength skips the bonus rather than dividing by zero. The 1f factor
-            // forces floating-point division. Example: a bonus of 200 with 30 of 40 strength gives
-            // 150.
-            if (PlayerHomePlanetScript.Instance.initialShieldStrength > 0)
+            // A level without a shield generator gives no shield bonus. The 1f factor forces
+            // floating-point arithmetic. Example: a bonus of 200 with the shield at 0.75 of its
+            // health gives 150.
+            if (PlayerShieldGeneratorScript.Instance != null)
             {
-                creditsFromShield = (int)(1f * this.bonusPerShield * PlayerHomePlanetScript.Instance.startingShieldStrength / PlayerHomePlanetScript.Instance.initialShieldStrength);
+                creditsFromShield = (int)(1f * this.bonusPerShield * PlayerShieldGeneratorScript.Instance.GetHealthFrac());
             }
 
             PlayerHomePlanetScript.Instance.creditsForShields = creditsFromShield;
-            PlayerHomePlanetScript.Instance.TotalCredits += creditsFromShield;
+            PlayerHomePlanetScript.Instance.CreditsEarned += creditsFromShield;
 
             int creditsFromRandomDamage = 0;
-            // Same rule as the shield bonus: a zero initial strength gives no bonus, and the
-            // result is truncated after a float division.
-            if (PlayerHomePlanetScript.Instance.initialPlanetStrength > 0)
+            // A zero maximum planet health gives no bonus rather than dividing by zero, and the
+            // result is truncated after a float division: 200 with 30 of 40 health left gives 150.
+            if (PlayerHomePlanetScript.Instance.mDamageTaker.maxHealth > 0)
             {
-                creditsFromRandomDamage = (int)(1f * this.bonusPerPlanet * PlayerHomePlanetScript.Instance.startingPlanetStrength / PlayerHomePlanetScript.Instance.initialPlanetStrength);
+                creditsFromRandomDamage = (int)(1f * this.bonusPerPlanet * PlayerHomePlanetScript.Instance.mDamageTaker.damageReceived / PlayerHomePlanetScript.Instance.mDamageTaker.maxHealth);
             }
 
             PlayerHomePlanetScript.Instance.creditsForPlanetStrength = creditsFromRandomDamage;
-            PlayerHomePlanetScript.Instance.TotalCredits += creditsFromRandomDamage;
+            PlayerHomePlanetScript.Instance.CreditsEarned += creditsFromRandomDamage;
 
             SaveData save = SaveData.Instance;
 
-            string worldKey = save.Data.SelectedWorld;
+            string worldKey = save.PlayerData.SelectedWorld;
             var world = save.GetWorld(worldKey);
             int levelIdx = world.SelectedLevel;
 
-            // Sets and gets the percentage completed for the given world and index.
-            PlayerHomePlanetScript.Instance.percentageDestroyed = GameData.Instance.SetValue(
+            // Stars the level's credits reach in the given world and level.
+            PlayerHomePlanetScript.Instance.starCount = GameData.Instance.GetLocalizedStarCount(
                 world.ReferencesTo,
                 levelIdx,
-                PlayerHomePlanetScript.Instance.TotalCredits);
+                PlayerHomePlanetScript.Instance.CreditsEarned);
 
             // Gives the money to the player.
-            SaveData.Instance.Data.Credits +=
-                PlayerHomePlanetScript.Instance.efficiencyCredits;
+            SaveData.Instance.PlayerData.Credits +=
+                PlayerHomePlanetScript.Instance.CreditsEarned;
 
-            // The rank is computed only after all three bonuses have been added to TotalCredits.
+            // The rank is computed only after all three bonuses have been added to CreditsEarned.
             PlayerHomePlanetScript.Instance.rank =
-                SaveData.Instance.GetRankFromCredits(PlayerHomePlanetScript.Instance.TotalCredits);
+                SaveData.Instance.GetRankFromCredits(PlayerHomePlanetScript.Instance.CreditsEarned);
 
             // Progress is recorded before the save so that the save includes it.
             SaveData.Instance.SaveUpdatedProgress();
@@ -562,10 +559,10 @@ public class LevelScript : MonoBehaviour
         }
         else if (this.levelResult == Result.Lost)
         {
-            // A loss also pays efficiencyCredits and saves, but gives no bonuses, no rank and no
+            // A loss also pays CreditsEarned and saves, but gives no bonuses, no rank and no
             // progress update.
-            SaveData.Instance.Data.Credits +=
-                PlayerHomePlanetScript.Instance.efficiencyCredits;
+            SaveData.Instance.PlayerData.Credits +=
+                PlayerHomePlanetScript.Instance.CreditsEarned;
             SaveData.Instance.Save();
         }
 

@@ -40,7 +40,7 @@ public class LevelSelectionScript : MonoBehaviour
 
 		if(!String.IsNullOrEmpty(leftWorld))
 		{
-			SaveData.Instance.SaveGame.SelectedWorld = leftWorld;
+			SaveData.Instance.PlayerData.SelectedWorld = leftWorld;
 		}
 
 		UpdateWorld();
@@ -52,7 +52,7 @@ public class LevelSelectionScript : MonoBehaviour
 
 		if(!String.IsNullOrEmpty(rightWorld))
 		{			
-			SaveData.Instance.SaveGame.SelectedWorld = rightWorld;
+			SaveData.Instance.PlayerData.SelectedWorld = rightWorld;
 		}
 
 		UpdateWorld();
@@ -135,7 +135,7 @@ public class LevelSelectionScript : MonoBehaviour
 		}
 
 		System.String selectedWorldRawName = Localization.Localize("studsWorldName"); 
-		String selectedWorld = SaveData.Instance.SaveGame.SelectedWorld;
+		String selectedWorld = SaveData.Instance.PlayerData.SelectedWorld;
 		// The localized heading goes on the first line and the raw selected world name on the
 		// second.
 		string texttoDisplay = selectedWorldRawName + "\n" + selectedWorld ;
@@ -152,8 +152,8 @@ public class LevelSelectionScript : MonoBehaviour
 	{
 		SaveData localSaveData = SaveData.Instance;
 
-		String selectedWorld = localSaveData.SaveGame.SelectedWorld;
-		xsd_ct_WorldInfo worldSave = localSaveData.GetSelectedWorldState(selectedWorld);
+		String selectedWorld = localSaveData.PlayerData.SelectedWorld;
+		xsd_ct_WorldInfo worldSave = localSaveData.GetWorld(selectedWorld);
 
 		if(worldSave == null)
 		{

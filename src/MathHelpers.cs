@@ -110,4 +110,15 @@ public class MathHelpers
 
         return d1 / d2;
 	}
+	/// <summary>
+	/// Offset of a slot in a tube formation seen end-on, a hollow ring in the XY plane: six slots
+	/// per ring, 60 degrees apart, the n-th ring n times distance out. For example, slot 7 sits at
+	/// 60 degrees on the second ring.
+	/// </summary>
+	public static Vector3 ComputeTubeOffset(float distance, int orderInFormation)
+	{
+		int ring = 1 + orderInFormation / 6;
+		float angle = (Mathf.PI / 3.0f) * (orderInFormation % 6);
+		return (ring * distance) * new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0);
+	}
 }

@@ -27,9 +27,9 @@ public class MenuSelectorScript : MonoBehaviour
 		Lumos.Event ("play");
 		// The flag is cleared and saved before loading, so the story opens automatically only on
 		// the first Play after it is set.
-		if(SaveData.Instance.SaveGame.ShowStory)
+		if(SaveData.Instance.PlayerData.ShowStory)
 		{
-			SaveData.Instance.SaveGame.ShowStory = false;
+			SaveData.Instance.PlayerData.ShowStory = false;
 			SaveData.Instance.Save();
 			Application.LoadLevel("StoryScene");
 		}

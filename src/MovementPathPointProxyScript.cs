@@ -14,9 +14,9 @@ public class MovementPathPointProxyScript : MonoBehaviour
 	
 	public Vector3 Target {
 		get{
-			// This multiplies scales and position component by component, giving a scaled position
-			// rather than a transformed one.
-			Vector3 targetPos = transform.localScale;
+			// Without a parent this is the position. With one it multiplies scales and position
+			// component by component, giving a scaled position rather than a transformed one.
+			Vector3 targetPos = transform.parent ? transform.localScale : transform.position;
 			if(transform.parent)
 			{
 				targetPos = new Vector3(targetPos.x*transform.parent.localScale.x*transform.position.x,				 

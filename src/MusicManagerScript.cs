@@ -94,7 +94,7 @@ public class MusicManagerScript : MonoBehaviour
             this.outro.volume = this.MasterVolume;
 
             // The clamped volume is written to the save data. Writing to disk is left to SaveData.
-            SaveData.Instance.Data.MusicVolume = this.logVolume;
+            SaveData.Instance.PlayerData.MusicVolume = this.logVolume;
         }
     }
 
@@ -311,7 +311,7 @@ public class MusicManagerScript : MonoBehaviour
         }
 
         // No music switch starts during the end animation.
-        if (GameStateScript.Instance != null && GameStateScript.Instance.State == GameStateScript.GameState.EndAnimation)
+        if (GameStateScript.Instance != null && GameStateScript.Instance.CurrentState == GameStateScript.GameState.EndAnimation)
         {
             return;
         }
@@ -377,7 +377,7 @@ public class MusicManagerScript : MonoBehaviour
         this.load = sources[0];
         this.outro = sources[1];
 
-        this.MasterVolume = SaveData.Instance.Data.MusicVolume;
+        this.MasterVolume = SaveData.Instance.PlayerData.MusicVolume;
     }
 
     /// <summary>
@@ -388,7 +388,7 @@ public class MusicManagerScript : MonoBehaviour
     /// <param name="isLooping">if set to <c>true</c> [is looping].</param>
     private void PlayClip(AudioClip clip, bool doCrossFade, bool isLooping)
     {
-        if (GameStateScript.Instance != null && GameStateScript.Instance.State == GameStateScript.GameState.EndAnimation)
+        if (GameStateScript.Instance != null && GameStateScript.Instance.CurrentState == GameStateScript.GameState.EndAnimation)
         {
             return;
         }
@@ -439,7 +439,7 @@ public class MusicManagerScript : MonoBehaviour
         // clip does at its end.
         while
         (
-            ((GameStateScript.Instance != null && GameStateScript.Instance.State == GameStateScript.GameState.EndAnimation) == false) &&
+            ((GameStateScript.Instance != null && GameStateScript.Instance.CurrentState == GameStateScript.GameState.EndAnimation) == false) &&
             (this.load.time < waitTime) &&
             (this.load.isPlaying == true)
         )
@@ -461,7 +461,7 @@ public class MusicManagerScript : MonoBehaviour
         float elapsedTime = 0.0f;
 
         // During the end animation, the fade is delayed by one poll step and then proceeds.
-        if (GameStateScript.Instance != null && GameStateScript.Instance.State == GameStateScript.GameState.EndAnimation)
+        if (GameStateScript.Instance != null && GameStateScript.Instance.CurrentState == GameStateScript.GameState.EndAnimation)
         {
             yield return new WaitForSeconds(crossfadeWaitTime / 100f);
         }

@@ -35,7 +35,7 @@ public class PauseMenuScript : MonoBehaviour
 		if (AssignGamepadButtonsScript.Instance != null) {
 				AssignGamepadButtonsScript.Instance.SetButtonsActiveStatus (true);
 		}
-		SoundManagerScript.Play(base.gameObject, SoundManagerScript.SoundType.FIRE_SIZE, 0);
+		SoundManagerScript.PlaySound(base.gameObject, SoundManagerScript.SoundType.FIRE_SIZE, 0);
 	}
 
 	public void OnMessageResume()
@@ -56,7 +56,7 @@ public class PauseMenuScript : MonoBehaviour
 	public void OnMessageRestart()
 	{
 		GameStateScript.Instance.Resume(0.2f);
-		Application.LoadLevel( SaveData.Instance.GetWorldPath() );
+		Application.LoadLevel( SaveData.Instance.GetSelectedSceneName() );
 	}
 
 	public void OnMessageBack()
@@ -90,7 +90,7 @@ public class PauseMenuScript : MonoBehaviour
 
 			// Controls is lower-cased before the check, so the marker must be lower case to match.
 			// A match hides the right-hand set.
-			GameObject[] active = SaveData.Instance.SaveGame.Controls.ToLowerInvariant().Contains(Utility.m_LeftHandControls) ? m_RightHandGamepadControls : m_LeftHandGamepadControls;
+			GameObject[] active = SaveData.Instance.PlayerData.Controls.ToLowerInvariant().Contains(Utility.m_LeftHandControls) ? m_RightHandGamepadControls : m_LeftHandGamepadControls;
 			foreach(GameObject gameObject in active)
 			{
 				Utility.SetActive(gameObject, false);
@@ -99,7 +99,7 @@ public class PauseMenuScript : MonoBehaviour
 			GameObject cubeControlsObject = Utility.FindChildGameObject("CubeControls");
 			if(cubeControlsObject != null)
 			{
-				Utility.SetActive(cubeControlsObject, SaveData.Instance.SaveGame.Controls.ToLowerInvariant().Contains(Utility.m_cubeControlCheck));
+				Utility.SetActive(cubeControlsObject, SaveData.Instance.PlayerData.Controls.ToLowerInvariant().Contains(Utility.m_cubeControlCheck));
 			}
 		}		
 	}

@@ -38,7 +38,7 @@ public class PlayerActionsScript : MonoBehaviour {
 		private ButtonReleased  ButtonReleasedDelegate;
 
 		public GUIButtonWrapper(string name, string _ActiveSprite, string _inactiveSprite) {
-			this.GUIButton = Utility.FindChildGameObject(name);
+			this.GUIButton = Utility.FindGameObject(name);
 			this.ActiveSprite = _ActiveSprite;
 			this.InactiveSprite = _inactiveSprite;
 			// Reads the collider straight away, so every button named in Awake must have one. A
@@ -141,17 +141,17 @@ public class PlayerActionsScript : MonoBehaviour {
 		// At start, always disable the gizmo GameObjects
 		// NOTE, this is because I was forced to enable them just to see their effect
 		// in the inspector
-		Utility.HideGameObjectAndComponents(uiCanvasForOuya, true, true);
+		Utility.SetVisible(uiCanvasForOuya, true, true);
 		
 		// Everything tagged TIMETRIALHUD shows and hides together as the HUD toggled by
 		// OnButtonHideOuya.
 		UnityEngine.GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("TIMETRIALHUD");
 		UIElements.AddRange(gameObjects);
 
-		OuyaPanesA.Add(Utility.FindChildGameObject("OuyaHUDQuadrantA"));
-		OuyaPanesA.Add(Utility.FindChildGameObject("OuyaHUDQuadrantB"));
-		OuyaPanesB.Add(Utility.FindChildGameObject("OuyaHUDQuadrantC"));
-		OuyaPanesB.Add(Utility.FindChildGameObject("OuyaHUDQuadrantD"));
+		OuyaPanesA.Add(Utility.FindGameObject("OuyaHUDQuadrantA"));
+		OuyaPanesA.Add(Utility.FindGameObject("OuyaHUDQuadrantB"));
+		OuyaPanesB.Add(Utility.FindGameObject("OuyaHUDQuadrantC"));
+		OuyaPanesB.Add(Utility.FindGameObject("OuyaHUDQuadrantD"));
 
 		// Hide the OUYA panes for both if not using OUYA
 		if (OuyaInputWrapper.UseGamepad) {
@@ -167,17 +167,17 @@ public class PlayerActionsScript : MonoBehaviour {
 			HideHUD	= false;
 			// Both checks lower-case the Controls setting, so the substrings "ouya" and "ifms"
 			// match in any case.
-			bool isOuya = (SaveData.Instance.SaveDataCache.Controls.ToLowerInvariant().Contains("ouya"));
+			bool isOuya = (SaveData.Instance.PlayerData.Controls.ToLowerInvariant().Contains("ouya"));
 			bool haveOuyaRay = !isOuya;
-			HaveGestures = SaveData.Instance.SaveDataCache.Controls.ToLowerInvariant().Contains("ifms");
+			HaveGestures = SaveData.Instance.PlayerData.Controls.ToLowerInvariant().Contains("ifms");
 			// Weapon5 and Weapon6 are shown when gestures are off, and the boost button only when
 			// gestures are on.
 			EnableDisableOuyaPanes(isOuya, haveOuyaRay, !HaveGestures, HaveGestures);
-			GameObject viewOuyaUI = Utility.FindChildGameObject(uiCanvasForOuya, "VIEW_OUYA_UI", true);
+			GameObject viewOuyaUI = Utility.FindChildByName(uiCanvasForOuya, "VIEW_OUYA_UI", true);
 			if (viewOuyaUI != null) {
-				Utility.HideGameObjectAndComponents(viewOuyaUI, false, true);
+				Utility.SetVisible(viewOuyaUI, false, true);
 			}
-			Utility.HideGameObjectAndComponents(uiCanvasForDesktop, false, true);
+			Utility.SetVisible(uiCanvasForDesktop, false, true);
 		}
 
 		EnableDisableUIElements(HideHUD);
@@ -209,11 +209,11 @@ public class PlayerActionsScript : MonoBehaviour {
 		mItemLabels = new UILabel[2];
 		// The labels are only grabbed for two items, so UpdateGUIDataForItems goes out of range if
 		// CurrentItems ever has more than two entries.
-		mItemLabels[0] = Utility.FindChildGameObject(uiCanvasForOuya, "Item1Count", false).GetComponent<UILabel>();
-		mItemLabels[1] = Utility.FindChildGameObject(uiCanvasForOuya, "Item2Count", false).GetComponent<UILabel>();
+		mItemLabels[0] = Utility.FindChildByName(uiCanvasForOuya, "Item1Count", false).GetComponent<UILabel>();
+		mItemLabels[1] = Utility.FindChildByName(uiCanvasForOuya, "Item2Count", false).GetComponent<UILabel>();
 
 		// Grab children of ui canvas for future use
-		Utility.FindChildGameObjects(uiCanvasForOuya.transform, ref UIComponents);
+		Utility.CollectWidgets(uiCanvasForOuya.transform, ref UIComponents);
 
 		playerInput = GetComponent<PlayerInputScript>(); 
 		
@@ -225,7 +225,7 @@ public class PlayerActionsScript : MonoBehaviour {
 		
 		//If we have a time trial for this planet
 		//show the timer
-		Utility.HideGameObjectAndComponents(TimeTrialTimer.gameObject, haveTimeTrial, true);
+		Utility.SetVisible(TimeTrialTimer.gameObject, haveTimeTrial, true);
 	}
 
 	public void EnergyChanged(float energyNormalized) {
@@ -245,14 +245,14 @@ public class PlayerActionsScript : MonoBehaviour {
 	}
 
 	private void Update() {
-		if (GameStateScript.Instance.RunState != GameStateScript.GameRunState.GamePlay) {
+		if (GameStateScript.Instance.CurrentState != GameStateScript.GameState.Regular) {
 			return;
 		}
-		if (LevelScript.Instance.LevelEndState != LevelScript.Result.InProgress) {
+		if (LevelScript.Instance.levelResult != LevelScript.Result.None) {
 			return;
 		}
 	
-		if (HaveGestures && PlayerHomePlanetScript.Instance != null && !GameStateScript.Instance.GamePaused) {
+		if (HaveGestures && PlayerHomePlanetScript.Instance != null && !GameStateScript.Instance.PauseGame) {
 			// Check the cameras left/right
 			float turn = 0f;
 			// Holding both directions gives zero turn. Holding one gives ±0.25 each frame.
@@ -264,13 +264,13 @@ public class PlayerActionsScript : MonoBehaviour {
 				turn -= 0.25f;
 			}
 			
-			GamePlayCamera.Instance.rotateRight(turn);
+			GamePlayCamera.Instance.SetRotationSpeed(turn);
 		}
 
 		if (haveTimeTrial) {
 			// Shows the seconds since the level started to one decimal place. For example, 12.34
 			// shows as "12.3".
-			TimeTrialTimer.text = string.Format("{0:F1}", GameStateScript.Instance.TimePassed - LevelScript.Instance.StartTime);
+			TimeTrialTimer.text = string.Format("{0:F1}", GameStateScript.Instance.GameTime() - LevelScript.Instance.LevelStartTime);
 		}
 	}
 
@@ -286,20 +286,20 @@ public class PlayerActionsScript : MonoBehaviour {
 	/// </summary>
 	public void OnMessageFire () {
 		// Check if we're pausing
-		if (GameStateScript.Instance.GamePaused) {
-			GameStateScript.Instance.FireButtonPressed = false;
+		if (GameStateScript.Instance.PauseGame) {
+			GameStateScript.Instance.PauseWeaponSystem = false;
 			return;
 		}
-		GameStateScript.Instance.FireButtonPressed = true;
+		GameStateScript.Instance.PauseWeaponSystem = true;
 	}
 
 	public void OnMessageFireRelease() {
 		// Check if we're pausing
-		if (GameStateScript.Instance.GamePaused) {
-			GameStateScript.Instance.FireButtonPressed = false;
+		if (GameStateScript.Instance.PauseGame) {
+			GameStateScript.Instance.PauseWeaponSystem = false;
 			return;
 		}
-		GameStateScript.Instance.FireButtonPressed = false;
+		GameStateScript.Instance.PauseWeaponSystem = false;
 	}
 	
 	/// <summary>
@@ -307,50 +307,50 @@ public class PlayerActionsScript : MonoBehaviour {
 	/// WeaponPrimarySlot_1, and so on.
 	/// </summary>
 	public void OnMessageWeapon1 () {
-		if (GameStateScript.Instance.GamePaused) {
+		if (GameStateScript.Instance.PauseGame) {
 			return;
 		}
 		
-		WeaponSystemScript.Instance.SelectRoulette(0);
-		SaveData.Instance.SaveDataCache.WeaponPrimarySelected = SaveData.Instance.SaveDataCache.WeaponPrimarySlot_1;
+		WeaponSystemScript.Instance.SetActivePrimaryWeapon(0);
+		SaveData.Instance.PlayerData.WeaponPrimarySelected = SaveData.Instance.PlayerData.WeaponPrimarySlot_1;
 		UpdateGUIDataForWeapons();
 	}
 	
 	public void OnMessageWeapon2 () {
-		if (GameStateScript.Instance.GamePaused) {
+		if (GameStateScript.Instance.PauseGame) {
 			return;
 		}
 		
-		WeaponSystemScript.Instance.SelectRoulette(1);
-		SaveData.Instance.SaveDataCache.WeaponPrimarySelected = SaveData.Instance.SaveDataCache.WeaponPrimarySlot_2;
+		WeaponSystemScript.Instance.SetActivePrimaryWeapon(1);
+		SaveData.Instance.PlayerData.WeaponPrimarySelected = SaveData.Instance.PlayerData.WeaponPrimarySlot_2;
 		UpdateGUIDataForWeapons();
 	}
 	
 	public void OnMessageWeapon3 () {
-		if (GameStateScript.Instance.GamePaused) {
+		if (GameStateScript.Instance.PauseGame) {
 			return;
 		}
 		
-		WeaponSystemScript.Instance.SelectRoulette(2);
-		SaveData.Instance.SaveDataCache.WeaponPrimarySelected = SaveData.Instance.SaveDataCache.WeaponPrimarySlot_3;
+		WeaponSystemScript.Instance.SetActivePrimaryWeapon(2);
+		SaveData.Instance.PlayerData.WeaponPrimarySelected = SaveData.Instance.PlayerData.WeaponPrimarySlot_3;
 		UpdateGUIDataForWeapons();
 	}
 	
 	public void OnMessageItem1() {
-		if (GameStateScript.Instance.GamePaused) {
+		if (GameStateScript.Instance.PauseGame) {
 			return;
 		}
 
-		ItemSystemScript.Instance.PerformItem(0);
+		ItemSystemScript.Instance.ActivateItem(0);
 		UpdateGUIDataForItems();
 	}
 
 	public void OnMessageItem2() {
-		if (GameStateScript.Instance.GamePaused) {
+		if (GameStateScript.Instance.PauseGame) {
 			return;
 		}
 
-		ItemSystemScript.Instance.PerformItem(1);
+		ItemSystemScript.Instance.ActivateItem(1);
 		UpdateGUIDataForItems();
 	}
 
@@ -364,24 +364,24 @@ public class PlayerActionsScript : MonoBehaviour {
 		waveText.transform.localPosition = new Vector3(20.0f, tempPosition.y, tempPosition.z);
 
 		WavesGui.GetComponent<UILabel>().pivot = UIWidget.Pivot.Right;
-		WavesGui.buf = "UI_WAVES";
+		WavesGui.key = "UI_WAVES";
 		WavesGui.Localize();
 		// WaveId starts at zero, so it is shown plus one and padded to three digits. Wave id 4
 		// shows as "005".
-		WavesGuiCount.text = string.Format("{0:000}", sender.WaveId + 1);
+		WavesGuiCount.text = string.Format("{0:000}", sender.AttackWaveIndex + 1);
 	}
 
 	// Used to rotate the camera when playing in portrait mode
 	// Left/Right/Release messages can be sent from either gamecamera/attackwavescript/planetscript WHEN player "lands" on a planet
 	public void OnMessageTurnLeft () {
-		if (GameStateScript.Instance.GamePaused) {
+		if (GameStateScript.Instance.PauseGame) {
 			return;
 		}
 		left = true;
 	}
 	
 	public void OnMessageTurnRight () {
-		if (GameStateScript.Instance.GamePaused) {
+		if (GameStateScript.Instance.PauseGame) {
 			return;
 		}
 		right = true;
@@ -403,10 +403,10 @@ public class PlayerActionsScript : MonoBehaviour {
 	
 	private void UpdateGUIDataForItems() {
 		// Go through the items and determine if we only have 1 1 1 or 0
-		for (int i = 0; i < ItemSystemScript.Instance.CurrentItems.Length; i++) {
-			xsd_ct_Equipment tmpUsed = ItemSystemScript.Instance.CurrentItems[i];
+		for (int i = 0; i < ItemSystemScript.Instance.equipmentSlots.Length; i++) {
+			xsd_ct_Equipment tmpUsed = ItemSystemScript.Instance.equipmentSlots[i];
 			bool active = (tmpUsed != null);
-			Utility.HideGameObjectAndComponents(mItemLabels[i].gameObject, active, true);
+			Utility.SetVisible(mItemLabels[i].gameObject, active, true);
 			if (active) {
 				mItemLabels[i].text = string.Format("{0:000}", tmpUsed.Number);
 			}
@@ -429,20 +429,20 @@ public class PlayerActionsScript : MonoBehaviour {
 		GameObject weapon6Button = GameObject.Find("OUYA_UI_Weapon6");
 		GameObject boostButton = GameObject.Find("OUYA_UI_Boost");
 		
-		Utility.HideGameObjectAndComponents(weapon5Button, ToggleATimerAndWatCounter, true);
-		Utility.HideGameObjectAndComponents(weapon6Button, ToggleATimerAndWatCounter, true);
-		Utility.HideGameObjectAndComponents(boostButton, VisibleB, true);
+		Utility.SetVisible(weapon5Button, ToggleATimerAndWatCounter, true);
+		Utility.SetVisible(weapon6Button, ToggleATimerAndWatCounter, true);
+		Utility.SetVisible(boostButton, VisibleB, true);
 	}
 	
 	public void UpdateGUIDataForWeapons() {
 		// Only the three weapon buttons are highlighted. Exactly one of them is active, the one
-		// matching SelectedWeaponRouletteSlot.
+		// matching GetDefaultWeaponIndex().
 		for (int i=0; i < 3; i++) {
-			FloatingGUIButtons[i].SetActiveState(i == WeaponSystemScript.Instance.SelectedWeaponRouletteSlot);
+			FloatingGUIButtons[i].SetActiveState(i == WeaponSystemScript.Instance.GetDefaultWeaponIndex());
 		}
 
 		// Button 5 always keeps its backdrop and collider, even with no icon.
-		UpdateWeaponGUIForIndex(SaveData.Instance.GetWeaponAssigned(SaveData.Instance.SaveDataCache.WeaponPrimarySelected), 5, true);
+		UpdateWeaponGUIForIndex(SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySelected), 5, true);
 	}
 	
 	private void UpdateGUIDataForBoosting() {
@@ -456,25 +456,25 @@ public class PlayerActionsScript : MonoBehaviour {
 		// Filled weapon slots are packed to the front, so an empty slot 1 moves slot 2 onto button
 		// 0. Any buttons left over are blanked.
 		int slotId = 0;
-		if (!string.IsNullOrEmpty(SaveData.Instance.SaveDataCache.WeaponPrimarySlot_1)) {
-			UpdateWeaponGUIForIndex(SaveData.Instance.GetWeaponAssigned(SaveData.Instance.SaveDataCache.WeaponPrimarySlot_1), slotId++, false);
+		if (!string.IsNullOrEmpty(SaveData.Instance.PlayerData.WeaponPrimarySlot_1)) {
+			UpdateWeaponGUIForIndex(SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_1), slotId++, false);
 		}
 
-		if (!string.IsNullOrEmpty(SaveData.Instance.SaveDataCache.WeaponPrimarySlot_2)) {
-			UpdateWeaponGUIForIndex(SaveData.Instance.GetWeaponAssigned(SaveData.Instance.SaveDataCache.WeaponPrimarySlot_2), slotId++, false);
+		if (!string.IsNullOrEmpty(SaveData.Instance.PlayerData.WeaponPrimarySlot_2)) {
+			UpdateWeaponGUIForIndex(SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_2), slotId++, false);
 		}
 
-		if (!string.IsNullOrEmpty(SaveData.Instance.SaveDataCache.WeaponPrimarySlot_3)) {
-			UpdateWeaponGUIForIndex(SaveData.Instance.GetWeaponAssigned(SaveData.Instance.SaveDataCache.WeaponPrimarySlot_3), slotId++, false);
+		if (!string.IsNullOrEmpty(SaveData.Instance.PlayerData.WeaponPrimarySlot_3)) {
+			UpdateWeaponGUIForIndex(SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_3), slotId++, false);
 		}
 
 		while (slotId < 3) {
 			UpdateWeaponGUIForIndex(null, slotId++, false);
 		}
 
-		UpdateWeaponGUIForIndex(SaveData.Instance.GetItemAssigned(SaveData.Instance.SaveDataCache.ItemSlot_1), 3, false);
-		UpdateWeaponGUIForIndex(SaveData.Instance.GetItemAssigned(SaveData.Instance.SaveDataCache.ItemSlot_2), 4, false);
-		UpdateWeaponGUIForIndex(SaveData.Instance.GetWeaponAssigned(SaveData.Instance.SaveDataCache.WeaponPrimarySelected), 5, true);
+		UpdateWeaponGUIForIndex(SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_1), 3, false);
+		UpdateWeaponGUIForIndex(SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_2), 4, false);
+		UpdateWeaponGUIForIndex(SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySelected), 5, true);
 	}
 	
 	/// <summary>
@@ -513,7 +513,7 @@ public class PlayerActionsScript : MonoBehaviour {
 	// toggle Ouya UI
 	private void EnableDisableUIElements(bool newState) {
 		foreach (GameObject element in UIElements) {
-			Utility.HideGameObjectAndComponents(element, newState, true);
+			Utility.SetVisible(element, newState, true);
 		}
 	}
 }

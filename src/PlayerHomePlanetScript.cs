@@ -31,6 +31,27 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 	private float sortingDistance;
 	private bool isDetectable = false;
 
+	// The level's results, filled in by LevelScript when the level ends.
+	[HideInInspector]
+	public float LevelTime;
+	[HideInInspector]
+	public int creditsForPlanet;
+	[HideInInspector]
+	public int creditsForShields;
+	[HideInInspector]
+	public int creditsForPlanetStrength;
+	[HideInInspector]
+	public int starCount;
+	[HideInInspector]
+	public int rank;
+	// Scales the base credits a won level pays.
+	public Deployment deployment = new Deployment();
+
+	[System.Serializable]
+	public class Deployment {
+		public float credits = 1f;
+	}
+
     private bool AlarmLoopActive;
     private float AlarmCurrentInterval;
     private float AlarmDisableTime;
@@ -142,6 +163,9 @@ public class PlayerHomePlanetScript : MonoBehaviour {
         get {
             return this.creditsEarned;
         }
+        set {
+            this.creditsEarned = value;
+        }
     }
 
     [HideInInspector]
@@ -194,7 +218,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 
         // The alarm source is created silent and stopped here. Update replays it at the interval
         // set by SetAlarmFactor.
-        alarmTimer = SoundManagerScript.CreatePlaySoundSilent(this.gameObject, this.AlarmAudio, false, false, 1f, 0f);
+        alarmTimer = SoundManagerScript.PlaySound(this.gameObject, this.AlarmAudio, false, false, 1f, 0f);
         alarmTimer.Stop();
 
         this.UpdateScoreAndCreditsToUI();
@@ -202,12 +226,12 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 	
 	void Update () {
 		// Stop update when paused
-		if (GameStateScript.Instance.RunState != GameStateScript.GameRunState.GamePlay) {
+		if (GameStateScript.Instance.CurrentState != GameStateScript.GameState.Regular) {
 			return;
 		}
 		
 		if (this.AlarmLoopActive && alarmTimer != null) {
-			float time = GameStateScript.Instance.TimePassed;
+			float time = GameStateScript.Instance.GameTime();
 			// While the clip is playing, the end time keeps moving forward, so the interval is
 			// measured from when the clip stops and not from when it started.
 			if (alarmTimer.isPlaying) {
@@ -217,8 +241,8 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 			}
 		}
 		// Spins the planet at 15 degrees per game-second.
-		transform.Rotate(Vector3.up * 15 * GameStateScript.Instance.ElapsedSeconds);
-		uiController.EnergyChanged(mDamageTaker.EnergyNormalized);
+		transform.Rotate(Vector3.up * 15 * GameStateScript.Instance.DeltaTime());
+		uiController.EnergyChanged(mDamageTaker.CurrentHealthPercentage);
 	}
 
     public void SetAlarmFactor(float urgency) {
@@ -238,20 +262,20 @@ public class PlayerHomePlanetScript : MonoBehaviour {
     }
 
     public void DamageTakerDied(DamageTakerScript source) {
-        if (GameStateScript.Instance.RunState == GameStateScript.GameRunState.GamePlay) {
-            if (LevelScript.Instance.LevelEndState == LevelScript.Result.InProgress) {
-                if (source.DamageTypeTaken == DamageTakerScript.DamageType.Energy || source.DamageTypeTaken == DamageTakerScript.DamageType.Instant) {
-                    // The Died flag makes each source pay out only once, even if it reports death
-                    // more than once.
-                    if (source.Died) {
+        if (GameStateScript.Instance.CurrentState == GameStateScript.GameState.Regular) {
+            if (LevelScript.Instance.levelResult == LevelScript.Result.None) {
+                if (source.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayerWeapons || source.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayer) {
+                    // The isBeingDeleted flag makes each source pay out only once, even if it
+                    // reports death more than once.
+                    if (source.isBeingDeleted) {
                         return;
                     }
 
-                    source.Died = true;
+                    source.isBeingDeleted = true;
 
                     string notification = string.Empty;
                     this.kills += source.Kills;
-                    // RestorePercent ignores negative bonuses and caps energy at 1.0.
+                    // RestorePercent ignores negative bonuses and caps energy at full health.
                     Instance.RestorePercent(source.EnergyBonus);
                     this.creditsEarned += source.Credits;
                     this.UpdateScoreAndCreditsToUI();
@@ -273,9 +297,9 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 
                         UpdateGUIToWorldPositionScript scorer = scoreEntry.GetComponent<UpdateGUIToWorldPositionScript>();
                         if (scorer) {
-                            scorer.SourcePosition = source.transform.position;
-                            scorer.SourceCamera = CameraToAlign;
-                            scorer.DestinationCamera = CameraToAlignActive;
+                            scorer.WorldPosition = source.transform.position;
+                            scorer.WorldCamera = CameraToAlign;
+                            scorer.GUICamera = CameraToAlignActive;
                         }
                     }
 
@@ -290,7 +314,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
     }
 
     public void LevelEnded(LevelScript level) {
-        if (level.LevelEndState == LevelScript.Result.Success && this.mDamageTaker != null) {
+        if (level.levelResult == LevelScript.Result.Won && this.mDamageTaker != null) {
             this.mDamageTaker.RestoreRateWithEnemiesPresent = false;
         }
     }
@@ -299,7 +323,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 		ScoreText.text = string.Format("{0:000}", kills);
         // The credits shown are the saved credits plus this level's earnings. The saved value
         // itself is not changed here.
-        CreditsText.text = string.Format("{0:000}", SaveData.Instance.SaveDataCache.Credits + creditsEarned);
+        CreditsText.text = string.Format("{0:000}", SaveData.Instance.PlayerData.Credits + creditsEarned);
 	}
 
     void OnCollisionEnter (Collision hit) {
@@ -316,10 +340,10 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 			// The planet takes the object's Damage as impact damage. The object is then given one
 			// more than its remaining energy, so one hit always destroys it.
 			if (this.mDamageTaker != null) {
-				this.mDamageTaker.TakeDamage(mDamageTaker.Damage, DamageTakerScript.DamageType.Impact, hit.transform.position);
+				this.mDamageTaker.DoDamage(mDamageTaker.Damage, DamageTakerScript.DamageType.DestroyedByEnemy, hit.transform.position);
 			}
 
-			mDamageTaker.TakeDamage(mDamageTaker.Energy + 1.0f, DamageTakerScript.DamageType.Planet, hit.transform.position);
+			mDamageTaker.DoDamage(mDamageTaker.damageReceived + 1.0f, DamageTakerScript.DamageType.DespawnedByWorld, hit.transform.position);
 		}
 	}
 	
@@ -334,9 +358,8 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 
     public bool PlanetIsAlive() {
         if (this.mDamageTaker != null) {
-            // Returns true when energy is at or below zero, and also when there is no damage
-            // taker.
-            return this.mDamageTaker.Energy <= 0.0f;
+            // Returns true while energy is above zero, and also when there is no damage taker.
+            return this.mDamageTaker.damageReceived > 0.0f;
         }
 
         return true;
@@ -345,7 +368,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
     public void RestorePlanetEnergy(float amount = 1.1f) {
         // The restore amount is a multiple of the current energy. The default of 1.1 adds 110% of
         // what is left, so zero energy restores nothing.
-        this.mDamageTaker.TakeDamage(amount * this.mDamageTaker.Energy, DamageTakerScript.DamageType.Restore, Vector3.zero);
+        this.mDamageTaker.DoDamage(-amount * this.mDamageTaker.damageReceived, DamageTakerScript.DamageType.None, Vector3.zero);
     }
 
     public void RestorePercent(float amount) {
@@ -354,8 +377,8 @@ public class PlayerHomePlanetScript : MonoBehaviour {
         }
         
         if (this.mDamageTaker != null) {
-			this.mDamageTaker.Energy += amount;
-			this.mDamageTaker.Energy = Mathf.Min(1.0f, this.mDamageTaker.Energy);
+			this.mDamageTaker.damageReceived += amount * this.mDamageTaker.maxHealth;
+			this.mDamageTaker.damageReceived = Mathf.Min(this.mDamageTaker.maxHealth, this.mDamageTaker.damageReceived);
 		}
 	}
 
@@ -365,7 +388,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 		}
 
 		if (EnergyStatusEffector) {
-			Utility.HideGameObjectAndComponents(EnergyStatusEffector.gameObject, false, false);
+			Utility.SetVisible(EnergyStatusEffector.gameObject, false, false);
 		}
 
         if (this.OnPlayerDied != null) {

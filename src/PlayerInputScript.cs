@@ -187,7 +187,7 @@ public class PlayerInputScript : MonoBehaviour
 		{
 			foreach (GameObject uiObject in UIRelated)
 			{
-				GameObject foundChild = Utility.FindChildRecursive(uiObject, entry.Value, false);
+				GameObject foundChild = Utility.FindChildByName(uiObject, entry.Value, false);
 				if (foundChild == null) continue;
 
 				bool keyFound = false;
@@ -218,16 +218,16 @@ public class PlayerInputScript : MonoBehaviour
     void Update()
     {
 		float RotateDelta = 0.0f;
-		int prevWeaponID = WeaponSystemScript.Instance.GetWeaponID();
+		int prevWeaponID = WeaponSystemScript.Instance.GetDefaultWeaponIndex();
 		int nextWeaponID = prevWeaponID;
-		if ( GameStateScript.Instance.m_bPauseGame )
+		if ( GameStateScript.Instance.PauseGame )
 		{
 			// Passing 0 while paused keeps the camera still.
-			GamePlayCamera.Instance.RotateAround ( 0.0f ) ;
+			GamePlayCamera.Instance.SetRotationSpeed ( 0.0f ) ;
 		}
 		else
 		{
-			if ( !InputRotateScript.isTouching )
+			if ( !InputRotateScript.successfulTouch )
 			{
 				if ( IsGamepadAxisDown ( RightStickX, false ) || IsGamepadAxisUp ( RightStickX, false ) )
 				{
@@ -245,7 +245,7 @@ public class PlayerInputScript : MonoBehaviour
 					RotateDelta = -sign * 0.5f * Mathf.Pow ( 10.0f, fabs ) / 10.0f ;
 				}
 
-				GamePlayCamera.Instance.RotateAround ( RotateDelta ) ;
+				GamePlayCamera.Instance.SetRotationSpeed ( RotateDelta ) ;
 			}
 
 			if ( IsGamepadAxisDown ( ChangeWeaponAxisName, true ) )
@@ -260,16 +260,16 @@ public class PlayerInputScript : MonoBehaviour
 
 			if ( nextWeaponID != prevWeaponID )
 			{
-				SoundManagerScript.PlaySoundEffect ( gameObject, SoundManagerScript.SoundType.MenuPop ) ;
+				SoundManagerScript.PlaySound ( gameObject, SoundManagerScript.SoundType.MenuPop ) ;
 			}
 
-			// SetWeaponID may reject or clamp the new id, so the id is read back before deciding
+			// SetActivePrimaryWeapon may reject the new id, so the id is read back before deciding
 			// whether to enable the weapon.
-			WeaponSystemScript.Instance.SetWeaponID ( nextWeaponID ) ;
-			int weaponID = WeaponSystemScript.Instance.GetWeaponID();
+			WeaponSystemScript.Instance.SetActivePrimaryWeapon ( nextWeaponID ) ;
+			int weaponID = WeaponSystemScript.Instance.GetDefaultWeaponIndex();
 			if ( weaponID != prevWeaponID )
 			{
-				playerActions.EnableWeapon ( ) ;
+				playerActions.UpdateGUIDataForWeapons ( ) ;
 			}
 		}
 
@@ -290,7 +290,7 @@ public class PlayerInputScript : MonoBehaviour
 				leftStickY *= LeftStickMoveLowerMax ;
 				Vector2 leftStickPos = new Vector2 ( leftStickX, leftStickY ) ;
 				leftStickPos.Normalize ( ) ;
-				RadarControlScript.Instance.SetLeftStickPos ( leftStickPos.x, leftStickPos.y ) ;
+				RadarControlScript.Instance.TriggerDeployment ( leftStickPos.x, leftStickPos.y ) ;
 			}
 			else
 			{

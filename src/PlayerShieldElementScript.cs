@@ -77,12 +77,12 @@ public class PlayerShieldElementScript : MonoBehaviour
 			return false;
 		}
 		
-		SoundManagerScript.PlaySoundEffect(gameObject, SoundManagerScript.SoundType.InterceptAlert);
+		SoundManagerScript.PlaySound(gameObject, SoundManagerScript.SoundType.InterceptAlert);
 		// Touching an enemy starts the full recharge, while a destroyed projectile starts only
 		// half.
 		shield.ActivateHitState(false);
 		// give the object shield damage
-		taker.TakeDamage(shield.BarrierDamage, DamageTakerScript.DamageType.Shield, pos);
+		taker.DoDamage(shield.BarrierDamage, DamageTakerScript.DamageType.DestroyedByPlayer, pos);
 		return true;
 	}
 	
@@ -93,7 +93,7 @@ public class PlayerShieldElementScript : MonoBehaviour
 			return false;
 		}
 		
-		SoundManagerScript.PlaySoundEffect(gameObject, SoundManagerScript.SoundType.InterceptAlert);
+		SoundManagerScript.PlaySound(gameObject, SoundManagerScript.SoundType.InterceptAlert);
 		
 		if (HitShield)
 		{

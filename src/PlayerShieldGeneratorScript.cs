@@ -41,7 +41,7 @@ public class PlayerShieldGeneratorScript : MonoBehaviour
 		// even when no shield is equipped.
 		PlayerHomePlanetScript.Instance.Died += PlayerDied;
 		
-		xsd_ct_Equipment currentShield = SaveData.Instance.GetEquipment(SaveData.Instance.CurrentProfile.ShieldSlot);
+		xsd_ct_Equipment currentShield = SaveData.Instance.FindShieldSlot(SaveData.Instance.PlayerData.ShieldSlot);
 		if (currentShield == null)
 		{
 			return ;
@@ -51,8 +51,8 @@ public class PlayerShieldGeneratorScript : MonoBehaviour
 		if (shieldProto == null) return ;
 		
 		Vector3 PlanetDefPos = PlayerHomePlanetScript.Instance.transform.position;
-		float radarStering = RadarControlScript.Instance.GetSteeringAngle();
-		// The radar steering angle is used both as the shield's maximum distance and as an x
+		float radarStering = RadarControlScript.Instance.GetRadarRadius();
+		// The radar radius is used both as the shield's maximum distance and as an x
 		// offset from the planet.
 		AssignShield(shieldProto, currentShield, radarStering,	new Vector3(PlanetDefPos.x - radarStering, PlanetDefPos.y, PlanetDefPos.z));
 	}
@@ -118,7 +118,7 @@ public class PlayerShieldGeneratorScript : MonoBehaviour
 		if (shield.BarrierScales.Length > 0)
 		{
 			// Get the shield max health value:
-			int index = currentGameData.GetCurrentIndexForStatId(equip, p31.Constant.STAT_SHIELDMAXHEALTH);
+			int index = currentGameData.GetUpgradeLevel(equip, p31.Constant.STAT_SHIELDMAXHEALTH);
 			
 			// Clamp to index range for the passed in unique:
 			index = Mathf.Min(index, shield.BarrierScales.Length - 1);
@@ -131,7 +131,7 @@ public class PlayerShieldGeneratorScript : MonoBehaviour
 		if (shield.TransitionSpeedChanges.Length > 0)
 		{
 			// Get the index for the shield speed values:
-			int index = currentGameData.GetCurrentIndexForStatId(equip, p31.Constant.STAT_SHIELDDAMAGE);
+			int index = currentGameData.GetUpgradeLevel(equip, p31.Constant.STAT_SHIELDDAMAGE);
 			
 			// Clamp to index range for the passed in unique:
 			index = Mathf.Min(index, shield.TransitionSpeedChanges.Length - 1);
@@ -147,7 +147,7 @@ public class PlayerShieldGeneratorScript : MonoBehaviour
 		if (shield.ShieldItemCounts.Length > 0)
 		{
 			// Get the index for the shield item count:
-			int index = currentGameData.GetCurrentIndexForStatId(equip, p31.Constant.STAT_SHIELDDELAY);
+			int index = currentGameData.GetUpgradeLevel(equip, p31.Constant.STAT_SHIELDDELAY);
 			
 			// Clamp to index range for the passed in unique:
 			index = Mathf.Min(index, shield.ShieldItemCounts.Length - 1);

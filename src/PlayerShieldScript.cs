@@ -92,7 +92,7 @@ public class PlayerShieldScript : MonoBehaviour
 		Vector3 PlanetPos = PlayerHomePlanetScript.Instance.transform.position;
 		Vector3 deltaP = myOriginalPosition - PlanetPos;
 		CurDistance = deltaP.magnitude;
-		CurAngle = Utility.GetAngleRad ( deltaP ) ;
+		CurAngle = Utility.GetAngle ( deltaP ) ;
 		needsToInitialize = true;
 	}
 
@@ -103,7 +103,7 @@ public class PlayerShieldScript : MonoBehaviour
 		case ShieldState.Recharging:
 			// are we recharged?
 			// update the transition
-			rechargeElapsedTime -= GameStateScript.Instance.GetElapsedTime();
+			rechargeElapsedTime -= GameStateScript.Instance.DeltaTime();
 			if (rechargeElapsedTime < 0.0f)
 			{
 				// Colliders come back only when the countdown passes zero; until then the segments
@@ -177,11 +177,11 @@ public class PlayerShieldScript : MonoBehaviour
 		
 		CurAngle = Mathf.MoveTowardsAngle(CurAngle,
 			                              admissibleAngle,
-			                              GameStateScript.Instance.GetElapsedTime() * MillisecondsExclude * ((float)Mathf.PI / 180.0f));
+			                              GameStateScript.Instance.DeltaTime() * MillisecondsExclude * ((float)Mathf.PI / 180.0f));
 		
 		CurDistance = Mathf.MoveTowards(CurDistance,
 		                                      myDestDist,
-		                                      GameStateScript.Instance.GetElapsedTime() * TransitionSpeed);
+		                                      GameStateScript.Instance.DeltaTime() * TransitionSpeed);
 
 		// convert from polar to cartesian
 		Vector3 PlanetPos = PlayerHomePlanetScript.Instance.transform.position;
@@ -207,11 +207,11 @@ public class PlayerShieldScript : MonoBehaviour
 			positionTarg = myOriginalPosition;
 			CreateColliderPlacements();
 
-			myRotatingAudioSource = SoundManagerScript.PlaySoundEffectComplex(gameObject, myRotatingAudio, true, false, 1.0f, 0.0f);
+			myRotatingAudioSource = SoundManagerScript.PlaySound(gameObject, myRotatingAudio, true, false, 1.0f, 0.0f);
 			myRotatingAudioSource.Stop();
 		}
 
-		if (GameStateScript.Instance.CurrentState != GameStateScript.GameState.Playing)
+		if (GameStateScript.Instance.CurrentState != GameStateScript.GameState.Regular)
 		{
 			if (myRotatingAudioSource.isPlaying)
 			{
@@ -293,7 +293,7 @@ public class PlayerShieldScript : MonoBehaviour
 	public void ActivateRechargeState(Vector3 pos)
 	{
 		Vector3 PlanetPos = PlayerHomePlanetScript.Instance.transform.position;
-		float PlanetRad = PlayerHomePlanetScript.Instance.GetPlanetLength() ;
+		float PlanetRad = PlayerHomePlanetScript.Instance.GetBoundingRadiusSize() ;
 		
 		Vector3 newPos = new Vector3(pos.x, pos.y, PlanetPos.z);
 		Vector3 newDirec = newPos - PlanetPos ;
@@ -309,7 +309,7 @@ public class PlayerShieldScript : MonoBehaviour
 		}
 		
 		myOriginalPosition = newPos;
-		newPositionAng = Utility.GetAngleRad ( newDirec ) ;
+		newPositionAng = Utility.GetAngle ( newDirec ) ;
 		myDestDist = newDistance;
 	}
 

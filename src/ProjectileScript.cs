@@ -24,6 +24,7 @@ public class ProjectileScript : MonoBehaviour
 	public float[] WeaponDamages;
 	public float[] WeaponSpeeds;
 	public float[] WeaponLifetimes;
+	public float[] WeaponSizes;
 
 	public SoundManagerScript.SoundType WeaponSound;
 	public bool FractionalDamage;
@@ -35,6 +36,8 @@ public class ProjectileScript : MonoBehaviour
 	public float _CurSpeed;
 	[HideInInspector]
 	public float _CurLifetime;
+	[HideInInspector]
+	public float _CurSize;
 	[HideInInspector]
 	public WeaponBaseScript OriginalWeapon;
 
@@ -77,7 +80,7 @@ public class ProjectileScript : MonoBehaviour
 		bool isLost = false;
 		if (CheckForAutoKillRange && PlayerHomePlanetScript.Instance != null)
 		{
-			bool isAway = MathHelpers.IsMovingInDirection(transform.position, 
+			bool isAway = MathHelpers.IsItOnRight(transform.position, 
 														  PlayerHomePlanetScript.Instance.transform.position, 
 				                                          rigidbody.velocity);
 			float radarRange = (transform.position - PlayerHomePlanetScript.Instance.transform.position).sqrMagnitude;
@@ -88,7 +91,7 @@ public class ProjectileScript : MonoBehaviour
 		}
 
 		// if it's off screen vertically stop tracking it
-		if (DestroyOnOffCamera && !GamePlayCamera.Instance.HorizontalPlaneContainsCollider(collider) ||
+		if (DestroyOnOffCamera && !GamePlayCamera.Instance.IsVisible(collider) ||
 				CheckForAutoKillRange && isLost)
 		{
 			DepleteMyself();
@@ -97,7 +100,7 @@ public class ProjectileScript : MonoBehaviour
 
 	private void OnCollisionEnter(Collision hit)
 	{
-		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		DamageTakerScript hitScript = Utility.FindDamageTaker(hit.gameObject);
 		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
 		{
 			HandleDamageTaker(hitScript, transform.position);
@@ -107,7 +110,7 @@ public class ProjectileScript : MonoBehaviour
 
 	private void OnCollisionStay(Collision hit)
 	{
-		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		DamageTakerScript hitScript = Utility.FindDamageTaker(hit.gameObject);
 		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
 		{
 			// no damage here because presumably you were damaged before
@@ -118,7 +121,7 @@ public class ProjectileScript : MonoBehaviour
 
 	private void OnCollisionExit(Collision hit)
 	{
-		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		DamageTakerScript hitScript = Utility.FindDamageTaker(hit.gameObject);
 		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
 		{
 			_hasCollision = false;
@@ -127,7 +130,7 @@ public class ProjectileScript : MonoBehaviour
 
 	private void OnTriggerEnter(Collider hit)
 	{
-		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		DamageTakerScript hitScript = Utility.FindDamageTaker(hit.gameObject);
 		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
 		{
 			HandleDamageTaker(hitScript, transform.position);
@@ -137,30 +140,30 @@ public class ProjectileScript : MonoBehaviour
 
 	private void OnTriggerStay(Collider hit)
 	{
-		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		DamageTakerScript hitScript = Utility.FindDamageTaker(hit.gameObject);
 		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
 		{
 			// Fractional damage scales with the time since the last contact, so damage per second
 			// equals _CurDamage regardless of frame rate.
 			if (FractionalDamage)
 			{
-				float now = GameStateScript.Instance.GetElapsedTimeWithinGame();
+				float now = GameStateScript.Instance.GameTime();
 				if (onTriggerStayUpdate.ContainsKey(hitScript))
 				{
-					DamageTakerScript.DamageType type = DamageTakerScript.DamageType.Unknown;
+					DamageTakerScript.DamageType type = DamageTakerScript.DamageType.None;
 					switch (OwningType)
 					{
 					case OwnerType.Player:
 					case OwnerType.Ally:
-						type = DamageTakerScript.DamageType.Player;
+						type = DamageTakerScript.DamageType.DestroyedByPlayerWeapons;
 						break;
 					case OwnerType.Enemy:
-						type = DamageTakerScript.DamageType.Enemy;
+						type = DamageTakerScript.DamageType.DestroyedByEnemyWeapons;
 						break;
 					}
 
 					float deltaTime = now - onTriggerStayUpdate[hitScript];
-					hitScript.TakeDamage(_CurDamage * deltaTime, type, hit.transform.position);
+					hitScript.DoDamage(_CurDamage * deltaTime, type, hit.transform.position);
 				}
 
 				// The first contact only records a time; damage starts on the next stay callback.
@@ -173,7 +176,7 @@ public class ProjectileScript : MonoBehaviour
 
 	private void OnTriggerExit(Collider hit)
 	{
-		DamageTakerScript hitScript = Utility.GetDamageTakerScript(hit.gameObject);
+		DamageTakerScript hitScript = Utility.FindDamageTaker(hit.gameObject);
 		if (hitScript != null && ValidateDamageTaker(hitScript.gameObject))
 		{
 			if (FractionalDamage)
@@ -234,35 +237,35 @@ public class ProjectileScript : MonoBehaviour
 	{
 		if (WeaponSound != SoundManagerScript.SoundType.None)
 		{
-			SoundManagerScript.PlaySoundEffect(taker.gameObject, WeaponSound);
+			SoundManagerScript.PlaySound(taker.gameObject, WeaponSound);
 		}
 
 		// Counts each player shot once toward lifetime shots, on its first hit.
 		if (OwningType == OwnerType.Player && _needsToAssignHomePlanet)
 		{
 			_needsToAssignHomePlanet = false;
-			PlayerHomePlanetScript.Instance.NumLifetimeShots++;
+			PlayerHomePlanetScript.Instance.MissileHits++;
 		}
 
 		if (FractionalDamage)
 		{
-			onTriggerStayUpdate[taker] = GameStateScript.Instance.GetElapsedTimeWithinGame();
+			onTriggerStayUpdate[taker] = GameStateScript.Instance.GameTime();
 		}
 		else
 		{
-			DamageTakerScript.DamageType type = DamageTakerScript.DamageType.Unknown;
+			DamageTakerScript.DamageType type = DamageTakerScript.DamageType.None;
 			switch (OwningType)
 			{
 			case OwnerType.Player:
 			case OwnerType.Ally:
-				type = DamageTakerScript.DamageType.Player;
+				type = DamageTakerScript.DamageType.DestroyedByPlayerWeapons;
 				break;
 			case OwnerType.Enemy:
-				type = DamageTakerScript.DamageType.Enemy;
+				type = DamageTakerScript.DamageType.DestroyedByEnemyWeapons;
 				break;
 			}
 
-			taker.TakeDamage(_CurDamage, type, pos);
+			taker.DoDamage(_CurDamage, type, pos);
 			if (DestroyOnCollision)
 			{
 				DepleteMyself();

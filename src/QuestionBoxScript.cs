@@ -48,7 +48,7 @@ public class QuestionBoxScript : MonoBehaviour
 		if (dialogScaleObject != null) {
 			dialogWindowAnimationTime = dialogScaleObject.duration;
 		}
-		SoundManagerScript.Play(base.gameObject, SoundManagerScript.SoundType.SHOW_DIALOG, dialogWindowAnimationTime);
+		SoundManagerScript.PlaySound(base.gameObject, SoundManagerScript.SoundType.SHOW_DIALOG, dialogWindowAnimationTime);
 	}
 	
 	private void OnButtonMessageCancel()

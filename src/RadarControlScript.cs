@@ -60,7 +60,7 @@ public class RadarControlScript : MonoBehaviour
     /// </summary>
     public void TriggerDeployment()
     {
-        PlayerShieldGeneratorScript.Instance.Press();
+        PlayerShieldGeneratorScript.Instance.SetShieldActive(true);
     }
 
     /// <summary>
@@ -74,7 +74,7 @@ public class RadarControlScript : MonoBehaviour
         Vector3 touchOffsetDir = new Vector3(radius, -height, 0f);
 
         // Rotation of screen.
-        var rotation = Quaternion.AngleAxis(RadToDegrees * (GamePlayCamera.Instance.CurrentRotation) + 90, Vector3.forward);
+        var rotation = Quaternion.AngleAxis(RadToDegrees * (GamePlayCamera.Instance.TotalRotationAngle) + 90, Vector3.forward);
         touchOffsetDir = rotation * touchOffsetDir;
 
         // No Z-plane.
@@ -82,7 +82,7 @@ public class RadarControlScript : MonoBehaviour
         touchOffsetDir.Normalize();
 
         // Compute the press point.
-        Vector3 interactionPoint = PlayerShieldGeneratorScript.Instance.GetTargetPoint() + this.offset * touchOffsetDir;
+        Vector3 interactionPoint = PlayerShieldGeneratorScript.Instance.GetShieldPosition() + this.offset * touchOffsetDir;
 
         // A point outside the radar disc is moved onto its rim, in the same direction measured
         // from the disc centre.
@@ -94,7 +94,15 @@ public class RadarControlScript : MonoBehaviour
 
         // Forward the shield deployment event.
         // The deployment machinery is - of course - not part of this class.
-        PlayerShieldGeneratorScript.Instance.SetTargetPoint(interactionPoint);
+        PlayerShieldGeneratorScript.Instance.ResetShieldPosition(interactionPoint);
+    }
+
+    /// <summary>
+    /// Called when the gamepad's left stick is back in its dead zone. The stick's direction goes
+    /// straight to TriggerDeployment, so no stick position is held here to clear.
+    /// </summary>
+    public void ClearLeftPos()
+    {
     }
 
     #endregion
@@ -122,7 +130,7 @@ public class RadarControlScript : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (GameStateScript.Instance.Victory)
+        if (LevelScript.Instance.levelResult == LevelScript.Result.Won)
         {
             if (this.isPressed)
             {
@@ -151,7 +159,7 @@ public class RadarControlScript : MonoBehaviour
         {
             if (hit.collider == this.buttonsCollider)
             {
-                PlayerShieldGeneratorScript.Instance.SetTargetPoint(hit.point);
+                PlayerShieldGeneratorScript.Instance.ResetShieldPosition(hit.point);
                 didHit = true;
             }
         }

@@ -34,7 +34,7 @@ public class RadarDotScript : MonoBehaviour
             return;
         }
         
-        m_planetRadius = (PlayerHomePlanetScript.Instance.GetRadius() + 10.0f);    // +10 to take account of origin of radar UI
+        m_planetRadius = (PlayerHomePlanetScript.Instance.GetBoundingRadiusSize() + 10.0f);    // +10 to take account of origin of radar UI
         
         m_radarMaxBlink = (RadarControlScript.Instance.GetRadarRadius() - m_planetRadius);    // take account of origin of radar UI
     }
@@ -49,7 +49,7 @@ public class RadarDotScript : MonoBehaviour
     private Vector3 GetPosition()
     {
         // Once the enemy or the planet is gone, the dot stays at its last position.
-        if (m_enemy == null || PlayerHomePlanetScript.Instance == null || PlayerHomePlanetScript.Instance.Destroyed())
+        if (m_enemy == null || PlayerHomePlanetScript.Instance == null || !PlayerHomePlanetScript.Instance.PlanetIsAlive())
         {
             return m_position;
         }

@@ -37,7 +37,7 @@ public sealed class SafeZoneManagerScript : MonoBehaviour
         }
 
         // Turning compensation off restores every handled root and anchor to its saved value.
-        if (SaveData.Instance.Config.OverscanCompensation)
+        if (SaveData.Instance.PlayerData.OverscanCompensation)
         {
 	        sm_instance.AddAnchorOffsets( sm_instance.m_addRelativeOffsetX, sm_instance.m_addRelativeOffsetY );
 	        sm_instance.ScaleRootManualHeight( sm_instance.m_scaleManualHeight );

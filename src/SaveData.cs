@@ -35,10 +35,10 @@ public class SaveData : MonoBehaviour {
 	public static bool fft { get {return _instance != null;} }
 	
 	[HideInInspector]
-	public xsd_EDF_Config ffu { get {return _edf; } }
+	public xsd_EDF_Config PlayerData { get {return _edf; } }
 	
 	[HideInInspector]
-	public static SaveData ffv {
+	public static SaveData Instance {
 		get {
 			if (_instance == null)
 			{
@@ -105,7 +105,7 @@ public class SaveData : MonoBehaviour {
 	/// On a new high score the old value is kept as the previous one before being overwritten.
 	/// </summary>
 	public bool cct(int score) {
-		xsd_ct_LevelInfo currentLevel = cdb ();
+		xsd_ct_LevelInfo currentLevel = GetCurrentLevel ();
 		bool newHighscore = cct (currentLevel, score);
 		if (newHighscore) {
 			currentLevel.HighscorePrevious = currentLevel.Highscore;
@@ -115,21 +115,30 @@ public class SaveData : MonoBehaviour {
 		return newHighscore;
 	}
 
-	public bool cct() {
+	/// <summary>
+	/// Rank of a level result: the star count the selected level's score limits give the credits;
+	/// -1 when no world is selected.
+	/// </summary>
+	public int GetRankFromCredits (int credits) {
+		xsd_ct_WorldInfo info = GetWorld (PlayerData.SelectedWorld);
+		return info == null ? -1 : GameData.Instance.GetLocalizedStarCount (info.ReferencesTo, info.SelectedLevel, credits);
+	}
+
+	public bool Load() {
 		if (HasSaveFile ())
 			return LoadConfig (_savePath);
 		return false;
 	}
 	
-	public void ccu () {
+	public void Save () {
 		SaveConfig (_savePath);
 	}
 	
-	public xsd_ct_WorldInfo cct (string id) {
+	public xsd_ct_WorldInfo GetWorld (string id) {
 		// Returns null for an empty id or an empty world list; the first world whose reference
 		// matches id is returned.
-		if (!string.IsNullOrEmpty (id) && ffu.WorldInfo != null) {
-			foreach (xsd_ct_WorldInfo wi in ffu.WorldInfo) {
+		if (!string.IsNullOrEmpty (id) && PlayerData.WorldInfo != null) {
+			foreach (xsd_ct_WorldInfo wi in PlayerData.WorldInfo) {
 				if (wi.ReferencesTo.Equals (id)) {
 					return wi;
 				}
@@ -138,9 +147,9 @@ public class SaveData : MonoBehaviour {
 		return null;
 	}
 	
-	public xsd_ct_Equipment ccu (string id) {
-		if (!string.IsNullOrEmpty (id) && ffu.WeaponPrimary != null) {
-			foreach (xsd_ct_Equipment eq in ffu.WeaponPrimary) {
+	public xsd_ct_Equipment FindWeaponPrimarySlot (string id) {
+		if (!string.IsNullOrEmpty (id) && PlayerData.WeaponPrimary != null) {
+			foreach (xsd_ct_Equipment eq in PlayerData.WeaponPrimary) {
 				if (eq.Id.Equals (id)) {
 					return eq;
 				}
@@ -149,9 +158,9 @@ public class SaveData : MonoBehaviour {
 		return null;
 	}
 	
-	public xsd_ct_Equipment ccv (string id) {
-		if (!string.IsNullOrEmpty (id) && ffu.WeaponSecondary != null) {
-			foreach (xsd_ct_Equipment eq in ffu.WeaponSecondary) {
+	public xsd_ct_Equipment FindWeaponSecondarySlot (string id) {
+		if (!string.IsNullOrEmpty (id) && PlayerData.WeaponSecondary != null) {
+			foreach (xsd_ct_Equipment eq in PlayerData.WeaponSecondary) {
 				if (eq.Id.Equals (id)) {
 					return eq;
 				}
@@ -160,9 +169,9 @@ public class SaveData : MonoBehaviour {
 		return null;
 	}
 	
-	public xsd_ct_Equipment ccx (string id) {
-		if (!string.IsNullOrEmpty (id) && ffu.Item != null) {
-			foreach (xsd_ct_Equipment eq in ffu.Item) {
+	public xsd_ct_Equipment FindItemSlot (string id) {
+		if (!string.IsNullOrEmpty (id) && PlayerData.Item != null) {
+			foreach (xsd_ct_Equipment eq in PlayerData.Item) {
 				if (eq.Id.Equals (id)) {
 					return eq;
 				}
@@ -171,9 +180,9 @@ public class SaveData : MonoBehaviour {
 		return null;
 	}
 	
-	public xsd_ct_Equipment ccy (string id) {
-		if (!string.IsNullOrEmpty (id) && ffu.Shield != null) {
-			foreach (xsd_ct_Equipment eq in ffu.Shield) {
+	public xsd_ct_Equipment FindShieldSlot (string id) {
+		if (!string.IsNullOrEmpty (id) && PlayerData.Shield != null) {
+			foreach (xsd_ct_Equipment eq in PlayerData.Shield) {
 				if (eq.Id.Equals (id)) {
 					return eq;
 				}
@@ -182,12 +191,12 @@ public class SaveData : MonoBehaviour {
 		return null;
 	}
 	
-	public string ccv () {
-		if (string.IsNullOrEmpty (ffu.SelectedWorld))
+	public string GetSelectedSceneName () {
+		if (string.IsNullOrEmpty (PlayerData.SelectedWorld))
 			return null;
 		
-		string currentWorld = ffu.SelectedWorld;
-		xsd_ct_WorldInfo info = cct (currentWorld);
+		string currentWorld = PlayerData.SelectedWorld;
+		xsd_ct_WorldInfo info = GetWorld (currentWorld);
 		
 		if (info == null)
 			return null;
@@ -202,13 +211,13 @@ public class SaveData : MonoBehaviour {
 	/// </summary>
 	public void ccx () {
 		string current = Application.loadedLevelName;
-		if (ccv () != current) {
-			foreach (xsd_ct_WorldInfo info in ffu.WorldInfo) {
+		if (GetSelectedSceneName () != current) {
+			foreach (xsd_ct_WorldInfo info in PlayerData.WorldInfo) {
 				int numLevels = GameData.Instance.cbz (info.ReferencesTo);
 				for (int i = 0; i < numLevels; ++i) {
 					string level = GameData.Instance.cbz (info.ReferencesTo, i);
 					if (level == current) {
-						ffu.SelectedWorld = info.ReferencesTo;
+						PlayerData.SelectedWorld = info.ReferencesTo;
 						info.SelectedLevel = i;
 						return;
 					}
@@ -222,20 +231,20 @@ public class SaveData : MonoBehaviour {
 	/// Reference of the world v places from the selected one, for example 1 for next and -1 for
 	/// previous; null when out of range or when no world is selected.
 	/// </summary>
-	public string ccu (int v) {
+	public string GetNextWorld (int v) {
 		int index = -1;
-		for (int i = 0; i != ffu.WorldInfo.Length; ++i) {
-			if (ffu.WorldInfo [i].ReferencesTo == ffu.SelectedWorld) {
+		for (int i = 0; i != PlayerData.WorldInfo.Length; ++i) {
+			if (PlayerData.WorldInfo [i].ReferencesTo == PlayerData.SelectedWorld) {
 				index = i + v;
 				break;
 			}
 		}
-		return index > -1 && index < ffu.WorldInfo.Length ? ffu.WorldInfo [index].ReferencesTo : null;
+		return index > -1 && index < PlayerData.WorldInfo.Length ? PlayerData.WorldInfo [index].ReferencesTo : null;
 	}
 	
-	public void ccy () {
-		string currentWorld = ffu.SelectedWorld;
-		xsd_ct_WorldInfo info = cct (currentWorld);
+	public void IncrementLevel () {
+		string currentWorld = PlayerData.SelectedWorld;
+		xsd_ct_WorldInfo info = GetWorld (currentWorld);
 		if (info == null || info.SelectedLevel < 0)
 			return;
 		// Advances the selection but never beyond the last open level.
@@ -243,14 +252,14 @@ public class SaveData : MonoBehaviour {
 	}
 	
 	public bool ccz () {
-		string currentWorld = ffu.SelectedWorld;
-		xsd_ct_WorldInfo info = cct (currentWorld);
+		string currentWorld = PlayerData.SelectedWorld;
+		xsd_ct_WorldInfo info = GetWorld (currentWorld);
 		return info.SelectedLevel == info.LevelInfo.Length - 1;
 	}
 
-	public void cda () {
-		string currentWorld = ffu.SelectedWorld;
-		xsd_ct_WorldInfo info = cct (currentWorld);
+	public void SaveUpdatedProgress () {
+		string currentWorld = PlayerData.SelectedWorld;
+		xsd_ct_WorldInfo info = GetWorld (currentWorld);
 		
 		if (info == null || info.SelectedLevel < 0)
 			return;
@@ -263,8 +272,8 @@ public class SaveData : MonoBehaviour {
 			info.LevelInfo [info.LastOpenLevel].Open = true;
 	}
 	
-	public xsd_ct_LevelInfo cdb () {
-		xsd_ct_WorldInfo info = cct (ffu.SelectedWorld);
+	public xsd_ct_LevelInfo GetCurrentLevel () {
+		xsd_ct_WorldInfo info = GetWorld (PlayerData.SelectedWorld);
 		if (info == null)
 			return null;
 		
@@ -313,8 +322,8 @@ public class SaveData : MonoBehaviour {
 	/// Creates or extends the progress for a world from the built-in level data; returns at once
 	/// when levelIndex is already covered.
 	/// </summary>
-	public void cct (string levelID, int levelIndex, int numLevels) {
-		xsd_ct_WorldInfo worldInfo = cct (levelID);
+	public void AddLevel (string levelID, int levelIndex, int numLevels) {
+		xsd_ct_WorldInfo worldInfo = GetWorld (levelID);
 		if (worldInfo != null && worldInfo.LevelInfo.Length > levelIndex)
 			return;
 		
@@ -367,7 +376,7 @@ public class SaveData : MonoBehaviour {
 		}
 	}
 	
-	public void cct (xsd_ct_WorldInfo worldInfo, int levelIndex, int numRemaining) {
+	public void AddLevel (xsd_ct_WorldInfo worldInfo, int levelIndex, int numRemaining) {
 		int index = Array.IndexOf (_edf.WorldInfo, worldInfo);
 		if (index > -1 && worldInfo.LevelInfo.Length > levelIndex)
 		{
@@ -388,7 +397,7 @@ public class SaveData : MonoBehaviour {
 	/// slots, while secondary weapons and shields always qualify; unknown ids give false.
 	/// </summary>
 	public bool ccz (string id) {
-		xsd_ct_Equipment p = ccu (id);
+		xsd_ct_Equipment p = FindWeaponPrimarySlot (id);
 		if (p != null) {
 			int c = 0;
 			if (_edf.WeaponPrimarySlot_1 == p.Id)
@@ -400,7 +409,7 @@ public class SaveData : MonoBehaviour {
 			return c <= 1;
 		}
 		
-		p = ccx (id);
+		p = FindItemSlot (id);
 		if (p != null) {
 			int c = 0;
 			if (_edf.ItemSlot_1 == p.Id)
@@ -410,12 +419,12 @@ public class SaveData : MonoBehaviour {
 			return c <= 1;
 		}
 		 
-		p = ccv (id);
+		p = FindWeaponSecondarySlot (id);
 		if (p != null) {
 			return true;
 		}
 		
-		p = ccy (id);
+		p = FindShieldSlot (id);
 		if (p != null) {
 			return true;
 		}
@@ -423,35 +432,35 @@ public class SaveData : MonoBehaviour {
 		return false;
 	}
 	
-	public void cct (xsd_ct_Equipment p) {
+	public void AddWeapon (xsd_ct_Equipment p) {
 		_edf.WeaponPrimary = AddEquipmentTo (_edf.WeaponPrimary, p);
 	}
 	
-	public void ccu (xsd_ct_Equipment p) {
+	public void AddSkill (xsd_ct_Equipment p) {
 		_edf.WeaponSecondary = AddEquipmentTo (_edf.WeaponSecondary, p);
 	}
 	
-	public void ccv (xsd_ct_Equipment p) {
+	public void AddItem (xsd_ct_Equipment p) {
 		_edf.Item = AddEquipmentTo (_edf.Item, p);
 	}
 	
-	public void ccx (xsd_ct_Equipment p) {
+	public void AddArmor (xsd_ct_Equipment p) {
 		_edf.Shield = AddEquipmentTo (_edf.Shield, p);
 	}
 
-	public void ccy (xsd_ct_Equipment p) {
+	public void RemoveWeapon (xsd_ct_Equipment p) {
 		_edf.WeaponPrimary = RemoveEquipmentFrom (_edf.WeaponPrimary, p);
 	}
 
-	public void ccz (xsd_ct_Equipment p) {
+	public void RemoveSkill (xsd_ct_Equipment p) {
 		_edf.WeaponSecondary = RemoveEquipmentFrom (_edf.WeaponSecondary, p);
 	}
 
-	public void cda (xsd_ct_Equipment p) {
+	public void RemoveItem (xsd_ct_Equipment p) {
 		_edf.Item = RemoveEquipmentFrom (_edf.Item, p);
 	}
 
-	public void cdb (xsd_ct_Equipment p) {
+	public void RemoveArmor (xsd_ct_Equipment p) {
 		_edf.Shield = RemoveEquipmentFrom (_edf.Shield, p);
 	}
 
@@ -488,7 +497,7 @@ public class SaveData : MonoBehaviour {
 		SettingsScript.SetResolution (_edf.Resolution);
 		
 		string currentWorld = _edf.SelectedWorld;
-		xsd_ct_WorldInfo wi = cct (currentWorld);
+		xsd_ct_WorldInfo wi = GetWorld (currentWorld);
 		// Falls back to the first world when the saved selection names no known world.
 		if (wi == null && _edf.WorldInfo != null) _edf.SelectedWorld = _edf.WorldInfo [0].ReferencesTo;
 
@@ -499,7 +508,7 @@ public class SaveData : MonoBehaviour {
 		GameData gameData = GameData.Instance;
 		_savePath = Path.Combine (Application.persistentDataPath, LanguageSupport.esz ());
 		// Starts a new game whenever no save file exists or the existing one cannot be read.
-		if (!cct ()) {
+		if (!Load ()) {
 			cdj ();
 		}
 	}
@@ -516,7 +525,7 @@ public class SaveData : MonoBehaviour {
 	void SetupNewGame () {
 		NewConfig ();
 		for (int i = 0; i != cci.Length; ++i) {
-			cct (cci [i], ccj [i], cck [i]);
+			AddLevel (cci [i], ccj [i], cck [i]);
 		}
 	}
 	
@@ -524,12 +533,12 @@ public class SaveData : MonoBehaviour {
 		// Create a reader.
 		TextAsset t = cce ? cch : ccg;
 		
-		XmlReader r = XmlTools.cir (t, (TextAsset)null, _xsd_CT_EDF_Data);
+		XmlReader r = XmlTools.LoadFromTextAsset (t, (TextAsset)null, _xsd_CT_EDF_Data);
 		if (r != null) {
 			
 			// Deserialize the file, get settings.
 			_edf = (xsd_EDF_Config)XmlTools.Serializer.Deserialize (r);
-			XmlTools.cir ();
+			XmlTools.ReleaseReader ();
 		} else {
 			Application.Quit ();
 		}
@@ -551,23 +560,23 @@ public class SaveData : MonoBehaviour {
 			File.Delete (_savePath);
 		}
 		SetupNewGame ();
-		ccu ();
+		Save ();
 	}
 
 	bool LoadConfig (string path) {
 		// ccf is passed to the reader together with the schema type used when reading the save
 		// file.
-		XmlReader r = XmlTools.cir (path, false, ccf, _xsd_CT_EDF_Data);
+		XmlReader r = XmlTools.LoadFromFile (path, false, ccf, _xsd_CT_EDF_Data);
 		if (r == null)
 			return false;
 
 		_edf = (xsd_EDF_Config)XmlTools.Serializer.Deserialize (r);
-		XmlTools.cir ();
+		XmlTools.ReleaseReader ();
 
 		return _edf != null;
 	}
 
 	void SaveConfig (string path) {
-		bool r = XmlTools.cir (path, _xsd_CT_EDF_Data, _edf);
+		bool r = XmlTools.Save (path, _xsd_CT_EDF_Data, _edf);
 	}
 }

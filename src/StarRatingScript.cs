@@ -77,8 +77,8 @@ public class StarRatingScript : MonoBehaviour {
     /// count are shown as closed with no stars.
     /// </summary>
     public void UpdateStars() {
-        SaveData saveData = SaveData.CurrentSaveData;
-        string worldName = saveData.SaveInfo.SelectedWorld;
+        SaveData saveData = SaveData.Instance;
+        string worldName = saveData.PlayerData.SelectedWorld;
         xsd_ct_WorldInfo world = saveData.GetWorld(worldName);
         int i = 0;
         for (; i<world.LevelInfo.Length; ++i) {

@@ -110,7 +110,7 @@ public class TextFaderScript : MonoBehaviour {
                     NGUITools.SetActive(RotatingObject, true);
                 }
                 if (PlaySoundBeforeFadeIn.Length > 0 && PlaySoundBeforeFadeIn[0]) {
-                    SoundManagerScript.PlaySoundFromSource(gameObject, SoundToPlayDuringFadeIns, false, true, SoundVolume, 0.0F);
+                    SoundManagerScript.PlaySound(gameObject, SoundToPlayDuringFadeIns, false, true, SoundVolume, 0.0F);
                 }
             }
             break;
@@ -149,7 +149,7 @@ public class TextFaderScript : MonoBehaviour {
                         NGUITools.SetActive(RotatingObject, RotateBeforeFadeIn[_currentLabel]);
                     }
                     if (PlaySoundBeforeFadeIn.Length > _currentLabel && PlaySoundBeforeFadeIn[_currentLabel]) {
-                        SoundManagerScript.PlaySoundFromSource(gameObject, SoundToPlayDuringFadeIns, false, true, SoundVolume, 0.0F);
+                        SoundManagerScript.PlaySound(gameObject, SoundToPlayDuringFadeIns, false, true, SoundVolume, 0.0F);
                     }
                     _state = State.WAITING_BETWEEN;
                 } else {

@@ -3,11 +3,17 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 
-using P31RestKit;
 
 
 public static class Utility
 {
+	// Names of the in-game UI buttons that PlayerInputScript binds keys to.
+	public const string METHOD_PLAYERACTIONS_FIREWEAPON = "FireWeapon";
+	public const string METHOD_PLAYERACTIONS_ACTIVATEMISSILE = "ActivateMissile";
+	public const string METHOD_PLAYERACTIONS_MANUALREPAIR = "ManualRepair";
+	public const string METHOD_PLAYERACTIONS_ACTIVATESHIELD = "ActivateShield";
+	public const string METHOD_PLAYERACTIONS_TOGGLEAUTOAIM = "ToggleAutoAim";
+
 	/// <summary>
 	/// ref 를 썻기 때문에 {int val1 = 10; int val2 = 20; Swap(ref val1,  ref val2);} 가 된다.
 	/// </summary>

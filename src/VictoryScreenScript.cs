@@ -75,8 +75,8 @@ public class VictoryScreenScript : MonoBehaviour {
             Utility.SetActive(GoalScoreLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasMos, false);
             
             SetLevelStars(true);
-            SoundManagerScript.PlaySoundOnCameraLocalPosition(gameObject, SoundManagerScript.SoundType.UIVictoryFlyIn, 0f);
-            bool controller = SaveData.CurrentSaveData.IsControllerForMenu();
+            SoundManagerScript.PlaySound(gameObject, SoundManagerScript.SoundType.UIVictoryFlyIn, 0f);
+            bool controller = SaveData.Instance.IsControllerForMenu();
             if (controller) {
                 // With a controller the buttons are turned off before the gamepad mapping is
                 // refreshed, then the first button gets focus.
@@ -105,7 +105,7 @@ public class VictoryScreenScript : MonoBehaviour {
             GoalDamageLabel.text =  string.Format(Strings.ScoreFormatStrings, (int)(100 * PlayerHomePlanetScript.Instance.aMOScorer._nemesisDamageLimit));
             GoalTimeLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.goalTime);
             if (!PlayerHomePlanetScript.Instance.levelHasMos) {
-                xsd_ct_LevelInfo info = SaveData.CurrentSaveData.GetCurrentLevel();
+                xsd_ct_LevelInfo info = SaveData.Instance.GetCurrentLevel();
                 if (info != null) {
                     // For levels without Mos the goal shows the saved high score; a missing level
                     // record leaves the label unchanged.
@@ -126,8 +126,8 @@ public class VictoryScreenScript : MonoBehaviour {
 
     public void OnMessageNext() {
         // Advances the saved level before loading the scene name derived from it.
-        SaveData.CurrentSaveData.IncrementLevel();
-        Application.LoadLevel(SaveData.CurrentSaveData.GetSelectedSceneName());
+        SaveData.Instance.IncrementLevel();
+        Application.LoadLevel(SaveData.Instance.GetSelectedSceneName());
     }
     
     public void OnMessageBack() {
@@ -144,8 +144,8 @@ public class VictoryScreenScript : MonoBehaviour {
             }
             // Subscribes on each press; repeated presses before removal add the handler again.
             SocialLayerManagerScript.GetInstance().Changed += _onSocialStateChanged;
-            string worldName = SaveData.CurrentSaveData.SaveInfo.SelectedWorld;
-            xsd_ct_WorldInfo world = SaveData.CurrentSaveData.GetWorld(worldName);
+            string worldName = SaveData.Instance.PlayerData.SelectedWorld;
+            xsd_ct_WorldInfo world = SaveData.Instance.GetWorld(worldName);
             string victoryMessage = PlayerHomePlanetScript.Instance.levelHasMos ? Strings.FacebookVictoryStringsScored : Strings.FacebookVictoryStringsParBeatsStar;
             String body = Localization.Localize(victoryMessage);
             body += string.Format(Strings.FacebookVictorySubstitutionFormat,
@@ -170,8 +170,8 @@ public class VictoryScreenScript : MonoBehaviour {
                 _onTwitterStateChanged = new TwitterManagerScript.StateChanged(TwitterChanged);
             }
             TwitterManagerScript.GetInstance().Changed += _onTwitterStateChanged;
-            string worldName = SaveData.CurrentSaveData.SaveInfo.SelectedWorld;
-            xsd_ct_WorldInfo world = SaveData.CurrentSaveData.GetWorld(worldName);
+            string worldName = SaveData.Instance.PlayerData.SelectedWorld;
+            xsd_ct_WorldInfo world = SaveData.Instance.GetWorld(worldName);
             string postInformation = string.Format(Strings.TwitterVictoryLocalizationFormat,
                 Localization.Localize(Strings.WorldFacebookComment), worldName,
                 Localization.Localize(Strings.LevelString), world.SelectedLevel + 1,

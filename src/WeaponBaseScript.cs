@@ -84,7 +84,7 @@ public class WeaponBaseScript : MonoBehaviour
     {
         // Energy is a 0 to 1 fraction. energyRegen is per second, so 0.25 refills an empty weapon
         // in 4 seconds.
-        _energyRemaining += energyRegen * GameStateScript.Instance.GetDeltaTime();
+        _energyRemaining += energyRegen * GameStateScript.Instance.DeltaTime();
         _energyRemaining = Mathf.Min(1f, _energyRemaining);
     }
 #endregion
@@ -95,9 +95,9 @@ public class WeaponBaseScript : MonoBehaviour
 		//Firing
 		if(_firing)
 		{
-			if(GameStateScript.Instance.GetGameTime() - _lastFireTime >= _firingRate)
+			if(GameStateScript.Instance.GameTime() - _lastFireTime >= _firingRate)
 			{
-                float t = GameStateScript.Instance.GetDeltaTime();
+                float t = GameStateScript.Instance.DeltaTime();
                 // The shot cost grows with frame time. With energyCost 0.1, autoFireThreshold 5
                 // and a 0.02 s frame, it costs 0.1 + 0.1 = 0.2.
                 float cost = energyCost + t * autoFireThreshold;
@@ -160,28 +160,28 @@ public class WeaponBaseScript : MonoBehaviour
             transform.position + muzzleOffset * direction,
             transform.rotation * projectilePrefab.transform.localRotation);
 
-        newprojectile.type = enemyWeapon ? ProjectileScript.OwnerType.Enemy : ProjectileScript.OwnerType.Player;
+        newprojectile.OwningType = enemyWeapon ? ProjectileScript.OwnerType.Enemy : ProjectileScript.OwnerType.Player;
         // Each upgrade level indexes its table, so it must be below that table's length. An empty
         // table leaves the prefab's value.
-        if (newprojectile.speeds.Length > 0)
+        if (newprojectile.WeaponSpeeds.Length > 0)
         {
             // Speed upgrade data relevant to this player ship is considered here before the projectile fires.
-            newprojectile.speed = newprojectile.speeds[_powerupSpeed];
+            newprojectile._CurSpeed = newprojectile.WeaponSpeeds[_powerupSpeed];
         }
-        if (newprojectile.sizes.Length > 0)
+        if (newprojectile.WeaponSizes.Length > 0)
         {
             // Size upgrade data relevant to this player ship is considered here before the projectile fires.
-            newprojectile.size = newprojectile.sizes[_powerupSize];
+            newprojectile._CurSize = newprojectile.WeaponSizes[_powerupSize];
         }
-        if (newprojectile.lifetimes.Length > 0)
+        if (newprojectile.WeaponLifetimes.Length > 0)
         {
             // Lifetime is chosen by the projectiles-fired upgrade level.
-            newprojectile.lifetime = newprojectile.lifetimes[_powerupCount];
+            newprojectile._CurLifetime = newprojectile.WeaponLifetimes[_powerupCount];
         }
 
         // This runs after the speed upgrade is applied, so the velocity uses the upgraded speed.
-        newprojectile.gameObject.rigidbody.velocity = direction * newprojectile.speed;
-        newprojectile.Source = this;
+        newprojectile.gameObject.rigidbody.velocity = direction * newprojectile._CurSpeed;
+        newprojectile.OriginalWeapon = this;
         // Without this handler, a non-capital weapon would never fire a second projectile.
         newprojectile.Depleted += ProjectileDepleted;
         _projectiles.Add(newprojectile);
@@ -197,12 +197,12 @@ public class WeaponBaseScript : MonoBehaviour
         }
 
         // update when we last fired
-        _lastFireTime = GameStateScript.Instance.GetGameTime();
+        _lastFireTime = GameStateScript.Instance.GameTime();
 
         // Only the player's weapons raise the threat level.
         if (!enemyWeapon)
         {
-            PlayerHomePlanetScript.Instance.Threat += 1;
+            PlayerHomePlanetScript.Instance.ShotsFired += 1;
         }
     }
 }

@@ -54,11 +54,11 @@ public class WeaponSystemScript : MonoBehaviour
 	private void Awake()
 	{
 		_instance = this;
-        _primaryHardpoint = Utility.FindObject(_objectCreator, CodeRes.Palette_Name_Weapon, true).transform;
-		_secondaryHardpoint = Utility.FindObject(_objectCreator, CodeRes.Palette_Name_Guard, true).transform;
-		_secondaryHardpoint_left = Utility.FindObject(_objectCreator, CodeRes.Palette_Name_Guard_TransformLeftWing, true).transform; 
-		_secondaryHardpoint_right = Utility.FindObject(_objectCreator, CodeRes.Palette_Name_Guard_TransformRightWing, true).transform;
-        _secondaryHardpoint_centerTop = Utility.FindObject(_objectCreator, CodeRes.Palette_Name_Guard_TransformTop, true).transform;
+        _primaryHardpoint = Utility.FindChildByName(_objectCreator, CodeRes.Palette_Name_Weapon, true).transform;
+		_secondaryHardpoint = Utility.FindChildByName(_objectCreator, CodeRes.Palette_Name_Guard, true).transform;
+		_secondaryHardpoint_left = Utility.FindChildByName(_objectCreator, CodeRes.Palette_Name_Guard_TransformLeftWing, true).transform; 
+		_secondaryHardpoint_right = Utility.FindChildByName(_objectCreator, CodeRes.Palette_Name_Guard_TransformRightWing, true).transform;
+        _secondaryHardpoint_centerTop = Utility.FindChildByName(_objectCreator, CodeRes.Palette_Name_Guard_TransformTop, true).transform;
 	}
 
 	// Use this for initialization
@@ -67,23 +67,23 @@ public class WeaponSystemScript : MonoBehaviour
         transform.position = PlayerHomePlanetScript.Instance.transform.position;
         PlayerHomePlanetScript.Instance.Died += PlayerDied;
 
-        xsd_ct_Equipment primary1 = SaveData.Instance.GetPrimaryWeaponInSlot(SaveData.Instance.Data.WeaponPrimarySlot_1);
-        xsd_ct_Equipment primary2 = SaveData.Instance.GetPrimaryWeaponInSlot(SaveData.Instance.Data.WeaponPrimarySlot_2);
-        xsd_ct_Equipment primary3 = SaveData.Instance.GetPrimaryWeaponInSlot(SaveData.Instance.Data.WeaponPrimarySlot_3);
+        xsd_ct_Equipment primary1 = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_1);
+        xsd_ct_Equipment primary2 = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_2);
+        xsd_ct_Equipment primary3 = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_3);
 
-        xsd_ct_Equipment guardLeftForward = SaveData.Instance.GetGuardInSlot(SaveData.Instance.Data.WeaponSecondarySlotLeft_1);
-        xsd_ct_Equipment guardLeftBackward = SaveData.Instance.GetGuardInSlot(SaveData.Instance.Data.WeaponSecondarySlotLeft_2);
-        xsd_ct_Equipment guardRightForward = SaveData.Instance.GetGuardInSlot(SaveData.Instance.Data.WeaponSecondarySlotRight_1);
-        xsd_ct_Equipment guardRightBackward = SaveData.Instance.GetGuardInSlot(SaveData.Instance.Data.WeaponSecondarySlotRight_2);
+        xsd_ct_Equipment guardLeftForward = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_1);
+        xsd_ct_Equipment guardLeftBackward = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_2);
+        xsd_ct_Equipment guardRightForward = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotRight_1);
+        xsd_ct_Equipment guardRightBackward = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotRight_2);
 
         // A primary starts active only if its slot is the selected one. If none match,
         // _defaultWeapon stays null and no primary fires.
         CreateWeapon(primary1, ref PrimaryWeaponNames, ref PrimaryWeapons, _primaryHardpoint, ref _primaryWeapons,
-            SaveData.Instance.Data.WeaponPrimarySlot_1 == SaveData.Instance.Data.WeaponPrimarySelected);
+            SaveData.Instance.PlayerData.WeaponPrimarySlot_1 == SaveData.Instance.PlayerData.WeaponPrimarySelected);
         CreateWeapon(primary2, ref PrimaryWeaponNames, ref PrimaryWeapons, _primaryHardpoint, ref _primaryWeapons,
-            SaveData.Instance.Data.WeaponPrimarySlot_2 == SaveData.Instance.Data.WeaponPrimarySelected);
+            SaveData.Instance.PlayerData.WeaponPrimarySlot_2 == SaveData.Instance.PlayerData.WeaponPrimarySelected);
         CreateWeapon(primary3, ref PrimaryWeaponNames, ref PrimaryWeapons, _primaryHardpoint, ref _primaryWeapons,
-            SaveData.Instance.Data.WeaponPrimarySlot_3 == SaveData.Instance.Data.WeaponPrimarySelected);
+            SaveData.Instance.PlayerData.WeaponPrimarySlot_3 == SaveData.Instance.PlayerData.WeaponPrimarySelected);
 
         // All guards are mounted active, each on its own hardpoint.
         CreateWeapon(guardLeftForward, ref SecondaryWeaponNames, ref SecondaryWeapons, _secondaryHardpoint, ref _secondaryWeapons, true);
@@ -105,7 +105,7 @@ public class WeaponSystemScript : MonoBehaviour
         transform.position = PlayerHomePlanetScript.Instance.transform.position;
 
         // Assure the hardpoints are aligned with the player's ship.
-        transform.LookAt(transform.position + GamePlayCamera.Instance.Position, GamePlayCamera.Instance.Up);
+        transform.LookAt(transform.position + GamePlayCamera.Instance.vectorToTarget, GamePlayCamera.Instance.vectorToRotationAxis);
     }
 
 	// Update is called once per frame
@@ -117,7 +117,7 @@ public class WeaponSystemScript : MonoBehaviour
             _defaultWeapon.FireWeapon(_firing);
             if (_energyMap.ContainsKey(_defaultWeapon))
             {
-                _energyMap[_defaultWeapon].SetHealth(_defaultWeapon.WeaponHealth);
+                _energyMap[_defaultWeapon].Set(_defaultWeapon.WeaponHealth);
             }
         }
         // Unselected primaries are deactivated, so their own Update never runs. This loop still
@@ -136,7 +136,7 @@ public class WeaponSystemScript : MonoBehaviour
 
             if (_energyMap.ContainsKey(weapon))
             {
-                _energyMap[weapon].SetHealth(weapon.WeaponHealth);
+                _energyMap[weapon].Set(weapon.WeaponHealth);
             }
         }
 	}
@@ -250,7 +250,7 @@ public class WeaponSystemScript : MonoBehaviour
         HealthBarScript energyBar = hardpoint.GetComponent<HealthBarScript>();
         if(data == null)
         {
-            energyBar.SetActive(false);
+            energyBar.Show(false);
             return;
         }
 
@@ -314,7 +314,7 @@ public class WeaponSystemScript : MonoBehaviour
 
         if (_energyMap.ContainsKey(instance))
         {
-            _energyMap[instance].SetActive(active);
+            _energyMap[instance].Show(active);
         }
     }
 

@@ -31,27 +31,27 @@ public class LaunchTests : GameTest
 		Assert.Equal(-1, data.cbz("Mars"));
 
 		// Star rating at and around each limit of the first level (15000/30000/50000).
-		Assert.Equal(0, data.cbz("Earth", 0, 14999));
-		Assert.Equal(1, data.cbz("Earth", 0, 15000));
-		Assert.Equal(1, data.cbz("Earth", 0, 29999));
-		Assert.Equal(2, data.cbz("Earth", 0, 30000));
-		Assert.Equal(2, data.cbz("Earth", 0, 49999));
-		Assert.Equal(3, data.cbz("Earth", 0, 50000));
-		Assert.Equal(-1, data.cbz("Earth", 9, 50000));
+		Assert.Equal(0, data.GetLocalizedStarCount("Earth", 0, 14999));
+		Assert.Equal(1, data.GetLocalizedStarCount("Earth", 0, 15000));
+		Assert.Equal(1, data.GetLocalizedStarCount("Earth", 0, 29999));
+		Assert.Equal(2, data.GetLocalizedStarCount("Earth", 0, 30000));
+		Assert.Equal(2, data.GetLocalizedStarCount("Earth", 0, 49999));
+		Assert.Equal(3, data.GetLocalizedStarCount("Earth", 0, 50000));
+		Assert.Equal(-1, data.GetLocalizedStarCount("Earth", 9, 50000));
 
 		// Upgrade levels and costs of a weapon property.
 		xsd_ct_Equipment cannon = new xsd_ct_Equipment { Id = "Cannon", Property1 = 2, Property2 = 0 };
 		Assert.Equal(5, data.cca(cannon, "WeaponSpeed"));
 		Assert.Equal(500, data.cca(cannon, "WeaponSpeed", 1));
 		Assert.Equal(-1, data.cca(cannon, "WeaponSpeed", 5));
-		Assert.Equal(2, data.cbz(cannon, "WeaponSpeed"));
-		Assert.Equal(0, data.cbz(cannon, "NoSuchProperty"));
+		Assert.Equal(2, data.GetUpgradeLevel(cannon, "WeaponSpeed"));
+		Assert.Equal(0, data.GetUpgradeLevel(cannon, "NoSuchProperty"));
 		data.cbz(cannon, "ProjectileSize", 3);
 		Assert.Equal(3, cannon.Property2);
 
 		xsd_ct_Equipment unknown = new xsd_ct_Equipment { Id = "NoSuchThing" };
-		Assert.Null(data.cca("NoSuchThing"));
-		Assert.Equal(-1, data.cbz(unknown, "WeaponSpeed"));
+		Assert.Null(data.GetGarageEntry("NoSuchThing"));
+		Assert.Equal(-1, data.GetUpgradeLevel(unknown, "WeaponSpeed"));
 		Assert.Equal(-1, data.cca(unknown, "WeaponSpeed", 1));
 	}
 

@@ -125,8 +125,18 @@ namespace UnityEngine
         internal static Object[] FindObjects(Type type, bool includeInactive)
         {
             if (typeof(GameObject) == type) return LiveObjects().Where(g => includeInactive || g.activeInHierarchy).ToArray();
-            return LiveObjects().Where(g => includeInactive || g.activeInHierarchy)
-                .SelectMany(g => g._components).Where(c => type.IsInstanceOfType(c) && !c._destroyed).Cast<Object>().ToArray();
+            return (Object[])Typed(type, LiveObjects().Where(g => includeInactive || g.activeInHierarchy)
+                .SelectMany(g => g._components).Where(c => type.IsInstanceOfType(c) && !c._destroyed));
+        }
+
+        // As in Unity, an array asked for by type is made with that element type, so that callers
+        // may cast it to the derived array type.
+        internal static Array Typed(Type type, IEnumerable<object> items)
+        {
+            List<object> list = items.ToList();
+            Array a = Array.CreateInstance(type, list.Count);
+            for (int i = 0; i < list.Count; i++) a.SetValue(list[i], i);
+            return a;
         }
 
         internal static Type FindType(string name)

@@ -211,6 +211,16 @@ namespace UnityEngine
 
         internal void AddInternal(Component c)
         {
+            // As Unity's serializer does, a script's serialized arrays, lists and strings start empty, not null.
+            if (c is MonoBehaviour)
+                for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsNotSerialized && f.GetValue(c) == null)
+                        {
+                            if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                            else if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                            else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                        }
             c._gameObject = this;
             _components.Add(c);
             c.OnAttached();
@@ -232,15 +242,16 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed); }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
         public Component GetComponent(string type) { return _components.FirstOrDefault(c => c.GetType().Name == type && !c._destroyed); }
-        public Component[] GetComponents(Type type) { return _components.Where(c => type.IsInstanceOfType(c) && !c._destroyed).ToArray(); }
+        public Component[] GetComponents(Type type) { return (Component[])Engine.Typed(type, _components.Where(c => type.IsInstanceOfType(c) && !c._destroyed)); }
         public T[] GetComponents<T>() where T : Component { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
         public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
         public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
         public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
-            return transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
-                .SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
+            var all = transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
+                .SelectMany(t => t.gameObject.GetComponents(type));
+            return (Component[])Engine.Typed(type, all);
         }
         public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren(typeof(T), false).Cast<T>().ToArray(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }

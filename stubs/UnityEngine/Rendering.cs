@@ -99,6 +99,8 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
+        public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
+        public float near { get { return nearClipPlane; } set { nearClipPlane = value; } }
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
