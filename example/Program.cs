@@ -14,8 +14,11 @@ public static class Program
 	{
 		Scenes.Register();
 		Console.WriteLine("Starting; the first scene is " + Scenes.First + ".");
+		bool firstRun = Directory.GetFiles(Application.persistentDataPath).Length == 0;
 		Engine.LoadScene(Scenes.First);
 		Host.ReportGameData(Console.Out);
+		Console.WriteLine((firstRun ? "First run: new game saved under " : "Save loaded from ") + Application.persistentDataPath);
+		Console.WriteLine(Host.SaveSummary());
 		// The splash moves on by itself after its pause.
 		for (int i = 0; i < 1000 && Application.loadedLevelName == Scenes.First && !Engine.QuitRequested; i++)
 			Engine.RunFrame();
@@ -29,7 +32,7 @@ public static class Program
 /// </summary>
 public static class Host
 {
-	public const string Help = "Commands: frames N | seconds S | key K (one frame) | hold K | release K | mouse X Y | click NAME | scene | quit";
+	public const string Help = "Commands: frames N | seconds S | key K (one frame) | hold K | release K | axis NAME V | mouse X Y | load SCENE | click NAME | inspect NAME | gamepad on|off | scene | status | show NAME | quit";
 
 	public static void Run(TextReader input, TextWriter output)
 	{
@@ -46,9 +49,15 @@ public static class Host
 				case "key": Input.TapKey(ParseKey(w[1])); Engine.RunFrame(); break;
 				case "hold": Input.SetKey(ParseKey(w[1]), true); break;
 				case "release": Input.SetKey(ParseKey(w[1]), false); break;
+				case "axis": Input.SetAxis(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "load": Application.LoadLevel(w[1]); Engine.RunFrame(); break;
 				case "mouse": Input.mousePosition = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0f); break;
-				case "click": output.WriteLine(Click(string.Join(" ", w.Skip(1))) ? "clicked " + w[1] : "no button named " + w[1]); break;
+				case "click": output.WriteLine(Click(string.Join(" ", w.Skip(1))) ? "clicked " + w[1] : "nothing clickable named " + w[1]); break;
+				case "inspect": output.WriteLine(Scenes.DescribeButton(string.Join(" ", w.Skip(1)))); break;
+				case "gamepad": Input.SetJoystickNames(w.Length > 1 && w[1] == "off" ? new string[0] : new[] { "Gamepad" }); break;
 				case "scene": output.WriteLine("scene: " + Application.loadedLevelName); break;
+				case "status": output.WriteLine(Status()); break;
+				case "show": Engine.StartPending(); output.WriteLine(Show(string.Join(" ", w.Skip(1)))); break;
 				case "quit": case "exit": return;
 				default: output.WriteLine(Help); break;
 			}
@@ -63,15 +72,69 @@ public static class Host
 		return Enum.TryParse(name, true, out k) ? k : KeyCode.None;
 	}
 
-	/// <summary>Clicks the named active object as a pointer would: it gets OnClick, then one frame runs.</summary>
+	/// <summary>Clicks the named active object as a pointer would, after the new objects' Start: it gets
+	/// OnClick, then one frame runs. An object whose collider is off can't be hit.</summary>
 	public static bool Click(string name)
 	{
+		Engine.StartPending();
 		GameObject go = GameObject.Find(name);
-		if (go == null)
+		if (go == null || (go.collider != null && !go.collider.enabled))
 			return false;
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		Engine.RunFrame();
 		return true;
+	}
+
+	/// <summary>What a person would see of the named object: its shown parts, with the labels' texts
+	/// and the sprites' names.</summary>
+	public static string Show(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null)
+			return name + " is not shown";
+		return string.Join(Environment.NewLine, go.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Select(g =>
+			g.name + (g.GetComponent<UILabel>() != null ? ": " + g.GetComponent<UILabel>().text : g.GetComponent<UISprite>() != null ? " (" + g.GetComponent<UISprite>().spriteName + ")" : "")));
+	}
+
+	/// <summary>What a person would see of a level on the screen.</summary>
+	public static string Status()
+	{
+		LevelScript level = LevelScript.Instance;
+		PlayerHomePlanetScript planet = PlayerHomePlanetScript.Instance;
+		if (level == null || planet == null)
+			return "scene: " + Application.loadedLevelName + "; " + Scenes.ScreenText();
+		WeaponSystemScript weapons = WeaponSystemScript.Instance;
+		ItemSystemScript items = ItemSystemScript.Instance;
+		return string.Format("{0} at {1:F1}s: wave {2}, enemies destroyed {3} of {4}, in flight {5}, planet health {6:F0}, credits earned {7}, weapon {8}, items left {10}, result {9}",
+			Application.loadedLevelName, Time.time, level.CurrentWaveIndex, level.NumberOfEnemiesDestroyed, level.TotalNumberOfEnemies,
+			UnityEngine.Object.FindObjectsOfType(typeof(EnemyBaseScript)).Length, planet.mDamageTaker.damageReceived, planet.CreditsEarned,
+			weapons != null ? weapons.GetDefaultWeaponIndex() : -1, level.levelResult,
+			items != null && items.equipmentSlots != null ? string.Join("/", items.equipmentSlots.Select(e => e == null ? "-" : e.Id + " x" + e.Number)) : "-");
+	}
+
+	/// <summary>The saved progress: credits, selected world and level, equipped slots, high scores.</summary>
+	public static string SaveSummary()
+	{
+		xsd_EDF_Config save = SaveData.Instance.PlayerData;
+		xsd_ct_WorldInfo world = SaveData.Instance.GetWorld(save.SelectedWorld);
+		return string.Format("Save: {0} credits, world {1}, level {2}, open levels {3}, high scores {4}; primary {5}/{6}/{7} (selected {8}), guards {9}/{10}, items {11}/{12}, shield {13}",
+			save.Credits, save.SelectedWorld, world.SelectedLevel,
+			string.Join(",", world.LevelInfo.Where(l => l.Open).Select(l => l.ReferencesTo)),
+			string.Join(",", world.LevelInfo.Select(l => l.Highscore)),
+			save.WeaponPrimarySlot_1, save.WeaponPrimarySlot_2, save.WeaponPrimarySlot_3, save.WeaponPrimarySelected,
+			save.WeaponSecondarySlotLeft_1, save.WeaponSecondarySlotRight_1, save.ItemSlot_1, save.ItemSlot_2, save.ShieldSlot);
+	}
+
+	/// <summary>Prints the level's results when LevelScript ends it.</summary>
+	public static void ReportLevel(LevelScript level)
+	{
+		PlayerHomePlanetScript planet = PlayerHomePlanetScript.Instance;
+		int kills = planet.CreditsEarned - planet.creditsForPlanet - planet.creditsForShields - planet.creditsForPlanetStrength;
+		Console.WriteLine("Level {0} {1} after {2:F1}s: {3} of {4} enemies destroyed ({5:P0})", Application.loadedLevelName,
+			level.levelResult == LevelScript.Result.Won ? "won" : "lost", planet.LevelTime, level.NumberOfEnemiesDestroyed, level.TotalNumberOfEnemies, level.GetCurrentPercentage());
+		Console.WriteLine("Credits earned {0}: kills {1}, level {2}, shield bonus {3}, planet bonus {4}; rank {5}, stars {6}",
+			planet.CreditsEarned, kills, planet.creditsForPlanet, planet.creditsForShields, planet.creditsForPlanetStrength, planet.rank, planet.starCount);
+		Console.WriteLine(SaveSummary());
 	}
 
 	public static void ReportGameData(TextWriter output)

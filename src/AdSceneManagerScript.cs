@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boomlagoon.JSON;
 
 public class AdSceneManagerScript : MonoBehaviour
 {
@@ -29,7 +28,7 @@ public class AdSceneManagerScript : MonoBehaviour
     private void CheckIfDisabled()
     {
         if (iapCanDisableThis) {
-            hasBeenDisabled = (IAPManagerScript.Instance == null) || IAPManagerScript.Instance.HasConsumableProductsToConsume ();
+            hasBeenDisabled = (IAPManagerScript.Instance == null) || IAPManagerScript.Instance.CheckConsumed ();
         }
         if (hasBeenDisabled) {
             return;
@@ -38,7 +37,7 @@ public class AdSceneManagerScript : MonoBehaviour
         foreach (var s in DisableForProducts) {
             // Each product overwrites the flag, so the break keeps the first match from being
             // reset by a later product.
-            hasBeenDisabled = IAPManagerScript.Instance.IsProductConsumable(s);
+            hasBeenDisabled = IAPManagerScript.Instance.CheckConsumed(s);
             if (hasBeenDisabled) {
                 break;
             }

@@ -39,7 +39,7 @@ public class AdderScript : MonoBehaviour {
 
         // Ownership decides the direction: owned adds missing entries, not owned removes present
         // ones, so repeated calls leave the inventory unchanged.
-        var shouldAdd = iap != null && iap.IsProductConsumable(key);
+        var shouldAdd = iap != null && iap.CheckConsumed(key);
 
         // AddIds, EquipType, Property1 and Property2 are read by the same index, so the other
         // arrays must be at least as long as AddIds.
@@ -105,7 +105,7 @@ public class AdderScript : MonoBehaviour {
         var iap = IAPManagerScript.Instance;
         var sd = SaveData.Instance;
         
-        var shouldAdd = iap != null && iap.IsProductConsumable(key);
+        var shouldAdd = iap != null && iap.CheckConsumed(key);
         
         for (int ii = 0; ii < AddIds.Length; ii++) {
             var id = AddIds[ii];
@@ -132,9 +132,9 @@ public class AdderScript : MonoBehaviour {
         var iap = IAPManagerScript.Instance;
         var sd = SaveData.Instance;
         
-        var shouldAdd = iap != null && iap.IsProductConsumable(key);
-        // Credits grow by 5000 on each call with a listed key, regardless of shouldAdd.
-        sd.PlayerData.Credits += 5000;
+        var shouldAdd = iap != null && iap.CheckConsumed(key);
+        // Credits grow by 5000 on each call with a listed key that is owned.
+        sd.PlayerData.Credits += shouldAdd ? 5000 : 0;
         sd.Save();
     }
 }

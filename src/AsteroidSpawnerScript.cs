@@ -54,9 +54,9 @@ public class AsteroidSpawnerScript : MonoBehaviour
 	
     void Update()
     {
-        if (GameStateScript.Instance.GetElapsedTime() > m_nextSpawnTime)
+        if (GameStateScript.Instance.GameTime() > m_nextSpawnTime)
         {
-            if (MathHelpers.RandomChance(m_spawnProbability))
+            if (MathHelpers.Random(m_spawnProbability))
             {
                 SpawnAsteroids();
             }
@@ -73,7 +73,7 @@ public class AsteroidSpawnerScript : MonoBehaviour
 
     private void ResetNextSpawnTime()
     {
-        m_nextSpawnTime = (GameStateScript.Instance.GetElapsedTime() + m_nextSpawnTimeMinimum + (MathHelpers.GetUnit() * m_nextSpawnTimeRange));
+        m_nextSpawnTime = (GameStateScript.Instance.GameTime() + m_nextSpawnTimeMinimum + (MathHelpers.Random() * m_nextSpawnTimeRange));
     }
 
     private void SpawnAsteroids()
@@ -104,7 +104,7 @@ public class AsteroidSpawnerScript : MonoBehaviour
         
         // The aim point is the planet shifted sideways along orthoToGroup. Each asteroid then adds
         // its own sideways strafe, so the group does not converge on one spot.
-        Vector3 groupCenter = (playerPosition + (m_radiusGroupOffsetRange * (MathHelpers.GetUnit() * orthoToGroup)));
+        Vector3 groupCenter = (playerPosition + (m_radiusGroupOffsetRange * (MathHelpers.Random() * orthoToGroup)));
         
         float randomPlanetVelocity = (m_velocityMinimum + (Random.Range(0f, 1f) * m_velocityRange));
         
@@ -116,7 +116,7 @@ public class AsteroidSpawnerScript : MonoBehaviour
                 break;
             }
 
-            Vector3 asteroidOffset = MathHelpers.GetRandomSphereLocation(m_radiusFromPlayerRange, count);
+            Vector3 asteroidOffset = MathHelpers.GetRandomVectorAtDistance(m_radiusFromPlayerRange, count);
 
             // not totally white noise as larger objects might be more centered since they orbit in same values while the smaller ones are distributed in a wider angle
             // but visual result is sufficient
@@ -124,12 +124,12 @@ public class AsteroidSpawnerScript : MonoBehaviour
             // reference position is used to define the group offset
             Vector3 asteroidGroupPosition = (relativeOrigin + asteroidOffset);
             
-            Vector3 asteroidSpawnPosition = (groupCenter + (m_strafeDistanceFromCollisionRange * (MathHelpers.GetUnit() * orthoToGroup)));
+            Vector3 asteroidSpawnPosition = (groupCenter + (m_strafeDistanceFromCollisionRange * (MathHelpers.Random() * orthoToGroup)));
             
             Vector3 unitDirection = (asteroidSpawnPosition - asteroidGroupPosition); // point from spawning at group to actual collision direction, used for computing a correct velocity towards the planet
             unitDirection.Normalize();
 
-            float asteroidVelocity = (randomPlanetVelocity + (m_velocityRandomOffsetRange * MathHelpers.GetUnit()));
+            float asteroidVelocity = (randomPlanetVelocity + (m_velocityRandomOffsetRange * MathHelpers.Random()));
 
             SpawnAsteroid(asteroidGroupPosition, asteroidVelocity, unitDirection);
         }

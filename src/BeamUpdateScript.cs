@@ -14,7 +14,7 @@ public class BeamUpdateScript : MonoBehaviour {
     /// while its Z stays fixed.
     /// </summary>
     public void FixedUpdate() {
-        float scaleDiff = scaleYPerSecond * GameStateScript.Instance.GetLastCalculatedFixedDeltaTime();
+        float scaleDiff = scaleYPerSecond * GameStateScript.Instance.DeltaTime();
         transform.localScale = new Vector3(transform.localScale.x + scaleDiff, transform.localScale.y + scaleDiff, transform.localScale.z);
     }
     

@@ -46,6 +46,15 @@ public class DamageTakerScript : MonoBehaviour
 	public float maxSpeed;
 	public float m_acceleration;
 	public float m_rotationSpeed;
+	// The speed a slow-down (the freeze wave) gives back: maxSpeed as the object woke.
+	[HideInInspector]
+	public float originalMaxSpeed;
+	// An asteroid's query radius and speed and the weapon score it builds, set by the asteroid
+	// spawner from the asteroid's size and speed.
+	public float m_querySphereColliderRadius;
+	public float m_velocityForQuery;
+	public float m_storedAcceptingQueryVelocity;
+	public int m_buildsWeaponScore;
 		
 	public RadarDotScript radarDotModel;
 	public GameObject spawnObjectOnHit;
@@ -110,6 +119,7 @@ public class DamageTakerScript : MonoBehaviour
 		healthBar = GetComponent<HealthBarScript>();
 		isBeingDeleted = false;
 		health = initialHealth;
+		originalMaxSpeed = maxSpeed;
 	}
 	
 	// Use this for initialization

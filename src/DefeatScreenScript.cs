@@ -15,10 +15,10 @@ public class DefeatScreenScript : MonoBehaviour
     
     void Awake()
     {
-        var jamsText = Utility.Find (string.Format ("Levels.Planet{0}.Grid/PhrasesLayout/JamCount", 1));
+        var jamsText = Utility.FindGameObject (string.Format ("Levels.Planet{0}.Grid/PhrasesLayout/JamCount", 1));
         m_JamsText = jamsText.GetComponent<UILabel> ();
 
-        var timeText = Utility.Find (string.Format ("Levels.Planet{0}.Grid/PhrasesLayout/TimerText", 1));
+        var timeText = Utility.FindGameObject (string.Format ("Levels.Planet{0}.Grid/PhrasesLayout/TimerText", 1));
         m_TimeText = timeText.GetComponent<UILabel> ();
         
         m_ProgressBar = GameObject.Find (string.Format ("Levels.Planet{0}.Grid/PhrasesLayout/MissionProgressBar", 1)).GetComponent<UISprite> ();
@@ -28,7 +28,7 @@ public class DefeatScreenScript : MonoBehaviour
             m_LevelScript.Ended += LevelEnded;
         }
         
-        Utility.Show (MedalPanel, false, false);
+        Utility.SetVisible (MedalPanel, false, false);
         // -1 means no medal reveal is pending. Update acts only while this value is positive.
         m_MedalsShow = -1f;
     }
@@ -37,39 +37,39 @@ public class DefeatScreenScript : MonoBehaviour
     {
         // Reveal once the mission clock passes the deadline set in LevelEnded. Resetting to -1
         // first makes the reveal run only once.
-        if (m_MedalsShow > 0f && GameStateScript.Instance.MissionTime > m_MedalsShow) {
+        if (m_MedalsShow > 0f && GameStateScript.Instance.GameTime () > m_MedalsShow) {
             m_MedalsShow = -1f;
-            Utility.Show (MedalPanel);
+            Utility.SetVisible (MedalPanel, true);
             SoundManagerScript.PlaySound (gameObject, SoundManagerScript.SoundType.MedalReveal, 0f);
             
             if (AssignGamepadButtonsScript.Instance != null) {
-                AssignGamepadButtonsScript.Instance.SetVisibility (true);
+                AssignGamepadButtonsScript.Instance.ReinitializeNeighbors (true);
             }
         }
     }
 
     public void LevelEnded (LevelScript sender)
     {
-        if (sender.CurrentResult == LevelScript.Result.Defeat) {
-            m_JamsText.text = string.Format ("{0}", PlayerHomePlanetScript.statsRecord.jamsDestroyed);
-            m_TimeText.text = string.Format ("{0}", PlayerHomePlanetScript.statsRecord.initialTime);
+        if (sender.levelResult == LevelScript.Result.Lost) {
+            m_JamsText.text = string.Format ("{0}", sender.NumberOfEnemiesDestroyed);
+            m_TimeText.text = string.Format ("{0}", GameStateScript.Instance.initialTime);
             var defenseProgress = m_ProgressBar.transform.localScale;
             // Scales x by mission progress, and 0.001 keeps the bar from collapsing to zero width.
             // Example: progress 0.5 on x 200 gives 100.001.
-            m_ProgressBar.transform.localScale = new Vector3 (0.001f + sender.MissionsProgress () * defenseProgress.x, defenseProgress.y, defenseProgress.z);
+            m_ProgressBar.transform.localScale = new Vector3 (0.001f + sender.GetCurrentPercentage () * defenseProgress.x, defenseProgress.y, defenseProgress.z);
 
             // The deadline is on the mission clock, so it starts counting from the moment of
             // defeat.
-            m_MedalsShow = GameStateScript.Instance.MissionTime + MedalShowDelay;
+            m_MedalsShow = GameStateScript.Instance.GameTime () + MedalShowDelay;
             
-            var time = (int)PlayerHomePlanetScript.statsRecord.missionTime;           
+            var time = (int)PlayerHomePlanetScript.Instance.LevelTime;           
             // Whole seconds as minutes:seconds. For example, 125 shows "02:05".
             JamsText.text = string.Format ("{0:00}:{1:00}", time / 60, time % 60);
             
             // Shown one higher than CurrentMission, so mission 0 reads as 1.
-            TimeText.text = string.Format ("{0}", sender.CurrentMission + 1);
+            TimeText.text = string.Format ("{0}", sender.CurrentWaveIndex + 1);
             GameStateScript.Instance.stopTooltipDisplay = true;
-            MusicManagerScript.Instance.PlayLoop ("MusicDefeat", MusicManagerScript.SwitchMode.SnapTogether, false);
+            MusicManagerScript.Instance.PlayClip ("MusicDefeat", MusicManagerScript.SwitchMode.Immediate, false);
         }
     }
 
@@ -80,6 +80,6 @@ public class DefeatScreenScript : MonoBehaviour
 
     public void OnMessageBack()
     {
-        Application.LoadLevel ("PhaserFast");
+        Application.LoadLevel ("MenuScene");
     }
 }

@@ -26,7 +26,7 @@ public class ElectrifierUpdateScript : MonoBehaviour {
 
     void Start() {
         _projectileScript = GetComponent<ProjectileScript>();
-        _lastStartTime = GameStateScript.Instance.GetLastCalculatedAliveGameTime();
+        _lastStartTime = GameStateScript.Instance.GameTime();
         _fizzling = false;
         _armTipDistanceLimit = _projectileScript.maxDistance;
         // The search radius is sensitivityConstant times the projectile's maximum distance, e.g.
@@ -37,7 +37,7 @@ public class ElectrifierUpdateScript : MonoBehaviour {
         // Starts with almost zero length along Z, which Update then sets to the arc length.
         transform.localScale = new Vector3(_origScale.x, _origScale.y, 0.001f);
         _fizzleCount = 0;
-        _lastStartTime = GameStateScript.Instance.GetLastCalculatedAliveGameTime();
+        _lastStartTime = GameStateScript.Instance.GameTime();
         // With no target in range the projectile removes itself on its first Update.
         _shouldExist = FindSparkTarget();
         GameObject sparkLayer = (_sparkTarget != null) ?
@@ -56,7 +56,7 @@ public class ElectrifierUpdateScript : MonoBehaviour {
     }
 
     private bool FindSparkTarget() {
-        DamageTakerScript dtScript = LevelScript.Instance.FriendlyThingTooCloseFromSource(transform.position, _electricDistanceLimit);
+        DamageTakerScript dtScript = LevelScript.Instance.FindClosestDamageTaker(transform.position, _electricDistanceLimit);
         _sparkTarget = (dtScript != null) ? dtScript.gameObject : null;
         return _sparkTarget != null;
     }
@@ -66,7 +66,7 @@ public class ElectrifierUpdateScript : MonoBehaviour {
     /// that unit vector and min the clamped distance.
     /// </summary>
     private Vector3 GetAfterCalcRayOut(out Vector3 rayOut, out float min, Vector3 targetPosition) {
-        Transform gunTransform = _projectileScript.shotFrom.transform;
+        Transform gunTransform = _projectileScript.OriginalWeapon.transform;
         rayOut = targetPosition - gunTransform.position;
         min = Mathf.Min(_armTipDistanceLimit, rayOut.magnitude);
         rayOut.Normalize();
@@ -75,7 +75,7 @@ public class ElectrifierUpdateScript : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        float thisTime = GameStateScript.Instance.GetLastCalculatedAliveGameTime();
+        float thisTime = GameStateScript.Instance.GameTime();
         float elapsed = thisTime - _lastStartTime;
         
         // Removed once its fizzle time has passed, or when no target was found.
@@ -87,10 +87,10 @@ public class ElectrifierUpdateScript : MonoBehaviour {
         float intendedDiffMag;
         _sparkGoal = GetAfterCalcRayOut(out startPosition, out intendedDiffMag,
             (_sparkTarget != null) ? _sparkTarget.transform.position : _sparkGoal);
-        Vector3 endPosition = _projectileScript.shotFrom.transform.position;
+        Vector3 endPosition = _projectileScript.OriginalWeapon.transform.position;
 
         // Arc length grows at moveRate; e.g. 8 units per second after 0.5 s gives 4.
-        float between = _projectileScript.moveRate * elapsed;
+        float between = _projectileScript._CurSpeed * elapsed;
         float scale = 1;
         // Reaching 99% of the range or the target starts the fizzle; the spark effect spawns only
         // once at the arc's tip.

@@ -45,18 +45,18 @@ public class EnemyShootingScript : MonoBehaviour
 	void Start () 
 	{
 		// Despite the name, this holds the absolute time of the next shot, not a time span.
-		m_firstShootTimeLeft = GameStateScript.Instance.GetTimeElapsed() + m_firstShootTimeDeplay;
+		m_firstShootTimeLeft = GameStateScript.Instance.GameTime() + m_firstShootTimeDeplay;
 		m_shootProjectileTryNum = m_shootProjectileTryMaxNum;
 		// The spread scale is fixed at start from the error and the planet speed; it is reused as
 		// the aim offset size, not as a delay.
-		m_subsequentShootTimeLeft=m_aimingError*PlayerHomePlanetScript.hpInstance.GetSpeed();
+		m_subsequentShootTimeLeft=m_aimingError*PlayerHomePlanetScript.Instance.GetSpeed();
 		lockedOn = true;
 	}
 		
 	// Update is called once per frame
 	void Update () 
 	{		
-		float currentTime = GameStateScript.Instance.GetTimeElapsed();
+		float currentTime = GameStateScript.Instance.GameTime();
 		if (currentTime > m_firstShootTimeLeft)
 		{
 			Shoot();
@@ -90,7 +90,7 @@ public class EnemyShootingScript : MonoBehaviour
 	// spawns an projectile at projectile emittion marker position which points towards enemy
 	private void Shoot()
 	{
-		if (m_ammoType == null || PlayerHomePlanetScript.hpInstance == null || PlayerHomePlanetScript.hpInstance.IsDead())
+		if (m_ammoType == null || PlayerHomePlanetScript.Instance == null || !PlayerHomePlanetScript.Instance.PlanetIsAlive())
 		{
 			return;
 		}								
@@ -111,7 +111,7 @@ public class EnemyShootingScript : MonoBehaviour
 		Quaternion bulletRotation = transform.rotation;
 		if (lockedOn)
 		{
-			aimPoint = PlayerHomePlanetScript.hpInstance.transform.position;
+			aimPoint = PlayerHomePlanetScript.Instance.transform.position;
 			toTargetDirection = aimPoint-positionAtShootMarker;
 			toTargetDirection.Normalize();
 			Vector3 h = Vector3.Cross(toTargetDirection,Vector3.forward);
@@ -129,25 +129,25 @@ public class EnemyShootingScript : MonoBehaviour
 			
 			// A shot is dropped, not delayed, when this angle check on the cannon direction
 			// succeeds; the burst counter still counts it.
-			if (MathHelpers.NearlyEqual(transform.rotation*Vector3.down, toTargetDirection,m_shootRangeAngle))
+			if (MathHelpers.IsItOnRight(transform.rotation*Vector3.down, toTargetDirection,m_shootRangeAngle))
 			{
 				return;
 			}
 			
 			ProjectileScript bullet = (ProjectileScript) Instantiate(m_ammoType,positionAtShootMarker,bulletRotation);
-			bullet.m_owner = ProjectileScript.OwnerType.OtherOwner;
+			bullet.OwningType = ProjectileScript.OwnerType.Enemy;
 			MovementSeekScript bulletSeek = (MovementSeekScript)bullet.GetComponent(typeof(MovementSeekScript));
 			if (bulletSeek)
 			{
-				bulletSeek.m_target = ((GameObject)PlayerHomePlanetScript.hpInstance.gameObject).GetComponent<DamageTakerScript>();
+				bulletSeek.target = ((GameObject)PlayerHomePlanetScript.Instance.gameObject).GetComponent<DamageTakerScript>();
 				Vector3 toEmitter = positionAtShootMarker - transform.position;
 				toEmitter.Normalize();
 				// Seeking rounds start along the emitter offset and then steer by themselves.
-				bullet.gameObject.rigidbody.velocity = toEmitter*bullet.m_weaponRealSpeed;
+				bullet.gameObject.rigidbody.velocity = toEmitter*bullet._CurSpeed;
 			}
 			else
 			{
-				bullet.gameObject.rigidbody.velocity = toTargetDirection*bullet.m_weaponRealSpeed;
+				bullet.gameObject.rigidbody.velocity = toTargetDirection*bullet._CurSpeed;
 			}
 			bullet.Depleted += ProjectileDepleted;			
 			if (m_shootEffect)

@@ -43,14 +43,14 @@ public class EnemySpawner : MonoBehaviour
     {
         // Instance stays null until Start has run.
         m_instance = this;
-        _timerspawn = GameStateScript.Instance.GetElapsedTime() + m_spawnMinini;
-        _timerTimerspawn = GameStateScript.Instance.GetElapsedTime() + m_time;
+        _timerspawn = GameStateScript.Instance.GameTime() + m_spawnMinini;
+        _timerTimerspawn = GameStateScript.Instance.GameTime() + m_time;
         _enemySpeed = m_enemyMaxSpeed;
         // Speed starts at m_enemyMaxSpeed. Growth stops at the first check after it exceeds ten
         // times that, so it can overshoot. With max 5 and factor 2, speed goes 5, 10, 20, 40, 80,
         // then stops.
         _deltaSpeedspawn = 10 * m_enemyMaxSpeed;
-        _tipOfArrow = GameStateScript.Instance.GetElapsedTime() + m_enemyTimeIncrease;
+        _tipOfArrow = GameStateScript.Instance.GameTime() + m_enemyTimeIncrease;
     }
 
     void Update()
@@ -59,22 +59,22 @@ public class EnemySpawner : MonoBehaviour
         {
             return ;
         }
-        if(m_enableSpawning && GameStateScript.Instance.GetElapsedTime() > _timerspawn)
+        if(m_enableSpawning && GameStateScript.Instance.GameTime() > _timerspawn)
         {
             DoSpawnEnemy();
-            _timerspawn = GameStateScript.Instance.GetElapsedTime() + m_mintimer;
+            _timerspawn = GameStateScript.Instance.GameTime() + m_mintimer;
         }
 
-        if(m_enableFacterSpawning && GameStateScript.Instance.GetElapsedTime() > _timerTimerspawn)
+        if(m_enableFacterSpawning && GameStateScript.Instance.GameTime() > _timerTimerspawn)
         {
             DoReductSpawnTime();
-            _timerTimerspawn = GameStateScript.Instance.GetElapsedTime() + m_time;
+            _timerTimerspawn = GameStateScript.Instance.GameTime() + m_time;
         }
 
-        if(m_enableEnemyIncreaseSpeed && GameStateScript.Instance.GetElapsedTime() > _tipOfArrow)
+        if(m_enableEnemyIncreaseSpeed && GameStateScript.Instance.GameTime() > _tipOfArrow)
         {
             DoIncreaseEnemySpeed();
-            _tipOfArrow = GameStateScript.Instance.GetElapsedTime() + m_enemyTimeIncrease;
+            _tipOfArrow = GameStateScript.Instance.GameTime() + m_enemyTimeIncrease;
         }
     }
 
@@ -107,7 +107,7 @@ public class EnemySpawner : MonoBehaviour
         positionMe.z = playerPosition.z;
         
         float angle = (Mathf.PI * Random.Range(0f, 2f));
-        float spawnRadius = GamePlayCamera.Instance.m_cameraVisibleRadius;
+        float spawnRadius = GamePlayCamera.Instance.maxExtent;
         // The circle is centred on the world origin in X and Y. Only Z is taken from the planet.
         positionMe.x = spawnRadius * Mathf.Cos(angle);
         positionMe.y = spawnRadius * Mathf.Sin(angle);
@@ -116,7 +116,7 @@ public class EnemySpawner : MonoBehaviour
         normalizedVelocity.Normalize();
         
         EnemyBaseScript clone = (EnemyBaseScript)Instantiate(m_enemyPrefab, positionMe, Quaternion.identity);
-        DamageTakerScript damageTaker = clone.GetComponent<DamageTakerScript>();
+        DamageTakerScript damageTaker = clone.GetComponentInChildren<DamageTakerScript>();
         damageTaker.Died += DamageTakerDied;
         
         clone.gameObject.rigidbody.velocity = new Vector3((_enemySpeed * normalizedVelocity.x), (_enemySpeed * normalizedVelocity.y), 0);

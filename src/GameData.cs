@@ -16,6 +16,7 @@ public class GameData : MonoBehaviour {
 	public TextAsset cbu;
 	[HideInInspector]
 	public bool useAlternateCoreLoss;
+	public SlotTemplateDataSource m_templateDataSource = new SlotTemplateDataSource();
 	private static xsd_EDF_Data _edf = null;
 	private bool _dataIsLoaded = false;
 

@@ -27,6 +27,9 @@ public class GameStateScript : MonoBehaviour
 	
 	[HideInInspector]
 	public float initialTime;
+	// Set by the defeat screen when the level is lost: no more tooltips.
+	[HideInInspector]
+	public bool stopTooltipDisplay;
 	
 	private static GameStateScript instance;
 	

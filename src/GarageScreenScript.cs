@@ -48,27 +48,27 @@ public class GarageScreenScript : MonoBehaviour
 
     private void Awake()
     {
-        SetGarageButton(GarageButtonType.PrimaryWeaponA, Localize.Keys.Garage_Slots_Primary_1, true);
-        SetGarageButton(GarageButtonType.PrimaryWeaponB, Localize.Keys.Garage_Slots_Primary_2, true);
-        SetGarageButton(GarageButtonType.PrimaryWeaponC, Localize.Keys.Garage_Slots_Primary_3, true);
+        SetGarageButton(GarageButtonType.Weapon_Primary_01, Localize.Keys.Garage_Slots_Primary_1, true);
+        SetGarageButton(GarageButtonType.Weapon_Primary_02, Localize.Keys.Garage_Slots_Primary_2, true);
+        SetGarageButton(GarageButtonType.Weapon_Primary_03, Localize.Keys.Garage_Slots_Primary_3, true);
         // Slots AA and BA depend on m_HasSecondarySlot2Each, and AB and BB on m_HasPrimarySlot3.
         // ToggleAuxSlots checks the same flags per slot, and the two must stay in step, because a
         // disabled slot never gets a dictionary entry and indexing it would throw
         // KeyNotFoundException.
-        SetGarageButton(GarageButtonType.SecondaryWeaponAA, Localize.Keys.Garage_Slots_Secondary_1, m_HasSecondarySlot2Each);
-        SetGarageButton(GarageButtonType.SecondaryWeaponAB, Localize.Keys.Garage_Slots_Secondary_2, m_HasPrimarySlot3);
-        SetGarageButton(GarageButtonType.SecondaryWeaponBA, Localize.Keys.Garage_Slots_Secondary_3, m_HasSecondarySlot2Each);
-        SetGarageButton(GarageButtonType.SecondaryWeaponBB, Localize.Keys.Garage_Slots_Secondary_4, m_HasPrimarySlot3);
-        SetGarageButton(GarageButtonType.ItemA, Localize.Keys.Garage_Slots_Item_1, true);
-        SetGarageButton(GarageButtonType.ItemB, Localize.Keys.Garage_Slots_Item_2, true);
+        SetGarageButton(GarageButtonType.Weapon_Secondary_01, Localize.Keys.Garage_Slots_Secondary_1, m_HasSecondarySlot2Each);
+        SetGarageButton(GarageButtonType.Weapon_Secondary_02, Localize.Keys.Garage_Slots_Secondary_2, m_HasPrimarySlot3);
+        SetGarageButton(GarageButtonType.Weapon_Secondary_03, Localize.Keys.Garage_Slots_Secondary_3, m_HasSecondarySlot2Each);
+        SetGarageButton(GarageButtonType.Weapon_Secondary_04, Localize.Keys.Garage_Slots_Secondary_4, m_HasPrimarySlot3);
+        SetGarageButton(GarageButtonType.Item_01, Localize.Keys.Garage_Slots_Item_1, true);
+        SetGarageButton(GarageButtonType.Item_02, Localize.Keys.Garage_Slots_Item_2, true);
         SetGarageButton(GarageButtonType.Shield, Localize.Keys.Garage_Slots_Armor, m_HasShieldSlot);
 
         // The credits label is fetched in Awake so it exists before Start calls RefreshAvatar, and
         // RefreshCredits reads it without a null check.
-        m_CreditsLabel = Utility.SetActive(Localize.Keys.Garage_Credits).GetComponent<UILabel>();
-        Utility.SetActive(m_Info, false, false);
+        m_CreditsLabel = Utility.FindGameObject(Localize.Keys.Garage_Credits).GetComponent<UILabel>();
+        Utility.SetVisible(m_Info, false, false);
 
-        MusicManagerScript.Instance.PlayMusic(Localize.Keys.JakePlaneFast_Land_Music, MusicManagerScript.SwitchMode.Instant, true);
+        MusicManagerScript.Instance.PlayClip(Localize.Keys.JakePlaneFast_Land_Music, MusicManagerScript.SwitchMode.Immediate, true);
     }
 
     private void Start()
@@ -82,7 +82,7 @@ public class GarageScreenScript : MonoBehaviour
         // hidden in Awake.
         DisableCollidersScript.ReInitialize();
         if (AssignGamepadButtonsScript.Instance != null)
-            AssignGamepadButtonsScript.Instance.ReStartInput(true);
+            AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(true);
 
         // This is the selection to restore when the buttons are enabled again.
         m_LastActive = UICamera.selectedObject;
@@ -127,7 +127,7 @@ public class GarageScreenScript : MonoBehaviour
         DisableCollidersScript.ReInitialize();
         // Gamepad navigation is rebuilt so it only covers the colliders that are now enabled.
         if (AssignGamepadButtonsScript.Instance != null)
-            AssignGamepadButtonsScript.Instance.ReStartInput(true);
+            AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(true);
 
         // Restore selected button
         if (enable && m_LastActive != null)
@@ -140,9 +140,9 @@ public class GarageScreenScript : MonoBehaviour
         // Only windows that were active when the info was shown are recorded, so windows that were
         // already hidden stay hidden.
         foreach (var movedWindow in m_MovedWindows)
-            Utility.SetActive(movedWindow, true, false);
+            Utility.SetVisible(movedWindow, true, false);
 
-        Utility.SetActive(m_Info, false, false);
+        Utility.SetVisible(m_Info, false, false);
         // The list is cleared so the next info screen starts with a fresh record and windows are
         // not reactivated twice.
         m_MovedWindows.Clear();
@@ -161,19 +161,19 @@ public class GarageScreenScript : MonoBehaviour
             // m_MovedWindows.
             if (window != null && window.active)
             {
-                Utility.SetActive(window, false, false);
+                Utility.SetVisible(window, false, false);
                 m_MovedWindows.Add(window);
             }
         }
 
-        Utility.SetActive(m_Info, true, false);
+        Utility.SetVisible(m_Info, true, false);
 
         // Focus moves to the store button so gamepad navigation starts on a known control inside
         // the info view.
         UICamera.selectedObject = m_ButtonGarageSelectStore;
 
         if (AssignGamepadButtonsScript.Instance != null)
-            AssignGamepadButtonsScript.Instance.ReStartInput(true);
+            AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(true);
     }
 
     //-------------------------------------
@@ -219,7 +219,7 @@ public class GarageScreenScript : MonoBehaviour
     public void OnMessageStore()
     {
         // The store reads this to know which scene to load when it closes.
-        OnlineStoreSelectorScript.PreviousScene = Localize.Keys.Garage_Scene;
+        OnlineStoreSelectorScript.m_ReturnScene = Localize.Keys.Garage_Scene;
         Application.LoadLevel(Localize.Keys.OnlineStore_Scene);
     }
 
@@ -239,47 +239,47 @@ public class GarageScreenScript : MonoBehaviour
 
     public void OnMessageGarageSelectWeapon1()
     {
-        SetSlotSelection(GarageButtonType.PrimaryWeaponA);
+        SetSlotSelection(GarageButtonType.Weapon_Primary_01);
     }
 
     public void OnMessageGarageSelectWeapon2()
     {
-        SetSlotSelection(GarageButtonType.PrimaryWeaponB);
+        SetSlotSelection(GarageButtonType.Weapon_Primary_02);
     }
 
     public void OnMessageGarageSelectWeapon3()
     {
-        SetSlotSelection(GarageButtonType.PrimaryWeaponC);
+        SetSlotSelection(GarageButtonType.Weapon_Primary_03);
     }
 
     public void OnMessageGarageSelectLeftAuxWeapon1()
     {
-        SetSlotSelection(GarageButtonType.SecondaryWeaponAA);
+        SetSlotSelection(GarageButtonType.Weapon_Secondary_01);
     }
 
     public void OnMessageGarageSelectLeftAuxWeapon2()
     {
-        SetSlotSelection(GarageButtonType.SecondaryWeaponAB);
+        SetSlotSelection(GarageButtonType.Weapon_Secondary_02);
     }
 
     public void OnMessageGarageSelectRightAuxWeapon1()
     {
-        SetSlotSelection(GarageButtonType.SecondaryWeaponBA);
+        SetSlotSelection(GarageButtonType.Weapon_Secondary_03);
     }
 
     public void OnMessageGarageSelectRightAuxWeapon2()
     {
-        SetSlotSelection(GarageButtonType.SecondaryWeaponBB);
+        SetSlotSelection(GarageButtonType.Weapon_Secondary_04);
     }
 
     public void OnMessageGarageSelectItem1()
     {
-        SetSlotSelection(GarageButtonType.ItemA);
+        SetSlotSelection(GarageButtonType.Item_01);
     }
 
     public void OnMessageGarageSelectItem2()
     {
-        SetSlotSelection(GarageButtonType.ItemB);
+        SetSlotSelection(GarageButtonType.Item_02);
     }
 
     public void OnMessageGarageSelectShield()
@@ -323,14 +323,14 @@ public class GarageScreenScript : MonoBehaviour
 
         if (m_GarageSlotSelector != null)
         {
-            m_GarageSlotSelector.RefreshNavigationControlsView(garageSlotType);
+            m_GarageSlotSelector.ShowSlots(garageSlotType);
         }
 
         // The garage buttons are disabled while the selector is open, and focus moves to the slots
         // camera object.
         OnMessageEnableButtons(false);
 
-        var w = Utility.SetActive(Localize.Keys.Garage_Slots_Camera);
+        var w = Utility.FindGameObject(Localize.Keys.Garage_Slots_Camera);
         UICamera.selectedObject = w;
     }
 
@@ -350,12 +350,12 @@ public class GarageScreenScript : MonoBehaviour
             // the old one.
             m_GarageButtons[garageSlotType] = new GarageButton();
 
-            m_GarageButtons[garageSlotType].Button           = Utility.SetActive(string.Format(Localize.Keys.Garage_Slots_Format_Base, Localize.Keys.Garage_Slots, slotName));
+            m_GarageButtons[garageSlotType].Button           = Utility.FindGameObject(string.Format(Localize.Keys.Garage_Slots_Format_Base, Localize.Keys.Garage_Slots, slotName));
             // The name label is the "Empty" child, which shows only while the slot holds nothing
             // valid.
-            m_GarageButtons[garageSlotType].Name             = Utility.SetActive(string.Format(Localize.Keys.Garage_Slots_Format_Path, Localize.Keys.Garage_Slots, slotName, Localize.Keys.Garage_Slots_Empty)).GetComponent<UILabel>();
-            m_GarageButtons[garageSlotType].Icon             = Utility.SetActive(string.Format(Localize.Keys.Garage_Slots_Format_Path, Localize.Keys.Garage_Slots, slotName, Localize.Keys.Garage_Slots_Icon  )).GetComponent<UISprite>();
-            m_GarageButtons[garageSlotType].NotAvailableIcon = Utility.SetActive(string.Format(Localize.Keys.Garage_Slots_Format_Path, Localize.Keys.Garage_Slots, slotName, Localize.Keys.Garage_Slots_Lock )).GetComponent<UISprite>();
+            m_GarageButtons[garageSlotType].Name             = Utility.FindGameObject(string.Format(Localize.Keys.Garage_Slots_Format_Path, Localize.Keys.Garage_Slots, slotName, Localize.Keys.Garage_Slots_Empty)).GetComponent<UILabel>();
+            m_GarageButtons[garageSlotType].Icon             = Utility.FindGameObject(string.Format(Localize.Keys.Garage_Slots_Format_Path, Localize.Keys.Garage_Slots, slotName, Localize.Keys.Garage_Slots_Icon  )).GetComponent<UISprite>();
+            m_GarageButtons[garageSlotType].NotAvailableIcon = Utility.FindGameObject(string.Format(Localize.Keys.Garage_Slots_Format_Path, Localize.Keys.Garage_Slots, slotName, Localize.Keys.Garage_Slots_Lock )).GetComponent<UISprite>();
 
             m_GarageButtons[garageSlotType].AmmoLevels = new ItemLevels();
             m_GarageButtons[garageSlotType].StrengthLevels   = new ItemLevels();
@@ -367,9 +367,9 @@ public class GarageScreenScript : MonoBehaviour
         {
             // A disabled slot is hidden if its object is found. No dictionary entry is made, so
             // nothing else may index this type.
-            var w = Utility.SetActive(string.Format(Localize.Keys.Garage_Slots_Format_Base, Localize.Keys.Garage_Slots, slotName));
+            var w = Utility.FindGameObject(string.Format(Localize.Keys.Garage_Slots_Format_Base, Localize.Keys.Garage_Slots, slotName));
             if (w != null)
-                Utility.SetActive(w, false, true);
+                Utility.SetVisible(w, false, true);
         }
     }
 
@@ -406,24 +406,24 @@ public class GarageScreenScript : MonoBehaviour
                 // 5 shows "5" on both displays.
                 if (slot.CountBased)
                 {
-                    m_GarageButtons[garageSlotType].AmmoLevels.PopulateItemLevels(-1, equipment.Number.ToString(), true);
-                    m_GarageButtons[garageSlotType].StrengthLevels.PopulateItemLevels(-1, equipment.Number.ToString(), true);
+                    m_GarageButtons[garageSlotType].AmmoLevels.Reset(-1, equipment.Number.ToString(), true);
+                    m_GarageButtons[garageSlotType].StrengthLevels.Reset(-1, equipment.Number.ToString(), true);
                 }
                 else
                 {
                     // The level display gets the hide flag when the slot has no matching property
                     // or when Number is -1 or above. So only a Number below -1 with a defined
                     // property leaves it visible.
-                    m_GarageButtons[garageSlotType].AmmoLevels.PopulateItemLevels(equipment.Property1, string.Empty, (string.IsNullOrEmpty(slot.Property1)) || (equipment.Number > -1));
-                    m_GarageButtons[garageSlotType].StrengthLevels.PopulateItemLevels(equipment.Property2, string.Empty, (string.IsNullOrEmpty(slot.Property2)) || (equipment.Number > -1));
+                    m_GarageButtons[garageSlotType].AmmoLevels.Reset(equipment.Property1, string.Empty, (string.IsNullOrEmpty(slot.Property1)) || (equipment.Number > -1));
+                    m_GarageButtons[garageSlotType].StrengthLevels.Reset(equipment.Property2, string.Empty, (string.IsNullOrEmpty(slot.Property2)) || (equipment.Number > -1));
                 }
             }
         }
         else
         {
             // An empty slot shows no level and no text.
-            m_GarageButtons[garageSlotType].AmmoLevels.PopulateItemLevels(-1, string.Empty, true);
-            m_GarageButtons[garageSlotType].StrengthLevels.PopulateItemLevels(-1, string.Empty, true);
+            m_GarageButtons[garageSlotType].AmmoLevels.Reset(-1, string.Empty, true);
+            m_GarageButtons[garageSlotType].StrengthLevels.Reset(-1, string.Empty, true);
         }
 
         // Credits are refreshed after every slot update.
@@ -443,19 +443,19 @@ public class GarageScreenScript : MonoBehaviour
         if (slotsToChange[0])
         {
             xsd_ct_Equipment equipment = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_1);
-            SetGarageButton(GarageButtonType.PrimaryWeaponA, equipment);
+            SetGarageButton(GarageButtonType.Weapon_Primary_01, equipment);
         }
 
         if (slotsToChange[1])
         {
             xsd_ct_Equipment equipment = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_2);
-            SetGarageButton(GarageButtonType.PrimaryWeaponB, equipment);
+            SetGarageButton(GarageButtonType.Weapon_Primary_02, equipment);
         }
 
         if (slotsToChange[2])
         {
             xsd_ct_Equipment equipment = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_3);
-            SetGarageButton(GarageButtonType.PrimaryWeaponC, equipment);
+            SetGarageButton(GarageButtonType.Weapon_Primary_03, equipment);
         }
     }
 
@@ -466,25 +466,25 @@ public class GarageScreenScript : MonoBehaviour
         if (slotsToChange[0] && m_HasSecondarySlot2Each)
         {
             xsd_ct_Equipment equipment = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_1);
-            SetGarageButton(GarageButtonType.SecondaryWeaponAA, equipment);
+            SetGarageButton(GarageButtonType.Weapon_Secondary_01, equipment);
         }
 
         if (slotsToChange[1] && m_HasPrimarySlot3)
         {
             xsd_ct_Equipment equipment = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_2);
-            SetGarageButton(GarageButtonType.SecondaryWeaponAB, equipment);
+            SetGarageButton(GarageButtonType.Weapon_Secondary_02, equipment);
         }
 
         if (slotsToChange[2] && m_HasSecondarySlot2Each)
         {
             xsd_ct_Equipment equipment = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotRight_1);
-            SetGarageButton(GarageButtonType.SecondaryWeaponBA, equipment);
+            SetGarageButton(GarageButtonType.Weapon_Secondary_03, equipment);
         }
 
         if (slotsToChange[3] && m_HasPrimarySlot3)
         {
             xsd_ct_Equipment equipment = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotRight_2);
-            SetGarageButton(GarageButtonType.SecondaryWeaponBB, equipment);
+            SetGarageButton(GarageButtonType.Weapon_Secondary_04, equipment);
         }
     }
 
@@ -503,13 +503,13 @@ public class GarageScreenScript : MonoBehaviour
         if (slotsToChange[0])
         {
             xsd_ct_Equipment equipment = SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_1);
-            SetGarageButton(GarageButtonType.ItemA, equipment);
+            SetGarageButton(GarageButtonType.Item_01, equipment);
         }
 
         if (slotsToChange[1])
         {
             xsd_ct_Equipment equipment = SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_2);
-            SetGarageButton(GarageButtonType.ItemB, equipment);
+            SetGarageButton(GarageButtonType.Item_02, equipment);
         }
     }
 

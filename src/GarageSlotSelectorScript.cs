@@ -72,27 +72,27 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       // Slot entries must be collected before ShowSlotList(0) runs below, since that call walks
       // slotItems to hide them.
       CollectSlotItems();
-      this.selectButton = Utility.cim(f.ay.eun());
-      this.buyButton = Utility.cim(f.ay.eux());
-      this.buyButtonLabel = Utility.cim(f.ay.euy()).GetComponent<UILabel>();
-      this.selectButtonLabel = Utility.cim(f.ay.euz()).GetComponent<UILabel>();
-      this.buyButtonBackground = Utility.cim(f.ay.eva()).GetComponent<UISlicedSprite>();
-      this.selectButtonBackground = Utility.cim(f.ay.evb()).GetComponent<UISlicedSprite>();
+      this.selectButton = Utility.FindGameObject(LanguageSupport.eun());
+      this.buyButton = Utility.FindGameObject(LanguageSupport.eux());
+      this.buyButtonLabel = Utility.FindGameObject(LanguageSupport.euy()).GetComponent<UILabel>();
+      this.selectButtonLabel = Utility.FindGameObject(LanguageSupport.euz()).GetComponent<UILabel>();
+      this.buyButtonBackground = Utility.FindGameObject(LanguageSupport.eva()).GetComponent<UISlicedSprite>();
+      this.selectButtonBackground = Utility.FindGameObject(LanguageSupport.evb()).GetComponent<UISlicedSprite>();
       // The colors read here are the enabled colors that SetBuyButtonState and
       // SetSelectButtonState restore later, so they must be taken before either method first runs.
       this.normalLabelColor = selectButtonLabel.color;
       this.normalSpriteColor = buyButtonBackground.color;
-      this.costLabel = Utility.cim(f.ay.evc()).GetComponent<UILabel>();
-      this.buyButtonLocalize = Utility.cim(f.ay.euy()).GetComponent<UILocalize>();
-      this.infoLocalize = Utility.cim(f.ay.evd()).GetComponent<UILocalize>();
-      this.emptySlotLocalize = Utility.cim(f.ay.eve()).GetComponent<UILocalize>();
-      this.itemCountTitleLabel = Utility.cim(f.ay.evf()).GetComponent<UILabel>();
-      this.itemCountLabel = Utility.cim(f.ay.evg()).GetComponent<UILabel>();
+      this.costLabel = Utility.FindGameObject(LanguageSupport.evc()).GetComponent<UILabel>();
+      this.buyButtonLocalize = Utility.FindGameObject(LanguageSupport.euy()).GetComponent<UILocalize>();
+      this.infoLocalize = Utility.FindGameObject(LanguageSupport.evd()).GetComponent<UILocalize>();
+      this.emptySlotLocalize = Utility.FindGameObject(LanguageSupport.eve()).GetComponent<UILocalize>();
+      this.itemCountTitleLabel = Utility.FindGameObject(LanguageSupport.evf()).GetComponent<UILabel>();
+      this.itemCountLabel = Utility.FindGameObject(LanguageSupport.evg()).GetComponent<UILabel>();
       this.itemCountTitleLocalize = this.itemCountTitleLabel.GetComponent<UILocalize>();
-      this.selectButton = Utility.cim(f.ay.eun());
-      this.buyButton = Utility.cim(f.ay.eux());
-      this.property1Levels.Initialize(f.ay.evh(), f.ay.evi(), true);
-      this.property2Levels.Initialize(f.ay.evj(), f.ay.evi(), true);
+      this.selectButton = Utility.FindGameObject(LanguageSupport.eun());
+      this.buyButton = Utility.FindGameObject(LanguageSupport.eux());
+      this.property1Levels.Initialize(LanguageSupport.evh(), LanguageSupport.evi(), true);
+      this.property2Levels.Initialize(LanguageSupport.evj(), LanguageSupport.evi(), true);
       ShowSlotList(0);
    }
 
@@ -129,7 +129,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          this.slotEquipmentIds.Add(equipment.Id);
          SlotChangeItem slot = this.slotItems[i];
          slot.equipment = equipment;
-         slot.nameLocalize.buf = garageSlotDetails.LocalizationKey;
+         slot.nameLocalize.key = garageSlotDetails.LocalizationKey;
          slot.nameLocalize.Localize();
          slot.icon.spriteName = garageSlotDetails.IconId;
          if (string.IsNullOrEmpty(garageSlotDetails.IconId)) {
@@ -187,7 +187,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
             if ((UnityEngine.Object)slotChangeItem.lockedLabel != (UnityEngine.Object)null) {
                // The equipment with the id from erh never shows as locked, even when not
                // available.
-               slotChangeItem.lockedLabel.enabled = !slotChangeItem.equipment.Available && slotChangeItem.equipment.Id != f.ay.erh();
+               slotChangeItem.lockedLabel.enabled = !slotChangeItem.equipment.Available && slotChangeItem.equipment.Id != LanguageSupport.erh();
             }
             bool flag = (object)this.currentEquipment == (object)slotChangeItem.equipment;
             if ((bool)((UnityEngine.Object)slotChangeItem.icon)) {
@@ -204,7 +204,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          }
       }
       if (AssignGamepadButtonsScript.Instance != null) {
-         AssignGamepadButtonsScript.Instance.cux(true);
+         AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(true);
       }
    }
 
@@ -214,8 +214,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       }
       // The chosen property row is set to full value and the other one is reset, so only one
       // property is marked at a time.
-      this.property1Levels.dap(1f);
-      this.property2Levels.dap();
+      this.property1Levels.SetIconAlpha(1f);
+      this.property2Levels.ResetIconAlpha();
       RefreshView(false);
    }
 
@@ -223,8 +223,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       if (this.currentSlotDetails != null) {
          this.selectedProperty = this.currentSlotDetails.Property2;
       }
-      this.property2Levels.dap(1f);
-      this.property1Levels.dap();
+      this.property2Levels.SetIconAlpha(1f);
+      this.property1Levels.ResetIconAlpha();
       RefreshView(false);
    }
    
@@ -234,14 +234,14 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       ApplySlotSelection(this.initialIndex);
       this.slotEquipmentIds.Clear();
       ShowSlotList(0);
-      this.garageScreen.cwr(true);
+      this.garageScreen.OnMessageEnableButtons(true);
    }
 
    public void OnMessageSlotSelectorSelect() {
       ApplySlotSelection(this.selectedIndex);
       this.slotEquipmentIds.Clear();
       ShowSlotList(0);
-      this.garageScreen.cwr(true);
+      this.garageScreen.OnMessageEnableButtons(true);
    }
 
    /// <summary>
@@ -353,10 +353,10 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       this.selectedIndex = index;
       ApplySlotSelection(this.selectedIndex);
       RefreshView(true);
-      this.property1Levels.dap();
-      this.property2Levels.dap();
+      this.property1Levels.ResetIconAlpha();
+      this.property2Levels.ResetIconAlpha();
       if (AssignGamepadButtonsScript.Instance != null) {
-         AssignGamepadButtonsScript.Instance.cux(false);
+         AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(false);
       }
    }
 
@@ -382,8 +382,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          // Links each slot's gamepad navigation to the previous one, so up and down moves stay
          // among the visible slots; a hidden slot cuts the chain.
          if (uibuttonKeys) {
-            changeItem.buttonKeys.asq = (flag ? uibuttonKeys : null);
-            uibuttonKeys.asr = (flag ? changeItem.buttonKeys : null);
+            changeItem.buttonKeys.selectOnDown = (flag ? uibuttonKeys : null);
+            uibuttonKeys.selectOnUp = (flag ? changeItem.buttonKeys : null);
          }
          NGUITools.SetActiveChildren(changeItem.root, flag);
          NGUITools.SetActive(changeItem.root, flag);
@@ -400,21 +400,21 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    }
 
    private void CollectSlotItems() {
-      string text = f.ay.evk();
+      string text = LanguageSupport.evk();
       // At most ten slots; the search stops at the first missing panel, so slot panels must be
       // numbered without gaps.
       for (int i = 0; i < 10; i++) {
-         string text2 = string.Format(f.ay.evl(), text, i);
-         GameObject top_Panel = Utility.cim(text2);
+         string text2 = string.Format(LanguageSupport.evl(), text, i);
+         GameObject top_Panel = Utility.FindGameObject(text2);
          if (top_Panel == null) {
             return;
          }
-         GameObject gameObject = Utility.cim(string.Format(f.ay.evm(), text2));
-         GameObject gameObject2 = Utility.cim(string.Format(f.ay.evn(), text2));
-         GameObject gameObject3 = Utility.cim(string.Format(f.ay.evo(), text2));
-         GameObject gameObject4 = Utility.cim(string.Format(f.ay.evp(), text2));
-         GameObject gameObject5 = Utility.cim(string.Format(f.ay.evq(), text2));
-         GameObject gameObject6 = Utility.cim(string.Format(f.ay.evr(), text2));
+         GameObject gameObject = Utility.FindGameObject(string.Format(LanguageSupport.evm(), text2));
+         GameObject gameObject2 = Utility.FindGameObject(string.Format(LanguageSupport.evn(), text2));
+         GameObject gameObject3 = Utility.FindGameObject(string.Format(LanguageSupport.evo(), text2));
+         GameObject gameObject4 = Utility.FindGameObject(string.Format(LanguageSupport.evp(), text2));
+         GameObject gameObject5 = Utility.FindGameObject(string.Format(LanguageSupport.evq(), text2));
+         GameObject gameObject6 = Utility.FindGameObject(string.Format(LanguageSupport.evr(), text2));
          this.slotItems.Add(new SlotChangeItem {
             root = top_Panel,
             buttonKeys = top_Panel.GetComponent<UIButtonKeys>(),
@@ -430,7 +430,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          });
       }
       if (AddButtonSoundsScript.Instance != null) {
-         AddButtonSoundsScript.Instance.cta(true);
+         AddButtonSoundsScript.Instance.AddDefaultSoundsToButtons(true);
       }
    }
 
@@ -467,34 +467,34 @@ public class GarageSlotSelectorScript : MonoBehaviour {
 
       if (flag2) {
          if (flag3) {
-            this.buyButtonLocalize.buf = f.ay.evs();
-            this.infoLocalize.buf = f.ay.evt();
-            this.buyButton.GetComponent<UIButtonSound>().aum = null;
+            this.buyButtonLocalize.key = LanguageSupport.evs();
+            this.infoLocalize.key = LanguageSupport.evt();
+            this.buyButton.GetComponent<UIButtonSound>().audioClip = null;
          }
          else {
-            this.buyButtonLocalize.buf = f.ay.evu();
-            this.infoLocalize.buf = f.ay.evv();
-            this.buyButton.GetComponent<UIButtonSound>().aum = this.upgradeSound;
+            this.buyButtonLocalize.key = LanguageSupport.evu();
+            this.infoLocalize.key = LanguageSupport.evv();
+            this.buyButton.GetComponent<UIButtonSound>().audioClip = this.upgradeSound;
          }
       }
       else if (flag) {
-         this.buyButtonLocalize.buf = f.ay.evw();
-         this.infoLocalize.buf = f.ay.evx();
-         this.buyButton.GetComponent<UIButtonSound>().aum = this.buySound;
+         this.buyButtonLocalize.key = LanguageSupport.evw();
+         this.infoLocalize.key = LanguageSupport.evx();
+         this.buyButton.GetComponent<UIButtonSound>().audioClip = this.buySound;
       }
       else {
-         this.buyButtonLocalize.buf = f.ay.evs();
-         this.infoLocalize.buf = f.ay.evy();
-         this.buyButton.GetComponent<UIButtonSound>().aum = null;
+         this.buyButtonLocalize.key = LanguageSupport.evs();
+         this.infoLocalize.key = LanguageSupport.evy();
+         this.buyButton.GetComponent<UIButtonSound>().audioClip = null;
       }
       // Overrides the hint chosen above whenever owned equipment has no property selected yet.
       if (!flag && string.IsNullOrEmpty(this.selectedProperty)) {
-         this.infoLocalize.buf = f.ay.evz();
+         this.infoLocalize.key = LanguageSupport.evz();
       }
-      this.property1Levels.daq(flag2);
-      this.property2Levels.daq(flag2);
+      this.property1Levels.SetOwner(flag2);
+      this.property2Levels.SetOwner(flag2);
       this.costLabel.enabled = !flag3;
-      this.costLabel.text = string.Format(f.ay.esw(), flag3 ? f.ay.ewa() : num3.ToString());
+      this.costLabel.text = string.Format(LanguageSupport.esw(), flag3 ? LanguageSupport.ewa() : num3.ToString());
       this.buyButtonLocalize.Localize();
       this.infoLocalize.Localize();
       SetBuyButtonState((flag2 || flag) && flag4 && !flag3);
@@ -509,59 +509,59 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       }
       // A level of -1 marks a property this equipment does not have; locked equipment gets an
       // empty key, so no property names show.
-      this.property1Levels.dap(matchingPropertyLevel1, flag ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty1, string.IsNullOrEmpty(this.currentSlotDetails.Property1) || this.selectedProperty != this.currentSlotDetails.Property1);
-      this.property2Levels.dap(matchingPropertyLevel2, flag ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty2, string.IsNullOrEmpty(this.currentSlotDetails.Property2) || this.selectedProperty != this.currentSlotDetails.Property2);
+      this.property1Levels.Reset(matchingPropertyLevel1, flag ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty1, string.IsNullOrEmpty(this.currentSlotDetails.Property1) || this.selectedProperty != this.currentSlotDetails.Property1);
+      this.property2Levels.Reset(matchingPropertyLevel2, flag ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty2, string.IsNullOrEmpty(this.currentSlotDetails.Property2) || this.selectedProperty != this.currentSlotDetails.Property2);
       if (this.selectedProperty == this.currentSlotDetails.Property1) {
-         this.property1Levels.dap(Color.white);
+         this.property1Levels.SetLabelColor(Color.white);
       }
       else {
-         this.property1Levels.daq();
+         this.property1Levels.ResetLabelColor();
       }
       if (this.selectedProperty == this.currentSlotDetails.Property2) {
-         this.property2Levels.dap(Color.white);
+         this.property2Levels.SetLabelColor(Color.white);
       }
       else {
-         this.property2Levels.daq();
+         this.property2Levels.ResetLabelColor();
       }
       float alpha = (this.selectedProperty == this.currentSlotDetails.Property1) ? 1f : 0.5f;
       float alpha2 = (this.selectedProperty == this.currentSlotDetails.Property2) ? 1f : 0.5f;
-      this.property1Levels.dap(alpha, 0, matchingPropertyLevel1, false);
-      this.property2Levels.dap(alpha2, 0, matchingPropertyLevel2, false);
+      this.property1Levels.SetHints(alpha, 0, matchingPropertyLevel1, false);
+      this.property2Levels.SetHints(alpha2, 0, matchingPropertyLevel2, false);
    }
 
    private void HidePropertyLevels() {
-      this.property1Levels.dap(-2, string.Empty, true);
-      this.property2Levels.dap(-2, string.Empty, true);
-      this.property1Levels.daq(false);
-      this.property2Levels.daq(false);
+      this.property1Levels.Reset(-2, string.Empty, true);
+      this.property2Levels.Reset(-2, string.Empty, true);
+      this.property1Levels.SetOwner(false);
+      this.property2Levels.SetOwner(false);
       this.costLabel.enabled = false;
    }
 
    private void UpdateCountBasedView() {
       bool flag = this.currentEquipment.Number > 0 && SaveData.Instance.ccz(this.currentEquipment.Id);
-      bool flag2 = this.currentEquipment.Id != f.ay.erh();
+      bool flag2 = this.currentEquipment.Id != LanguageSupport.erh();
       bool flag3 = false;
       int num = 0;
       int credits = SaveData.Instance.PlayerData.Credits;
       if (flag2) {
          num = this.currentSlotDetails.Cost;
          flag3 = (num <= credits);
-         this.buyButtonLocalize.buf = f.ay.evw();
-         this.infoLocalize.buf = f.ay.evx();
-         this.buyButton.GetComponent<UIButtonSound>().aum = this.buySound;
+         this.buyButtonLocalize.key = LanguageSupport.evw();
+         this.infoLocalize.key = LanguageSupport.evx();
+         this.buyButton.GetComponent<UIButtonSound>().audioClip = this.buySound;
       }
       else {
-         this.buyButtonLocalize.buf = f.ay.evs();
-         this.infoLocalize.buf = f.ay.evs();
-         this.buyButton.GetComponent<UIButtonSound>().aum = null;
+         this.buyButtonLocalize.key = LanguageSupport.evs();
+         this.infoLocalize.key = LanguageSupport.evs();
+         this.buyButton.GetComponent<UIButtonSound>().audioClip = null;
       }
       this.costLabel.enabled = flag2;
-      this.costLabel.text = string.Format(f.ay.esw(), flag2 ? num.ToString() : f.ay.ewa());
-      this.itemCountTitleLocalize.buf = f.ay.ewb();
+      this.costLabel.text = string.Format(LanguageSupport.esw(), flag2 ? num.ToString() : LanguageSupport.ewa());
+      this.itemCountTitleLocalize.key = LanguageSupport.ewb();
       this.itemCountTitleLocalize.Localize();
       this.itemCountTitleLabel.enabled = true;
       this.itemCountLabel.enabled = true;
-      this.itemCountLabel.text = string.Format(f.ay.esw(), this.currentEquipment.Number);
+      this.itemCountLabel.text = string.Format(LanguageSupport.esw(), this.currentEquipment.Number);
       this.buyButtonLocalize.Localize();
       this.infoLocalize.Localize();
       SetBuyButtonState(flag3);
@@ -590,8 +590,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       this.costLabel.enabled = false;
       this.itemCountTitleLabel.enabled = false;
       this.itemCountLabel.enabled = false;
-      this.buyButtonLocalize.buf = f.ay.evs();
-      this.infoLocalize.buf = f.ay.evs();
+      this.buyButtonLocalize.key = LanguageSupport.evs();
+      this.infoLocalize.key = LanguageSupport.evs();
       this.buyButtonLocalize.Localize();
       this.infoLocalize.Localize();
    }
@@ -601,18 +601,18 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    /// equipment. Slot states and focus are refreshed after every view.
    /// </summary>
    private void RefreshView(bool focusSelected) {
-      this.creditsLabel.text = string.Format(f.ay.esw(), SaveData.Instance.PlayerData.Credits);
+      this.creditsLabel.text = string.Format(LanguageSupport.esw(), SaveData.Instance.PlayerData.Credits);
       // The equipment with the id from erh counts as an empty slot.
-      bool flag = this.currentEquipment == null || this.currentSlotDetails == null || this.currentEquipment.Id == f.ay.erh();
-      Utility.cim(this.emptySlotLocalize.gameObject, false, false);
+      bool flag = this.currentEquipment == null || this.currentSlotDetails == null || this.currentEquipment.Id == LanguageSupport.erh();
+      Utility.SetVisible(this.emptySlotLocalize.gameObject, false, false);
       if (flag) {
          HidePropertyLevels();
          HideItemCount();
-         this.infoLocalize.buf = f.ay.evy();
+         this.infoLocalize.key = LanguageSupport.evy();
          this.infoLocalize.Localize();
          this.infoLocalize.enabled = true;
-         Utility.cim(this.emptySlotLocalize.gameObject, true, false);
-         this.emptySlotLocalize.buf = f.ay.ewc();
+         Utility.SetVisible(this.emptySlotLocalize.gameObject, true, false);
+         this.emptySlotLocalize.key = LanguageSupport.ewc();
          this.emptySlotLocalize.Localize();
          SetSelectButtonState(true);
          SetBuyButtonState(false);
@@ -649,7 +649,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       if (!OuyaInputWrapper.UseGamepad || UICamera.MouseUsed) {
          return;
       }
-      if (!this.draggablePanel.axv || !this.draggablePanel.shouldMoveHorizontally) {
+      if (!this.draggablePanel.panel || !this.draggablePanel.shouldMoveHorizontally) {
          return;
       }
       // Maps the index to a 0..1 scroll position, with an inner slot pushed by half a slot width;
@@ -659,7 +659,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       if (index > 0 && index < this.visibleSlotCount - 1) {
          num2 += 0.5f / (float)this.visibleSlotCount;
       }
-      this.draggablePanel.axt = new Vector2(num2, 0f);
+      this.draggablePanel.relativePositionOnReset = new Vector2(num2, 0f);
       this.draggablePanel.ResetPosition();
    }
 
@@ -807,23 +807,23 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       if (this.currentEquipment != null) {
          this.currentSlotDetails = GameData.Instance.GetGarageEntry(this.slotEquipmentIds[index]);
       }
-      this.garageScreen.cwr(new bool[] {
+      this.garageScreen.ToggleMainSlots(new bool[] {
          flag,
          flag2,
          flag3
       });
-      this.garageScreen.cwt(new bool[] {
+      this.garageScreen.ToggleExtraSlots(new bool[] {
          flag4,
          flag5
       });
-      this.garageScreen.cws(new bool[] {
+      this.garageScreen.ToggleAuxSlots(new bool[] {
          flag6,
          flag7,
          flag8,
          flag9
       });
       if (flag10) {
-         this.garageScreen.cws();
+         this.garageScreen.ToggleShieldSlot();
       }
    }
    

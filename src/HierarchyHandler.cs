@@ -12,6 +12,19 @@ public class HierarchyHandler : MonoBehaviour {
   public bool childOldChildren = true;
 
   /// <summary>
+  /// Records the parent and the children before the split. The children are detached, so the
+  /// pieces do not copy them and they outlive the split object.
+  /// </summary>
+  public void PreSplit(Plane[] planes) {
+    parent = transform.parent;
+    children = new Transform[transform.childCount];
+    for (int i = 0; i < children.Length; i++) {
+      children[i] = transform.GetChild(i);
+    }
+    transform.DetachChildren();
+  }
+
+  /// <summary>
   /// Pieces lacking a ShatterTool stay null in the array and are skipped by every check below.
   /// </summary>
   public void PostSplit(GameObject[] newGameObjects) {

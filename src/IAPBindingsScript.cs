@@ -19,6 +19,8 @@ public class IAPBindingsScript : MonoBehaviour {
     public GameObject[] MessageTargets;
     public string[] MessageHandlers;
     public bool[] ReceiptCanStore;
+    public string[] ProductData;
+    public string[] ProductTags;
 
     private Dictionary<string, IAPHandler> myHandlers = new Dictionary<string, IAPHandler>();
 

@@ -191,7 +191,7 @@ public class IAPEventListenerScript : MonoBehaviour,
     {  
         IAPMgr.SetData(purchase.productId, 1, purchase.orderId);
 
-        if(IAPBindings.CheckComsumable(purchase.productId))
+        if(IAPBindings.IsOnIgnoredList(purchase.productId))
         {
             GoogleIAB.consumeProduct(purchase.productId);
         }

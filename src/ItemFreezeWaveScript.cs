@@ -34,7 +34,7 @@ public class ItemFreezeWaveScript : MonoBehaviour
         else
         {
             ProjectileScript projectile = hit.gameObject.GetComponent<ProjectileScript>();
-            if (projectile && (projectile.owner == ProjectileScript.OwnerType.Neutral))
+            if (projectile && (projectile.OwningType == ProjectileScript.OwnerType.Unknown))
             {
                 if (_possesedProjectiles.Contains(projectile))
                     return;

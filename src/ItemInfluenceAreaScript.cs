@@ -41,7 +41,7 @@ public class ItemInfluenceAreaScript : MonoBehaviour
 
     void Update()
     {
-        float delta = percentageGrowthPerSecond * GameStateScript.Instance.GetScaledDeltaTime();
+        float delta = percentageGrowthPerSecond * GameStateScript.Instance.DeltaTime();
 
         // Within that final window the area shrinks instead of growing.
         if (_excellent.TimeLeftSeconds < _lifeChangeIndicator)
@@ -65,7 +65,7 @@ public class ItemInfluenceAreaScript : MonoBehaviour
 
         transform.localScale = newScale;
 
-        transform.RotateAround(Vector3.forward, Mathf.Deg2Rad * rotationAngle * GameStateScript.Instance.GetScaledDeltaTime());
+        transform.RotateAround(Vector3.forward, Mathf.Deg2Rad * rotationAngle * GameStateScript.Instance.DeltaTime());
     }
 
     public void ItemDepleted(ItemBaseScript item)

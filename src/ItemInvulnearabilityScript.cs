@@ -10,12 +10,12 @@ public class ItemInvulnearabilityScript : MonoBehaviour
 
 	void Start ()
 	{
-        PlayerShieldGeneratorScript.Instance.UpdateShieldStatus(false);
+        PlayerShieldGeneratorScript.Instance.SetShieldActive(false);
 	}
 
     void OnDestroy()
     {
-        PlayerShieldGeneratorScript.Instance.UpdateShieldStatus(true);
+        PlayerShieldGeneratorScript.Instance.SetShieldActive(true);
     }
 
     void OnTriggerEnter(Collider hit)
@@ -24,7 +24,7 @@ public class ItemInvulnearabilityScript : MonoBehaviour
         if (damageTaker && !damageTaker.IsPlayer())
         {
             // Passing more than the remaining health so that any non-player target hit is removed.
-            damageTaker.ModifyHealth(damageTaker.HealthPercentage + 1, DamageTakerScript.DamageType.PlanetCollision, hit.transform.position);
+            damageTaker.DoDamage(damageTaker.damageReceived + 1, DamageTakerScript.DamageType.DespawnedByWorld, hit.transform.position);
         }
         else
         {
@@ -49,7 +49,7 @@ public class ItemInvulnearabilityScript : MonoBehaviour
             }
 
             // Minion projectiles pass through; all other projectiles are destroyed.
-            if (projectile.owner != ProjectileScript.OwnerType.Minion && projectile.owner != ProjectileScript.OwnerType.EvilMinion)
+            if (projectile.OwningType != ProjectileScript.OwnerType.Ally && projectile.OwningType != ProjectileScript.OwnerType.Player)
                 projectile.DepleteMyself();
         }
     }

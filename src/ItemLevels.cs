@@ -30,11 +30,11 @@ public class ItemLevels
 
 	public void Initialize(String baseId, String id, bool useLabel)
 	{
-		m_Root = Utility.FindChildGameObject(baseId);
+		m_Root = Utility.FindGameObject(baseId);
 			
 		if(useLabel)
 		{
-			GameObject gameLevelLabelGameObject = Utility.FindChildGameObject(String.Format("{0}{1}", baseId, LabelSuffix));
+			GameObject gameLevelLabelGameObject = Utility.FindGameObject(String.Format("{0}{1}", baseId, LabelSuffix));
 			if(gameLevelLabelGameObject != null)
 			{
 				m_Label = gameLevelLabelGameObject.GetComponent<UILabel>();
@@ -43,7 +43,7 @@ public class ItemLevels
 			}
 		}
 
-		GameObject buttonRoot = Utility.FindChildGameObject(m_Root, OutlineIconPath, true);
+		GameObject buttonRoot = Utility.FindDirectChild(m_Root, OutlineIconPath);
 		if(buttonRoot != null)
 		{
 			m_Button = buttonRoot.GetComponent<UIButton>();
@@ -56,8 +56,8 @@ public class ItemLevels
 		{
 			// The child name is baseId + id + index + path, e.g. "a", "star", 2 gives
 			// "astar2outlineRoot/icon".
-			GameObject outline = Utility.FindChildGameObject(String.Format("{0}{1}{2}{3}", baseId, id, i, OutlineIconPath));
-			GameObject value = Utility.FindChildGameObject(String.Format("{0}{1}{2}{3}", baseId, id, i, ValueIconPath));
+			GameObject outline = Utility.FindGameObject(String.Format("{0}{1}{2}{3}", baseId, id, i, OutlineIconPath));
+			GameObject value = Utility.FindGameObject(String.Format("{0}{1}{2}{3}", baseId, id, i, ValueIconPath));
 			m_Outlines[i] = outline.GetComponent<UISlicedSprite>();
 			m_Values[i] = value.GetComponent<UISlicedSprite>();
 			m_OutlineColors[i] = m_Outlines[i].color;
@@ -70,7 +70,7 @@ public class ItemLevels
 
 	public void SetOwner(bool isPurchased)
 	{
-		Utility.SetActive(m_Root, isPurchased, false);
+		Utility.SetVisible(m_Root, isPurchased, false);
 	}
 
 	public void SetActive(bool isActive)
@@ -80,7 +80,7 @@ public class ItemLevels
 			m_Button.collider.enabled = isActive;
 			if(m_Icon!=null)
 			{
-				Utility.SetActive(m_Icon.gameObject, isActive);
+				Utility.SetVisible(m_Icon.gameObject, isActive);
 			}
 		}
 

@@ -55,7 +55,7 @@ public class ItemMineLauncherScript : MonoBehaviour
             ProjectileScript instance = (ProjectileScript)Instantiate(launchedPrefab, position, Quaternion.identity);
             MovementSeekScript seekInstance = instance.GetComponent<MovementSeekScript>();
             // customHealthMultiplier sets the seek radius, and wandering uses half of it.
-            seekInstance.seekingRadius = _excellent.customHealthMultiplier;
+            seekInstance.maxTargetSearchDistance = _excellent.customHealthMultiplier;
             seekInstance.wanderingRadius = 0.5f*_excellent.customHealthMultiplier;
             instance.gameObject.rigidbody.velocity = directionFromCenter*velocity;
         }

@@ -34,8 +34,8 @@ public class ItemShockWaveScript : MonoBehaviour
 	            VisualizerScript rainbow = rainbowGO.GetComponent<VisualizerScript>();
                 // Arcs take on this item's scale so their size matches the wave.
                 rainbow.transform.localScale = new Vector3(rainbow.transform.localScale.x*transform.localScale.x, rainbow.transform.localScale.y*transform.localScale.y, rainbow.transform.localScale.z*transform.localScale.z);
-	            rainbow.directionVector = new Vector3(Mathf.Cos(rot), Mathf.Sin(rot), 0);
-	            rainbow.movementSpeedFactor = 0.5f*_excellent.customHealthMultiplier;
+	            rainbow.m_launchDirection = new Vector3(Mathf.Cos(rot), Mathf.Sin(rot), 0);
+	            rainbow.m_projectileSpeed = 0.5f*_excellent.customHealthMultiplier;
                 rot += step;
 
                 _rainbows.Add(rainbow);
@@ -61,14 +61,14 @@ public class ItemShockWaveScript : MonoBehaviour
     {
         renderer.material.SetFloat("_ActiveTime", Time.time);
 
-        float deltaSpeed = _excellent.customHealthMultiplier*GameStateScript.Instance.GetScaledDeltaTime();
+        float deltaSpeed = _excellent.customHealthMultiplier*GameStateScript.Instance.DeltaTime();
         // Grows by customHealthMultiplier per scaled second in x and z, without limit.
         transform.localScale = new Vector3(transform.localScale.x + deltaSpeed, _oldScale.y, transform.localScale.z + deltaSpeed);
     }
 
     void OnTriggerEnter(Collider hit)
     {
-        DamageTakerScript damageTaker = Utility.GetDamageTakerFromCollider(hit.gameObject);
+        DamageTakerScript damageTaker = Utility.FindDamageTaker(hit.gameObject);
         // The home planet is excluded from damage.
         if (damageTaker && damageTaker.gameObject.GetComponent<PlayerHomePlanetScript>() == null)
         {
@@ -80,7 +80,7 @@ public class ItemShockWaveScript : MonoBehaviour
             _damagedEntities.Add(hit.gameObject);
 
             // customCostMultiplier is the damage applied on the first contact.
-            damageTaker.ModifyHealth(_excellent.customCostMultiplier, DamageTakerScript.DamageType.ShockWave, hit.transform.position);
+            damageTaker.DoDamage(_excellent.customCostMultiplier, DamageTakerScript.DamageType.DestroyedByPlayerWeapons, hit.transform.position);
         }
     }
 

@@ -13,7 +13,7 @@ public class LaserUpdateScript : MonoBehaviour
     void Start()
     {
         projectile = GetComponent<ProjectileScript>();
-        transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, projectile.dok);
+        transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, projectile.maxDistance);
 
         // Runs one placement right away so the beam does not show at its default pose for a frame.
         LateUpdate();
@@ -21,26 +21,26 @@ public class LaserUpdateScript : MonoBehaviour
 
     void LateUpdate ()
     {
-        if (!projectile.doh.fhy)
+        if (!projectile.OriginalWeapon.IsFiring)
         {
             projectile.DepleteMyself();
             return;
         }
 
-        Transform sourceTransform = projectile.doh.transform;
+        Transform sourceTransform = projectile.OriginalWeapon.transform;
 
         Vector3 cameraForward = sourceTransform.rotation * Vector3.forward;
 
         // Rolls the source's forward vector about the world z axis by the source's angle.
-        Vector3 shootingDirection = Quaternion.AngleAxis(projectile.doh.ebd, Vector3.forward) * cameraForward;
+        Vector3 shootingDirection = Quaternion.AngleAxis(projectile.OriginalWeapon.yawAdjustment, Vector3.forward) * cameraForward;
 
         shootingDirection.Normalize();
 
-        float laserDistance = projectile.dok;
+        float laserDistance = projectile.maxDistance;
 
-        if (projectile.fhq)
+        if (projectile.HasCollision)
         {
-            var target = projectile.dop(sourceTransform.position);
+            var target = projectile.GetOnTriggerStayClosest(sourceTransform.position);
 
             if (target != null)
             {
@@ -50,7 +50,7 @@ public class LaserUpdateScript : MonoBehaviour
             }
         }
 
-        float currentTime = GameStateScript.fgo.cod();
+        float currentTime = GameStateScript.Instance.GameTime();
 
         // A longer beam is clamped to the last hit distance for 0.15 seconds after a hit, so it
         // does not flicker. On the first frames lastHitDistance is -1, but lastHitTime is also -1,
@@ -60,7 +60,7 @@ public class LaserUpdateScript : MonoBehaviour
             laserDistance = lastHitDistance;
         }
 
-        if (projectile.fhq)
+        if (projectile.HasCollision)
         {
             lastHitTime = currentTime;
             lastHitDistance = laserDistance;
@@ -76,11 +76,11 @@ public class LaserUpdateScript : MonoBehaviour
 
         if (endVisualizer != null)
         {
-            endVisualizer.dgt = newDistance;
+            endVisualizer.m_distanceFromVisualizer = newDistance;
         }
         if (startVisualizer != null)
         {
-            startVisualizer.dgt = -newDistance + 20;
+            startVisualizer.m_distanceFromVisualizer = -newDistance + 20;
         }
 
         transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, 2 * newDistance);

@@ -123,10 +123,10 @@ public sealed class LevelButton
         // hidden.
         bool hasRankingData = totalCount > 0 && rank > 0;
 
-        Utility.SetState(amongBestLabel.gameObject, hasRankingData, true);
-        Utility.SetState(rankLabel.gameObject, hasRankingData, true);
-        Utility.SetState(rankAllLabel.gameObject, hasRankingData, true);
-        Utility.SetState(rankDivider.gameObject, hasRankingData, true);
+        Utility.SetVisible(amongBestLabel.gameObject, hasRankingData, true);
+        Utility.SetVisible(rankLabel.gameObject, hasRankingData, true);
+        Utility.SetVisible(rankAllLabel.gameObject, hasRankingData, true);
+        Utility.SetVisible(rankDivider.gameObject, hasRankingData, true);
         
         if (hasRankingData)
         {
@@ -159,27 +159,27 @@ public sealed class LevelButton
     {
         if (this.levelNumberLabel != null)
         {
-            Utility.SetState(this.levelNumberLabel.gameObject, state, true);
+            Utility.SetVisible(this.levelNumberLabel.gameObject, state, true);
         }
 
         // These labels, and the stars below, must have been found in Init or this throws.
-        Utility.SetState(this.amongBestLabel.gameObject, state, true);
-        Utility.SetState(this.rankLabel.gameObject, state, true);
-        Utility.SetState(this.rankAllLabel.gameObject, state, true);
-        Utility.SetState(this.rankDivider.gameObject, state, true);
-        Utility.SetState(this.scoreLabel.gameObject, state, true);
+        Utility.SetVisible(this.amongBestLabel.gameObject, state, true);
+        Utility.SetVisible(this.rankLabel.gameObject, state, true);
+        Utility.SetVisible(this.rankAllLabel.gameObject, state, true);
+        Utility.SetVisible(this.rankDivider.gameObject, state, true);
+        Utility.SetVisible(this.scoreLabel.gameObject, state, true);
 
         // Stars are only hidden here; showing them is left to other code.
         if (!state)
         {
-            Utility.SetState(this.star_1_outline.gameObject, state, true);
-            Utility.SetState(this.star_1_value.gameObject, state, true);
+            Utility.SetVisible(this.star_1_outline.gameObject, state, true);
+            Utility.SetVisible(this.star_1_value.gameObject, state, true);
 
-            Utility.SetState(this.star_2_outline.gameObject, state, true);
-            Utility.SetState(this.star_2_value.gameObject, state, true);
+            Utility.SetVisible(this.star_2_outline.gameObject, state, true);
+            Utility.SetVisible(this.star_2_value.gameObject, state, true);
 
-            Utility.SetState(this.star_3_outline.gameObject, state, true);
-            Utility.SetState(this.star_3_value.gameObject, state, true);
+            Utility.SetVisible(this.star_3_outline.gameObject, state, true);
+            Utility.SetVisible(this.star_3_value.gameObject, state, true);
         }
     }
 }

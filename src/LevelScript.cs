@@ -553,7 +553,9 @@ public class LevelScript : MonoBehaviour
             PlayerHomePlanetScript.Instance.rank =
                 SaveData.Instance.GetRankFromCredits(PlayerHomePlanetScript.Instance.CreditsEarned);
 
-            // Progress is recorded before the save so that the save includes it.
+            // The level's high score and progress are recorded before the save so that the save
+            // includes them.
+            SaveData.Instance.cct(PlayerHomePlanetScript.Instance.CreditsEarned);
             SaveData.Instance.SaveUpdatedProgress();
             SaveData.Instance.Save();
         }

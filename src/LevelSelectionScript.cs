@@ -13,7 +13,7 @@ public class LevelSelectionScript : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		MusicManagerScript.Instance.SwitchToCue("Jungle_Level_Select_Music", MusicManagerScript.SwitchMode.IMMEDIATE, true);
+		MusicManagerScript.Instance.PlayClip("Jungle_Level_Select_Music", MusicManagerScript.SwitchMode.Immediate, true);
 	}
 		
 	void Start()
@@ -119,11 +119,11 @@ public class LevelSelectionScript : MonoBehaviour
 		string nextWorld = SaveData.Instance.GetNextWorld(1);
 
 		// Hide an arrow when there is no world in its direction.
-		Utility.SetActive(m_WorldLeft.gameObject, !String.IsNullOrEmpty(previousWorld));
-		Utility.SetActive(m_WorldRight.gameObject, !String.IsNullOrEmpty(nextWorld));
+		Utility.SetVisible(m_WorldLeft.gameObject, !String.IsNullOrEmpty(previousWorld));
+		Utility.SetVisible(m_WorldRight.gameObject, !String.IsNullOrEmpty(nextWorld));
 
 		if (AssignGamepadButtonsScript.Instance != null) {
-				AssignGamepadButtonsScript.Instance.SetButtonsActiveStatus (false);
+				AssignGamepadButtonsScript.Instance.ReinitializeNeighbors (false);
 		}
 		// If gamepad focus sits on an arrow that is now hidden, move it to the opposite arrow so
 		// selection stays on a shown control.
@@ -140,7 +140,7 @@ public class LevelSelectionScript : MonoBehaviour
 		// second.
 		string texttoDisplay = selectedWorldRawName + "\n" + selectedWorld ;
 		m_Worldname.text = texttoDisplay;
-		m_StarRating.UpdateStarRating();
+		m_StarRating.UpdateStars();
 
 	}
 

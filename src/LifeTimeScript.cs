@@ -33,7 +33,7 @@ public class LifeTimeScript : MonoBehaviour
         // The expiry is measured on the GameStateScript clock, the same one Update compares
         // against.
         this.expirationTimeInSeconds =
-            GameStateScript.Instance.GetCurrentTime() +
+            GameStateScript.Instance.GameTime() +
             this.amountOfSeconds;
     }
 
@@ -42,7 +42,7 @@ public class LifeTimeScript : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        float currentTime = GameStateScript.Instance.GetCurrentTime();
+        float currentTime = GameStateScript.Instance.GameTime();
 
         // The check is strict, so an amountOfSeconds of 0 expires on the first frame in which the
         // clock has advanced.

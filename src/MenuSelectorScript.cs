@@ -19,7 +19,7 @@ public class MenuSelectorScript : MonoBehaviour
 			manager.IAPEventQueue.RemoveEventHandlers();
 		}
 		SaveData localSaveData = SaveData.Instance;
-		MusicManagerScript.Instance.SwitchToCue("Main_Menu_Music", MusicManagerScript.SwitchMode.IMMEDIATE, true);
+		MusicManagerScript.Instance.PlayClip("Main_Menu_Music", MusicManagerScript.SwitchMode.Immediate, true);
 	}
 
 	public void OnMessagePlay()
@@ -94,7 +94,7 @@ public class MenuSelectorScript : MonoBehaviour
 		{
 			// With no social layer, a failure is reported through the normal status path so the
 			// player still sees a result.
-			FacebookChanged(SocialLayerManagerScript.RequestState.Failed);				
+			FacebookChanged(SocialLayerManagerScript.RequestState.RS_FAILED);				
 		}
 	}
 
@@ -120,7 +120,7 @@ public class MenuSelectorScript : MonoBehaviour
 		}
 		else
 		{
-			TwitterChanged(TwitterManagerScript.RequestState.Failed);				
+			TwitterChanged(TwitterManagerScript.RequestState.RS_FAILED);				
 		}
 	}
 
@@ -132,7 +132,7 @@ public class MenuSelectorScript : MonoBehaviour
 	{
 		float timeLimit;
 
-		MusicManagerScript.Instance.MuteMusic(true);
+		MusicManagerScript.Instance.Muted = true;
 		AudioListener.pause = true;
 		AudioListener.volume = 0.0f;
 

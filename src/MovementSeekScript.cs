@@ -9,6 +9,8 @@ public class MovementSeekScript : MonoBehaviour
 	public float maxTargetSearchDistance;
 	public bool stopWhenNoTarget;
 	public Vector3 rotationLock;
+	// Set by the mine launcher to half its seek radius.
+	public float wanderingRadius;
 
 	public class Steering {
 		public Vector3 movement;
@@ -30,7 +32,7 @@ public class MovementSeekScript : MonoBehaviour
 	{
 		if (target == null)
 		{
-			target = LevelScript.Instance.GetRandomNearbyPlayerTarget(transform.position, maxTargetSearchDistance);
+			target = LevelScript.Instance.FindClosestDamageTaker(transform.position, maxTargetSearchDistance);
 		}
 		// Unity's bool conversion also treats a destroyed target as absent.
 		if (target)
@@ -53,9 +55,9 @@ public class MovementSeekScript : MonoBehaviour
 		}
 	
 		// Velocity changes by at most movementForce per second toward the desired velocity.
-		rigidbody.velocity = Vector3.MoveTowards(rigidbody.velocity, steering.movement, movementForce * GameStateScript.Instance.getFixedDeltaTime());
+		rigidbody.velocity = Vector3.MoveTowards(rigidbody.velocity, steering.movement, movementForce * GameStateScript.Instance.DeltaTime());
 
-		gameObject.transform.localRotation = Quaternion.RotateTowards(gameObject.transform.localRotation, steering.rotation * rotationLockQuaternion, rotationForce * GameStateScript.Instance.getFixedDeltaTime());
+		gameObject.transform.localRotation = Quaternion.RotateTowards(gameObject.transform.localRotation, steering.rotation * rotationLockQuaternion, rotationForce * GameStateScript.Instance.DeltaTime());
 	}
 
 	Steering GetSteering()

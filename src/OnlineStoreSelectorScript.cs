@@ -22,18 +22,18 @@ public class OnlineStoreSelectorScript : MonoBehaviour
 	{
 		// Purchased shows nothing here. Other states show a message and refresh the last requested
 		// slot. States missing from the switch leave message empty, so only the refresh happens.
-		if(state != IAPManagerScript.RequestState.Purchased)
+		if(state != IAPManagerScript.RequestState.fetch_data)
 		{
 			String message = String.Empty;
 	
 			switch (state)
 			{
-				case IAPManagerScript.RequestState.Loading:
+				case IAPManagerScript.RequestState.requested_data:
 				{
 					message = "studsPleaseWait";
 					break;
 				}
-				case IAPManagerScript.RequestState.Cancelled:
+				case IAPManagerScript.RequestState.error_purchase:
 				{
 					message = "studsCancelled";
 					break;
@@ -53,12 +53,12 @@ public class OnlineStoreSelectorScript : MonoBehaviour
 					message = "studsNotEnabled";
 					break;
 				}
-				case IAPManagerScript.RequestState.Connecting:
+				case IAPManagerScript.RequestState.requested:
 				{
 					message = "studsConnecting";
 					break;
 				}
-				case IAPManagerScript.RequestState.NotFoundInAppStore:
+				case IAPManagerScript.RequestState.error_generic:
 				{
 					message = "studsNotFoundInAppStore";
 					break;
@@ -100,10 +100,10 @@ public class OnlineStoreSelectorScript : MonoBehaviour
 		// An empty store asks for a refresh, but m_Items is not recounted afterwards.
 		if(m_Items == 0 && IAPManagerScript.Instance != null)
 		{
-			IAPManagerScript.Instance.UpdateStore();
+			IAPManagerScript.Instance.QueryInventory();
 		}
 
-		Utility.SetActive(m_NoItemsLeft, m_Items == 0);
+		Utility.SetVisible(m_NoItemsLeft, m_Items == 0);
 		m_SlotSelector.FinalizeSlots();
 	}
 
@@ -125,7 +125,7 @@ public class OnlineStoreSelectorScript : MonoBehaviour
 
 	void OnMessageBuy(int index)
 	{
-		IAPData item = IAPManagerScript.Instance.GetPurchaseItem(index);
+		IAPData item = IAPManagerScript.Instance.GetData(index);
 		if(item == null)
 		{
 			return;
@@ -135,7 +135,7 @@ public class OnlineStoreSelectorScript : MonoBehaviour
 
 		// Remembered so later state callbacks refresh this slot.
 		m_ItemToConfirm = index;
-		IAPManagerScript.Instance.RequestPurchase(item.IAPDefinition, 1);
+		IAPManagerScript.Instance.Buy(item.ProductId, 1);
 	}
 
 	void OnMessageRestore()
@@ -152,7 +152,7 @@ public class OnlineStoreSelectorScript : MonoBehaviour
 
 	private bool UpdateItem(int index)
 	{
-		IAPData data = IAPManagerScript.Instance.GetPurchaseItem(index);
+		IAPData data = IAPManagerScript.Instance.GetData(index);
 		if(data == null)
 		{	
 			return false;
@@ -162,8 +162,8 @@ public class OnlineStoreSelectorScript : MonoBehaviour
 		bool isAvailable = data.IsFamilyUnlocked || !data.LockedByFamily;
 		String stockKey = isAvailable ? "studsPurchase" : "studsNoStock";
 	
-		String localizedName = !String.IsNullOrEmpty(data.IAPLocalizeKey) ? Localization.Localize(data.IAPLocalizeKey) : data.LocalizedName;
-		m_SlotSelector.UpdateSelectorItem(index, data.IAPDefinition, data.IconSubscription, Localization.Localize(stockKey), isAvailable ? data.ConsumableDescription : String.Empty, localizedName, data.PriceFormatted, false, isAvailable);
+		String localizedName = !String.IsNullOrEmpty(data.ProductNameLoc) ? Localization.Localize(data.ProductNameLoc) : data.Title;
+		m_SlotSelector.UpdateSelectorItem(index, data.ProductId, localizedName, Localization.Localize(stockKey), isAvailable ? data.Description : String.Empty, data.PriceLoc, data.Texture, false, isAvailable);
 
 		return true;
 	}

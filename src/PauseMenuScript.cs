@@ -23,28 +23,28 @@ public class PauseMenuScript : MonoBehaviour
 		}
 
 		// Hidden only after collection, so tweeners under the pause root are included.
-		Utility.SetActive(m_PauseRoot, false, false);
+		Utility.SetVisible(m_PauseRoot, false, false);
 	}
 
 	public void OnMessageEnter()
 	{
-		Utility.SetActive(m_PauseRoot, true, true);
+		Utility.SetVisible(m_PauseRoot, true, true);
 		SetVisiblity();
-		GameStateScript.Instance.Pause();
-		GameStateScript.Instance.IsPaused = true; 
+		GameStateScript.Instance.PrepareToShow();
+		GameStateScript.Instance.PauseGame = true; 
 		if (AssignGamepadButtonsScript.Instance != null) {
-				AssignGamepadButtonsScript.Instance.SetButtonsActiveStatus (true);
+				AssignGamepadButtonsScript.Instance.ReinitializeNeighbors (true);
 		}
 		SoundManagerScript.PlaySound(base.gameObject, SoundManagerScript.SoundType.FIRE_SIZE, 0);
 	}
 
 	public void OnMessageResume()
 	{
-		GameStateScript.Instance.Resume(0.2f);
-		GameStateScript.Instance.IsPaused = false; 
+		GameStateScript.Instance.SetPauseWeaponSystem(0.2f);
+		GameStateScript.Instance.PauseGame = false; 
 
-		Utility.SetActive(m_PauseRoot, false, false);
-		GameStateScript.Instance.Resume();
+		Utility.SetVisible(m_PauseRoot, false, false);
+		GameStateScript.Instance.PrepareToHide();
 
 		foreach(UITweener tweenObject in m_AllTweeners)
 		{
@@ -55,13 +55,13 @@ public class PauseMenuScript : MonoBehaviour
 
 	public void OnMessageRestart()
 	{
-		GameStateScript.Instance.Resume(0.2f);
+		GameStateScript.Instance.SetPauseWeaponSystem(0.2f);
 		Application.LoadLevel( SaveData.Instance.GetSelectedSceneName() );
 	}
 
 	public void OnMessageBack()
 	{
-		GameStateScript.Instance.Resume();
+		GameStateScript.Instance.PrepareToHide();
 		Application.LoadLevel("LevelSelectionScene");
 	}
 
@@ -73,19 +73,19 @@ public class PauseMenuScript : MonoBehaviour
 		{
 			foreach(GameObject gameObject in m_LeftHandGamepadControls)
 			{
-				Utility.SetActive(gameObject, false);
+				Utility.SetVisible(gameObject, false);
 			}
 
 			foreach(GameObject gameObject in m_RightHandGamepadControls)
 			{
-				Utility.SetActive(gameObject, false);
+				Utility.SetVisible(gameObject, false);
 			}
 		}
 		else
 		{
 			foreach(GameObject gameObject in m_LeftHandControls)
 			{
-				Utility.SetActive(gameObject, false);
+				Utility.SetVisible(gameObject, false);
 			}
 
 			// Controls is lower-cased before the check, so the marker must be lower case to match.
@@ -93,13 +93,13 @@ public class PauseMenuScript : MonoBehaviour
 			GameObject[] active = SaveData.Instance.PlayerData.Controls.ToLowerInvariant().Contains(Utility.m_LeftHandControls) ? m_RightHandGamepadControls : m_LeftHandGamepadControls;
 			foreach(GameObject gameObject in active)
 			{
-				Utility.SetActive(gameObject, false);
+				Utility.SetVisible(gameObject, false);
 			}
 
-			GameObject cubeControlsObject = Utility.FindChildGameObject("CubeControls");
+			GameObject cubeControlsObject = Utility.FindGameObject("CubeControls");
 			if(cubeControlsObject != null)
 			{
-				Utility.SetActive(cubeControlsObject, SaveData.Instance.PlayerData.Controls.ToLowerInvariant().Contains(Utility.m_cubeControlCheck));
+				Utility.SetVisible(cubeControlsObject, SaveData.Instance.PlayerData.Controls.ToLowerInvariant().Contains(Utility.m_cubeControlCheck));
 			}
 		}		
 	}

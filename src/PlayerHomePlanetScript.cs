@@ -46,6 +46,10 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 	public int rank;
 	// Scales the base credits a won level pays.
 	public Deployment deployment = new Deployment();
+	// As the scene assigns them: whether the victory screen shows a total score rather than a
+	// goal, and the level's goal time it shows.
+	public bool levelHasMos;
+	public float goalTime;
 
 	[System.Serializable]
 	public class Deployment {
@@ -355,6 +359,11 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 		
 		return collider.bounds.extents.x;
 	}
+
+    // How fast the planet moves; enemies scale their aiming error by it.
+    public float GetSpeed() {
+        return rigidbody != null ? rigidbody.velocity.magnitude : 0.0f;
+    }
 
     public bool PlanetIsAlive() {
         if (this.mDamageTaker != null) {

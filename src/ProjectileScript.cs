@@ -29,6 +29,8 @@ public class ProjectileScript : MonoBehaviour
 	public SoundManagerScript.SoundType WeaponSound;
 	public bool FractionalDamage;
 	public OwnerType OwningType;
+	// How far a beam reaches from its weapon: the laser's length, the electrifier's arc.
+	public float maxDistance;
 
 	[HideInInspector]
 	public float _CurDamage;

@@ -14,7 +14,7 @@ public class QuestionBoxScript : MonoBehaviour
 	public GameObject m_CancelButtonMessageHandler;
 	void Awake()
 	{
-		Utility.SetActive(m_Window, false, false);
+		Utility.SetVisible(m_Window, false, false);
 	}
 
 	public void Show(string titleLocalizationKey, string textLocalizationKey, bool showCancel = true)
@@ -23,14 +23,14 @@ public class QuestionBoxScript : MonoBehaviour
 		// dialog is open.
 		DisableCollidersScript.ReInitialize();
 
-		Utility.SetActive(m_Window, true, true);
+		Utility.SetVisible(m_Window, true, true);
 		
 		m_Title.key = titleLocalizationKey;
 		m_Text.key = textLocalizationKey;
 		// Gamepad focus starts on Cancel.
 		UICamera.selectedObject = m_CancelButton;
 
-		Utility.SetActive(m_CancelButton, showCancel);
+		Utility.SetVisible(m_CancelButton, showCancel);
 		// Localize after the keys are assigned, or the old text stays.
 		m_Text.Localize();
 		m_Title.Localize();
@@ -38,7 +38,7 @@ public class QuestionBoxScript : MonoBehaviour
 		if (AssignGamepadButtonsScript.Instance != null) 
 		{
 	
-			AssignGamepadButtonsScript.Instance.SetButtonsActiveStatus (true);
+			AssignGamepadButtonsScript.Instance.ReinitializeNeighbors (true);
 		}
 
 		// The sound is delayed by the scale tween's duration, or plays at once if there is no
@@ -53,13 +53,13 @@ public class QuestionBoxScript : MonoBehaviour
 	
 	private void OnButtonMessageCancel()
 	{
-		Utility.SetActive(m_Window);
+		Utility.SetVisible(m_Window, true);
 		CloseMyself(m_CancelButtonMessageHandler, m_CancelButtonFunction);
 	}
 	
 	private void OnButtonMessageOk()
 	{
-		Utility.SetActive(m_Window);
+		Utility.SetVisible(m_Window, true);
 		CloseMyself(m_OkButtonMessageHandler, m_OkButtonFunction);
 	}
 
@@ -67,12 +67,12 @@ public class QuestionBoxScript : MonoBehaviour
 	{
 		DisableCollidersScript.ReInitialize();
 		
-		Utility.SetActive(m_Window, false, false);		
+		Utility.SetVisible(m_Window, false, false);		
 		// The handler is optional, and a missing receiver method is not an error.
 		if(handler) handler.SendMessage(handlerFunction, SendMessageOptions.DontRequireReceiver);
 		if(AssignGamepadButtonsScript.Instance != null)
 		{
-			AssignGamepadButtonsScript.Instance.SetButtonsActiveStatus(true);
+			AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(true);
 		}
 	}
 }

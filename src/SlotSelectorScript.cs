@@ -65,25 +65,25 @@ public class SlotSelectorScript : MonoBehaviour
     private void Awake()
     {
         // The template has to be active while its children are looked up by name below.
-        Utility.SetGameObjectActive(m_buttonTemplateGameObject, true);
+        Utility.SetVisible(m_buttonTemplateGameObject, true);
         InitSlotChangeItemReference();
         
         GameObject rootGameObject = m_buttonTemplateGameObject.gameObject;
-        m_countUnitRootGameObject = Utility.FindChild(rootGameObject, GameConstants.NAME_COUNTUNIT, true);
-        m_countLabel = Utility.FindChild(m_countUnitRootGameObject, GameConstants.NAME_COUNT_LABEL, true).GetComponent<UILabel>();
-        m_countSprite = Utility.FindChild(m_countUnitRootGameObject, GameConstants.NAME_COUNT_SPRITE, true).GetComponent<UISlicedSprite>();
+        m_countUnitRootGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_COUNTUNIT, true);
+        m_countLabel = Utility.FindChildByName(m_countUnitRootGameObject, GameConstants.NAME_COUNT_LABEL, true).GetComponent<UILabel>();
+        m_countSprite = Utility.FindChildByName(m_countUnitRootGameObject, GameConstants.NAME_COUNT_SPRITE, true).GetComponent<UISlicedSprite>();
         m_nameLocalize = m_countLabel.GetComponent<UILocalize>();
 
         m_countSpriteOriginalColor = m_countSprite.color;
         m_countLabelOriginalColor = m_countLabel.color;
 
-        GameObject nameInfoLabelRootGameObject = Utility.FindChild(rootGameObject, GameConstants.NAME_EFFECT_INFO_NAME_LABEL, true);
+        GameObject nameInfoLabelRootGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_EFFECT_INFO_NAME_LABEL, true);
         m_nameInfoLabel = nameInfoLabelRootGameObject.GetComponent<UILabel>();
 
-        nameInfoLabelRootGameObject = Utility.FindChild(rootGameObject, GameConstants.NAME_EFFECT_INFO_TEXT_LABEL, true);
+        nameInfoLabelRootGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_EFFECT_INFO_TEXT_LABEL, true);
         m_effectInfoLabel = nameInfoLabelRootGameObject.GetComponent<UILabel>();
 
-        nameInfoLabelRootGameObject = Utility.FindChild(rootGameObject, GameConstants.NAME_EFFECT_CONTINUE_INFO_TEXT_LABEL, true);
+        nameInfoLabelRootGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_EFFECT_CONTINUE_INFO_TEXT_LABEL, true);
         m_effectContinueInfoLabel = nameInfoLabelRootGameObject.GetComponent<UILabel>();
 
         // Starts with no slots and the template hidden. The first real slot count comes from
@@ -188,7 +188,7 @@ public class SlotSelectorScript : MonoBehaviour
         }
         
         // Hidden entirely when there are no slots.
-        Utility.SetGameObjectActive(m_buttonTemplateGameObject, amountValid, false);
+        Utility.SetVisible(m_buttonTemplateGameObject, amountValid, false);
 
         UIButtonKeys keysButtonOfPrevItem = null;
         for (int i = 0; i < m_slotChangeItemList.Count; ++i)
@@ -207,7 +207,7 @@ public class SlotSelectorScript : MonoBehaviour
             }
             keysButtonOfPrevItem = slotChangeItem.m_rootButtonKeys;
             
-            Utility.SetGameObjectActive(slotChangeItem.m_rootGameObject, itemValid);
+            Utility.SetVisible(slotChangeItem.m_rootGameObject, itemValid);
         }
         
         // reset, else the scroll panel might continue to drag in old contrained position bounds
@@ -224,7 +224,7 @@ public class SlotSelectorScript : MonoBehaviour
         
         if (AddButtonSoundsScript.Instance != null)
         {
-              AddButtonSoundsScript.Instance.RecursiveUpdateSoundData(true);
+              AddButtonSoundsScript.Instance.AddDefaultSoundsToButtons(true);
         }
       
         UpdateSlots();
@@ -236,24 +236,24 @@ public class SlotSelectorScript : MonoBehaviour
     /// </summary>
     private void InitSlotChangeItemReference()
     {
-        string buttonSlotRootGameObjectName = GameData.Get.m_templateDataSource.m_slotChangeButtonRootGameObject;
+        string buttonSlotRootGameObjectName = GameData.Instance.m_templateDataSource.m_slotChangeButtonRootGameObject;
         
         for (int i = 0; i < 10; ++i)
         {
-            string sIndex = string.Format(GameData.Get.m_templateDataSource.m_propertyIndexFormat, buttonSlotRootGameObjectName, i);
+            string sIndex = string.Format(GameData.Instance.m_templateDataSource.m_propertyIndexFormat, buttonSlotRootGameObjectName, i);
             
-            GameObject buttonSlotRootGameObject = Utility.FindChild(sIndex);
+            GameObject buttonSlotRootGameObject = Utility.FindGameObject(sIndex);
             if (buttonSlotRootGameObject == null)
             {
                 return;
             }
 
-            GameObject nameLabelRootGameObject = Utility.FindChild(string.Format(GameData.Get.m_templateDataSource.m_nameLabel, sIndex));
-            GameObject countLabelRootGameObject = Utility.FindChild(string.Format(GameData.Get.m_templateDataSource.m_countLabel, sIndex));
-            GameObject selected1LabelRootGameObject = Utility.FindChild(string.Format(GameData.Get.m_templateDataSource.m_selected1Label, sIndex));
-            GameObject selected2LabelRootGameObject = Utility.FindChild(string.Format(GameData.Get.m_templateDataSource.m_selected2Label, sIndex));
-            GameObject unitSpriteRootGameObject = Utility.FindChild(string.Format(GameData.Get.m_templateDataSource.m_unitSprite, sIndex));
-            GameObject infoIconRootGameObject = Utility.FindChild(string.Format(GameData.Get.m_templateDataSource.m_infoIconSprite, sIndex));
+            GameObject nameLabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_nameLabel, sIndex));
+            GameObject countLabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_countLabel, sIndex));
+            GameObject selected1LabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_selected1Label, sIndex));
+            GameObject selected2LabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_selected2Label, sIndex));
+            GameObject unitSpriteRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_unitSprite, sIndex));
+            GameObject infoIconRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_infoIconSprite, sIndex));
             
             m_slotChangeItemList.Add(
                 new SlotChangeItem 
@@ -337,12 +337,12 @@ public class SlotSelectorScript : MonoBehaviour
             // bonus might not have other texts, special items for instance might just contain a description
             if (string.IsNullOrEmpty(slotChangeItem.m_selectedTopic))
             {
-                Utility.SetGameObjectActive(slotChangeItem.m_selected1Label.gameObject, false);                
-                Utility.SetGameObjectActive(slotChangeItem.m_selected2Label.gameObject, false);
+                Utility.SetVisible(slotChangeItem.m_selected1Label.gameObject, false);                
+                Utility.SetVisible(slotChangeItem.m_selected2Label.gameObject, false);
             }
             
             // The title label serves as the "new" marker and is visible only for new items.
-            Utility.SetGameObjectActive(slotChangeItem.m_titleLabel.gameObject, slotChangeItem.m_isNew);
+            Utility.SetVisible(slotChangeItem.m_titleLabel.gameObject, slotChangeItem.m_isNew);
             
             bool isSelected = (m_selectedIndex == activeSlotCount);
             
@@ -385,7 +385,7 @@ public class SlotSelectorScript : MonoBehaviour
         slotChangeItem.m_selected1Label.text = selectedTopic;
         slotChangeItem.m_selected2Label.text = selectedTopic2;
         
-        Utility.SetGameObjectActive(slotChangeItem.m_titleLabel.gameObject, slotChangeItem.m_isNew);
+        Utility.SetVisible(slotChangeItem.m_titleLabel.gameObject, slotChangeItem.m_isNew);
         
         // An empty icon id hides the sprite rather than drawing it with no sprite name.
         if (string.IsNullOrEmpty(slotChangeItem.m_unitSprite.spriteName))
@@ -424,11 +424,11 @@ public class SlotSelectorScript : MonoBehaviour
 
         if (canSelectValid)
         {
-            m_nameLocalize.Key = GameConstants.STRING_NOT_AVAILABLE;
+            m_nameLocalize.key = GameConstants.STRING_NOT_AVAILABLE;
         }
         else
         {
-            m_nameLocalize.Key = GameConstants.STRING_CONTINUE;
+            m_nameLocalize.key = GameConstants.STRING_CONTINUE;
         }
         
         m_countUnitRootGameObject.collider.enabled = itemIsValid;   // collider is same as UIImageButton
@@ -444,7 +444,7 @@ public class SlotSelectorScript : MonoBehaviour
         
         if (AssignGamepadButtonsScript.Instance != null)
         {
-            AssignGamepadButtonsScript.Instance.UpdateAcceptCancelButtonsToUpdateReasonable(true);
+            AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(true);
         }
     }
 }

@@ -136,9 +136,9 @@ public class SpawnerScript : MonoBehaviour
     {
         // Without a home planet nothing spawns and the timer is not reset, so spawning resumes on
         // the first frame the planet exists.
-        if (GameStateScript.Instance.GetCurrentTime() > this.nextTimeForSpawn && PlayerHomePlanetScript.Instance != null)
+        if (GameStateScript.Instance.GameTime() > this.nextTimeForSpawn && PlayerHomePlanetScript.Instance != null)
         {
-            if (MathHelpers.IsEventProbabilityFired(this.spawnProbability))
+            if (MathHelpers.Random(this.spawnProbability))
             {
                 this.TriggerSpawn();
             }
@@ -163,8 +163,8 @@ public class SpawnerScript : MonoBehaviour
     private void setTimeOfNextSpawn()
     {
         // initialTimeBeforeSpawning is the base delay before every spawn, not only the first.
-        this.nextTimeForSpawn = GameStateScript.Instance.GetCurrentTime() + this.initialTimeBeforeSpawning +
-            MathHelpers.GetRandomValue() * this.randomRangeForRegeneration;
+        this.nextTimeForSpawn = GameStateScript.Instance.GameTime() + this.initialTimeBeforeSpawning +
+            MathHelpers.Random() * this.randomRangeForRegeneration;
     }
 
     /// <summary>

@@ -76,7 +76,7 @@ public class StatusBoxScript : MonoBehaviour
 
     void Start()
     {
-        Utility.SetGameObjectActive(m_statusRootGameObject, false);
+        Utility.SetVisible(m_statusRootGameObject, false);
     }
 
     void Update()
@@ -87,15 +87,15 @@ public class StatusBoxScript : MonoBehaviour
 
             if (m_hideTimeLeft <= 0)
             {
-                Utility.FinishTween(m_statusRootGameObject);
-                Utility.SetGameObjectActive(m_statusRootGameObject, false);
+                Utility.ResetTweeners(m_statusRootGameObject);
+                Utility.SetVisible(m_statusRootGameObject, false);
             }
         }
     }
 
     public void Show(float time = -1f)
     {
-        Utility.SetGameObjectActive(m_statusRootGameObject, true);
+        Utility.SetVisible(m_statusRootGameObject, true);
         // A time of 0 or below uses m_hideTimeDefault. If that is also 0 or below, Update never
         // hides the box and IsShowing stays false.
         m_hideTimeLeft = (time <= 0f ? m_hideTimeDefault : time);

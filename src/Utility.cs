@@ -14,6 +14,11 @@ public static class Utility
 	public const string METHOD_PLAYERACTIONS_ACTIVATESHIELD = "ActivateShield";
 	public const string METHOD_PLAYERACTIONS_TOGGLEAUTOAIM = "ToggleAutoAim";
 
+	// Lower-case markers that PauseMenuScript looks for in the Controls setting
+	// ("menu_settings_controls_analog_left"...): left-hand controls, cube controls.
+	public const string m_LeftHandControls = "left";
+	public const string m_cubeControlCheck = "cube";
+
 	/// <summary>
 	/// ref 를 썻기 때문에 {int val1 = 10; int val2 = 20; Swap(ref val1,  ref val2);} 가 된다.
 	/// </summary>

@@ -45,45 +45,45 @@ public class VictoryScreenScript : MonoBehaviour {
         _levelStars = new LevelStars();
         // All star sprites must exist; a missing one throws and Awake stops before subscribing to
         // the level end.
-        _levelStars.starsGameObject = Utility.FindObject(string.Format(Strings.LevelStarContainerFormatString, Strings.ParBeatsStarMosPrefix));
-        _levelStars.sprite1 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarOutlineLeftFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite2 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarOutlineMiddleFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite3 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarOutlineRightFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite4 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarGoldLeftFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite5 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarGoldMiddleFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite6 = Utility.FindObject(string.Format(Strings.LevelStarContainerStarGoldRightFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.starsGameObject = Utility.FindGameObject(string.Format(Strings.LevelStarContainerFormatString, Strings.ParBeatsStarMosPrefix));
+        _levelStars.sprite1 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarOutlineLeftFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite2 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarOutlineMiddleFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite3 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarOutlineRightFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite4 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarGoldLeftFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite5 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarGoldMiddleFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite6 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarGoldRightFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
         
         _levelScript = (LevelScript)FindObjectOfType(typeof(LevelScript));
         if (_levelScript != null) {
             _levelScript.Ended += LevelEnded;
         }
-        Utility.SetActive(VictoryScreen, false, false);
+        Utility.SetVisible(VictoryScreen, false, false);
         // A negative time means the screen is not pending; Update only acts on a positive target.
         _onTimeToShow = -1.0F;
     }
 
     void Update() {
-        // Uses alive game time, not Time.time, so the delay counts in the game's own clock.
-        if (_onTimeToShow > 0.0F && GameStateScript.Instance.GetLastCalculatedAliveGameTime() > _onTimeToShow) {
-            MusicManagerScript.Instance.MusicSource_PlayStartingAtIntroPointImmediately(Strings.MainMusicName, MusicManagerScript.SwitchMode.StayPaused, false);
+        // Uses the game state's clock, so the delay counts in the game's own time.
+        if (_onTimeToShow > 0.0F && GameStateScript.Instance.GameTime() > _onTimeToShow) {
+            MusicManagerScript.Instance.PlayClip(Strings.MainMusicName, MusicManagerScript.SwitchMode.Immediate, false);
             // Cleared first so the screen is shown only once.
             _onTimeToShow = -1.0f;
-            Utility.SetActive(VictoryScreen, true, false);
+            Utility.SetVisible(VictoryScreen, true, false);
             // Levels with Mos show total score; others show the goal header and score instead.
-            Utility.SetActive(TotalScoreLabel.gameObject, PlayerHomePlanetScript.Instance.levelHasMos, false);
-            Utility.SetActive(GoalHeaderLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasMos, false);
-            Utility.SetActive(GoalScoreLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasMos, false);
+            Utility.SetVisible(TotalScoreLabel.gameObject, PlayerHomePlanetScript.Instance.levelHasMos, false);
+            Utility.SetVisible(GoalHeaderLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasMos, false);
+            Utility.SetVisible(GoalScoreLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasMos, false);
             
             SetLevelStars(true);
             SoundManagerScript.PlaySound(gameObject, SoundManagerScript.SoundType.UIVictoryFlyIn, 0f);
-            bool controller = SaveData.Instance.IsControllerForMenu();
+            bool controller = OuyaInputWrapper.UseGamepad;
             if (controller) {
                 // With a controller the buttons are turned off before the gamepad mapping is
                 // refreshed, then the first button gets focus.
-                Utility.SetActive(Buttons, false, true);
+                Utility.SetVisible(Buttons, false, true);
             }
             if (AssignGamepadButtonsScript.Instance != null) {
-                AssignGamepadButtonsScript.Instance.Refresh(true);
+                AssignGamepadButtonsScript.Instance.ReinitializeNeighbors(true);
             }
             if (controller) {
                 UICamera.selectedObject = FirstButton;
@@ -92,17 +92,17 @@ public class VictoryScreenScript : MonoBehaviour {
     }
 
     public void LevelEnded(LevelScript sender) {
-        if (sender.CurrentResult == LevelScript.Result.Victory) {
-            CurrentLevelLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.level);
-            MosGotLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.mosGot);
-            CurrentScoreLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.score);
-            BestScoreLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.bestScore);
-            DamageTakenLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.damageTaken);
-            FriendlyLossesLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.friendlyLosses);
-            RatingLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.rating);
-            // The damage limit is a fraction shown as a whole percentage, e.g. 0.35 gives 35; the
+        if (sender.levelResult == LevelScript.Result.Won) {
+            CurrentLevelLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.creditsForPlanet);
+            MosGotLabel.text = string.Format(Strings.ScoreFormatStrings, sender.NumberOfEnemiesDestroyed);
+            CurrentScoreLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.CreditsEarned);
+            BestScoreLabel.text = string.Format(Strings.ScoreFormatStrings, SaveData.Instance.GetCurrentLevel().Highscore);
+            DamageTakenLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.creditsForPlanetStrength);
+            FriendlyLossesLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.creditsForShields);
+            RatingLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.rank);
+            // The level's completion is a fraction shown as a whole percentage, e.g. 0.35 gives 35; the
             // cast truncates.
-            GoalDamageLabel.text =  string.Format(Strings.ScoreFormatStrings, (int)(100 * PlayerHomePlanetScript.Instance.aMOScorer._nemesisDamageLimit));
+            GoalDamageLabel.text =  string.Format(Strings.ScoreFormatStrings, (int)(100 * sender.GetCurrentPercentage()));
             GoalTimeLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.goalTime);
             if (!PlayerHomePlanetScript.Instance.levelHasMos) {
                 xsd_ct_LevelInfo info = SaveData.Instance.GetCurrentLevel();
@@ -112,21 +112,22 @@ public class VictoryScreenScript : MonoBehaviour {
                     GoalScoreLabel.text = string.Format(Strings.ScoreFormatStrings, info.Highscore);
                 }
             }
-            int periodLength = (int)PlayerHomePlanetScript.Instance.period;
+            int periodLength = (int)PlayerHomePlanetScript.Instance.LevelTime;
             // e.g. a period of 125 seconds gives 2 minutes and 5 seconds; fractions are dropped by
             // the cast.
             TimeLabel.text = string.Format(Strings.MinuteSecondFormatStrings, periodLength / 60, periodLength % 60);
 
             // The screen appears DelayBeforeShown seconds after the level ended.
-            _onTimeToShow = GameStateScript.Instance.GetLastCalculatedAliveGameTime() + DelayBeforeShown;
+            _onTimeToShow = GameStateScript.Instance.GameTime() + DelayBeforeShown;
 
-            GameStateScript.Instance.pauseOn = true;
+            GameStateScript.Instance.PauseGame = true;
         }
     }
 
     public void OnMessageNext() {
         // Advances the saved level before loading the scene name derived from it.
         SaveData.Instance.IncrementLevel();
+        SaveData.Instance.Save();
         Application.LoadLevel(SaveData.Instance.GetSelectedSceneName());
     }
     
@@ -151,7 +152,7 @@ public class VictoryScreenScript : MonoBehaviour {
             body += string.Format(Strings.FacebookVictorySubstitutionFormat,
                 Localization.Localize(Strings.WorldFacebookComment), worldName,
                 Localization.Localize(Strings.LevelString), world.SelectedLevel + 1,
-                PlayerHomePlanetScript.Instance.level);
+                PlayerHomePlanetScript.Instance.creditsForPlanet);
             SocialLayerManagerScript.PostToWall(body,
                 Localization.Localize(Strings.ShootEmUpComment),
                 Localization.Localize(victoryMessage),
@@ -159,7 +160,7 @@ public class VictoryScreenScript : MonoBehaviour {
                 Localization.Localize(Strings.FacebookVictoryLink));
         } else {
             // With no social layer the failure status is shown directly.
-            FacebookChanged(SocialLayerManagerScript.RequestState.Failed);
+            FacebookChanged(SocialLayerManagerScript.RequestState.RS_FAILED);
         }
     }
     
@@ -175,13 +176,13 @@ public class VictoryScreenScript : MonoBehaviour {
             string postInformation = string.Format(Strings.TwitterVictoryLocalizationFormat,
                 Localization.Localize(Strings.WorldFacebookComment), worldName,
                 Localization.Localize(Strings.LevelString), world.SelectedLevel + 1,
-                PlayerHomePlanetScript.Instance.level);
+                PlayerHomePlanetScript.Instance.creditsForPlanet);
             string victoryMessage = PlayerHomePlanetScript.Instance.levelHasMos ? Strings.TwitterVictoryStringsScored : Strings.TwitterVictoryStringsParBeatsStar;
             String body = Localization.Localize(victoryMessage) + Strings.TwitterNewLine + postInformation + Strings.TwitterNewLine + Localization.Localize(Strings.TwitterLinkDescription);
             // Result arrives through the Changed event, not a return value.
             TwitterManagerScript.Post(body, null);
         } else {
-            TwitterChanged(TwitterManagerScript.RequestState.Failed);
+            TwitterChanged(TwitterManagerScript.RequestState.RS_FAILED);
         }
     }
 
@@ -201,9 +202,9 @@ public class VictoryScreenScript : MonoBehaviour {
         NGUITools.SetActive(_levelStars.starsGameObject, sparkleOn);
         NGUITools.SetActive(_levelStars.sprite1.gameObject, sparkleOn);
         NGUITools.SetActive(_levelStars.sprite3.gameObject, sparkleOn);
-        NGUITools.SetActive(_levelStars.sprite5.gameObject, sparkleOn);
-        NGUITools.SetActive(_levelStars.sprite2.gameObject, sparkleOn && localCount > 0);
-        NGUITools.SetActive(_levelStars.sprite4.gameObject, sparkleOn && localCount > 1);
+        NGUITools.SetActive(_levelStars.sprite2.gameObject, sparkleOn);
+        NGUITools.SetActive(_levelStars.sprite4.gameObject, sparkleOn && localCount > 0);
+        NGUITools.SetActive(_levelStars.sprite5.gameObject, sparkleOn && localCount > 1);
         NGUITools.SetActive(_levelStars.sprite6.gameObject, sparkleOn && localCount > 2);
     }
 }

@@ -71,7 +71,7 @@ public class VisualizerScript : MonoBehaviour
             m_scaledBaseScale = (m_visualizerBaseScale * m_prefabInstance.transform.localScale);
         }
 
-        m_launchTime = GameStateScript.Instance.GetElapsedTime() + m_sttrDistance;
+        m_launchTime = GameStateScript.Instance.GameTime() + m_sttrDistance;
         m_launchNow = true;
         m_particleSystem = GetComponentInChildren<ParticleSystem>();
     }
@@ -107,19 +107,19 @@ public class VisualizerScript : MonoBehaviour
                 m_prefabInstance.transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
             }
             
-            m_prefabInstance.transform.localScale += (GameStateScript.Instance.GetDeltaTime() * m_scaledBaseScale);
+            m_prefabInstance.transform.localScale += (GameStateScript.Instance.DeltaTime() * m_scaledBaseScale);
             
             if (m_particleSystem != null)
             {
                 // Particle start size grows by m_scalingRate per unit of game delta time, with no
                 // upper limit.
-                m_particleSystem.startSize += m_scalingRate * GameStateScript.Instance.GetDeltaTime();
+                m_particleSystem.startSize += m_scalingRate * GameStateScript.Instance.DeltaTime();
             }
         }
         
         // Fires once, m_sttrDistance after Start. m_launchDirection and m_projectileSpeed must be
         // set before then.
-        if (m_automaticLaunch && m_launchNow && (m_launchTime < GameStateScript.Instance.GetElapsedTime()))
+        if (m_automaticLaunch && m_launchNow && (m_launchTime < GameStateScript.Instance.GameTime()))
         {
             gameObject.rigidbody.velocity = (m_projectileSpeed * m_launchDirection);
             m_launchNow = false;
@@ -128,7 +128,7 @@ public class VisualizerScript : MonoBehaviour
         if (m_fixedSizeVisualizer)
         {
             // Keeps this object turned towards the gameplay camera.
-            transform.LookAt (GamePlayCamera.Instance.GoCamera.transform.position, -GamePlayCamera.Instance.m_cameraForward);
+            transform.LookAt (GamePlayCamera.Instance.cameraInstance.transform.position, -GamePlayCamera.Instance.topVectorPersist);
         }
     }
 

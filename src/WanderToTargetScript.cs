@@ -22,7 +22,7 @@ public class WanderToTargetScript : MonoBehaviour
 		}
 
 		// The first wander step waits a full minUpdateSpeed.
-		nextWanderUpdateTime = GameStateScript.Instance.getGameTime() + minUpdateSpeed;
+		nextWanderUpdateTime = GameStateScript.Instance.GameTime() + minUpdateSpeed;
 	}
 	
 	void Update () {
@@ -31,18 +31,18 @@ public class WanderToTargetScript : MonoBehaviour
 			return;
 		}
 
-		float currentTime = GameStateScript.Instance.getGameTime();
+		float currentTime = GameStateScript.Instance.GameTime();
 		if (nextWanderUpdateTime > currentTime)
 		{
 			return;
 		}
 
 		// Steps run every minUpdateSpeed, so the wander is advanced by at least that much time.
-		float batchedDeltaTime = Mathf.Max(minUpdateSpeed, GameStateScript.Instance.getFixedDeltaTime());
+		float batchedDeltaTime = Mathf.Max(minUpdateSpeed, GameStateScript.Instance.DeltaTime());
 		nextWanderUpdateTime = currentTime + minUpdateSpeed;
 
-		currentWander += batchedDeltaTime * MathHelpers.RandomCentered() * wanderUpdateSpeed;
-		currentWander = MathHelpers.NormalizeAngle(currentWander);
+		currentWander += batchedDeltaTime * MathHelpers.Random() * wanderUpdateSpeed;
+		currentWander = MathHelpers.ClampDegrees(currentWander);
 
 		Vector3 direction = target.position - transform.position;
 		float distance = direction.magnitude;
@@ -63,6 +63,6 @@ public class WanderToTargetScript : MonoBehaviour
 
 		// This is a point preferredDistance from the target, on the enemy's side, swung by the
 		// wander angle.
-		self.Goal = target.position - goal;
+		self.m_targetPosition = target.position - goal;
 	}
 }

@@ -352,6 +352,11 @@ public class xsd_EDF_Config
 				get { return shieldSlotField; }
 				set { shieldSlotField = value; }
 		}
+
+		// The safe zone setting that SafeZoneManagerScript reads: off unless the save turns it on.
+		[XmlAttribute]
+		[DefaultValue(false)]
+		public bool OverscanCompensation { get; set; }
 }
 
 [Serializable]

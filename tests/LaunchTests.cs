@@ -30,14 +30,14 @@ public class LaunchTests : GameTest
 		Assert.Null(data.cbz("Mars", 0));
 		Assert.Equal(-1, data.cbz("Mars"));
 
-		// Star rating at and around each limit of the first level (15000/30000/50000).
-		Assert.Equal(0, data.GetLocalizedStarCount("Earth", 0, 14999));
-		Assert.Equal(1, data.GetLocalizedStarCount("Earth", 0, 15000));
-		Assert.Equal(1, data.GetLocalizedStarCount("Earth", 0, 29999));
-		Assert.Equal(2, data.GetLocalizedStarCount("Earth", 0, 30000));
-		Assert.Equal(2, data.GetLocalizedStarCount("Earth", 0, 49999));
-		Assert.Equal(3, data.GetLocalizedStarCount("Earth", 0, 50000));
-		Assert.Equal(-1, data.GetLocalizedStarCount("Earth", 9, 50000));
+		// Star rating at and around each limit of the first level (1500/2500/3500).
+		Assert.Equal(0, data.GetLocalizedStarCount("Earth", 0, 1499));
+		Assert.Equal(1, data.GetLocalizedStarCount("Earth", 0, 1500));
+		Assert.Equal(1, data.GetLocalizedStarCount("Earth", 0, 2499));
+		Assert.Equal(2, data.GetLocalizedStarCount("Earth", 0, 2500));
+		Assert.Equal(2, data.GetLocalizedStarCount("Earth", 0, 3499));
+		Assert.Equal(3, data.GetLocalizedStarCount("Earth", 0, 3500));
+		Assert.Equal(-1, data.GetLocalizedStarCount("Earth", 9, 3500));
 
 		// Upgrade levels and costs of a weapon property.
 		xsd_ct_Equipment cannon = new xsd_ct_Equipment { Id = "Cannon", Property1 = 2, Property2 = 0 };

@@ -18,6 +18,8 @@ public class IAPData
     public bool IsConsumable = false;
     public bool Purchased = false;
     public string Data;
+    public bool LockedByFamily = false;
+    public bool IsFamilyUnlocked = false;
 
     // Returns a string representation for debugging.
     public override string ToString()
@@ -49,6 +51,10 @@ public class IAPManagerScript : MonoBehaviour
         requested_generic,
         error_generic,
         requested_abort,
+        AlreadyPurchased,
+        Restored,
+        IAPNotEnabled,
+        Validating,
     }
 
     public delegate void StateChanged(RequestState state);
@@ -140,6 +146,15 @@ public class IAPManagerScript : MonoBehaviour
     private List<IAPData> data = new List<IAPData>();
     public event StateChanged Changed;
 
+    /// <summary>
+    /// The handlers queued on Changed before the menu; the menu removes them all.
+    /// </summary>
+    public IAPManagerScript IAPEventQueue { get { return this; } }
+    public void RemoveEventHandlers()
+    {
+        Changed = null;
+    }
+
     public IAPData GetData(int index)
     {
         if(index < 0 || index >= data.Count)
@@ -162,8 +177,8 @@ public class IAPManagerScript : MonoBehaviour
 
     public bool CheckConsumed(string id)
     {
-        IAPHandler ihandler = IAPBindings.GetHandler(id);
-        if(ihandler != null && ihandler.Consumed > 0)
+        IAPHandler ihandler = IAPBindings.GetIAPHandler(id);
+        if(ihandler != null && ihandler.TimesBound > 0)
         {
             return true;
         }
@@ -173,8 +188,8 @@ public class IAPManagerScript : MonoBehaviour
     {
         for(int i = 0; i < IAPBindings.ProductIds.Length; ++i)
         {
-            IAPHandler ihandler = IAPBindings.GetHandler(IAPBindings.ProductIds[i]);
-            if(ihandler != null && ihandler.Consumed > 0)
+            IAPHandler ihandler = IAPBindings.GetIAPHandler(IAPBindings.ProductIds[i]);
+            if(ihandler != null && ihandler.TimesBound > 0)
             {
                 return true;
             }
@@ -228,7 +243,7 @@ public class IAPManagerScript : MonoBehaviour
         }
 
         data.Data = index < IAPBindings.ProductData.Length ? IAPBindings.ProductData[index] : string.Empty;
-        data.IsConsumable = IAPBindings.CheckComsumable(data.ProductId);
+        data.IsConsumable = IAPBindings.IsOnIgnoredList(data.ProductId);
         this.data.Add(data);
     }
 
@@ -248,7 +263,7 @@ public class IAPManagerScript : MonoBehaviour
 
         for(int i = 0; i < times; ++i)
         {
-            IAPBindings.AddHandler(id, isReceipt);
+            IAPBindings.NotifyReceivedProduct(id, isReceipt);
         }
 
         IAPData dData = GetData(id);
@@ -418,7 +433,7 @@ public class MusicScript : MonoBehaviour
 
     void Start()
     {
-        MusicManagerScript.Instance.PlayResource(name, mmode, downscale);
+        MusicManagerScript.Instance.PlayClip(name, mmode, downscale);
     }
 }
 

@@ -1,5 +1,6 @@
 // Plain stand-in for the Ouya SDK (the Ouya console's controller and store plug-in): only the types
 // and members the game's scripts call. No Ouya hardware is present here.
+using System.Collections.Generic;
 
 /// <summary>The Ouya controller's analog axes.</summary>
 public enum OuyaAxis
@@ -17,4 +18,59 @@ public class OuyaSDK
 	{
 		player1,
 	}
+
+	// The store. Not running on an Ouya: its store never finishes starting, and every request is
+	// answered with a failure to the registered listeners.
+	public class Purchasable
+	{
+		public string productId;
+		public Purchasable(string productId) { this.productId = productId; }
+	}
+
+	public class Product
+	{
+		public string getIdentifier() { return null; }
+		public string getName() { return null; }
+		public int getPriceInCents() { return 0; }
+	}
+
+	public class Receipt
+	{
+		public string getIdentifier() { return null; }
+	}
+
+	public interface IGetProductsListener
+	{
+		void OuyaGetProductsOnSuccess(List<Product> products);
+		void OuyaGetProductsOnFailure(int errorCode, string errorMessage);
+	}
+
+	public interface IPurchaseListener
+	{
+		void OuyaPurchaseOnSuccess(Product product);
+		void OuyaPurchaseOnFailure(int errorCode, string errorMessage);
+	}
+
+	public interface IGetReceiptsListener
+	{
+		void OuyaGetReceiptsOnSuccess(List<Receipt> receipts);
+		void OuyaGetReceiptsOnFailure(int errorCode, string errorMessage);
+	}
+
+	const string NotOnOuya = "not running on an Ouya";
+	static readonly List<IGetProductsListener> productsListeners = new List<IGetProductsListener>();
+	static readonly List<IPurchaseListener> purchaseListeners = new List<IPurchaseListener>();
+	static readonly List<IGetReceiptsListener> receiptsListeners = new List<IGetReceiptsListener>();
+
+	public static void registerGetProductsListener(IGetProductsListener l) { productsListeners.Add(l); }
+	public static void unregisterGetProductsListener(IGetProductsListener l) { productsListeners.Remove(l); }
+	public static void registerPurchaseListener(IPurchaseListener l) { purchaseListeners.Add(l); }
+	public static void unregisterPurchaseListener(IPurchaseListener l) { purchaseListeners.Remove(l); }
+	public static void registerGetReceiptsListener(IGetReceiptsListener l) { receiptsListeners.Add(l); }
+	public static void unregisterGetReceiptsListener(IGetReceiptsListener l) { receiptsListeners.Remove(l); }
+
+	public static bool isIAPInitComplete() { return false; }
+	public static void requestProductList(List<Purchasable> purchasables) { foreach (var l in productsListeners.ToArray()) l.OuyaGetProductsOnFailure(-1, NotOnOuya); }
+	public static void requestPurchase(Purchasable purchasable) { foreach (var l in purchaseListeners.ToArray()) l.OuyaPurchaseOnFailure(-1, NotOnOuya); }
+	public static void requestReceiptList() { foreach (var l in receiptsListeners.ToArray()) l.OuyaGetReceiptsOnFailure(-1, NotOnOuya); }
 }

@@ -1,6 +1,8 @@
 // A plain stand-in for the Shatter Toolkit's ShatterTool, written for this project: no mesh is cut.
 // A split clones the object once for each side of each plane, nudges each piece a quarter unit to
-// its side, sends "PostSplit" with the new pieces to the object, then destroys the object.
+// its side, sends "PostSplit" with the new pieces to the object, then destroys the object. It sends
+// "PreSplit" with the planes first, and an object splits only once (later requests in the same frame,
+// before its destruction, do nothing).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,6 +19,8 @@ public class ShatterTool : MonoBehaviour
         get { return Generation >= GenerationLimit; }
     }
 
+    private bool isIntact = true;
+
     public Vector3 Center
     {
         get { return transform.position; }
@@ -30,10 +34,12 @@ public class ShatterTool : MonoBehaviour
 
     public void Split(Plane[] planes)
     {
-        if (planes == null || planes.Length == 0)
+        if (!isIntact || planes == null || planes.Length == 0)
         {
             return;
         }
+        isIntact = false;
+        SendMessage("PreSplit", planes, SendMessageOptions.DontRequireReceiver);
 
         // Each plane doubles the pieces: one on its front side, one on its back side.
         List<Vector3> offsets = new List<Vector3> { Vector3.zero };

@@ -70,6 +70,20 @@ namespace UnityEngine
             if (_building == 0) AwakeDeferred();
         }
 
+        /// <summary>Stand-in only: turns the object and its children into an asset (a prefab): out of
+        /// the scene, never woken or updated, only there to be instantiated.</summary>
+        public static GameObject Prefab(GameObject go)
+        {
+            foreach (Transform t in go.transform.SelfAndDescendants().ToList())
+            {
+                t.gameObject._isAsset = true;
+                _objects.Remove(t.gameObject);
+                _deferred.RemoveAll(c => c.gameObject == t.gameObject);
+            }
+            return go;
+        }
+        public static T Prefab<T>(T component) where T : Component { Prefab(component.gameObject); return component; }
+
         /// <summary>Stand-in only: runs one frame.</summary>
         public static void RunFrame()
         {
@@ -93,6 +107,7 @@ namespace UnityEngine
             StepRoutines(null);
             foreach (Behaviour b in Running()) Call(b, "LateUpdate");
             foreach (Behaviour b in Running()) Call(b, "OnGUI");
+            foreach (Behaviour b in Running()) RenderImage(b);
             StepRoutines(typeof(WaitForEndOfFrame));
             foreach (var d in _toDestroy.ToList())
                 if (d.Value <= Time.time) { _toDestroy.Remove(d); DestroyNow(d.Key); }
@@ -103,6 +118,16 @@ namespace UnityEngine
         public static void RunFrames(int count) { for (int i = 0; i < count && !QuitRequested; i++) RunFrame(); }
         public static void RunSeconds(float seconds) { RunFrames(Mathf.CeilToInt(seconds / FrameDeltaTime)); }
 
+        // Nothing is drawn, but a camera's image effects get OnRenderImage each frame, as in Unity.
+        static void RenderImage(Behaviour b)
+        {
+            Camera cam = b.GetComponent<Camera>();
+            MethodInfo m = cam != null && cam.enabled ? b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+            if (m == null) return;
+            try { m.Invoke(b, new object[] { new RenderTexture(Screen.width, Screen.height, 24), cam.targetTexture }); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+
         internal static void RequestScene(string name) { _pendingScene = name; }
         internal static void Register(GameObject go) { _objects.Add(go); }
         internal static IEnumerable<GameObject> LiveObjects() { return _objects.Where(g => !g._destroyed).ToList(); }
@@ -112,11 +137,14 @@ namespace UnityEngine
             return AllBehaviours().Where(b => b is MonoBehaviour m && m._started && m.enabled && !m._destroyed && m.gameObject.activeInHierarchy).ToList();
         }
 
-        static void StartPending()
+        /// <summary>Stand-in only: calls Start on the behaviours that have not started yet, as Unity does
+        /// before a frame's input and Update (the host does so before a click).</summary>
+        public static void StartPending()
         {
             foreach (MonoBehaviour m in AllBehaviours().OfType<MonoBehaviour>().Where(m => m._awoken && !m._started && m.enabled && m.gameObject.activeInHierarchy).ToList())
             {
-                if (m._destroyed) continue;
+                // As in Unity, a behaviour destroyed before its first frame (say, in its Awake) never starts.
+                if (m._destroyed || _toDestroy.Any(d => d.Value <= Time.time && (ReferenceEquals(d.Key, m) || ReferenceEquals(d.Key, m.gameObject)))) continue;
                 m._started = true;
                 Call(m, "Start");
             }

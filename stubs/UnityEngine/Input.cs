@@ -24,6 +24,7 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> _tapped = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
         static List<Touch> _touches = new List<Touch>();
+        static string[] _joysticks = new string[0];
 
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; }
@@ -48,7 +49,7 @@ namespace UnityEngine
         public static bool GetButtonUp(string name) { return !_buttonsNow.Contains(name) && _buttonsBefore.Contains(name); }
         public static float GetAxis(string name) { return _axes.TryGetValue(name, out float v) ? v : 0f; }
         public static float GetAxisRaw(string name) { return GetAxis(name); }
-        public static string[] GetJoystickNames() { return new string[0]; }
+        public static string[] GetJoystickNames() { return _joysticks.ToArray(); }
         public static void ResetInputAxes() { _axes.Clear(); }
 
         static KeyCode ToKey(string name)
@@ -76,6 +77,8 @@ namespace UnityEngine
         public static void SetButton(string name, bool down) { if (down) _buttonsHeld.Add(name); else _buttonsHeld.Remove(name); }
         public static void SetAxis(string name, float value) { _axes[name] = value; }
         public static void SetTouches(params Touch[] touches) { _touches = touches.ToList(); }
+        /// <summary>Stand-in only: the names of the joysticks (gamepads) the device reports; none by default.</summary>
+        public static void SetJoystickNames(params string[] names) { _joysticks = names; }
 
         internal static void BeginFrame()
         {
@@ -90,6 +93,7 @@ namespace UnityEngine
             _held.Clear(); _now.Clear(); _before.Clear(); _tapped.Clear();
             _buttonsHeld.Clear(); _buttonsNow.Clear(); _buttonsBefore.Clear(); _axes.Clear(); _touches.Clear();
             mousePosition = Vector3.zero;
+            _joysticks = new string[0];
         }
     }
 }

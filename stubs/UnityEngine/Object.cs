@@ -159,7 +159,7 @@ namespace UnityEngine
         internal readonly List<Component> _components = new List<Component>();
         internal bool _activeSelf = true;
         internal bool _keepOnLoad;
-        internal bool _inScene;
+        internal bool _isAsset;
         string _tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
@@ -178,7 +178,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool isStatic { get; set; }
         public bool activeSelf { get { return _activeSelf; } }
-        public bool activeInHierarchy { get { return _activeSelf && !_destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool activeInHierarchy { get { return _activeSelf && !_destroyed && !_isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
@@ -288,7 +288,7 @@ namespace UnityEngine
             if (name.Contains("/"))
             {
                 string[] parts = name.TrimStart('/').Split('/');
-                foreach (GameObject root in Engine.LiveObjects().Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
+                foreach (GameObject root in Engine.LiveObjects().Where(g => (g.transform.parent == null || !name.StartsWith("/")) && g.name == parts[0] && g.activeInHierarchy))
                 {
                     Transform t = root.transform.Find(string.Join("/", parts.Skip(1)));
                     if (parts.Length == 1) return root;

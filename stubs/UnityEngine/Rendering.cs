@@ -14,9 +14,11 @@ namespace UnityEngine
 
     public class Material : Object
     {
+        // As in Unity, textures are kept apart from the other values: a name may hold both.
         readonly Dictionary<string, object> _props = new Dictionary<string, object>();
+        readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; foreach (var p in source._props) _props[p.Key] = p.Value; }
+        public Material(Material source) { shader = source.shader; foreach (var p in source._props) _props[p.Key] = p.Value; foreach (var t in source._textures) _textures[t.Key] = t.Value; }
         public Shader shader { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -24,10 +26,10 @@ namespace UnityEngine
         public float GetFloat(string name) { return _props.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public void SetColor(string name, Color value) { _props[name] = value; }
         public Color GetColor(string name) { return _props.TryGetValue(name, out object v) && v is Color c ? c : Color.white; }
-        public void SetTexture(string name, Texture value) { _props[name] = value; }
-        public Texture GetTexture(string name) { return _props.TryGetValue(name, out object v) ? v as Texture : null; }
+        public void SetTexture(string name, Texture value) { _textures[name] = value; }
+        public Texture GetTexture(string name) { return _textures.TryGetValue(name, out Texture t) ? t : null; }
         public void SetVector(string name, Vector4 value) { _props[name] = value; }
-        public bool HasProperty(string name) { return _props.ContainsKey(name); }
+        public bool HasProperty(string name) { return _props.ContainsKey(name) || _textures.ContainsKey(name); }
     }
 
     public class Texture : Object { public int width { get; set; } public int height { get; set; } }

@@ -1,0 +1,457 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The gameplay parts around the level's core, as a level scene and its prefabs would hold them:
+/// enemy fire, the beam weapons, the items, the asteroid, enemy and generic spawners, bonus
+/// pickups and the score labels that follow a world point.
+/// </summary>
+public static partial class Scenes
+{
+	/// <summary>The level's objects beyond the core: spawners, bonuses and the score labels.</summary>
+	static void Gameplay(PlayerHomePlanetScript home)
+	{
+		// Score labels pop up over what the player destroyed, seen through the HUD's camera.
+		Camera gui = Object("GUICamera", null).AddComponent<Camera>();
+		gui.orthographic = true;
+		gui.orthographicSize = 1f;
+		home.CameraToAlignActive = gui;
+		GameObject label = Object("ScoreNotification", null);
+		label.AddComponent<UpdateGUIToWorldPositionScript>();
+		Object("Label", label).AddComponent<UILabel>();
+		label.AddComponent<LifeTimeScript>().amountOfSeconds = 1f;
+		label.AddComponent<OnScreen>().what = "score label";
+		home.ScoreNotificationPrefab = Engine.Prefab(label);
+
+		// Items lie in the play plane: their x and z grow, their y is the plane's normal.
+		GameObject.Find("ItemSpot").transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		// The view reaches 100 units, so that spawns at the edge of the view are near.
+		GameObject.Find("GamePlayCamera").GetComponent<Camera>().farClipPlane = 100f;
+
+		AsteroidSpawnerScript asteroids = new GameObject("AsteroidSpawner").AddComponent<AsteroidSpawnerScript>();
+		asteroids.m_maxTotalAsteroids = 3;
+		asteroids.m_randomScaleFromOrigininalScale = 0.5f;
+		asteroids.m_nextSpawnTimeMinimum = 7f;
+		asteroids.m_nextSpawnTimeRange = 2f;
+		asteroids.m_spawnProbability = 1f;
+		asteroids.m_asteroidCountMinimum = 1;
+		asteroids.m_asteroidCountMaximum = 3;
+		asteroids.m_velocityMinimum = 4f;
+		asteroids.m_velocityMaximum = 6f;
+		asteroids.m_velocityRandomOffsetRange = 0.5f;
+		asteroids.m_radiusFromPlayerMinimum = 45f;
+		asteroids.m_radiusFromPlayerRange = 3f;
+		asteroids.m_radiusGroupOffsetRange = 4f;
+		asteroids.m_strafeDistanceFromCollisionRange = 2f;
+		asteroids.m_asteroidPrefabs = new[] { Asteroid() };
+
+		BonusSpawnerScript bonuses = new GameObject("BonusSpawner").AddComponent<BonusSpawnerScript>();
+		bonuses.minEnemiesForEnemy = bonuses.minAsteroidsForAsteroid = bonuses.minExtraLives = bonuses.minLivesForLifeLimit = 1;
+		bonuses.maxEnemiesForEnemy = bonuses.maxAsteroidsForAsteroid = bonuses.maxExtraLives = bonuses.maxLivesForLifeLimit = 2;
+		bonuses.asteroidBonus = Bonus("CreditsBonus", 200, 0f);
+		bonuses.enemyBonus = Bonus("EnergyBonus", 0, 0.25f);
+		bonuses.spawnObjectOnBonus = Effect("BonusFlash", 0.5f);
+
+		EnemySpawner drones = new GameObject("EnemySpawner").AddComponent<EnemySpawner>();
+		drones.m_enableSpawning = true;
+		drones.m_spawnMinini = 15f;
+		drones.m_mintimer = 15f;
+		drones.m_enemyMaxSpeed = 4f;
+		drones.m_enemyPrefab = Drone();
+
+		// A spawner above the planet sets satellites in a row below it, now and then.
+		SpawnerScript spawner = new GameObject("SatelliteSpawner").AddComponent<SpawnerScript>();
+		spawner.transform.position = new Vector3(0f, 45f, 0f);
+		spawner.maximumNumberOfObjects = 3;
+		spawner.maximumScale = 0.5f;
+		spawner.initialTimeBeforeSpawning = 5f;
+		spawner.randomRangeForRegeneration = 1f;
+		spawner.spawnProbability = 1f;
+		spawner.minimumNumberToSpawn = 1;
+		spawner.maximumNumberToSpawn = 2;
+		spawner.distance = 10f;
+		spawner.issue = 4f;
+		spawner.spawnedObject = Satellite();
+		spawner.instantiatedObject = Effect("WarpFlash", 0.5f);
+		spawner.AppearanceSound = Clip("warp");
+	}
+
+	/// <summary>A visual effect that goes away by itself.</summary>
+	static GameObject Effect(string name, float seconds)
+	{
+		GameObject effect = Object(name, null);
+		effect.AddComponent<LifeTimeScript>().amountOfSeconds = seconds;
+		return Engine.Prefab(effect);
+	}
+
+	static GameObject Body(string name, float radius, bool trigger)
+	{
+		GameObject go = Object(name, null);
+		SphereCollider sphere = go.AddComponent<SphereCollider>();
+		sphere.radius = radius;
+		sphere.isTrigger = trigger;
+		go.AddComponent<Rigidbody>().useGravity = false;
+		return go;
+	}
+
+	static DamageTakerScript Taker(GameObject go, float health, int credits, float damage)
+	{
+		DamageTakerScript taker = go.AddComponent<DamageTakerScript>();
+		taker.initialHealth = taker.maxHealth = health;
+		taker.Credits = credits;
+		taker.Damage = damage;
+		return taker;
+	}
+
+	static OnScreen Shown(GameObject go, string what, bool appears, bool touches)
+	{
+		OnScreen shown = go.AddComponent<OnScreen>();
+		shown.what = what;
+		shown.appears = appears;
+		shown.touches = touches;
+		return shown;
+	}
+
+	/// <summary>The wave enemy fires bursts of two shots at the planet.</summary>
+	static EnemyBaseScript Shooting(EnemyBaseScript enemy)
+	{
+		GameObject shot = Body("EnemyShot", 0.3f, true);
+		ProjectileScript projectile = shot.AddComponent<ProjectileScript>();
+		projectile.DestroyOnCollision = true;
+		projectile.WeaponDamages = new[] { 2f };
+		projectile.WeaponSpeeds = new[] { 20f };
+		projectile.WeaponLifetimes = new[] { 3f };
+		projectile.WeaponSizes = new[] { 1f };
+		Shown(shot, "enemy shot", false, true);
+		Guns(enemy.gameObject, Engine.Prefab(projectile), 2, 3f);
+		return enemy;
+	}
+
+	static void Guns(GameObject enemy, ProjectileScript ammo, int burst, float pause)
+	{
+		EnemyShootingScript guns = enemy.AddComponent<EnemyShootingScript>();
+		guns.m_doesShoot = true;
+		guns.m_ammoType = ammo;
+		guns.m_shootProjectileTryMaxNum = burst;
+		guns.m_firstShootTimeDeplay = pause;
+		guns.m_subsequentShootTimeDelay = 0.25f;
+		guns.m_aimingPrecision = 0.9f;
+		guns.m_aimingError = 1f;
+		guns.m_shootVelocityPitch = 1f;
+		guns.m_shootEffect = Effect("MuzzleFlash", 0.2f);
+	}
+
+	static AsteroidScript Asteroid()
+	{
+		GameObject go = Body("Asteroid", 1.5f, false);
+		AsteroidScript asteroid = go.AddComponent<AsteroidScript>();
+		DamageTakerScript taker = Taker(go, 15f, 50, 5f);
+		taker.m_querySphereColliderRadius = 1.5f;
+		taker.m_buildsWeaponScore = 10;
+		Shown(go, "asteroid", true, false);
+		return Engine.Prefab(asteroid);
+	}
+
+	/// <summary>A pickup the player shoots to collect; it vanishes after a while.</summary>
+	static DamageTakerScript Bonus(string name, int credits, float energy)
+	{
+		GameObject go = Body(name, 1f, false);
+		go.rigidbody.isKinematic = true;
+		DamageTakerScript taker = Taker(go, 1f, credits, 0f);
+		taker.EnergyBonus = energy;
+		go.AddComponent<LifeTimeScript>().amountOfSeconds = 6f;
+		Shown(go, name, true, false);
+		return Engine.Prefab(taker);
+	}
+
+	/// <summary>The endless spawner's enemy: it wanders round the planet, fires seeking shots and
+	/// leaves after a while.</summary>
+	static EnemyBaseScript Drone()
+	{
+		GameObject shot = Body("SeekingShot", 0.3f, true);
+		ProjectileScript projectile = shot.AddComponent<ProjectileScript>();
+		projectile.DestroyOnCollision = true;
+		projectile.WeaponDamages = new[] { 3f };
+		projectile.WeaponSpeeds = new[] { 8f };
+		projectile.WeaponLifetimes = new[] { 6f };
+		projectile.WeaponSizes = new[] { 1f };
+		MovementSeekScript seek = shot.AddComponent<MovementSeekScript>();
+		seek.movementForce = 20f;
+		seek.pursueForce = 10f;
+		seek.rotationForce = 180f;
+		shot.AddComponent<LifeTimeScript>().amountOfSeconds = 6f;
+		Shown(shot, "seeking shot", false, true);
+
+		GameObject drone = Object("Drone", null);
+		EnemyBaseScript enemy = drone.AddComponent<EnemyBaseScript>();
+		drone.AddComponent<Rigidbody>().useGravity = false;
+		WanderToTargetScript wander = drone.AddComponent<WanderToTargetScript>();
+		wander.minTargetSearchDistance = 15f;
+		wander.maxTargetSearchDistance = 25f;
+		wander.closeRange = 20f;
+		wander.wanderUpdateSpeed = 90f;
+		wander.minUpdateSpeed = 0.5f;
+		Guns(drone, Engine.Prefab(projectile), 1, 3f);
+		GameObject hull = Object("DroneHull", drone);
+		hull.AddComponent<SphereCollider>().radius = 1f;
+		DamageTakerScript taker = Taker(hull, 10f, 150, 10f);
+		taker.maxSpeed = 4f;
+		taker.m_acceleration = 8f;
+		taker.m_rotationSpeed = 180f;
+		taker.Kills = 1;
+		hull.AddComponent<LifeTimeScript>().amountOfSeconds = 20f;
+		Shown(hull, "drone", true, false);
+		return Engine.Prefab(enemy);
+	}
+
+	static SpawnedObjectScript Satellite()
+	{
+		GameObject go = Object("Satellite", null);
+		SpawnedObjectScript spawned = go.AddComponent<SpawnedObjectScript>();
+		go.AddComponent<SphereCollider>().radius = 1f;
+		Taker(go, 10f, 75, 0f);
+		LifeTimeScript life = go.AddComponent<LifeTimeScript>();
+		life.amountOfSeconds = 10f;
+		life.ExpirationPrefab = Effect("SatelliteFlash", 0.5f);
+		life.ExpirationSound = Clip("fizzle");
+		Shown(go, "satellite", true, false);
+		return Engine.Prefab(spawned);
+	}
+
+	/// <summary>A beam weapon: one shot at a time that lives as long as the fire button is held
+	/// (the laser) or its arc lasts (the electrifier), or a capital weapon's widening beams.</summary>
+	static WeaponBaseScript BeamWeapon(string name, ProjectileScript projectile, float rate, bool capital, float cost)
+	{
+		projectile.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		projectile.gameObject.AddComponent<Rigidbody>().useGravity = false;
+		projectile.WeaponLifetimes = Levels5(1f);
+		projectile.WeaponSizes = Levels5(1f);
+		Shown(projectile.gameObject, name, true, true);
+		Engine.Prefab(projectile);
+		WeaponBaseScript weapon = Object(name, null).AddComponent<WeaponBaseScript>();
+		weapon.rates = Levels5(rate);
+		weapon.projectilePrefab = projectile;
+		weapon.isCapital = capital;
+		weapon.energyCost = cost;
+		weapon.energyRegen = 0.5f;
+		weapon.bfgThreshold = 0.3f;
+		return Engine.Prefab(weapon);
+	}
+
+	static WeaponBaseScript Laser()
+	{
+		ProjectileScript beam = Object("LaserBeam", null).AddComponent<ProjectileScript>();
+		beam.FractionalDamage = true;
+		beam.WeaponDamages = Levels5(40f);
+		beam.WeaponSpeeds = Levels5(0f);
+		beam.maxDistance = 45f;
+		LaserUpdateScript update = beam.gameObject.AddComponent<LaserUpdateScript>();
+		update.endVisualizer = Object("LaserEnd", beam.gameObject).AddComponent<VisualizerScript>();
+		update.endVisualizer.m_prefab = Effect("LaserGlow", 60f);
+		return BeamWeapon("Laser", beam, 0.1f, false, 0.04f);
+	}
+
+	static WeaponBaseScript Beam()
+	{
+		ProjectileScript beam = Object("BeamShot", null).AddComponent<ProjectileScript>();
+		beam.FractionalDamage = true;
+		beam.WeaponDamages = Levels5(25f);
+		beam.WeaponSpeeds = Levels5(15f);
+		beam.gameObject.AddComponent<BeamUpdateScript>().scaleYPerSecond = 3f;
+		beam.gameObject.AddComponent<VisualizerScript>().m_prefab = Effect("BeamGlow", 60f);
+		beam.gameObject.AddComponent<LifeTimeScript>().amountOfSeconds = 3f;
+		return BeamWeapon("Beam", beam, 0.6f, true, 0.3f);
+	}
+
+	static WeaponBaseScript Electrifier()
+	{
+		ProjectileScript arc = Object("ElectricArc", null).AddComponent<ProjectileScript>();
+		arc.WeaponDamages = Levels5(15f);
+		arc.WeaponSpeeds = Levels5(60f);
+		arc.maxDistance = 35f;
+		ElectrifierUpdateScript update = arc.gameObject.AddComponent<ElectrifierUpdateScript>();
+		update.sensitivityConstant = 1f;
+		update.electrifyTimeAfterZero = 0.3f;
+		update.sparkLayer1 = Effect("Spark", 0.2f);
+		update.sparkTargetLayer = Effect("SparkAtTarget", 0.2f);
+		update.sparkGunLayer = Effect("SparkAtGun", 0.2f);
+		return BeamWeapon("Electrifier", arc, 0.5f, false, 0.2f);
+	}
+
+	/// <summary>An item that covers a disc of the play plane round the planet.</summary>
+	static ItemBaseScript AreaItem(string name, float size, float seconds)
+	{
+		ItemBaseScript item = Item(name);
+		item.templateTimeFactor = Levels5(seconds);
+		item.transform.localScale = new Vector3(size, 1f, size);
+		item.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+		Shown(item.gameObject, name, true, true);
+		return item;
+	}
+
+	/// <summary>A ring that grows 25 units a second for 2 seconds and does 15 damage to each target
+	/// once, with 4 arcs flying out.</summary>
+	static ItemBaseScript ShockWave()
+	{
+		ItemBaseScript item = AreaItem("ShockWave", 1f, 2f);
+		item.templateHealthFactor = Levels5(25f);
+		item.templateCostFactor = Levels5(15f);
+		item.gameObject.AddComponent<MeshRenderer>();
+		ItemShockWaveScript wave = item.gameObject.AddComponent<ItemShockWaveScript>();
+		wave.rainbowCount = 4;
+		GameObject arc = Body("ShockArc", 0.5f, true);
+		VisualizerScript visualizer = arc.AddComponent<VisualizerScript>();
+		visualizer.m_automaticLaunch = true;
+		arc.AddComponent<LifeTimeScript>().amountOfSeconds = 2f;
+		wave.rainbowPrefab = Engine.Prefab(arc);
+		item.gameObject.GetComponent<OnScreen>().Reorder();
+		return item;
+	}
+
+	/// <summary>A field that grows to 32 units across, halves the speed of what enters it for 6
+	/// seconds and hums louder as it grows.</summary>
+	static ItemBaseScript FreezeWave()
+	{
+		ItemBaseScript item = AreaItem("FreezeWave", 8f, 6f);
+		item.templateCostFactor = Levels5(0.5f);
+		item.gameObject.AddComponent<ItemFreezeWaveScript>();
+		Area(item, 4f, 8f);
+		return item;
+	}
+
+	static void Area(ItemBaseScript item, float factor, float growth)
+	{
+		ItemInfluenceAreaScript area = item.gameObject.AddComponent<ItemInfluenceAreaScript>();
+		area.maximumScaleFactor = factor;
+		area.percentageGrowthPerSecond = growth;
+		area.rotationAngle = 90f;
+		AudioSource hum = item.gameObject.AddComponent<AudioSource>();
+		hum.clip = Clip("hum");
+		hum.loop = true;
+		item.gameObject.AddComponent<SoundScript>();
+		item.gameObject.GetComponent<OnScreen>().Reorder();
+	}
+
+	/// <summary>Launches one mine that seeks the closest enemy within 40 units.</summary>
+	static ItemBaseScript MineLauncher()
+	{
+		GameObject mine = Body("Mine", 0.5f, true);
+		ProjectileScript projectile = mine.AddComponent<ProjectileScript>();
+		projectile.OwningType = ProjectileScript.OwnerType.Player;
+		projectile.DestroyOnCollision = true;
+		projectile.WeaponDamages = new[] { 30f };
+		MovementSeekScript seek = mine.AddComponent<MovementSeekScript>();
+		seek.movementForce = 40f;
+		seek.pursueForce = 15f;
+		seek.rotationForce = 360f;
+		seek.stopWhenNoTarget = true;
+		mine.AddComponent<LifeTimeScript>().amountOfSeconds = 10f;
+		Shown(mine, "mine", true, true);
+
+		ItemBaseScript item = Item("MineLauncher");
+		item.templateHealthFactor = Levels5(40f);
+		ItemMineLauncherScript launcher = item.gameObject.AddComponent<ItemMineLauncherScript>();
+		launcher.launchedPrefab = Engine.Prefab(projectile);
+		launcher.beginParticlePrefab = Effect("MineFlash", 0.3f);
+		launcher.velocity = 5f;
+		return item;
+	}
+
+	/// <summary>A bubble round the planet for 4 seconds: the shield is off, what touches the bubble
+	/// is swept away and enemy shots are deflected.</summary>
+	static ItemBaseScript Invulnerability()
+	{
+		ItemBaseScript item = AreaItem("Invulnerability", 12f, 4f);
+		item.gameObject.AddComponent<ItemInvulnearabilityScript>().
+			_onDestroyAttachedObj = Effect("DeflectFlash", 0.3f);
+		item.gameObject.GetComponent<OnScreen>().shots = true;
+		Area(item, 3f, 10f);
+		return item;
+	}
+}
+
+/// <summary>
+/// The host's, not the game's: prints a short line when the object it sits on appears, touches
+/// something or goes away, as a person would see it on the screen.
+/// </summary>
+public class OnScreen : MonoBehaviour
+{
+	public string what;
+	public bool appears = true;
+	public bool touches;
+	public bool shots;
+	bool shown;
+
+	/// <summary>Moves this behind the game's components added later, so that it reports after them.</summary>
+	public void Reorder()
+	{
+		OnScreen copy = gameObject.AddComponent<OnScreen>();
+		copy.what = what;
+		copy.appears = appears;
+		copy.touches = touches;
+		copy.shots = shots;
+		DestroyImmediate(this);
+	}
+
+	static string Where(Vector3 p)
+	{
+		return string.Format("({0:F0}, {1:F0})", p.x, p.y);
+	}
+
+	static void Say(string line)
+	{
+		Console.WriteLine("[host] " + line);
+	}
+
+	void Start()
+	{
+		MovementSeekScript seek = GetComponent<MovementSeekScript>();
+		if (appears && GetComponent<UpdateGUIToWorldPositionScript>() == null)
+			Say(what + " appears at " + Where(transform.position) + (seek != null && seek.target != null ? ", seeking " + seek.target.name + " at " + Where(seek.target.transform.position) : ""));
+	}
+
+	void LateUpdate()
+	{
+		UpdateGUIToWorldPositionScript follow = GetComponent<UpdateGUIToWorldPositionScript>();
+		if (shown || follow == null)
+			return;
+		shown = true;
+		Say(what + " \"" + GetComponentInChildren<UILabel>().text + "\" over " + Where(follow.WorldPosition) + ", on the HUD at " + transform.position.x.ToString("F2") + ", " + transform.position.y.ToString("F2"));
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		if (!touches)
+			return;
+		DamageTakerScript taker = Utility.FindDamageTaker(other.gameObject);
+		if (other.GetComponent<PlayerShieldElementScript>() != null)
+			Say(what + " hits the shield");
+		else if (taker != null && taker.IsPlayer())
+			Say(what + (GetComponent<ItemBaseScript>() != null ? " covers the planet" : " hits the planet: health " + taker.damageReceived.ToString("F0")));
+		else if (taker != null)
+			Say(what + " hits " + taker.name + ": health " + taker.damageReceived.ToString("F0") + (taker.maxSpeed != taker.originalMaxSpeed ? ", speed " + taker.maxSpeed + " of " + taker.originalMaxSpeed : ""));
+		else if (shots && other.GetComponent<ProjectileScript>() != null)
+			Say(what + " meets " + other.name);
+	}
+
+	void OnTriggerExit(Collider other)
+	{
+		DamageTakerScript taker = Utility.FindDamageTaker(other.gameObject);
+		if (touches && taker != null && taker.originalMaxSpeed > 0f && GetComponent<ItemFreezeWaveScript>() != null)
+			Say(taker.name + " leaves the " + what + ": speed " + taker.maxSpeed);
+	}
+
+	void OnDestroy()
+	{
+		// Nothing is said while the scene is going away.
+		if (LevelScript.Instance == null || !appears)
+			return;
+		DamageTakerScript taker = GetComponent<DamageTakerScript>();
+		string how = "goes";
+		if (taker != null && (taker.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayer || taker.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayerWeapons))
+			how = "is destroyed by the player";
+		else if (taker != null && taker.DamageTaken == DamageTakerScript.DamageType.DespawnedByWorld)
+			how = "crashes";
+		Say(what + " " + how);
+	}
+}

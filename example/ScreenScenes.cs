@@ -1,0 +1,145 @@
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The level scene's screens and dialogs, with the labels and buttons the scripts look up: the
+/// victory and defeat screens, the pause menu and its button, the status box the victory screen
+/// posts through and the help box the game state opens on the first level. The question box and
+/// the text fader, which nothing in the game opens, are built here for a caller to drive.
+/// </summary>
+public static partial class Scenes
+{
+	public const float VictoryDelay = 2f;
+	public const float MedalDelay = 2f;
+	public const float StatusTime = 3f;
+	public static readonly string[] HelpTextIds = { "helpRotate", "helpFire", "helpShield" };
+
+	static void Screens()
+	{
+		GameObject ui = Object("Screens", null);
+		StatusBoxScript status = Object("StatusBox", ui).AddComponent<StatusBoxScript>();
+		status.m_statusRootGameObject = Object("StatusRoot", status.gameObject);
+		status.m_statusTitleLabel = ScreenLabel("StatusTitle", status.m_statusRootGameObject);
+		status.m_statusTextLabel = ScreenLabel("StatusText", status.m_statusRootGameObject);
+		status.m_hideTimeDefault = StatusTime;
+
+		// Victory: each label field gets a label of its name; the stars and buttons are found by name.
+		VictoryScreenScript victory = Object("Victory", ui).AddComponent<VictoryScreenScript>();
+		GameObject screen = victory.VictoryScreen = Object("VictoryScreen", victory.gameObject);
+		foreach (System.Reflection.FieldInfo f in typeof(VictoryScreenScript).GetFields().Where(f => f.FieldType == typeof(UILabel)))
+			f.SetValue(victory, ScreenLabel(f.Name, screen));
+		GameObject stars = Object("Stars", Object(Strings.ParBeatsStarMosPrefix, screen));
+		foreach (string star in new[] { "OutlineLeft", "OutlineMiddle", "OutlineRight", "GoldLeft", "GoldMiddle", "GoldRight" })
+			Object(star, stars).AddComponent<UISlicedSprite>();
+		victory.StatusBox = status;
+		victory.DelayBeforeShown = VictoryDelay;
+		victory.Buttons = Object("VictoryButtons", screen);
+		victory.FirstButton = ScreenButton("VictoryNext", victory.Buttons, victory.gameObject, "OnMessageNext");
+		ScreenButton("VictoryBack", victory.Buttons, victory.gameObject, "OnMessageBack");
+		ScreenButton("VictoryFacebook", victory.Buttons, victory.gameObject, "OnMessageFacebook");
+		ScreenButton("VictoryTwitter", victory.Buttons, victory.gameObject, "OnMessageTwitter");
+
+		// Defeat: the labels and progress bar at the paths it looks up, and the medal panel with
+		// its buttons.
+		GameObject phrases = Object("PhrasesLayout", Object("Levels.Planet1.Grid", ui));
+		ScreenLabel("JamCount", phrases);
+		ScreenLabel("TimerText", phrases);
+		Object("MissionProgressBar", phrases).AddComponent<UISprite>().transform.localScale = new Vector3(200f, 20f, 1f);
+		DefeatScreenScript defeat = Object("Defeat", ui).AddComponent<DefeatScreenScript>();
+		defeat.MedalPanel = Object("MedalPanel", defeat.gameObject);
+		defeat.JamsText = ScreenLabel("JamsText", defeat.MedalPanel);
+		defeat.TimeText = ScreenLabel("TimeText", defeat.MedalPanel);
+		defeat.MedalShowDelay = MedalDelay;
+		ScreenButton("DefeatRetry", defeat.MedalPanel, defeat.gameObject, "OnMessageRetry");
+		ScreenButton("DefeatBack", defeat.MedalPanel, defeat.gameObject, "OnMessageBack");
+
+		// Pause: the HUD's button opens the menu, which shows the control set in use.
+		PauseMenuScript pause = Object("PauseMenu", ui).AddComponent<PauseMenuScript>();
+		ScreenButton("Pause", ui, pause.gameObject, "OnMessageEnter");
+		GameObject root = pause.m_PauseRoot = Object("PauseRoot", pause.gameObject);
+		ScreenButton("PauseResume", root, pause.gameObject, "OnMessageResume");
+		ScreenButton("PauseRestart", root, pause.gameObject, "OnMessageRestart");
+		ScreenButton("PauseBack", root, pause.gameObject, "OnMessageBack");
+		pause.m_LeftHandControls = new[] { Object("LeftHandControls", root) };
+		pause.m_LeftHandGamepadControls = new[] { Object("LeftHandGamepadControls", root) };
+		pause.m_RightHandGamepadControls = new[] { Object("RightHandGamepadControls", root) };
+		Object("CubeControls", root);
+
+		// The help box: pages of texts with previous, next (its sprite turns into close) and close.
+		InfoBoxScript help = Object("HelpBox", ui).AddComponent<InfoBoxScript>();
+		GameObject box = help.boxRoot = Object("HelpRoot", help.gameObject);
+		help.titleLocalize = ScreenLocalize("HelpTitle", box);
+		help.textLocalize = ScreenLocalize("HelpText", box);
+		help.pageCountLabel = ScreenLabel("HelpPageCount", box);
+		help.pageSeparatorLabel = ScreenLabel("HelpPageSeparator", box);
+		help.currentPageLabel = ScreenLabel("HelpCurrentPage", box);
+		help.pageButtonsRoot = Object("HelpPageButtons", box);
+		help.previousButton = ScreenButton("HelpPrevious", box, help.gameObject, "OnButtonMessagePrevious");
+		help.nextButton = ScreenButton("HelpNext", box, help.gameObject, "OnButtonMessageNext");
+		Object(LanguageSupport.ewd(), help.nextButton).AddComponent<UISprite>();
+		help.nextSpriteName = "next";
+		help.closeSpriteName = "close";
+		ScreenButton("HelpClose", box, help.gameObject, "OnButtonMessageClose");
+		GameStateScript state = UnityEngine.Object.FindObjectOfType<GameStateScript>();
+		state.helpInfo = help;
+		state.helpTitleIds = new[] { "helpTitle" };
+		state.helpTextIds = HelpTextIds;
+	}
+
+	/// <summary>A question box whose OK and Cancel buttons send okFunction or cancelFunction to the handler.</summary>
+	public static QuestionBoxScript QuestionBox(GameObject handler, string okFunction, string cancelFunction)
+	{
+		QuestionBoxScript question = null;
+		Engine.Build(() =>
+		{
+			question = new GameObject("QuestionBox").AddComponent<QuestionBoxScript>();
+			question.m_Window = Object("QuestionWindow", question.gameObject);
+			question.m_Title = ScreenLocalize("QuestionTitle", question.m_Window);
+			question.m_Text = ScreenLocalize("QuestionText", question.m_Window);
+			question.m_OkButton = ScreenButton("QuestionOk", question.m_Window, question.gameObject, "OnButtonMessageOk");
+			question.m_CancelButton = ScreenButton("QuestionCancel", question.m_Window, question.gameObject, "OnButtonMessageCancel");
+			question.m_OkButtonMessageHandler = question.m_CancelButtonMessageHandler = handler;
+			question.m_OkButtonFunction = okFunction;
+			question.m_CancelButtonFunction = cancelFunction;
+		});
+		return question;
+	}
+
+	/// <summary>Labels that fade in, show for a second and fade out in turn; then the target gets the message.</summary>
+	public static TextFaderScript TextFader(GameObject target, string message, params string[] labels)
+	{
+		TextFaderScript fader = null;
+		Engine.Build(() =>
+		{
+			fader = new GameObject("TextFader").AddComponent<TextFaderScript>();
+			fader.TextLabelsToFade = labels.Select(name => ScreenLabel(name, fader.gameObject).gameObject).ToArray();
+			fader.FadeInTime = fader.FadeOutTime = 0.5f;
+			fader.TimeShown = 1f;
+			fader.TimeBetweenTexts = 0.2f;
+			fader.PauseBeforeLooping = 1f;
+			fader.ObjectToNotifyOnCompleted = target;
+			fader.MessageToSend = message;
+		});
+		return fader;
+	}
+
+	static UILabel ScreenLabel(string name, GameObject parent)
+	{
+		return Object(name, parent).AddComponent<UILabel>();
+	}
+
+	static UILocalize ScreenLocalize(string name, GameObject parent)
+	{
+		return ScreenLabel(name, parent).gameObject.AddComponent<UILocalize>();
+	}
+
+	static GameObject ScreenButton(string name, GameObject parent, GameObject target, string function)
+	{
+		GameObject button = Object(name, parent);
+		button.AddComponent<BoxCollider>();
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = target;
+		message.functionName = function;
+		return button;
+	}
+}

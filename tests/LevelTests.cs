@@ -1,0 +1,144 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A new game, its save, and a level played from start to end as the example builds them.
+/// </summary>
+public class LevelTests : GameTest
+{
+	static xsd_ct_WorldInfo World { get { return SaveData.Instance.GetWorld(Scenes.World); } }
+
+	static LevelScript StartLevel()
+	{
+		Engine.LoadScene(Scenes.First);
+		Engine.LoadScene(SaveData.Instance.GetSelectedSceneName());
+		return LevelScript.Instance;
+	}
+
+
+	/// <summary>Fires at the first wave, then turns the guns round to the second.</summary>
+	static void PlayToWin()
+	{
+		Input.SetKey(KeyCode.Return, true);
+		Engine.RunSeconds(3.5f);
+		Input.SetAxis("Rotate", 1f);
+		Engine.RunSeconds(1f);
+		Input.SetAxis("Rotate", 0f);
+		Engine.RunSeconds(10f);
+	}
+
+	[Fact]
+	public void FirstRunSavesANewGameAndTheNextRunLoadsIt()
+	{
+		Engine.LoadScene(Scenes.First);
+		Assert.Single(Directory.GetFiles(Engine.PersistentDataPath));
+		// The world list of the scene sets up the progress: five levels, the first one open.
+		Assert.Equal(new[] { true, false, false, false, false }, World.LevelInfo.Select(l => l.Open));
+		Assert.Equal("Level01", SaveData.Instance.GetSelectedSceneName());
+		SaveData.Instance.PlayerData.Credits = 1234;
+		SaveData.Instance.Save();
+
+		Engine.Reset();
+		Engine.LoadScene(Scenes.First);
+		Assert.Equal(1234, SaveData.Instance.PlayerData.Credits);
+		Assert.Equal("Cannon", SaveData.Instance.PlayerData.WeaponPrimarySlot_1);
+	}
+
+	[Fact]
+	public void ALevelIsWonByShootingEveryWaveAndItsProgressSaved()
+	{
+		LevelScript level = StartLevel();
+		PlayToWin();
+
+		PlayerHomePlanetScript planet = PlayerHomePlanetScript.Instance;
+		Assert.Equal(LevelScript.Result.Won, level.levelResult);
+		Assert.True(level.NumberOfEnemiesDestroyed > 0);
+		Assert.Equal(level.NumberOfEnemiesDestroyed / 6f, level.GetCurrentPercentage());
+		// The bonuses: the level's base credits, the shield's and the planet's remaining strength.
+		Assert.Equal(level.achievementRequirement, planet.creditsForPlanet);
+		Assert.Equal((int)(level.bonusPerShield * PlayerShieldGeneratorScript.Instance.GetHealthFrac()), planet.creditsForShields);
+		Assert.Equal((int)(level.bonusPerPlanet * planet.mDamageTaker.damageReceived / 100f), planet.creditsForPlanetStrength);
+		Assert.Equal(GameData.Instance.GetLocalizedStarCount(Scenes.World, 0, planet.CreditsEarned), planet.starCount);
+
+		// Saved: the credits, the high score and the next level opened.
+		Engine.Reset();
+		Engine.LoadScene(Scenes.First);
+		Assert.Equal(1000 + planet.CreditsEarned, SaveData.Instance.PlayerData.Credits);
+		Assert.Equal(planet.CreditsEarned, World.LevelInfo[0].Highscore);
+		Assert.True(World.LevelInfo[1].Open);
+		Assert.Equal(1, World.LastOpenLevel);
+	}
+
+	[Fact]
+	public void ALevelIsLostWhenEnoughEnemiesGetThrough()
+	{
+		LevelScript level = StartLevel();
+		Engine.RunSeconds(20f);
+
+		Assert.Equal(LevelScript.Result.Lost, level.levelResult);
+		Assert.Equal(0f, level.GetCurrentPercentage());
+		Assert.Equal(GameStateScript.GameState.Dead, GameStateScript.Instance.CurrentState);
+		Engine.Reset();
+		Engine.LoadScene(Scenes.First);
+		Assert.False(World.LevelInfo[1].Open);
+		Assert.Equal(0, World.LevelInfo[0].Highscore);
+	}
+
+	[Fact]
+	public void IndexedWavesLaunchInOrderAndContinuousOnesRestart()
+	{
+		LevelScript level = StartLevel();
+		AttackWaveScript first = GameObject.Find("Wave1").GetComponent<AttackWaveScript>();
+		AttackWaveScript second = GameObject.Find("Wave2").GetComponent<AttackWaveScript>();
+		second.AttackWaveIndex = 5;
+		AttackWaveScript continuous = Object.Instantiate(first);
+		continuous.m_repeat = true;
+		PlayerHomePlanetScript.Instance.mDamageTaker.externalDamage = false;
+		Engine.RunFrame();
+
+		Assert.Equal(0, level.CurrentWaveIndex);
+		Assert.True(first.m_launched && continuous.m_launched);
+		Assert.False(second.m_launched);
+		Assert.Equal(6, level.TotalNumberOfEnemies);
+
+		// The enemies of the first wave reach the planet; the next index follows, and the
+		// continuous wave is launched again.
+		Engine.RunSeconds(12f);
+		Assert.Equal(5, level.CurrentWaveIndex);
+		Assert.True(second.m_launched);
+		Assert.True(continuous.m_launched);
+	}
+
+	[Fact]
+	public void PlayerInputSwitchesWeaponsAndUsesItems()
+	{
+		StartLevel();
+		Engine.RunFrame();
+		Assert.Equal(0, WeaponSystemScript.Instance.GetDefaultWeaponIndex());
+		Host.Click("OUYA_UI_Weapon2_");
+		Assert.Equal(1, WeaponSystemScript.Instance.GetDefaultWeaponIndex());
+		Assert.Equal("Laser", SaveData.Instance.PlayerData.WeaponPrimarySelected);
+
+		Input.TapKey(KeyCode.Alpha1);
+		Engine.RunFrames(2);
+		Assert.Equal(2, ItemSystemScript.Instance.equipmentSlots[0].Number);
+	}
+
+	[Fact]
+	public void APrimaryWeaponOrItemFillsOneSlotAtMost()
+	{
+		Engine.LoadScene(Scenes.First);
+		SaveData save = SaveData.Instance;
+		Assert.True(save.ccz("Cannon"));
+		save.PlayerData.WeaponPrimarySlot_3 = "Cannon";
+		Assert.False(save.ccz("Cannon"));
+		save.PlayerData.ItemSlot_2 = "ShockWave";
+		Assert.False(save.ccz("ShockWave"));
+		// Guards and shields may be mounted anywhere; unknown ids never.
+		save.PlayerData.WeaponSecondarySlotRight_1 = "GuardCannon";
+		Assert.True(save.ccz("GuardCannon"));
+		Assert.False(save.ccz("NoSuchThing"));
+	}
+}
