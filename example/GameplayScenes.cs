@@ -20,12 +20,12 @@ public static partial class Scenes
 		label.AddComponent<UpdateGUIToWorldPositionScript>();
 		Object("Label", label).AddComponent<UILabel>();
 		label.AddComponent<LifeTimeScript>().amountOfSeconds = 1f;
-		label.AddComponent<OnScreen>().what = "score label";
+		Shown(label, "score label", false, false);
 		home.ScoreNotificationPrefab = Engine.Prefab(label);
 
 		// Items lie in the play plane: their x and z grow, their y is the plane's normal.
 		GameObject.Find("ItemSpot").transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		// The view reaches 100 units, so that spawns at the edge of the view are near.
+		// The view reaches 100 units: the endless spawner sends its enemies in from its edge.
 		GameObject.Find("GamePlayCamera").GetComponent<Camera>().farClipPlane = 100f;
 
 		AsteroidSpawnerScript asteroids = new GameObject("AsteroidSpawner").AddComponent<AsteroidSpawnerScript>();
@@ -36,8 +36,8 @@ public static partial class Scenes
 		asteroids.m_spawnProbability = 1f;
 		asteroids.m_asteroidCountMinimum = 1;
 		asteroids.m_asteroidCountMaximum = 3;
-		asteroids.m_velocityMinimum = 4f;
-		asteroids.m_velocityMaximum = 6f;
+		asteroids.m_velocityMinimum = 2.5f;
+		asteroids.m_velocityMaximum = 3.5f;
 		asteroids.m_velocityRandomOffsetRange = 0.5f;
 		asteroids.m_radiusFromPlayerMinimum = 45f;
 		asteroids.m_radiusFromPlayerRange = 3f;
@@ -94,6 +94,16 @@ public static partial class Scenes
 		return go;
 	}
 
+	static ProjectileScript Shot(GameObject go, float damage, float speed)
+	{
+		ProjectileScript projectile = go.AddComponent<ProjectileScript>();
+		projectile.WeaponDamages = Levels5(damage);
+		projectile.WeaponSpeeds = Levels5(speed);
+		projectile.WeaponLifetimes = Levels5(1f);
+		projectile.WeaponSizes = Levels5(1f);
+		return projectile;
+	}
+
 	static DamageTakerScript Taker(GameObject go, float health, int credits, float damage)
 	{
 		DamageTakerScript taker = go.AddComponent<DamageTakerScript>();
@@ -116,12 +126,8 @@ public static partial class Scenes
 	static EnemyBaseScript Shooting(EnemyBaseScript enemy)
 	{
 		GameObject shot = Body("EnemyShot", 0.3f, true);
-		ProjectileScript projectile = shot.AddComponent<ProjectileScript>();
+		ProjectileScript projectile = Shot(shot, 2f, 20f);
 		projectile.DestroyOnCollision = true;
-		projectile.WeaponDamages = new[] { 2f };
-		projectile.WeaponSpeeds = new[] { 20f };
-		projectile.WeaponLifetimes = new[] { 3f };
-		projectile.WeaponSizes = new[] { 1f };
 		Shown(shot, "enemy shot", false, true);
 		Guns(enemy.gameObject, Engine.Prefab(projectile), 2, 3f);
 		return enemy;
@@ -137,7 +143,6 @@ public static partial class Scenes
 		guns.m_subsequentShootTimeDelay = 0.25f;
 		guns.m_aimingPrecision = 0.9f;
 		guns.m_aimingError = 1f;
-		guns.m_shootVelocityPitch = 1f;
 		guns.m_shootEffect = Effect("MuzzleFlash", 0.2f);
 	}
 
@@ -169,12 +174,8 @@ public static partial class Scenes
 	static EnemyBaseScript Drone()
 	{
 		GameObject shot = Body("SeekingShot", 0.3f, true);
-		ProjectileScript projectile = shot.AddComponent<ProjectileScript>();
+		ProjectileScript projectile = Shot(shot, 3f, 8f);
 		projectile.DestroyOnCollision = true;
-		projectile.WeaponDamages = new[] { 3f };
-		projectile.WeaponSpeeds = new[] { 8f };
-		projectile.WeaponLifetimes = new[] { 6f };
-		projectile.WeaponSizes = new[] { 1f };
 		MovementSeekScript seek = shot.AddComponent<MovementSeekScript>();
 		seek.movementForce = 20f;
 		seek.pursueForce = 10f;
@@ -219,14 +220,13 @@ public static partial class Scenes
 	}
 
 	/// <summary>A beam weapon: one shot at a time that lives as long as the fire button is held
-	/// (the laser) or its arc lasts (the electrifier), or a capital weapon's widening beams.</summary>
+	/// (the laser) or its arc lasts (the electrifier), costing its energy every frame it lives; or
+	/// a capital weapon's widening beams.</summary>
 	static WeaponBaseScript BeamWeapon(string name, ProjectileScript projectile, float rate, bool capital, float cost)
 	{
 		projectile.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 		projectile.gameObject.AddComponent<Rigidbody>().useGravity = false;
-		projectile.WeaponLifetimes = Levels5(1f);
-		projectile.WeaponSizes = Levels5(1f);
-		Shown(projectile.gameObject, name, true, true);
+		Shown(projectile.gameObject, name, false, true);
 		Engine.Prefab(projectile);
 		WeaponBaseScript weapon = Object(name, null).AddComponent<WeaponBaseScript>();
 		weapon.rates = Levels5(rate);
@@ -240,34 +240,28 @@ public static partial class Scenes
 
 	static WeaponBaseScript Laser()
 	{
-		ProjectileScript beam = Object("LaserBeam", null).AddComponent<ProjectileScript>();
+		ProjectileScript beam = Shot(Object("LaserBeam", null), 40f, 0f);
 		beam.FractionalDamage = true;
-		beam.WeaponDamages = Levels5(40f);
-		beam.WeaponSpeeds = Levels5(0f);
 		beam.maxDistance = 45f;
 		LaserUpdateScript update = beam.gameObject.AddComponent<LaserUpdateScript>();
 		update.endVisualizer = Object("LaserEnd", beam.gameObject).AddComponent<VisualizerScript>();
-		update.endVisualizer.m_prefab = Effect("LaserGlow", 60f);
-		return BeamWeapon("Laser", beam, 0.1f, false, 0.04f);
+		update.endVisualizer.m_prefab = Engine.Prefab(Object("LaserGlow", null));
+		return BeamWeapon("Laser", beam, 0.1f, false, 0.005f);
 	}
 
 	static WeaponBaseScript Beam()
 	{
-		ProjectileScript beam = Object("BeamShot", null).AddComponent<ProjectileScript>();
+		ProjectileScript beam = Shot(Object("BeamShot", null), 25f, 15f);
 		beam.FractionalDamage = true;
-		beam.WeaponDamages = Levels5(25f);
-		beam.WeaponSpeeds = Levels5(15f);
 		beam.gameObject.AddComponent<BeamUpdateScript>().scaleYPerSecond = 3f;
-		beam.gameObject.AddComponent<VisualizerScript>().m_prefab = Effect("BeamGlow", 60f);
+		beam.gameObject.AddComponent<VisualizerScript>().m_prefab = Engine.Prefab(Object("BeamGlow", null));
 		beam.gameObject.AddComponent<LifeTimeScript>().amountOfSeconds = 3f;
 		return BeamWeapon("Beam", beam, 0.6f, true, 0.3f);
 	}
 
 	static WeaponBaseScript Electrifier()
 	{
-		ProjectileScript arc = Object("ElectricArc", null).AddComponent<ProjectileScript>();
-		arc.WeaponDamages = Levels5(15f);
-		arc.WeaponSpeeds = Levels5(60f);
+		ProjectileScript arc = Shot(Object("ElectricArc", null), 15f, 60f);
 		arc.maxDistance = 35f;
 		ElectrifierUpdateScript update = arc.gameObject.AddComponent<ElectrifierUpdateScript>();
 		update.sensitivityConstant = 1f;
@@ -275,7 +269,7 @@ public static partial class Scenes
 		update.sparkLayer1 = Effect("Spark", 0.2f);
 		update.sparkTargetLayer = Effect("SparkAtTarget", 0.2f);
 		update.sparkGunLayer = Effect("SparkAtGun", 0.2f);
-		return BeamWeapon("Electrifier", arc, 0.5f, false, 0.2f);
+		return BeamWeapon("Electrifier", arc, 0.5f, false, 0.008f);
 	}
 
 	/// <summary>An item that covers a disc of the play plane round the planet.</summary>
@@ -285,7 +279,6 @@ public static partial class Scenes
 		item.templateTimeFactor = Levels5(seconds);
 		item.transform.localScale = new Vector3(size, 1f, size);
 		item.gameObject.AddComponent<SphereCollider>().isTrigger = true;
-		Shown(item.gameObject, name, true, true);
 		return item;
 	}
 
@@ -299,12 +292,13 @@ public static partial class Scenes
 		item.gameObject.AddComponent<MeshRenderer>();
 		ItemShockWaveScript wave = item.gameObject.AddComponent<ItemShockWaveScript>();
 		wave.rainbowCount = 4;
-		GameObject arc = Body("ShockArc", 0.5f, true);
+		GameObject arc = Object("ShockArc", null);
+		arc.AddComponent<Rigidbody>().useGravity = false;
 		VisualizerScript visualizer = arc.AddComponent<VisualizerScript>();
+		visualizer.m_prefab = Engine.Prefab(Object("ShockArcGlow", null));
 		visualizer.m_automaticLaunch = true;
-		arc.AddComponent<LifeTimeScript>().amountOfSeconds = 2f;
 		wave.rainbowPrefab = Engine.Prefab(arc);
-		item.gameObject.GetComponent<OnScreen>().Reorder();
+		Shown(item.gameObject, "ShockWave", true, true);
 		return item;
 	}
 
@@ -316,6 +310,7 @@ public static partial class Scenes
 		item.templateCostFactor = Levels5(0.5f);
 		item.gameObject.AddComponent<ItemFreezeWaveScript>();
 		Area(item, 4f, 8f);
+		Shown(item.gameObject, "FreezeWave", true, true);
 		return item;
 	}
 
@@ -329,17 +324,15 @@ public static partial class Scenes
 		hum.clip = Clip("hum");
 		hum.loop = true;
 		item.gameObject.AddComponent<SoundScript>();
-		item.gameObject.GetComponent<OnScreen>().Reorder();
 	}
 
-	/// <summary>Launches one mine that seeks the closest enemy within 40 units.</summary>
+	/// <summary>Launches one mine that seeks the closest enemy within 20 units.</summary>
 	static ItemBaseScript MineLauncher()
 	{
 		GameObject mine = Body("Mine", 0.5f, true);
-		ProjectileScript projectile = mine.AddComponent<ProjectileScript>();
+		ProjectileScript projectile = Shot(mine, 30f, 0f);
 		projectile.OwningType = ProjectileScript.OwnerType.Player;
 		projectile.DestroyOnCollision = true;
-		projectile.WeaponDamages = new[] { 30f };
 		MovementSeekScript seek = mine.AddComponent<MovementSeekScript>();
 		seek.movementForce = 40f;
 		seek.pursueForce = 15f;
@@ -349,7 +342,7 @@ public static partial class Scenes
 		Shown(mine, "mine", true, true);
 
 		ItemBaseScript item = Item("MineLauncher");
-		item.templateHealthFactor = Levels5(40f);
+		item.templateHealthFactor = Levels5(20f);
 		ItemMineLauncherScript launcher = item.gameObject.AddComponent<ItemMineLauncherScript>();
 		launcher.launchedPrefab = Engine.Prefab(projectile);
 		launcher.beginParticlePrefab = Effect("MineFlash", 0.3f);
@@ -364,8 +357,8 @@ public static partial class Scenes
 		ItemBaseScript item = AreaItem("Invulnerability", 12f, 4f);
 		item.gameObject.AddComponent<ItemInvulnearabilityScript>().
 			_onDestroyAttachedObj = Effect("DeflectFlash", 0.3f);
-		item.gameObject.GetComponent<OnScreen>().shots = true;
 		Area(item, 3f, 10f);
+		Shown(item.gameObject, "Invulnerability", true, true).shots = true;
 		return item;
 	}
 }
@@ -381,16 +374,11 @@ public class OnScreen : MonoBehaviour
 	public bool touches;
 	public bool shots;
 	bool shown;
+	DamageTakerScript self;
 
-	/// <summary>Moves this behind the game's components added later, so that it reports after them.</summary>
-	public void Reorder()
+	static string Name(DamageTakerScript taker)
 	{
-		OnScreen copy = gameObject.AddComponent<OnScreen>();
-		copy.what = what;
-		copy.appears = appears;
-		copy.touches = touches;
-		copy.shots = shots;
-		DestroyImmediate(this);
+		return (taker.transform.parent != null ? taker.transform.parent.name : taker.name).Replace("(Clone)", "");
 	}
 
 	static string Where(Vector3 p)
@@ -405,9 +393,10 @@ public class OnScreen : MonoBehaviour
 
 	void Start()
 	{
+		self = GetComponent<DamageTakerScript>();
 		MovementSeekScript seek = GetComponent<MovementSeekScript>();
 		if (appears && GetComponent<UpdateGUIToWorldPositionScript>() == null)
-			Say(what + " appears at " + Where(transform.position) + (seek != null && seek.target != null ? ", seeking " + seek.target.name + " at " + Where(seek.target.transform.position) : ""));
+			Say(what + " appears at " + Where(transform.position) + (seek != null && seek.target != null ? ", seeking " + Name(seek.target) + " at " + Where(seek.target.transform.position) : ""));
 	}
 
 	void LateUpdate()
@@ -421,15 +410,18 @@ public class OnScreen : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		if (!touches)
-			return;
 		DamageTakerScript taker = Utility.FindDamageTaker(other.gameObject);
-		if (other.GetComponent<PlayerShieldElementScript>() != null)
+		ProjectileScript shot = GetComponent<ProjectileScript>();
+		bool enemyShot = shot != null && shot.OwningType == ProjectileScript.OwnerType.Enemy;
+		// Enemy shots fly through their own side, as the game has them.
+		if (!touches || (taker != null && taker.IsEnemy() && enemyShot))
+			return;
+		if (enemyShot && other.GetComponent<PlayerShieldElementScript>() != null)
 			Say(what + " hits the shield");
-		else if (taker != null && taker.IsPlayer())
-			Say(what + (GetComponent<ItemBaseScript>() != null ? " covers the planet" : " hits the planet: health " + taker.damageReceived.ToString("F0")));
-		else if (taker != null)
-			Say(what + " hits " + taker.name + ": health " + taker.damageReceived.ToString("F0") + (taker.maxSpeed != taker.originalMaxSpeed ? ", speed " + taker.maxSpeed + " of " + taker.originalMaxSpeed : ""));
+		else if (enemyShot && taker != null && taker.IsPlayer())
+			Say(what + " hits the planet: health " + taker.damageReceived.ToString("F0"));
+		else if (taker != null && !taker.IsPlayer())
+			Say(what + " hits " + Name(taker) + ": health " + taker.damageReceived.ToString("F0") + (taker.maxSpeed != taker.originalMaxSpeed ? ", speed " + taker.maxSpeed + " of " + taker.originalMaxSpeed : ""));
 		else if (shots && other.GetComponent<ProjectileScript>() != null)
 			Say(what + " meets " + other.name);
 	}
@@ -438,7 +430,7 @@ public class OnScreen : MonoBehaviour
 	{
 		DamageTakerScript taker = Utility.FindDamageTaker(other.gameObject);
 		if (touches && taker != null && taker.originalMaxSpeed > 0f && GetComponent<ItemFreezeWaveScript>() != null)
-			Say(taker.name + " leaves the " + what + ": speed " + taker.maxSpeed);
+			Say(Name(taker) + " leaves the " + what + ": speed " + taker.maxSpeed);
 	}
 
 	void OnDestroy()
@@ -446,12 +438,12 @@ public class OnScreen : MonoBehaviour
 		// Nothing is said while the scene is going away.
 		if (LevelScript.Instance == null || !appears)
 			return;
-		DamageTakerScript taker = GetComponent<DamageTakerScript>();
+		// The damage taker beside this one has already gone: read what it recorded.
 		string how = "goes";
-		if (taker != null && (taker.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayer || taker.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayerWeapons))
+		if ((object)self != null && (self.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayer || self.DamageTaken == DamageTakerScript.DamageType.DestroyedByPlayerWeapons))
 			how = "is destroyed by the player";
-		else if (taker != null && taker.DamageTaken == DamageTakerScript.DamageType.DespawnedByWorld)
-			how = "crashes";
+		else if ((object)self != null && self.DamageTaken != DamageTakerScript.DamageType.None)
+			how = "is destroyed by " + (self.DamageTaken == DamageTakerScript.DamageType.DespawnedByWorld ? "a crash" : "the enemy");
 		Say(what + " " + how);
 	}
 }

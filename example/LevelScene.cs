@@ -87,8 +87,8 @@ public static partial class Scenes
 		weapons._objectCreator = Object("Palette", weapons.gameObject);
 		foreach (string hardpoint in new[] { CodeRes.Palette_Name_Weapon, CodeRes.Palette_Name_Guard, CodeRes.Palette_Name_Guard_TransformLeftWing, CodeRes.Palette_Name_Guard_TransformRightWing, CodeRes.Palette_Name_Guard_TransformTop })
 			Bar(Object(hardpoint, weapons._objectCreator));
-		weapons.PrimaryWeaponNames = new[] { "Cannon", "Laser" };
-		weapons.PrimaryWeapons = new[] { Weapon("Cannon", 10f, 0.25f), Weapon("Laser", 6f, 0.1f) };
+		weapons.PrimaryWeaponNames = new[] { "Cannon", "Laser", "Beam", "Electrifier" };
+		weapons.PrimaryWeapons = new[] { Weapon("Cannon", 10f, 0.25f), Laser(), Beam(), Electrifier() };
 		weapons.SecondaryWeaponNames = new[] { "GuardCannon" };
 		weapons.SecondaryWeapons = new[] { Weapon("GuardCannon", 4f, 0.5f) };
 
@@ -102,8 +102,8 @@ public static partial class Scenes
 		ItemSystemScript items = new GameObject("ItemSystem").AddComponent<ItemSystemScript>();
 		items.spotForItem = Object("ItemSpot", items.gameObject);
 		Object(Schema.entityContainerForGame, items.spotForItem);
-		items.itemIdSequence = new[] { "ShockWave", "FreezeWave", "MineLauncher" };
-		items.itemSequence = new[] { Item("ShockWave"), Item("FreezeWave"), Item("MineLauncher") };
+		items.itemIdSequence = new[] { "ShockWave", "FreezeWave", "MineLauncher", "Invulnerability" };
+		items.itemSequence = new[] { ShockWave(), FreezeWave(), MineLauncher(), Invulnerability() };
 
 		// The radar.
 		RadarControlScript radar = Object("Radar", canvas).AddComponent<RadarControlScript>();
@@ -111,9 +111,12 @@ public static partial class Scenes
 		radar.buttonsCollider = radar.gameObject.AddComponent<BoxCollider>();
 
 		// Two indexed attack waves along one path, launched in order.
-		EnemyBaseScript enemy = Enemy();
+		EnemyBaseScript enemy = Shooting(Enemy());
 		Wave("Wave1", 0, enemy, Path("Path1", new Vector3(-50f, 0f, 0f)));
 		Wave("Wave2", 1, enemy, Path("Path2", new Vector3(50f, 0f, 0f)));
+
+		// Around the core: spawners, bonus pickups, score labels (GameplayScenes.cs).
+		Gameplay(home);
 
 		// The victory, defeat and pause screens and the dialogs (example/ScreenScenes.cs).
 		Screens();

@@ -13,6 +13,7 @@ public static partial class Scenes
 	public const float SplashPause = 2f;
 	public const string World = "Earth";
 	public static readonly string[] Levels = { "Level01", "Level02", "Level03", "Level04", "Level05" };
+	public static readonly string[] MoonLevels = { "Moon01", "Moon02" };
 
 	public static void Register()
 	{
@@ -21,6 +22,7 @@ public static partial class Scenes
 		Engine.BuildScenes.AddRange(new[] { First, Menu });
 		Engine.BuildScenes.AddRange(new[] { LevelSelectionScene, StoryScene, SettingsScene, AboutScene, ScoreScene });
 		Engine.BuildScenes.AddRange(Levels);
+		Engine.BuildScenes.AddRange(MoonLevels);
 		Engine.BuildScenes.AddRange(Samples);
 		Engine.BuildScenes.AddRange(new[] { Store, Garage });
 	}
@@ -37,7 +39,7 @@ public static partial class Scenes
 			case StoryScene: case AboutScene: case ScoreScene: break;
 			case Store: StoreScene(); break;
 			case Garage: GarageScene(); break;
-			case "Level01": case "Level02": case "Level03": case "Level04": case "Level05": Level(); break;
+			case "Level01": case "Level02": case "Level03": case "Level04": case "Level05": case "Moon01": case "Moon02": Level(); break;
 			case ShatterSample: ShatterScene(); break;
 			case SplitSample: SplitScene(); break;
 			case ForceSample: ForceScene(); break;
@@ -63,9 +65,9 @@ public static partial class Scenes
 		new GameObject("GameData").AddComponent<GameData>().cbt = Data("GameData.xml");
 		SaveData save = new GameObject("SaveData").AddComponent<SaveData>();
 		save.ccg = Data("NewGame.xml");
-		save.cci = new[] { World };
-		save.ccj = new[] { 0 };
-		save.cck = new[] { 5 };
+		save.cci = new[] { World, "Moon" };
+		save.ccj = new[] { 0, 0 };
+		save.cck = new[] { 5, 2 };
 		GameObject music = new GameObject("MusicManager");
 		music.AddComponent<AudioSource>();
 		music.AddComponent<AudioSource>();

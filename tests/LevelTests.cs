@@ -50,6 +50,9 @@ public class LevelTests : GameTest
 	public void ALevelIsWonByShootingEveryWaveAndItsProgressSaved()
 	{
 		LevelScript level = StartLevel();
+		float shieldAtEnd = -1f, planetAtEnd = -1f;
+		level.Ended += l => shieldAtEnd = PlayerShieldGeneratorScript.Instance.GetHealthFrac();
+		level.Ended += l => planetAtEnd = PlayerHomePlanetScript.Instance.mDamageTaker.damageReceived;
 		PlayToWin();
 
 		PlayerHomePlanetScript planet = PlayerHomePlanetScript.Instance;
@@ -58,8 +61,8 @@ public class LevelTests : GameTest
 		Assert.Equal(level.NumberOfEnemiesDestroyed / 6f, level.GetCurrentPercentage());
 		// The bonuses: the level's base credits, the shield's and the planet's remaining strength.
 		Assert.Equal(level.achievementRequirement, planet.creditsForPlanet);
-		Assert.Equal((int)(level.bonusPerShield * PlayerShieldGeneratorScript.Instance.GetHealthFrac()), planet.creditsForShields);
-		Assert.Equal((int)(level.bonusPerPlanet * planet.mDamageTaker.damageReceived / 100f), planet.creditsForPlanetStrength);
+		Assert.Equal((int)(level.bonusPerShield * shieldAtEnd), planet.creditsForShields);
+		Assert.Equal((int)(level.bonusPerPlanet * planetAtEnd / 100f), planet.creditsForPlanetStrength);
 		Assert.Equal(GameData.Instance.GetLocalizedStarCount(Scenes.World, 0, planet.CreditsEarned), planet.starCount);
 
 		// Saved: the credits, the high score and the next level opened.

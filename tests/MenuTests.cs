@@ -82,8 +82,6 @@ public class MenuTests : GameTest
 	{
 		Launch();
 		xsd_EDF_Config save = SaveData.Instance.PlayerData;
-		xsd_ct_WorldInfo moon = new xsd_ct_WorldInfo { ReferencesTo = "Moon", LevelInfo = new[] { new xsd_ct_LevelInfo { Open = true } } };
-		save.WorldInfo = save.WorldInfo.Concat(new[] { moon }).ToArray();
 		Load(Scenes.LevelSelectionScene);
 		Assert.Null(Find("WorldLeft"));
 
@@ -91,7 +89,7 @@ public class MenuTests : GameTest
 		Assert.Equal("Moon", save.SelectedWorld);
 		Assert.Equal("studsWorldName\nMoon", Find("WorldName").GetComponent<UILabel>().text);
 		Assert.Null(Find("WorldRight"));
-		// The Moon has one level: the other buttons are closed.
+		// Only the Moon's first level is open: the other buttons are closed.
 		Assert.True(Find("Level01").collider.enabled);
 		Assert.False(Find("Level02").collider.enabled);
 

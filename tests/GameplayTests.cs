@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The parts around the level's core, in the level as the example builds it: enemy fire, the beam
+/// weapons, seeking, the items, the spawners, bonus pickups and the score labels.
+/// </summary>
+public class GameplayTests : GameTest
+{
+	/// <summary>Loads the first level after the given change to the save.</summary>
+	static LevelScript Play(Action<xsd_EDF_Config> equip = null)
+	{
+		Engine.LoadScene(Scenes.First);
+		if (equip != null)
+		{
+			equip(SaveData.Instance.PlayerData);
+			SaveData.Instance.Save();
+		}
+		Engine.LoadScene(Scenes.Levels[0]);
+		return LevelScript.Instance;
+	}
+
+	/// <summary>Puts an item in the second slot, as bought in the garage.</summary>
+	static void Item2(xsd_EDF_Config save, string id)
+	{
+		save.ItemSlot_2 = id;
+		SaveData.Instance.FindItemSlot(id).Number = 1;
+	}
+
+	/// <summary>Lets the enemies fly into the planet's middle and stay there: no planet to crash
+	/// into, no shield to touch.</summary>
+	static void OpenThePlanet()
+	{
+		Engine.RunFrame();
+		PlayerHomePlanetScript.Instance.collider.enabled = false;
+		PlayerShieldGeneratorScript.Instance.SetShieldActive(false);
+	}
+
+	static bool Near(Vector3 a, Vector3 b)
+	{
+		return (a - b).magnitude < 0.001f;
+	}
+
+	static T[] All<T>() where T : Component
+	{
+		return Object.FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+	}
+
+	static DamageTakerScript[] Enemies()
+	{
+		return All<EnemyBaseScript>().Select(e => e.m_myDamageTaker).ToArray();
+	}
+
+	static float Planet()
+	{
+		return PlayerHomePlanetScript.Instance.mDamageTaker.damageReceived;
+	}
+
+	/// <summary>Runs frames until the condition holds, for at most the given game time.</summary>
+	static bool RunUntil(Func<bool> done, float seconds)
+	{
+		for (float end = Time.time + seconds; Time.time < end; Engine.RunFrame())
+			if (done())
+				return true;
+		return done();
+	}
+
+	[Fact]
+	public void EnemiesFireBurstsThatTheShieldAndPlanetTake()
+	{
+		Play();
+		Assert.True(RunUntil(() => All<ProjectileScript>().Any(p => p.OwningType == ProjectileScript.OwnerType.Enemy), 5f));
+		PlayerShieldScript shield = All<PlayerShieldScript>().Single();
+		Assert.Equal(PlayerShieldScript.ShieldState.Active, shield.CurShieldState);
+
+		// The shots reach the planet before any enemy does; the shield drops as they pass it.
+		Assert.True(RunUntil(() => Planet() < 100f, 3f));
+		Assert.Equal(3, Enemies().Length);
+		Assert.NotEqual(PlayerShieldScript.ShieldState.Active, shield.CurShieldState);
+	}
+
+	[Theory]
+	[InlineData("Laser")]
+	[InlineData("Beam")]
+	[InlineData("Electrifier")]
+	public void AnEquippedBeamWeaponFiresAndDestroysAnEnemy(string id)
+	{
+		LevelScript level = Play(save =>
+		{
+			xsd_ct_Equipment weapon = SaveData.Instance.FindWeaponPrimarySlot(id);
+			weapon.Property1 = weapon.Property2 = 0;
+			save.WeaponPrimarySlot_1 = save.WeaponPrimarySelected = id;
+			save.WeaponSecondarySlotLeft_1 = "";
+		});
+		Input.SetKey(KeyCode.Return, true);
+		Assert.True(RunUntil(() => level.NumberOfEnemiesDestroyed > 0, 8f));
+	}
+
+	[Fact]
+	public void TheShockWaveHitsEachTargetOnceButNeverThePlanet()
+	{
+		Play();
+		Assert.True(RunUntil(() => Enemies().Length == 3, 3f));
+		foreach (EnemyShootingScript guns in All<EnemyShootingScript>())
+			guns.m_doesShoot = false;
+		DamageTakerScript[] enemies = Enemies();
+		Assert.True(RunUntil(() => enemies.Min(e => e.transform.position.magnitude) < 20f, 10f));
+
+		Input.TapKey(KeyCode.Alpha1);
+		Engine.RunSeconds(1.5f);
+		Assert.All(enemies, e => Assert.Equal(5f, e.damageReceived));
+		// Out of the ring and back in: no second hit.
+		Vector3 at = enemies[0].transform.position;
+		enemies[0].transform.position = new Vector3(0f, 80f, 0f);
+		Engine.RunFrames(2);
+		enemies[0].transform.position = at;
+		Engine.RunFrames(2);
+		Assert.Equal(5f, enemies[0].damageReceived);
+		Assert.Equal(100f, Planet());
+	}
+
+	[Fact]
+	public void TheFreezeWaveSlowsWhatIsInsideAndGivesItsSpeedBackOnExitAndAtTheEnd()
+	{
+		Play(save => Item2(save, "FreezeWave"));
+		OpenThePlanet();
+		Assert.True(RunUntil(() => Enemies().Count(e => e.transform.position.magnitude < 10f) == 3, 15f));
+		DamageTakerScript[] enemies = Enemies();
+
+		Input.TapKey(KeyCode.Alpha2);
+		ItemBaseScript field = null;
+		Assert.True(RunUntil(() => (field = All<ItemBaseScript>().SingleOrDefault()) != null, 0.1f));
+		Engine.RunSeconds(3f);
+		Assert.All(enemies, e => Assert.Equal(2.5f, e.maxSpeed));
+		// The field has grown to four times its size and hums at full volume.
+		Assert.Equal(32f, field.transform.localScale.x, 3);
+		Assert.Equal(1f, field.audio.volume, 3);
+
+		enemies[0].transform.parent.position = new Vector3(0f, 80f, 0f);
+		Engine.RunFrames(2);
+		Assert.Equal(5f, enemies[0].maxSpeed);
+		Assert.True(RunUntil(() => field == null, 4f));
+		Assert.All(enemies, e => Assert.Equal(5f, e.maxSpeed));
+	}
+
+	[Fact]
+	public void AMineWaitsForATargetInItsRangeThenSeeksTheClosest()
+	{
+		LevelScript level = Play(save => Item2(save, "MineLauncher"));
+		Assert.True(RunUntil(() => Enemies().Length == 3, 3f));
+		Input.TapKey(KeyCode.Alpha2);
+		MovementSeekScript mine = null;
+		Assert.True(RunUntil(() => (mine = All<MovementSeekScript>().SingleOrDefault()) != null, 0.1f));
+		// All enemies are beyond the 20 units of its range: it waits at the planet.
+		Assert.Equal(20f, mine.maxTargetSearchDistance);
+		Assert.Null(mine.target);
+		Assert.Equal(Vector3.zero, mine.rigidbody.velocity);
+
+		Assert.True(RunUntil(() => mine.target != null, 5f));
+		DamageTakerScript target = mine.target;
+		Assert.Same(Enemies().OrderBy(e => (e.transform.position - mine.transform.position).sqrMagnitude).First(), target);
+		Assert.InRange((target.transform.position - mine.transform.position).magnitude, 15f, 20f);
+		Assert.True(RunUntil(() => target == null, 5f));
+		Assert.Equal(1, level.NumberOfEnemiesDestroyed);
+	}
+
+	[Fact]
+	public void InvulnerabilitySwitchesTheShieldOffAndSweepsAwayWhatTouchesItWhileItLasts()
+	{
+		LevelScript level = Play();
+		Assert.True(RunUntil(() => Enemies().Length == 3, 3f));
+		DamageTakerScript[] enemies = Enemies();
+		PlayerShieldScript shield = All<PlayerShieldScript>().Single();
+		// No item slot holds it (the game data has no such item): made as the item system makes
+		// an item, from the level's item list.
+		int index = Array.IndexOf(ItemSystemScript.Instance.itemIdSequence, "Invulnerability");
+		ItemBaseScript bubble = (ItemBaseScript)Object.Instantiate(ItemSystemScript.Instance.itemSequence[index], Vector3.zero, Quaternion.Euler(90f, 0f, 0f));
+		bubble.customTimeMultiplier = 10f;
+		Engine.RunFrames(2);
+		Assert.Equal(PlayerShieldScript.ShieldState.Destroyed, shield.CurShieldState);
+
+		// The enemies' shots are deflected and the enemies swept away, not counted as kills.
+		Assert.True(RunUntil(() => enemies.All(e => e == null), 10f));
+		Assert.Equal(100f, Planet());
+		Assert.Equal(0, level.NumberOfEnemiesDestroyed);
+		Assert.True(RunUntil(() => bubble == null, 10f));
+		Assert.Equal(PlayerShieldScript.ShieldState.Recharging, shield.CurShieldState);
+	}
+
+	[Fact]
+	public void KillsDropBonusesThatPayWhenShotAndScoreLabelsFollowTheirWorldPoint()
+	{
+		Play();
+		Input.SetKey(KeyCode.Return, true);
+		DamageTakerScript bonus = null;
+		Assert.True(RunUntil(() => (bonus = All<DamageTakerScript>().FirstOrDefault(d => d.name.Contains("Bonus"))) != null, 6f));
+		Vector3 spot = bonus.transform.position;
+		int credits = PlayerHomePlanetScript.Instance.CreditsEarned;
+		Assert.True(RunUntil(() => bonus == null, 3f));
+		Assert.Equal(DamageTakerScript.DamageType.DestroyedByPlayerWeapons, bonus.DamageTaken);
+		Assert.Equal(credits + bonus.Credits, PlayerHomePlanetScript.Instance.CreditsEarned);
+
+		Engine.RunFrame();
+		UpdateGUIToWorldPositionScript label = All<UpdateGUIToWorldPositionScript>().Last(l => Near(l.WorldPosition, spot));
+		Vector3 onHud = label.GUICamera.ViewportToWorldPoint(label.WorldCamera.WorldToViewportPoint(spot));
+		Assert.True(Near(new Vector3(onHud.x, onHud.y, 0f), label.transform.position));
+		// It goes after a second.
+		Assert.True(RunUntil(() => label == null, 1.1f));
+	}
+
+	[Fact]
+	public void SpawnersStayUnderTheirCapsAndWhatTheySpawnGoesAgain()
+	{
+		Play();
+		PlayerHomePlanetScript.Instance.mDamageTaker.externalDamage = false;
+		var asteroids = new HashSet<AsteroidScript>();
+		var satellites = new HashSet<SpawnedObjectScript>();
+		var drones = new HashSet<WanderToTargetScript>();
+		var seeking = new HashSet<MovementSeekScript>();
+		for (int frame = 0; frame < 2000; frame++)
+		{
+			Engine.RunFrame();
+			Assert.InRange(All<AsteroidScript>().Length, 0, 3);
+			Assert.InRange(All<SpawnedObjectScript>().Length, 0, 3);
+			asteroids.UnionWith(All<AsteroidScript>());
+			satellites.UnionWith(All<SpawnedObjectScript>());
+			drones.UnionWith(All<WanderToTargetScript>());
+			// A drone wanders 15 to 25 units off the planet and fires seeking shots at it.
+			// (once it has taken its first step)
+			foreach (EnemyBaseScript drone in drones.Where(d => d != null).Select(d => d.GetComponent<EnemyBaseScript>()).Where(d => d.m_targetPosition != Vector3.zero))
+				Assert.InRange(drone.m_targetPosition.magnitude, 15f - 0.001f, 25f + 0.001f);
+			seeking.UnionWith(All<MovementSeekScript>());
+			foreach (MovementSeekScript shot in All<MovementSeekScript>())
+				Assert.Same(PlayerHomePlanetScript.Instance.mDamageTaker, shot.target);
+		}
+		// In 40 seconds: asteroids and satellites came and went; drones came at 15 and 30 s.
+		Assert.True(asteroids.Count > 3 && asteroids.Any(a => a == null));
+		Assert.True(satellites.Count > 3 && satellites.Any(s => s == null));
+		Assert.Equal(2, drones.Count);
+		Assert.NotEmpty(seeking);
+	}
+}
