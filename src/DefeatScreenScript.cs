@@ -66,7 +66,7 @@ public class DefeatScreenScript : MonoBehaviour
             // Whole seconds as minutes:seconds. For example, 125 shows "02:05".
             JamsText.text = string.Format ("{0:00}:{1:00}", time / 60, time % 60);
             
-            // Shown one higher than CurrentMission, so mission 0 reads as 1.
+            // Shown one higher than CurrentWaveIndex, so wave 0 reads as 1.
             TimeText.text = string.Format ("{0}", sender.CurrentWaveIndex + 1);
             GameStateScript.Instance.stopTooltipDisplay = true;
             MusicManagerScript.Instance.PlayClip ("MusicDefeat", MusicManagerScript.SwitchMode.Immediate, false);

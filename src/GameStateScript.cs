@@ -47,6 +47,10 @@ public class GameStateScript : MonoBehaviour
 		}
 	}
 
+	// Set when the level is won.
+	[HideInInspector]
+	public bool Victory;
+
 	bool pauseGame;
 	[HideInInspector]
 	public bool PauseGame {

@@ -51,7 +51,7 @@ public class GarageScreenScript : MonoBehaviour
         SetGarageButton(GarageButtonType.Weapon_Primary_01, Localize.Keys.Garage_Slots_Primary_1, true);
         SetGarageButton(GarageButtonType.Weapon_Primary_02, Localize.Keys.Garage_Slots_Primary_2, true);
         SetGarageButton(GarageButtonType.Weapon_Primary_03, Localize.Keys.Garage_Slots_Primary_3, true);
-        // Slots AA and BA depend on m_HasSecondarySlot2Each, and AB and BB on m_HasPrimarySlot3.
+        // Secondary slots 01 and 03 depend on m_HasSecondarySlot2Each, and 02 and 04 on m_HasPrimarySlot3.
         // ToggleAuxSlots checks the same flags per slot, and the two must stay in step, because a
         // disabled slot never gets a dictionary entry and indexing it would throw
         // KeyNotFoundException.

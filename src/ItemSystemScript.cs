@@ -119,7 +119,7 @@ public class ItemSystemScript : MonoBehaviour
 		{
 			actualItem = (ItemBaseScript)Instantiate(itemTemplate, actualSpotForItem.position, actualSpotForItem.rotation);	
 			// Each table is indexed by the equipment's progress level for that stat. An empty
-			// table leaves the recorded value unset. Example: lifeTime {5, 8, 12} with progress 1
+			// table leaves the recorded value unset. Example: templateTimeFactor {5, 8, 12} with progress 1
 			// gives 8.
 			if(actualItem.templateTimeFactor.Length > 0) {
 				actualItem.customTimeMultiplier = actualItem.templateTimeFactor[monitoringProxy.GetUpgradeLevel(item, Schema.progressIdLifeTime)];

@@ -191,6 +191,9 @@ public class LevelScript : MonoBehaviour
         // when Start runs. The planet hears Ended for both a win and a loss.
         this.Ended += PlayerHomePlanetScript.Instance.LevelEnded;
 
+        // Reset the victory state.
+        GameStateScript.Instance.Victory = false;
+
         // Reset the level result.
         this.levelResult = Result.None;
 
@@ -330,6 +333,7 @@ public class LevelScript : MonoBehaviour
                 if (this.isCompleteDestruction == false)
                 {
                     this.levelResult = Result.Won;
+                    GameStateScript.Instance.Victory = true;
                     this.levelFinished();
                 }
             }

@@ -242,7 +242,7 @@ public class ProjectileScript : MonoBehaviour
 			SoundManagerScript.PlaySound(taker.gameObject, WeaponSound);
 		}
 
-		// Counts each player shot once toward lifetime shots, on its first hit.
+		// Counts each player shot once toward the missile hits, on its first hit.
 		if (OwningType == OwnerType.Player && _needsToAssignHomePlanet)
 		{
 			_needsToAssignHomePlanet = false;

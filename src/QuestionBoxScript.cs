@@ -53,13 +53,13 @@ public class QuestionBoxScript : MonoBehaviour
 	
 	private void OnButtonMessageCancel()
 	{
-		Utility.SetVisible(m_Window, true);
+		Utility.ResetTweeners(m_Window);
 		CloseMyself(m_CancelButtonMessageHandler, m_CancelButtonFunction);
 	}
 	
 	private void OnButtonMessageOk()
 	{
-		Utility.SetVisible(m_Window, true);
+		Utility.ResetTweeners(m_Window);
 		CloseMyself(m_OkButtonMessageHandler, m_OkButtonFunction);
 	}
 

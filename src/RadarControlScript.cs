@@ -130,7 +130,7 @@ public class RadarControlScript : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (LevelScript.Instance.levelResult == LevelScript.Result.Won)
+        if (GameStateScript.Instance.Victory)
         {
             if (this.isPressed)
             {

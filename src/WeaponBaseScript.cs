@@ -199,7 +199,7 @@ public class WeaponBaseScript : MonoBehaviour
         // update when we last fired
         _lastFireTime = GameStateScript.Instance.GameTime();
 
-        // Only the player's weapons raise the threat level.
+        // Only the player's weapons count as shots fired.
         if (!enemyWeapon)
         {
             PlayerHomePlanetScript.Instance.ShotsFired += 1;
