@@ -20,8 +20,9 @@ public static partial class Scenes
 		label.AddComponent<UpdateGUIToWorldPositionScript>();
 		Object("Label", label).AddComponent<UILabel>();
 		label.AddComponent<LifeTimeScript>().amountOfSeconds = 1f;
-		Shown(label, "score label", false, false);
+		Shown(label, "score label", false);
 		home.ScoreNotificationPrefab = Engine.Prefab(label);
+		Shown(home.gameObject, "planet", false);
 
 		// Items lie in the play plane: their x and z grow, their y is the plane's normal.
 		GameObject.Find("ItemSpot").transform.rotation = Quaternion.Euler(90f, 0f, 0f);
@@ -113,12 +114,11 @@ public static partial class Scenes
 		return taker;
 	}
 
-	static OnScreen Shown(GameObject go, string what, bool appears, bool touches)
+	static OnScreen Shown(GameObject go, string what, bool appears)
 	{
 		OnScreen shown = go.AddComponent<OnScreen>();
 		shown.what = what;
 		shown.appears = appears;
-		shown.touches = touches;
 		return shown;
 	}
 
@@ -128,8 +128,8 @@ public static partial class Scenes
 		GameObject shot = Body("EnemyShot", 0.3f, true);
 		ProjectileScript projectile = Shot(shot, 2f, 20f);
 		projectile.DestroyOnCollision = true;
-		Shown(shot, "enemy shot", false, true);
 		Guns(enemy.gameObject, Engine.Prefab(projectile), 2, 3f);
+		Shown(enemy.transform.Find("Hull").gameObject, "enemy", true);
 		return enemy;
 	}
 
@@ -153,7 +153,7 @@ public static partial class Scenes
 		DamageTakerScript taker = Taker(go, 15f, 50, 5f);
 		taker.m_querySphereColliderRadius = 1.5f;
 		taker.m_buildsWeaponScore = 10;
-		Shown(go, "asteroid", true, false);
+		Shown(go, "asteroid", true);
 		return Engine.Prefab(asteroid);
 	}
 
@@ -165,7 +165,7 @@ public static partial class Scenes
 		DamageTakerScript taker = Taker(go, 1f, credits, 0f);
 		taker.EnergyBonus = energy;
 		go.AddComponent<LifeTimeScript>().amountOfSeconds = 6f;
-		Shown(go, name, true, false);
+		Shown(go, name, true);
 		return Engine.Prefab(taker);
 	}
 
@@ -181,7 +181,6 @@ public static partial class Scenes
 		seek.pursueForce = 10f;
 		seek.rotationForce = 180f;
 		shot.AddComponent<LifeTimeScript>().amountOfSeconds = 6f;
-		Shown(shot, "seeking shot", false, true);
 
 		GameObject drone = Object("Drone", null);
 		EnemyBaseScript enemy = drone.AddComponent<EnemyBaseScript>();
@@ -201,7 +200,7 @@ public static partial class Scenes
 		taker.m_rotationSpeed = 180f;
 		taker.Kills = 1;
 		hull.AddComponent<LifeTimeScript>().amountOfSeconds = 20f;
-		Shown(hull, "drone", true, false);
+		Shown(hull, "drone", true);
 		return Engine.Prefab(enemy);
 	}
 
@@ -215,7 +214,7 @@ public static partial class Scenes
 		life.amountOfSeconds = 10f;
 		life.ExpirationPrefab = Effect("SatelliteFlash", 0.5f);
 		life.ExpirationSound = Clip("fizzle");
-		Shown(go, "satellite", true, false);
+		Shown(go, "satellite", true);
 		return Engine.Prefab(spawned);
 	}
 
@@ -226,7 +225,6 @@ public static partial class Scenes
 	{
 		projectile.gameObject.AddComponent<BoxCollider>().isTrigger = true;
 		projectile.gameObject.AddComponent<Rigidbody>().useGravity = false;
-		Shown(projectile.gameObject, name, false, true);
 		Engine.Prefab(projectile);
 		WeaponBaseScript weapon = Object(name, null).AddComponent<WeaponBaseScript>();
 		weapon.rates = Levels5(rate);
@@ -298,7 +296,7 @@ public static partial class Scenes
 		visualizer.m_prefab = Engine.Prefab(Object("ShockArcGlow", null));
 		visualizer.m_automaticLaunch = true;
 		wave.rainbowPrefab = Engine.Prefab(arc);
-		Shown(item.gameObject, "ShockWave", true, true);
+		Shown(item.gameObject, "ShockWave", true);
 		return item;
 	}
 
@@ -310,7 +308,7 @@ public static partial class Scenes
 		item.templateCostFactor = Levels5(0.5f);
 		item.gameObject.AddComponent<ItemFreezeWaveScript>();
 		Area(item, 4f, 8f);
-		Shown(item.gameObject, "FreezeWave", true, true);
+		Shown(item.gameObject, "FreezeWave", true);
 		return item;
 	}
 
@@ -339,7 +337,7 @@ public static partial class Scenes
 		seek.rotationForce = 360f;
 		seek.stopWhenNoTarget = true;
 		mine.AddComponent<LifeTimeScript>().amountOfSeconds = 10f;
-		Shown(mine, "mine", true, true);
+		Shown(mine, "mine", true);
 
 		ItemBaseScript item = Item("MineLauncher");
 		item.templateHealthFactor = Levels5(20f);
@@ -358,23 +356,25 @@ public static partial class Scenes
 		item.gameObject.AddComponent<ItemInvulnearabilityScript>().
 			_onDestroyAttachedObj = Effect("DeflectFlash", 0.3f);
 		Area(item, 3f, 10f);
-		Shown(item.gameObject, "Invulnerability", true, true).shots = true;
+		Shown(item.gameObject, "Invulnerability", true);
 		return item;
 	}
 }
 
 /// <summary>
-/// The host's, not the game's: prints a short line when the object it sits on appears, touches
-/// something or goes away, as a person would see it on the screen.
+/// The host's, not the game's: prints a short line when the object it sits on appears or goes away
+/// and when its damage taker's health or speed changes, as the game records them; nothing once the
+/// level has ended.
 /// </summary>
 public class OnScreen : MonoBehaviour
 {
 	public string what;
 	public bool appears = true;
-	public bool touches;
-	public bool shots;
 	bool shown;
 	DamageTakerScript self;
+	bool watching;
+	float health;
+	float speed;
 
 	static string Name(DamageTakerScript taker)
 	{
@@ -388,6 +388,8 @@ public class OnScreen : MonoBehaviour
 
 	static void Say(string line)
 	{
+		if (LevelScript.Instance != null && LevelScript.Instance.levelResult != LevelScript.Result.None)
+			return;
 		Console.WriteLine("[host] " + line);
 	}
 
@@ -402,35 +404,19 @@ public class OnScreen : MonoBehaviour
 	void LateUpdate()
 	{
 		UpdateGUIToWorldPositionScript follow = GetComponent<UpdateGUIToWorldPositionScript>();
-		if (shown || follow == null)
+		if (!shown && follow != null)
+		{
+			shown = true;
+			Say(what + " \"" + GetComponentInChildren<UILabel>().text + "\" over " + Where(follow.WorldPosition));
+		}
+		if (self == null)
 			return;
-		shown = true;
-		Say(what + " \"" + GetComponentInChildren<UILabel>().text + "\" over " + Where(follow.WorldPosition) + ", on the HUD at " + transform.position.x.ToString("F2") + ", " + transform.position.y.ToString("F2"));
-	}
-
-	void OnTriggerEnter(Collider other)
-	{
-		DamageTakerScript taker = Utility.FindDamageTaker(other.gameObject);
-		ProjectileScript shot = GetComponent<ProjectileScript>();
-		bool enemyShot = shot != null && shot.OwningType == ProjectileScript.OwnerType.Enemy;
-		// Enemy shots fly through their own side, as the game has them.
-		if (!touches || (taker != null && taker.IsEnemy() && enemyShot))
-			return;
-		if (enemyShot && other.GetComponent<PlayerShieldElementScript>() != null)
-			Say(what + " hits the shield");
-		else if (enemyShot && taker != null && taker.IsPlayer())
-			Say(what + " hits the planet: health " + taker.damageReceived.ToString("F0"));
-		else if (taker != null && !taker.IsPlayer())
-			Say(what + " hits " + Name(taker) + ": health " + taker.damageReceived.ToString("F0") + (taker.maxSpeed != taker.originalMaxSpeed ? ", speed " + taker.maxSpeed + " of " + taker.originalMaxSpeed : ""));
-		else if (shots && other.GetComponent<ProjectileScript>() != null)
-			Say(what + " meets " + other.name);
-	}
-
-	void OnTriggerExit(Collider other)
-	{
-		DamageTakerScript taker = Utility.FindDamageTaker(other.gameObject);
-		if (touches && taker != null && taker.originalMaxSpeed > 0f && GetComponent<ItemFreezeWaveScript>() != null)
-			Say(Name(taker) + " leaves the " + what + ": speed " + taker.maxSpeed);
+		// The first look takes the values the damage taker started with.
+		if (watching && (self.damageReceived != health || self.maxSpeed != speed))
+			Say(what + ": health " + self.damageReceived.ToString("F0") + (self.maxSpeed != speed ? ", speed " + self.maxSpeed + " of " + self.originalMaxSpeed : ""));
+		watching = true;
+		health = self.damageReceived;
+		speed = self.maxSpeed;
 	}
 
 	void OnDestroy()

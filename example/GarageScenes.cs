@@ -36,15 +36,15 @@ public static partial class Scenes
 		garage.m_HasSecondarySlot2Each = true;
 		garage.m_HasPrimarySlot3 = false;
 		UIAtlas atlas = IconAtlas();
-		UiLabel(Localize.Keys.Garage_Credits, null, null);
-		GameObject slots = UiNode(Localize.Keys.Garage_Slots, null);
+		Label(Localize.Keys.Garage_Credits, null, null);
+		GameObject slots = Object(Localize.Keys.Garage_Slots, null);
 		foreach (string[] slot in GarageSlots)
 		{
-			GameObject button = UiButton(slot[0], slots, go, slot[1]);
-			UiLabel(Localize.Keys.Garage_Slots_Empty, button, null);
-			UiNode(Localize.Keys.Garage_Slots_Icon, button).AddComponent<UISprite>().atlas = atlas;
-			UiNode(Localize.Keys.Garage_Slots_Lock, button).AddComponent<UISprite>();
-			UiNode(slot[0] + "label", slots).AddComponent<UILabel>();
+			GameObject button = Button(slot[0], slots, go, slot[1]);
+			Label(Localize.Keys.Garage_Slots_Empty, button, null);
+			Object(Localize.Keys.Garage_Slots_Icon, button).AddComponent<UISprite>().atlas = atlas;
+			Object(Localize.Keys.Garage_Slots_Lock, button).AddComponent<UISprite>();
+			Object(slot[0] + "label", slots).AddComponent<UILabel>();
 			ItemLevelStars(slots, slot[0] + Localize.Keys.Garage_Slots_Property_Properties_GradientFrontUp);
 			ItemLevelStars(slots, slot[0] + Localize.Keys.Garage_Slots_Property_Number_GradientFrontUp);
 		}
@@ -53,16 +53,16 @@ public static partial class Scenes
 		garage.m_ButtonGarageSelectRightAuxWeapon1 = slots.transform.Find(Localize.Keys.Garage_Slots_Secondary_3).gameObject;
 		garage.m_ButtonGarageSelectRightAuxWeapon2 = slots.transform.Find(Localize.Keys.Garage_Slots_Secondary_4).gameObject;
 		garage.m_WindowsToHideWhenInfoShown = new[] { slots };
-		UiNode(Localize.Keys.Garage_Slots_Camera, null);
-		UiButton("Back", null, go, "OnMessageBack");
-		UiButton("Play", null, go, "OnMessagePlay");
-		garage.m_ButtonGarageSelectStore = UiButton("Store", null, go, "OnMessageStore");
-		UiButton("Help", null, go, "OnMessageInfo");
-		UiButton("Info", null, go, "OnMessageBackFromInfo");
-		garage.m_Info = UiNode("InfoPanel", null);
-		UiLabel("InfoText", garage.m_Info, "Garage_Info");
-		UiButton("InfoBack", garage.m_Info, go, "OnMessageBackFromHelp");
-		garage.m_InfoBox = HelpBox();
+		Object(Localize.Keys.Garage_Slots_Camera, null);
+		Button("Back", null, go, "OnMessageBack");
+		Button("Play", null, go, "OnMessagePlay");
+		garage.m_ButtonGarageSelectStore = Button("Store", null, go, "OnMessageStore");
+		Button("Help", null, go, "OnMessageInfo");
+		Button("Info", null, go, "OnMessageBackFromInfo");
+		garage.m_Info = Object("InfoPanel", null);
+		Label("InfoText", garage.m_Info, "Garage_Info");
+		Button("InfoBack", garage.m_Info, go, "OnMessageBackFromHelp");
+		garage.m_InfoBox = HelpBox(new GameObject("HelpBoxScript"), Object("HelpBox", null));
 		garage.m_GarageSlotSelector = SlotSelector(garage, atlas);
 	}
 
@@ -79,39 +79,39 @@ public static partial class Scenes
 		selector.disabledLabelColor = selector.disabledSpriteColor = Color.grey;
 		selector.buySound = Clip("buy");
 		selector.upgradeSound = Clip("upgrade");
-		GameObject list = UiNode("SlotList", null);
+		GameObject list = Object("SlotList", null);
 		selector.slotSelectorRoot = list;
-		selector.creditsLabel = UiLabel("SlotListCredits", list, null);
-		UiButton(LanguageSupport.eun(), list, go, "OnMessageSlotSelectorSelect");
-		UiButton(LanguageSupport.eux(), list, go, "OnMessageSlotSelectorBuy").AddComponent<UIButtonSound>();
-		UiLabel(LanguageSupport.euy(), list, null);
-		UiLabel(LanguageSupport.euz(), list, "studsSelect");
-		UiNode(LanguageSupport.eva(), list).AddComponent<UISlicedSprite>();
-		UiNode(LanguageSupport.evb(), list).AddComponent<UISlicedSprite>();
+		selector.creditsLabel = Label("SlotListCredits", list, null);
+		Button(LanguageSupport.eun(), list, go, "OnMessageSlotSelectorSelect");
+		Button(LanguageSupport.eux(), list, go, "OnMessageSlotSelectorBuy").AddComponent<UIButtonSound>();
+		Label(LanguageSupport.euy(), list, null);
+		Label(LanguageSupport.euz(), list, "studsSelect");
+		Object(LanguageSupport.eva(), list).AddComponent<UISlicedSprite>();
+		Object(LanguageSupport.evb(), list).AddComponent<UISlicedSprite>();
 		foreach (string label in new[] { LanguageSupport.evc(), LanguageSupport.evd(), LanguageSupport.eve(), LanguageSupport.evf(), LanguageSupport.evg() })
-			UiLabel(label, list, null);
+			Label(label, list, null);
 		PropertyRow(list, LanguageSupport.evh(), go, "OnMessageProperty1");
 		PropertyRow(list, LanguageSupport.evj(), go, "OnMessageProperty2");
-		GameObject entry = UiNode(LanguageSupport.evl(), list);
+		GameObject entry = Object(LanguageSupport.evl(), list);
 		entry.AddComponent<UIButtonKeys>();
 		foreach (string label in new[] { LanguageSupport.evm(), LanguageSupport.evn(), LanguageSupport.evo(), LanguageSupport.evp() })
-			UiLabel(label, entry, null);
-		UiNode(LanguageSupport.evq(), entry).AddComponent<UISprite>().atlas = atlas;
-		UiNode(LanguageSupport.evr(), entry).AddComponent<UISlicedSprite>();
+			Label(label, entry, null);
+		Object(LanguageSupport.evq(), entry).AddComponent<UISprite>().atlas = atlas;
+		Object(LanguageSupport.evr(), entry).AddComponent<UISlicedSprite>();
 		for (int i = 0; i < 10; i++)
-			UiButton("Slot" + i, list, go, string.Format("OnMessageSlotSelectorItem_{0:00}", i));
-		UiButton("Cancel", list, go, "OnMessageSlotSelectorCancel");
+			Button("Slot" + i, list, go, string.Format("OnMessageSlotSelectorItem_{0:00}", i));
+		Button("Cancel", list, go, "OnMessageSlotSelectorCancel");
 		return selector;
 	}
 
 	/// <summary>A property's row: its select button (outlineRoot/icon), its label and its stars.</summary>
 	static void PropertyRow(GameObject parent, string name, GameObject target, string function)
 	{
-		GameObject row = UiNode(name, parent);
-		GameObject button = UiButton("icon", UiNode("outlineRoot", row), target, function);
+		GameObject row = Object(name, parent);
+		GameObject button = Button("icon", Object("outlineRoot", row), target, function);
 		button.AddComponent<UIButton>();
 		button.AddComponent<UISlicedSprite>();
-		UiLabel(name + "label", row, null);
+		Label(name + "label", row, null);
 		ItemLevelStars(row, name + LanguageSupport.evi());
 	}
 
@@ -120,8 +120,8 @@ public static partial class Scenes
 	{
 		for (int i = 0; i < 5; i++)
 		{
-			UiNode("icon", UiNode(prefix + i + "outlineRoot", parent)).AddComponent<UISlicedSprite>();
-			UiNode("icon", UiNode(prefix + i + "valueRoot", parent)).AddComponent<UISlicedSprite>();
+			Object("icon", Object(prefix + i + "outlineRoot", parent)).AddComponent<UISlicedSprite>();
+			Object("icon", Object(prefix + i + "valueRoot", parent)).AddComponent<UISlicedSprite>();
 		}
 	}
 
@@ -134,25 +134,6 @@ public static partial class Scenes
 			foreach (xsd_ct_GarageSlot slot in GameData.Instance.ffr.Equipment.Where(e => !string.IsNullOrEmpty(e.IconId)))
 				atlas.spriteList.Add(new UIAtlas.Sprite { name = slot.IconId, inner = new Rect(0f, 0f, 0.125f, 0.125f) });
 		return atlas;
-	}
-
-	static InfoBoxScript HelpBox()
-	{
-		InfoBoxScript box = new GameObject("HelpBoxScript").AddComponent<InfoBoxScript>();
-		box.boxRoot = UiNode("HelpBox", null);
-		box.titleLocalize = UiLabel("HelpTitle", box.boxRoot, null).GetComponent<UILocalize>();
-		box.textLocalize = UiLabel("HelpText", box.boxRoot, null).GetComponent<UILocalize>();
-		box.pageCountLabel = UiLabel("HelpPages", box.boxRoot, null);
-		box.pageSeparatorLabel = UiLabel("HelpSeparator", box.boxRoot, null);
-		box.currentPageLabel = UiLabel("HelpPage", box.boxRoot, null);
-		box.pageButtonsRoot = UiNode("HelpPageButtons", box.boxRoot);
-		box.previousButton = UiButton("HelpPrevious", box.pageButtonsRoot, box.gameObject, "OnButtonMessagePrevious");
-		box.nextButton = UiButton("HelpNext", box.boxRoot, box.gameObject, "OnButtonMessageNext");
-		UiNode(LanguageSupport.ewd(), box.nextButton).AddComponent<UISprite>();
-		box.nextSpriteName = "next";
-		box.closeSpriteName = "close";
-		UiButton("HelpClose", box.boxRoot, box.gameObject, "OnButtonMessageClose");
-		return box;
 	}
 
 	/// <summary>The lit upgrade stars of each open garage slot (both rows), for the screen report.</summary>

@@ -122,28 +122,6 @@ public static partial class Scenes
 		Screens();
 	}
 
-	static GameObject Object(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static void Button(string name, GameObject parent, GameObject target, string function, UIButtonMessage.Trigger trigger)
-	{
-		Transform found = parent.transform.Find(name);
-		GameObject button = found != null ? found.gameObject : Object(name, parent);
-		if (button.collider == null)
-			button.AddComponent<BoxCollider>();
-		if (function == null)
-			return;
-		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-		message.target = target;
-		message.functionName = function;
-		message.trigger = trigger;
-	}
-
 	static HealthBarScript Bar(GameObject go)
 	{
 		go.AddComponent<UISlider>();

@@ -12,7 +12,7 @@ public static partial class Scenes
 	public const string SettingsScene = "SettingsScene";
 	public const string AboutScene = "AboutScene";
 	public const string ScoreScene = "ScoreScene";
-	public const float StatusBoxTime = 3f;
+	public const float StatusBoxTime = StatusTime;
 	public static readonly string[] MenuButtons = { "Play", "Store", "Settings", "About", "Score", "Quit", "Facebook", "Twitter" };
 
 	static void MainMenu()
@@ -26,12 +26,9 @@ public static partial class Scenes
 			MenuButton(MenuButtons[i], menu.m_Buttons, at, menu.gameObject, "OnMessage" + MenuButtons[i]);
 		}
 		// The status box that reports sharing; while it shows, the other colliders are off.
-		menu.m_StatusBox = new GameObject("StatusBox").AddComponent<StatusBoxScript>();
-		GameObject root = MenuNode("StatusRoot", menu.m_StatusBox.gameObject, Vector3.zero);
-		menu.m_StatusBox.m_statusRootGameObject = root;
-		menu.m_StatusBox.m_statusTitleLabel = MenuNode("StatusTitle", root, Vector3.zero).AddComponent<UILabel>();
-		menu.m_StatusBox.m_statusTextLabel = MenuNode("StatusText", root, Vector3.zero).AddComponent<UILabel>();
-		menu.m_StatusBox.m_hideTimeDefault = StatusBoxTime;
+		GameObject statusBox = new GameObject("StatusBox");
+		GameObject root = Object("StatusRoot", statusBox, Vector3.zero);
+		menu.m_StatusBox = StatusBox(statusBox, root);
 		root.AddComponent<DisableCollidersScript>().gameObjectsToIgnore = new Collider[0];
 		Camera camera = MenuHelpers();
 		// The frame rate watch and the overscan safe zone, both kept across scenes.
@@ -50,7 +47,7 @@ public static partial class Scenes
 		GameObject target = screen.gameObject;
 		screen.m_WorldLeft = MenuButton("WorldLeft", null, new Vector3(-400f, 0f, 0f), target, "OnMessageWorldLeft").GetComponent<UIButton>();
 		screen.m_WorldRight = MenuButton("WorldRight", null, new Vector3(400f, 0f, 0f), target, "OnMessageWorldRight").GetComponent<UIButton>();
-		screen.m_Worldname = MenuNode("WorldName", null, new Vector3(0f, 250f, 0f)).AddComponent<UILabel>();
+		screen.m_Worldname = Object("WorldName", null, new Vector3(0f, 250f, 0f)).AddComponent<UILabel>();
 		MenuButton("Back", null, new Vector3(-400f, -250f, 0f), target, "OnMessageBack");
 		MenuButton("Story", null, new Vector3(0f, -250f, 0f), target, "OnMessageStory");
 		MenuButton("Store", null, new Vector3(400f, -250f, 0f), target, "OnMessageStore");
@@ -59,12 +56,12 @@ public static partial class Scenes
 		{
 			string name = string.Format(Strings.LevelButtonPrefixFormatStrings, "Level", i);
 			GameObject button = MenuButton(name, null, new Vector3(-300f + 150f * (i - 1), 0f, 0f), target, string.Format("OnMessageLevel_{0:00}", i));
-			MenuNode("Rating", button, Vector3.zero).AddComponent<UILabel>();
-			MenuNode("Background", button, Vector3.zero).AddComponent<UISprite>().spriteName = "level_open";
-			MenuNode("BackgroundSliced", button, Vector3.zero).AddComponent<UISlicedSprite>();
-			GameObject stars = MenuNode("Stars", button, Vector3.zero);
-			foreach (string star in new[] { "OutlineLeft", "OutlineMiddle", "OutlineRight", "GoldLeft", "GoldMiddle", "GoldRight" })
-				MenuNode(star, stars, Vector3.zero).AddComponent<UISlicedSprite>();
+			Object("Rating", button, Vector3.zero).AddComponent<UILabel>();
+			Object("Background", button, Vector3.zero).AddComponent<UISprite>().spriteName = "level_open";
+			Object("BackgroundSliced", button, Vector3.zero).AddComponent<UISlicedSprite>();
+			GameObject stars = Object("Stars", button, Vector3.zero);
+			foreach (string star in StarNames)
+				Object(star, stars, Vector3.zero).AddComponent<UISlicedSprite>();
 		}
 		screen.m_StarRating = new GameObject("StarRating").AddComponent<StarRatingScript>();
 		screen.m_StarRating.LevelButtonPrefix = "Level";
@@ -118,28 +115,19 @@ public static partial class Scenes
 		return camera.AddComponent<Camera>();
 	}
 
-	static GameObject MenuNode(string name, GameObject parent, Vector3 position)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.parent = parent.transform;
-		go.transform.position = position;
-		return go;
-	}
-
 	/// <summary>A button as NGUI makes it: collider, colour, key navigation, a label and a sprite,
 	/// and the message its click sends to the screen's script.</summary>
 	static GameObject MenuButton(string name, GameObject parent, Vector3 position, GameObject target, string function)
 	{
-		GameObject button = MenuNode(name, parent, position);
+		GameObject button = Object(name, parent, position);
 		button.AddComponent<BoxCollider>().size = new Vector3(120f, 60f, 1f);
 		button.AddComponent<UIButton>();
 		button.AddComponent<UIButtonKeys>();
 		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
 		message.target = target;
 		message.functionName = function;
-		MenuNode("Label", button, position).AddComponent<UILabel>().text = name;
-		MenuNode("Sprite", button, position).AddComponent<UISlicedSprite>();
+		Object("Label", button, position).AddComponent<UILabel>().text = name;
+		Object("Sprite", button, position).AddComponent<UISlicedSprite>();
 		return button;
 	}
 

@@ -129,11 +129,10 @@ public static class Host
 	public static void ReportLevel(LevelScript level)
 	{
 		PlayerHomePlanetScript planet = PlayerHomePlanetScript.Instance;
-		int kills = planet.CreditsEarned - planet.creditsForPlanet - planet.creditsForShields - planet.creditsForPlanetStrength;
 		Console.WriteLine("Level {0} {1} after {2:F1}s: {3} of {4} enemies destroyed ({5:P0})", Application.loadedLevelName,
 			level.levelResult == LevelScript.Result.Won ? "won" : "lost", planet.LevelTime, level.NumberOfEnemiesDestroyed, level.TotalNumberOfEnemies, level.GetCurrentPercentage());
-		Console.WriteLine("Credits earned {0}: kills {1}, level {2}, shield bonus {3}, planet bonus {4}; rank {5}, stars {6}",
-			planet.CreditsEarned, kills, planet.creditsForPlanet, planet.creditsForShields, planet.creditsForPlanetStrength, planet.rank, planet.starCount);
+		Console.WriteLine("Credits earned {0}: level {1}, shield bonus {2}, planet bonus {3}, the rest for kills; rank {4}, stars {5}",
+			planet.CreditsEarned, planet.creditsForPlanet, planet.creditsForShields, planet.creditsForPlanetStrength, planet.rank, planet.starCount);
 		Console.WriteLine(SaveSummary());
 	}
 

@@ -30,6 +30,11 @@ public static partial class Scenes
 	static void Build(string name)
 	{
 		Console.WriteLine("[host] scene " + name + " built");
+		if (Array.IndexOf(Levels, name) >= 0 || Array.IndexOf(MoonLevels, name) >= 0)
+		{
+			Level();
+			return;
+		}
 		switch (name)
 		{
 			case First: Splash(); break;
@@ -39,7 +44,6 @@ public static partial class Scenes
 			case StoryScene: case AboutScene: case ScoreScene: break;
 			case Store: StoreScene(); break;
 			case Garage: GarageScene(); break;
-			case "Level01": case "Level02": case "Level03": case "Level04": case "Level05": case "Moon01": case "Moon02": Level(); break;
 			case ShatterSample: ShatterScene(); break;
 			case SplitSample: SplitScene(); break;
 			case ForceSample: ForceScene(); break;
@@ -80,5 +84,77 @@ public static partial class Scenes
 		change.kUseExplicitPauseLength = true;
 		change.kExplicitPauseLength = SplashPause;
 		change.kTheSceneName = Menu;
+	}
+
+	public static readonly string[] StarNames = { "OutlineLeft", "OutlineMiddle", "OutlineRight", "GoldLeft", "GoldMiddle", "GoldRight" };
+
+	/// <summary>An object under its parent (none: at the scene's root), placed when a position is given.</summary>
+	static GameObject Object(string name, GameObject parent, Vector3? position = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		if (position != null)
+			go.transform.position = position.Value;
+		return go;
+	}
+
+	/// <summary>A button: a collider, and a message to the target's handler on the trigger. A second
+	/// message for the same button goes on the object already there; without a function, only the collider.</summary>
+	static GameObject Button(string name, GameObject parent, GameObject target, string function, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick)
+	{
+		Transform found = parent != null ? parent.transform.Find(name) : null;
+		GameObject button = found != null ? found.gameObject : Object(name, parent);
+		if (button.collider == null)
+			button.AddComponent<BoxCollider>();
+		if (function == null)
+			return button;
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = target;
+		message.functionName = function;
+		message.trigger = trigger;
+		return button;
+	}
+
+	/// <summary>A label, localized from its key when it has one.</summary>
+	static UILabel Label(string name, GameObject parent, string key = null)
+	{
+		GameObject go = Object(name, parent);
+		UILabel label = go.AddComponent<UILabel>();
+		go.AddComponent<UILocalize>().key = key;
+		return label;
+	}
+
+	/// <summary>The status box: its script on box, its title and text labels under root.</summary>
+	static StatusBoxScript StatusBox(GameObject box, GameObject root)
+	{
+		StatusBoxScript status = box.AddComponent<StatusBoxScript>();
+		status.m_statusRootGameObject = root;
+		status.m_statusTitleLabel = Label("StatusTitle", root);
+		status.m_statusTextLabel = Label("StatusText", root);
+		status.m_hideTimeDefault = StatusTime;
+		return status;
+	}
+
+	/// <summary>The help box: its script on box; under root pages of texts with previous, next (its
+	/// sprite turns into close) and close. Previous is not among the page buttons: showing those
+	/// shows their children too.</summary>
+	static InfoBoxScript HelpBox(GameObject box, GameObject root)
+	{
+		InfoBoxScript help = box.AddComponent<InfoBoxScript>();
+		help.boxRoot = root;
+		help.titleLocalize = Label("HelpTitle", root).GetComponent<UILocalize>();
+		help.textLocalize = Label("HelpText", root).GetComponent<UILocalize>();
+		help.pageCountLabel = Label("HelpPageCount", root);
+		help.pageSeparatorLabel = Label("HelpPageSeparator", root);
+		help.currentPageLabel = Label("HelpCurrentPage", root);
+		help.pageButtonsRoot = Object("HelpPageButtons", root);
+		help.previousButton = Button("HelpPrevious", root, box, "OnButtonMessagePrevious");
+		help.nextButton = Button("HelpNext", root, box, "OnButtonMessageNext");
+		Object(LanguageSupport.ewd(), help.nextButton).AddComponent<UISprite>();
+		help.nextSpriteName = "next";
+		help.closeSpriteName = "close";
+		Button("HelpClose", root, box, "OnButtonMessageClose");
+		return help;
 	}
 }

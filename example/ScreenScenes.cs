@@ -17,69 +17,54 @@ public static partial class Scenes
 	static void Screens()
 	{
 		GameObject ui = Object("Screens", null);
-		StatusBoxScript status = Object("StatusBox", ui).AddComponent<StatusBoxScript>();
-		status.m_statusRootGameObject = Object("StatusRoot", status.gameObject);
-		status.m_statusTitleLabel = ScreenLabel("StatusTitle", status.m_statusRootGameObject);
-		status.m_statusTextLabel = ScreenLabel("StatusText", status.m_statusRootGameObject);
-		status.m_hideTimeDefault = StatusTime;
+		GameObject statusBox = Object("StatusBox", ui);
+		StatusBoxScript status = StatusBox(statusBox, Object("StatusRoot", statusBox));
 
 		// Victory: each label field gets a label of its name; the stars and buttons are found by name.
 		VictoryScreenScript victory = Object("Victory", ui).AddComponent<VictoryScreenScript>();
 		GameObject screen = victory.VictoryScreen = Object("VictoryScreen", victory.gameObject);
 		foreach (System.Reflection.FieldInfo f in typeof(VictoryScreenScript).GetFields().Where(f => f.FieldType == typeof(UILabel)))
-			f.SetValue(victory, ScreenLabel(f.Name, screen));
+			f.SetValue(victory, Label(f.Name, screen));
 		GameObject stars = Object("Stars", Object(Strings.ParBeatsStarMosPrefix, screen));
-		foreach (string star in new[] { "OutlineLeft", "OutlineMiddle", "OutlineRight", "GoldLeft", "GoldMiddle", "GoldRight" })
+		foreach (string star in StarNames)
 			Object(star, stars).AddComponent<UISlicedSprite>();
 		victory.StatusBox = status;
 		victory.DelayBeforeShown = VictoryDelay;
 		victory.Buttons = Object("VictoryButtons", screen);
-		victory.FirstButton = ScreenButton("VictoryNext", victory.Buttons, victory.gameObject, "OnMessageNext");
-		ScreenButton("VictoryBack", victory.Buttons, victory.gameObject, "OnMessageBack");
-		ScreenButton("VictoryFacebook", victory.Buttons, victory.gameObject, "OnMessageFacebook");
-		ScreenButton("VictoryTwitter", victory.Buttons, victory.gameObject, "OnMessageTwitter");
+		victory.FirstButton = Button("VictoryNext", victory.Buttons, victory.gameObject, "OnMessageNext");
+		Button("VictoryBack", victory.Buttons, victory.gameObject, "OnMessageBack");
+		Button("VictoryFacebook", victory.Buttons, victory.gameObject, "OnMessageFacebook");
+		Button("VictoryTwitter", victory.Buttons, victory.gameObject, "OnMessageTwitter");
 
 		// Defeat: the labels and progress bar at the paths it looks up, and the medal panel with
 		// its buttons.
 		GameObject phrases = Object("PhrasesLayout", Object("Levels.Planet1.Grid", ui));
-		ScreenLabel("JamCount", phrases);
-		ScreenLabel("TimerText", phrases);
+		Label("JamCount", phrases);
+		Label("TimerText", phrases);
 		Object("MissionProgressBar", phrases).AddComponent<UISprite>().transform.localScale = new Vector3(200f, 20f, 1f);
 		DefeatScreenScript defeat = Object("Defeat", ui).AddComponent<DefeatScreenScript>();
 		defeat.MedalPanel = Object("MedalPanel", defeat.gameObject);
-		defeat.JamsText = ScreenLabel("JamsText", defeat.MedalPanel);
-		defeat.TimeText = ScreenLabel("TimeText", defeat.MedalPanel);
+		defeat.JamsText = Label("JamsText", defeat.MedalPanel);
+		defeat.TimeText = Label("TimeText", defeat.MedalPanel);
 		defeat.MedalShowDelay = MedalDelay;
-		ScreenButton("DefeatRetry", defeat.MedalPanel, defeat.gameObject, "OnMessageRetry");
-		ScreenButton("DefeatBack", defeat.MedalPanel, defeat.gameObject, "OnMessageBack");
+		Button("DefeatRetry", defeat.MedalPanel, defeat.gameObject, "OnMessageRetry");
+		Button("DefeatBack", defeat.MedalPanel, defeat.gameObject, "OnMessageBack");
 
 		// Pause: the HUD's button opens the menu, which shows the control set in use.
 		PauseMenuScript pause = Object("PauseMenu", ui).AddComponent<PauseMenuScript>();
-		ScreenButton("Pause", ui, pause.gameObject, "OnMessageEnter");
+		Button("Pause", ui, pause.gameObject, "OnMessageEnter");
 		GameObject root = pause.m_PauseRoot = Object("PauseRoot", pause.gameObject);
-		ScreenButton("PauseResume", root, pause.gameObject, "OnMessageResume");
-		ScreenButton("PauseRestart", root, pause.gameObject, "OnMessageRestart");
-		ScreenButton("PauseBack", root, pause.gameObject, "OnMessageBack");
+		Button("PauseResume", root, pause.gameObject, "OnMessageResume");
+		Button("PauseRestart", root, pause.gameObject, "OnMessageRestart");
+		Button("PauseBack", root, pause.gameObject, "OnMessageBack");
 		pause.m_LeftHandControls = new[] { Object("LeftHandControls", root) };
 		pause.m_LeftHandGamepadControls = new[] { Object("LeftHandGamepadControls", root) };
 		pause.m_RightHandGamepadControls = new[] { Object("RightHandGamepadControls", root) };
 		Object("CubeControls", root);
 
 		// The help box: pages of texts with previous, next (its sprite turns into close) and close.
-		InfoBoxScript help = Object("HelpBox", ui).AddComponent<InfoBoxScript>();
-		GameObject box = help.boxRoot = Object("HelpRoot", help.gameObject);
-		help.titleLocalize = ScreenLocalize("HelpTitle", box);
-		help.textLocalize = ScreenLocalize("HelpText", box);
-		help.pageCountLabel = ScreenLabel("HelpPageCount", box);
-		help.pageSeparatorLabel = ScreenLabel("HelpPageSeparator", box);
-		help.currentPageLabel = ScreenLabel("HelpCurrentPage", box);
-		help.pageButtonsRoot = Object("HelpPageButtons", box);
-		help.previousButton = ScreenButton("HelpPrevious", box, help.gameObject, "OnButtonMessagePrevious");
-		help.nextButton = ScreenButton("HelpNext", box, help.gameObject, "OnButtonMessageNext");
-		Object(LanguageSupport.ewd(), help.nextButton).AddComponent<UISprite>();
-		help.nextSpriteName = "next";
-		help.closeSpriteName = "close";
-		ScreenButton("HelpClose", box, help.gameObject, "OnButtonMessageClose");
+		GameObject helpBox = Object("HelpBox", ui);
+		InfoBoxScript help = HelpBox(helpBox, Object("HelpRoot", helpBox));
 		GameStateScript state = UnityEngine.Object.FindObjectOfType<GameStateScript>();
 		state.helpInfo = help;
 		state.helpTitleIds = new[] { "helpTitle" };
@@ -94,10 +79,10 @@ public static partial class Scenes
 		{
 			question = new GameObject("QuestionBox").AddComponent<QuestionBoxScript>();
 			question.m_Window = Object("QuestionWindow", question.gameObject);
-			question.m_Title = ScreenLocalize("QuestionTitle", question.m_Window);
-			question.m_Text = ScreenLocalize("QuestionText", question.m_Window);
-			question.m_OkButton = ScreenButton("QuestionOk", question.m_Window, question.gameObject, "OnButtonMessageOk");
-			question.m_CancelButton = ScreenButton("QuestionCancel", question.m_Window, question.gameObject, "OnButtonMessageCancel");
+			question.m_Title = Label("QuestionTitle", question.m_Window).GetComponent<UILocalize>();
+			question.m_Text = Label("QuestionText", question.m_Window).GetComponent<UILocalize>();
+			question.m_OkButton = Button("QuestionOk", question.m_Window, question.gameObject, "OnButtonMessageOk");
+			question.m_CancelButton = Button("QuestionCancel", question.m_Window, question.gameObject, "OnButtonMessageCancel");
 			question.m_OkButtonMessageHandler = question.m_CancelButtonMessageHandler = handler;
 			question.m_OkButtonFunction = okFunction;
 			question.m_CancelButtonFunction = cancelFunction;
@@ -112,7 +97,7 @@ public static partial class Scenes
 		Engine.Build(() =>
 		{
 			fader = new GameObject("TextFader").AddComponent<TextFaderScript>();
-			fader.TextLabelsToFade = labels.Select(name => ScreenLabel(name, fader.gameObject).gameObject).ToArray();
+			fader.TextLabelsToFade = labels.Select(name => Label(name, fader.gameObject).gameObject).ToArray();
 			fader.FadeInTime = fader.FadeOutTime = 0.5f;
 			fader.TimeShown = 1f;
 			fader.TimeBetweenTexts = 0.2f;
@@ -121,25 +106,5 @@ public static partial class Scenes
 			fader.MessageToSend = message;
 		});
 		return fader;
-	}
-
-	static UILabel ScreenLabel(string name, GameObject parent)
-	{
-		return Object(name, parent).AddComponent<UILabel>();
-	}
-
-	static UILocalize ScreenLocalize(string name, GameObject parent)
-	{
-		return ScreenLabel(name, parent).gameObject.AddComponent<UILocalize>();
-	}
-
-	static GameObject ScreenButton(string name, GameObject parent, GameObject target, string function)
-	{
-		GameObject button = Object(name, parent);
-		button.AddComponent<BoxCollider>();
-		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-		message.target = target;
-		message.functionName = function;
-		return button;
 	}
 }

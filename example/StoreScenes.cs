@@ -20,7 +20,7 @@ public static partial class Scenes
 		GoogleIAB.AddProduct(CreditsProduct, "5000 credits", "Adds 5000 credits.", "$0.99");
 		GoogleIAB.AddProduct(NoAdsProduct, "No ads", "Removes the ad banner.", "$1.99");
 		GameObject iap = new GameObject("IAPManager");
-		AdderScript credits = UiNode("CreditsReward", iap).AddComponent<AdderScript>();
+		AdderScript credits = Object("CreditsReward", iap).AddComponent<AdderScript>();
 		credits.DisableForProducts = new[] { CreditsProduct };
 		credits.AddIds = new string[0];
 		credits.Property1 = new int[0];
@@ -52,31 +52,31 @@ public static partial class Scenes
 		GameObject list = new GameObject("StoreList");
 		SlotSelectorScript slots = list.AddComponent<SlotSelectorScript>();
 		selector.m_SlotSelector = slots;
-		selector.m_NoItemsLeft = UiLabel("NoItemsLeft", null, "studsNoItemsLeft").gameObject;
-		selector.m_StatusBox = StoreStatusBox();
+		selector.m_NoItemsLeft = Label("NoItemsLeft", null, "studsNoItemsLeft").gameObject;
+		selector.m_StatusBox = StatusBox(new GameObject("StatusBoxScript"), Object("StatusBox", null));
 		slots.m_messageReceiver = store;
 		slots.m_sendMessage = "OnMessageBuy";
 		slots.m_nameColorSelected = Color.yellow;
 		slots.m_nameColorNormal = Color.white;
-		GameObject template = UiNode("StoreSlots", null);
+		GameObject template = Object("StoreSlots", null);
 		slots.m_buttonTemplateGameObject = template;
 		SlotTemplateDataSource names = new SlotTemplateDataSource();
 		for (int i = 0; i < StoreSlots; i++)
 		{
-			GameObject slot = UiButton(string.Format(names.m_propertyIndexFormat, names.m_slotChangeButtonRootGameObject, i), template, list, string.Format("OnMessageSlotSelectorItem_{0:00}", i));
+			GameObject slot = Button(string.Format(names.m_propertyIndexFormat, names.m_slotChangeButtonRootGameObject, i), template, list, string.Format("OnMessageSlotSelectorItem_{0:00}", i));
 			slot.AddComponent<UIButtonKeys>();
 			foreach (string part in new[] { names.m_nameLabel, names.m_countLabel, names.m_selected1Label, names.m_selected2Label })
-				UiLabel(TemplatePart(part), slot, null);
-			UiNode(TemplatePart(names.m_unitSprite), slot).AddComponent<UISprite>();
-			UiNode(TemplatePart(names.m_infoIconSprite), slot).AddComponent<UISlicedSprite>();
+				Label(TemplatePart(part), slot, null);
+			Object(TemplatePart(names.m_unitSprite), slot).AddComponent<UISprite>();
+			Object(TemplatePart(names.m_infoIconSprite), slot).AddComponent<UISlicedSprite>();
 		}
-		GameObject buy = UiButton(GameConstants.NAME_COUNTUNIT, template, list, "OnMessageSelect");
-		UiLabel(GameConstants.NAME_COUNT_LABEL, buy, GameConstants.STRING_CONTINUE);
-		UiNode(GameConstants.NAME_COUNT_SPRITE, buy).AddComponent<UISlicedSprite>();
-		UiLabel(GameConstants.NAME_EFFECT_INFO_NAME_LABEL, template, null);
-		UiLabel(GameConstants.NAME_EFFECT_INFO_TEXT_LABEL, template, null);
-		UiLabel(GameConstants.NAME_EFFECT_CONTINUE_INFO_TEXT_LABEL, template, null);
-		UiButton("Back", null, store, "OnMessageBack");
+		GameObject buy = Button(GameConstants.NAME_COUNTUNIT, template, list, "OnMessageSelect");
+		Label(GameConstants.NAME_COUNT_LABEL, buy, GameConstants.STRING_CONTINUE);
+		Object(GameConstants.NAME_COUNT_SPRITE, buy).AddComponent<UISlicedSprite>();
+		Label(GameConstants.NAME_EFFECT_INFO_NAME_LABEL, template, null);
+		Label(GameConstants.NAME_EFFECT_INFO_TEXT_LABEL, template, null);
+		Label(GameConstants.NAME_EFFECT_CONTINUE_INFO_TEXT_LABEL, template, null);
+		Button("Back", null, store, "OnMessageBack");
 		AdBanner();
 	}
 
@@ -96,44 +96,6 @@ public static partial class Scenes
 	static string TemplatePart(string format)
 	{
 		return format.Substring(format.LastIndexOf('/') + 1);
-	}
-
-	static StatusBoxScript StoreStatusBox()
-	{
-		StatusBoxScript box = new GameObject("StatusBoxScript").AddComponent<StatusBoxScript>();
-		box.m_statusRootGameObject = UiNode("StatusBox", null);
-		box.m_statusTitleLabel = UiLabel("StatusTitle", box.m_statusRootGameObject, null);
-		box.m_statusTextLabel = UiLabel("StatusText", box.m_statusRootGameObject, null);
-		box.m_hideTimeDefault = 3f;
-		return box;
-	}
-
-	static GameObject UiNode(string name, GameObject parent)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.parent = parent.transform;
-		return go;
-	}
-
-	/// <summary>A button: a collider, and a message to the target's handler on click.</summary>
-	static GameObject UiButton(string name, GameObject parent, GameObject target, string function)
-	{
-		GameObject go = UiNode(name, parent);
-		go.AddComponent<BoxCollider>();
-		UIButtonMessage message = go.AddComponent<UIButtonMessage>();
-		message.target = target;
-		message.functionName = function;
-		return go;
-	}
-
-	/// <summary>A label, localized from its key when it has one.</summary>
-	static UILabel UiLabel(string name, GameObject parent, string key)
-	{
-		GameObject go = UiNode(name, parent);
-		UILabel label = go.AddComponent<UILabel>();
-		go.AddComponent<UILocalize>().key = key;
-		return label;
 	}
 
 	/// <summary>What a person sees of a menu screen: its active labels with text, named sprites (as

@@ -14,6 +14,7 @@ public abstract class GameTest : IDisposable
 	{
 		Debug.Quiet = true;
 		Engine.Reset();
+		AdMobAndroid.destroyBanner();
 		Engine.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Scenes.Register();
 	}

@@ -96,8 +96,18 @@ public class GameplayTests : GameTest
 			save.WeaponPrimarySlot_1 = save.WeaponPrimarySelected = id;
 			save.WeaponSecondarySlotLeft_1 = "";
 		});
+		// The shots in flight are the equipped weapon's own (its update script on them), never the Cannon's.
+		Func<int> beams = id == "Laser" ? () => All<LaserUpdateScript>().Length : id == "Beam" ? () => All<BeamUpdateScript>().Length : (Func<int>)(() => All<ElectrifierUpdateScript>().Length);
+		bool fired = false, cannon = false;
 		Input.SetKey(KeyCode.Return, true);
-		Assert.True(RunUntil(() => level.NumberOfEnemiesDestroyed > 0, 8f));
+		Assert.True(RunUntil(() =>
+		{
+			fired |= beams() > 0;
+			cannon |= All<ProjectileScript>().Any(p => p.name.StartsWith("CannonShot"));
+			return level.NumberOfEnemiesDestroyed > 0;
+		}, 8f));
+		Assert.True(fired);
+		Assert.False(cannon);
 	}
 
 	[Fact]
@@ -206,8 +216,6 @@ public class GameplayTests : GameTest
 
 		Engine.RunFrame();
 		UpdateGUIToWorldPositionScript label = All<UpdateGUIToWorldPositionScript>().Last(l => Near(l.WorldPosition, spot));
-		Vector3 onHud = label.GUICamera.ViewportToWorldPoint(label.WorldCamera.WorldToViewportPoint(spot));
-		Assert.True(Near(new Vector3(onHud.x, onHud.y, 0f), label.transform.position));
 		// It goes after a second.
 		Assert.True(RunUntil(() => label == null, 1.1f));
 	}

@@ -100,11 +100,3 @@ public class UIButtonKeyBinding : MonoBehaviour
         }
     }
 }
-
-public class UIImageButton : MonoBehaviour
-{
-    public UISprite target;
-    public string normalSprite;
-    public string hoverSprite;
-    public string pressedSprite;
-}

@@ -22,33 +22,7 @@ public class UIPanel : MonoBehaviour
     public float alpha = 1f;
 }
 
-public class UIGrid : MonoBehaviour
-{
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public bool sorted;
-    public bool hideInactive = true;
-
-    /// <summary>Places the children in cells, left to right and top to bottom (by name when sorted).</summary>
-    public void Reposition()
-    {
-        List<Transform> children = transform.Cast<Transform>().Where(c => !hideInactive || c.gameObject.activeSelf).ToList();
-        if (sorted) children = children.OrderBy(c => c.name, System.StringComparer.Ordinal).ToList();
-        int x = 0, y = 0;
-        foreach (Transform child in children)
-        {
-            float depth = child.localPosition.z;
-            child.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, depth)
-                : new Vector3(cellWidth * y, -cellHeight * x, depth);
-            if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
-        }
-    }
-}
+public class UIGrid : MonoBehaviour { }
 
 public class UIDraggablePanel : MonoBehaviour
 {

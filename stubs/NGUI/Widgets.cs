@@ -1,4 +1,4 @@
-// Stand-in for the NGUI library's widgets (UIWidget, UILabel, UISprite, UISlicedSprite, UIAtlas, UIFont), written for this project: they keep their state and draw nothing.
+// Stand-in for the NGUI library's widgets (UIWidget, UILabel, UISprite, UISlicedSprite, UIAtlas), written for this project: they keep their state and draw nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,11 +9,7 @@ public class UIWidget : MonoBehaviour
     [field: SerializeField] public Color color { get; set; } = Color.white;
     public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
     [field: SerializeField] public Pivot pivot { get; set; } = Pivot.Center;
-    /// <summary>Nothing is drawn, so there is no pixel size to match.</summary>
-    public virtual void MakePixelPerfect() { }
 }
-
-public class UIFont : MonoBehaviour { }
 
 public class UILabel : UIWidget
 {
@@ -21,8 +17,6 @@ public class UILabel : UIWidget
 
     [SerializeField] string _text = "";
     public string text { get { return _text; } set { _text = value ?? ""; } }
-    [field: SerializeField] public UIFont font { get; set; }
-    [field: SerializeField] public int lineWidth { get; set; }
     [field: SerializeField] public Effect effectStyle { get; set; } = Effect.None;
     [field: SerializeField] public Vector2 effectDistance { get; set; } = Vector2.one;
     [field: SerializeField] public Color effectColor { get; set; } = Color.black;

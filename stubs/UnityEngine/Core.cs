@@ -17,11 +17,7 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedTime { get { return time; } }
         public static int frameCount { get; internal set; }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         internal static void BeginFrame(float unscaled)
         {
@@ -39,26 +35,12 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Portuguese = 28, Russian = 30, Spanish = 34, Unknown = 42 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-
     public static class Application
     {
         public static string loadedLevelName { get; internal set; } = "";
-        public static int loadedLevel { get { return Engine.BuildScenes.IndexOf(loadedLevelName); } }
-        public static int levelCount { get { return Engine.BuildScenes.Count; } }
-        public static bool isLoadingLevel { get { return false; } }
         public static bool runInBackground { get; set; } = true;
-        public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static string unityVersion { get { return "4.6.0"; } }
         public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static string persistentDataPath
         {
             get { Directory.CreateDirectory(Engine.PersistentDataPath); return Engine.PersistentDataPath; }
@@ -72,7 +54,6 @@ namespace UnityEngine
             Engine.QuitRequested = true;
             foreach (MonoBehaviour m in Object.FindObjectsOfTypeAll(typeof(MonoBehaviour)).Cast<MonoBehaviour>()) Engine.Call(m, "OnApplicationQuit");
         }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL(\"" + url + "\")"); }
         public static void CaptureScreenshot(string filename) { Debug.Log("Application.CaptureScreenshot(\"" + filename + "\")"); }
     }
 
@@ -140,30 +121,13 @@ namespace UnityEngine
             string file = Directory.GetFiles(dir, Path.GetFileName(path) + ".*").OrderBy(f => f).FirstOrDefault();
             return file == null ? null : new TextAsset(file);
         }
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            return Registered.Where(p => p.Key.StartsWith(path) && systemTypeInstance.IsInstanceOfType(p.Value)).Select(p => p.Value).ToArray();
-        }
-        public static void UnloadUnusedAssets() { }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return _values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return _values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return _values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static void SetInt(string key, int value) { _values[key] = value; }
-        public static void SetFloat(string key, float value) { _values[key] = value; }
-        public static void SetString(string key, string value) { _values[key] = value; }
-        public static bool HasKey(string key) { return _values.ContainsKey(key); }
-        public static void DeleteKey(string key) { _values.Remove(key); }
         public static void DeleteAll() { _values.Clear(); }
-        public static void Save() { }
     }
 
     public struct Resolution
@@ -174,33 +138,17 @@ namespace UnityEngine
         public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-
     public static class Screen
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; }
-        public static float dpi { get { return 96f; } }
-        public static int sleepTimeout { get; set; }
-        public static bool lockCursor { get; set; }
-        public static bool showCursor { get; set; } = true;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions
-        {
-            get { return new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } }; }
-        }
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, bool full, int preferredRefreshRate) { SetResolution(w, h, full); }
     }
 
     public static class SystemInfo
     {
         public static bool supportsImageEffects { get { return true; } }
-        public static bool supportsRenderTextures { get { return true; } }
-        public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
-        public static string deviceModel { get { return "stand-in"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 }

@@ -43,6 +43,7 @@ namespace UnityEngine
             _objects.Clear(); _deferred.Clear(); _toDestroy.Clear(); _routines.Clear(); _invokes.Clear();
             _pendingScene = null; _fixedAccum = 0f; _building = 0; QuitRequested = false;
             Time.ResetClock();
+            Random.seed = 0;
             Input.ResetState();
             Application.loadedLevelName = "";
             PlayerPrefs.DeleteAll();
@@ -165,12 +166,6 @@ namespace UnityEngine
             Array a = Array.CreateInstance(type, list.Count);
             for (int i = 0; i < list.Count; i++) a.SetValue(list[i], i);
             return a;
-        }
-
-        internal static Type FindType(string name)
-        {
-            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch { return new Type[0]; } })
-                .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
         }
 
         // ---- messages ----

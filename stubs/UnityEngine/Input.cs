@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input. The Set* and Press/Release members are stand-in only:
+// Stand-in for the Unity engine's Input. The Set* members and TapKey are stand-in only:
 // the host sets what the input device reports and each frame reads it as Unity's Input would.
 using System.Collections.Generic;
 using System.Linq;

@@ -68,30 +68,18 @@ namespace UnityEngine
         public GameObject gameObject { get { return _gameObject; } }
         public Transform transform { get { return _gameObject?.transform; } }
         public override string name { get { return _gameObject != null ? _gameObject.name : base.name; } set { if (_gameObject != null) _gameObject.name = value; } }
-        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
-        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
         public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type); }
         public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
-        public Component[] GetComponents(Type type) { return _gameObject.GetComponents(type); }
         public T[] GetComponents<T>() where T : Component { return _gameObject.GetComponents<T>(); }
-        public Component[] GetComponentsInChildren(Type type) { return _gameObject.GetComponentsInChildren(type); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return _gameObject.GetComponentsInChildren(type, includeInactive); }
-        public T[] GetComponentsInChildren<T>() where T : Component { return _gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return _gameObject.CompareTag(t); }
         public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
@@ -127,9 +115,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool _started;
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -140,7 +125,6 @@ namespace UnityEngine
             object r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
             return r is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine); }
@@ -176,20 +160,12 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get { return _tag; } set { _tag = value; } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
-        public bool activeSelf { get { return _activeSelf; } }
         public bool activeInHierarchy { get { return _activeSelf && !_destroyed && !_isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
-        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
         public void SetActive(bool value)
         {
@@ -237,16 +213,13 @@ namespace UnityEngine
             return c;
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
         public Component GetComponent(Type type) { return _components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c._destroyed); }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-        public Component GetComponent(string type) { return _components.FirstOrDefault(c => c.GetType().Name == type && !c._destroyed); }
         public Component[] GetComponents(Type type) { return (Component[])Engine.Typed(type, _components.Where(c => type.IsInstanceOfType(c) && !c._destroyed)); }
         public T[] GetComponents<T>() where T : Component { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
         public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
         public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             var all = transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
@@ -298,22 +271,8 @@ namespace UnityEngine
             }
             return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
-            else if (type == PrimitiveType.Capsule) go.AddComponent<CapsuleCollider>();
-            else go.AddComponent<BoxCollider>();
-            return go;
-        }
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute

@@ -28,7 +28,6 @@ namespace UnityEngine
         public Color GetColor(string name) { return _props.TryGetValue(name, out object v) && v is Color c ? c : Color.white; }
         public void SetTexture(string name, Texture value) { _textures[name] = value; }
         public Texture GetTexture(string name) { return _textures.TryGetValue(name, out Texture t) ? t : null; }
-        public void SetVector(string name, Vector4 value) { _props[name] = value; }
         public bool HasProperty(string name) { return _props.ContainsKey(name) || _textures.ContainsKey(name); }
     }
 
@@ -45,25 +44,6 @@ namespace UnityEngine
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { LastBlitMaterial = mat; }
     }
 
-    public class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one);
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) return;
-            Bounds b = new Bounds(vertices[0], Vector3.zero);
-            foreach (Vector3 v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals() { }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; }
-    }
-    public class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
-
     public class Renderer : Component
     {
         Material[] _materials = { new Material((Shader)null) };
@@ -79,16 +59,6 @@ namespace UnityEngine
         internal override void CopyFrom(Component source) { _materials = ((Renderer)source)._materials.Select(m => m == null ? null : new Material(m)).ToArray(); }
     }
     public class MeshRenderer : Renderer { }
-    public class LineRenderer : Renderer
-    {
-        public void SetVertexCount(int count) { }
-        public void SetPosition(int index, Vector3 position) { }
-        public void SetWidth(float start, float end) { }
-        public void SetColors(Color start, Color end) { }
-        public bool useWorldSpace { get; set; } = true;
-    }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -106,8 +76,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; }
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
         public float pixelWidth { get { return pixelRect.width; } }
@@ -148,28 +116,6 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 p) { return ViewportPointToRay(ScreenToViewportPoint(p)); }
     }
 
-    public enum LightType { Spot, Directional, Point }
-    public class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1f; public float range { get; set; } = 10f; public LightType type { get; set; } = LightType.Point; }
-
-    public class AnimationClip : Object { public float length { get; set; } }
-    public class AnimationState { public string name { get; set; } public float speed { get; set; } = 1f; public float time { get; set; } public float length { get; set; } public bool enabled { get; set; } }
-    public class Animation : Behaviour, IEnumerable
-    {
-        readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
-        public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
-        public bool isPlaying { get; private set; }
-        public AnimationState this[string name] { get { if (!_states.ContainsKey(name)) _states[name] = new AnimationState { name = name }; return _states[name]; } }
-        public bool Play() { isPlaying = true; return true; }
-        public bool Play(string name) { this[name].enabled = true; isPlaying = true; return true; }
-        public void CrossFade(string name) { Play(name); }
-        public void Stop() { isPlaying = false; }
-        public void Stop(string name) { this[name].enabled = false; isPlaying = _states.Values.Any(s => s.enabled); }
-        public bool IsPlaying(string name) { return _states.TryGetValue(name, out AnimationState s) && s.enabled; }
-        public void Sample() { }
-        public IEnumerator GetEnumerator() { return _states.Values.GetEnumerator(); }
-    }
-
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
@@ -189,42 +135,12 @@ namespace UnityEngine
         public void Emit(int count) { }
     }
 
-    public class Font : Object { }
     public class GUIElement : Behaviour { }
     public class GUIText : GUIElement
     {
         public string text { get; set; } = "";
         public Material material { get; set; } = new Material((Shader)null);
         public Color color { get { return material.color; } set { material.color = value; } }
-        public Font font { get; set; }
-        public Vector2 pixelOffset { get; set; }
-    }
-    public class GUITexture : GUIElement
-    {
-        public Texture texture { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Rect pixelInset { get; set; }
-    }
-
-    public class GUIContent { public string text; public GUIContent() { } public GUIContent(string text) { this.text = text; } }
-    public class GUIStyle
-    {
-        public int fontSize { get; set; }
-        public Font font { get; set; }
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { }
-        public Vector2 CalcSize(GUIContent content) { return new Vector2((content.text ?? "").Length * 8f, 16f); }
-    }
-    public static class GUI
-    {
-        public static Color color { get; set; } = Color.white;
-        public static int depth { get; set; }
-        public static bool enabled { get; set; } = true;
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Box(Rect position, string text) { }
-        public static bool Button(Rect position, string text) { return false; }
-        public static void DrawTexture(Rect position, Texture image) { }
     }
 
     public class AudioClip : Object { public float length { get; set; } public int samples { get; set; } public int frequency { get; set; } = 44100; }
@@ -255,14 +171,5 @@ namespace UnityEngine
     {
         public static float volume { get; set; } = 1f;
         public static bool pause { get; set; }
-    }
-
-    public static class Gizmos
-    {
-        public static Color color { get; set; }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 }

@@ -36,10 +36,6 @@ namespace UnityEngine
         public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
         public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
 
-        public Matrix4x4 localToWorldMatrix { get { return _parent == null ? LocalMatrix() : _parent.localToWorldMatrix * LocalMatrix(); } }
-        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
-        Matrix4x4 LocalMatrix() { return Matrix4x4.TRS(_localPosition, _localRotation, _localScale); }
-
         public Transform parent
         {
             get { return _parent; }
