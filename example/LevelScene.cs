@@ -161,7 +161,7 @@ public static partial class Scenes
 		GameObject element = Object(name + "Element", null);
 		element.AddComponent<BoxCollider>().isTrigger = true;
 		PlayerShieldElementScript elementScript = element.AddComponent<PlayerShieldElementScript>();
-		elementScript.DestroyProjectileDamageMult = 1f;
+		elementScript.DestroyProjectileDamageMult = 0f;
 		Engine.Prefab(element);
 
 		PlayerShieldScript shield = Object(name, null).AddComponent<PlayerShieldScript>();

@@ -73,7 +73,7 @@ public class AsteroidSpawnerScript : MonoBehaviour
 
     private void ResetNextSpawnTime()
     {
-        m_nextSpawnTime = (GameStateScript.Instance.GameTime() + m_nextSpawnTimeMinimum + (MathHelpers.Random() * m_nextSpawnTimeRange));
+        m_nextSpawnTime = (GameStateScript.Instance.GameTime() + m_nextSpawnTimeMinimum + (Random.Range(0f, 1f) * m_nextSpawnTimeRange));
     }
 
     private void SpawnAsteroids()
@@ -104,7 +104,7 @@ public class AsteroidSpawnerScript : MonoBehaviour
         
         // The aim point is the planet shifted sideways along orthoToGroup. Each asteroid then adds
         // its own sideways strafe, so the group does not converge on one spot.
-        Vector3 groupCenter = (playerPosition + (m_radiusGroupOffsetRange * (MathHelpers.Random() * orthoToGroup)));
+        Vector3 groupCenter = (playerPosition + (m_radiusGroupOffsetRange * (Random.Range(0f, 1f) * orthoToGroup)));
         
         float randomPlanetVelocity = (m_velocityMinimum + (Random.Range(0f, 1f) * m_velocityRange));
         
@@ -124,12 +124,12 @@ public class AsteroidSpawnerScript : MonoBehaviour
             // reference position is used to define the group offset
             Vector3 asteroidGroupPosition = (relativeOrigin + asteroidOffset);
             
-            Vector3 asteroidSpawnPosition = (groupCenter + (m_strafeDistanceFromCollisionRange * (MathHelpers.Random() * orthoToGroup)));
+            Vector3 asteroidSpawnPosition = (groupCenter + (m_strafeDistanceFromCollisionRange * (Random.Range(0f, 1f) * orthoToGroup)));
             
             Vector3 unitDirection = (asteroidSpawnPosition - asteroidGroupPosition); // point from spawning at group to actual collision direction, used for computing a correct velocity towards the planet
             unitDirection.Normalize();
 
-            float asteroidVelocity = (randomPlanetVelocity + (m_velocityRandomOffsetRange * MathHelpers.Random()));
+            float asteroidVelocity = (randomPlanetVelocity + (m_velocityRandomOffsetRange * Random.Range(0f, 1f)));
 
             SpawnAsteroid(asteroidGroupPosition, asteroidVelocity, unitDirection);
         }

@@ -204,6 +204,10 @@ public class DamageTakerScript : MonoBehaviour
 		if (gameObject == null) {
 			return;
 		}
+		// It dies once: a hit after its death (before Destroy takes it at the frame's end) does nothing.
+		if (damageTaken != DamageType.None) {
+			return;
+		}
 		// When externalDamage is false, the hit changes nothing, but sound and effects still
 		// follow the current value.
 		if (externalDamage) {

@@ -51,6 +51,14 @@ public class GameStateScript : MonoBehaviour
 	[HideInInspector]
 	public bool Victory;
 
+	// Cleared when the level has ended: the game is no longer being played.
+	bool isPlaying;
+	[HideInInspector]
+	public bool IsPlaying {
+		get { return isPlaying; }
+		set { isPlaying = value; }
+	}
+
 	bool pauseGame;
 	[HideInInspector]
 	public bool PauseGame {
@@ -73,6 +81,7 @@ public class GameStateScript : MonoBehaviour
 		currentState = GameState.Regular;
 		initialTime = GameTime();
 		pauseGame = false;
+		isPlaying = true;
 		PlayerHomePlanetScript.Instance.Died += new PlayerHomePlanetScript.PlayerDied(PlayerDied);
 	}
 	

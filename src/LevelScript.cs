@@ -279,6 +279,12 @@ public class LevelScript : MonoBehaviour
     /// <param name="player">The player.</param>
     public void PlayerDied(PlayerHomePlanetScript player)
     {
+        // A level that has ended is no longer played, and nothing ends it again.
+        if (!GameStateScript.Instance.IsPlaying)
+        {
+            return;
+        }
+
         // The result is set before levelFinished so that the credit handling takes the Lost
         // branch. It also stops Update from launching further waves.
         this.levelResult = Result.Lost;
@@ -496,6 +502,7 @@ public class LevelScript : MonoBehaviour
     private void levelFinished()
     {
         // The game is no longer being played.
+        GameStateScript.Instance.IsPlaying = false;
         GameStateScript.Instance.PauseGame = true;
 
         // Remind the end time.

@@ -164,7 +164,7 @@ public class SpawnerScript : MonoBehaviour
     {
         // initialTimeBeforeSpawning is the base delay before every spawn, not only the first.
         this.nextTimeForSpawn = GameStateScript.Instance.GameTime() + this.initialTimeBeforeSpawning +
-            MathHelpers.Random() * this.randomRangeForRegeneration;
+            Random.Range(0f, 1f) * this.randomRangeForRegeneration;
     }
 
     /// <summary>

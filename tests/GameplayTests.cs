@@ -77,10 +77,14 @@ public class GameplayTests : GameTest
 		PlayerShieldScript shield = All<PlayerShieldScript>().Single();
 		Assert.Equal(PlayerShieldScript.ShieldState.Active, shield.CurShieldState);
 
-		// The shots reach the planet before any enemy does; the shield drops as they pass it.
+		// The shield catches the leading shot and drops: that shot does the planet no harm, the
+		// ones after it pass and do.
+		Assert.True(RunUntil(() => shield.CurShieldState != PlayerShieldScript.ShieldState.Active, 3f));
+		ProjectileScript caught = All<ProjectileScript>().Where(p => p.OwningType == ProjectileScript.OwnerType.Enemy).OrderBy(p => p.transform.position.magnitude).First();
+		Assert.True(RunUntil(() => caught == null, 1f));
+		Assert.Equal(100f, Planet());
 		Assert.True(RunUntil(() => Planet() < 100f, 3f));
 		Assert.Equal(3, Enemies().Length);
-		Assert.NotEqual(PlayerShieldScript.ShieldState.Active, shield.CurShieldState);
 	}
 
 	[Theory]
