@@ -101,6 +101,10 @@ public static partial class Scenes
 		for (int i = 0; i < 10; i++)
 			Button("Slot" + i, list, go, string.Format("OnMessageSlotSelectorItem_{0:00}", i));
 		Button("Cancel", list, go, "OnMessageSlotSelectorCancel");
+		// While the list shows, the colliders behind it (Play, Back, the slots...) are off.
+		DisableCollidersScript disabler = list.AddComponent<DisableCollidersScript>();
+		disabler.gameObjectsToIgnore = list.GetComponentsInChildren<Collider>(true);
+		disabler.kUseHelperScript = true;
 		return selector;
 	}
 

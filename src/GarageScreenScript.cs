@@ -185,8 +185,8 @@ public class GarageScreenScript : MonoBehaviour
         // This selection is saved so OnMessageEnableButtons(true) can return focus to it after the
         // box closes.
         m_LastActive = UICamera.selectedObject;
-        m_InfoBox.Show(new string[] { Localize.Text.Garage_Base_Tip_Message }, 
-                       new string[] { Localize.Text.Garage_Base_Help_Title }, 
+        m_InfoBox.Show(new string[] { Localize.Text.Garage_Base_Help_Title }, 
+                       new string[] { Localize.Text.Garage_Base_Tip_Message }, 
                        SaveData.Instance.PlayerData.ShowGarageHelp ? 1.0f : 0.0f);
     }
 

@@ -183,6 +183,7 @@ public class IAPEventListenerScript : MonoBehaviour,
         }
 
         IAPMgr.GetPurchasedData(purchases);
+        IAPBindings.NotifyReceivedAllProducts();
         IAPMgr.requestState = IAPManagerScript.RequestState.done;
     }
 

@@ -89,6 +89,12 @@ public sealed class SafeZoneManagerScript : MonoBehaviour
         m_handledRoots.Clear();
         m_handledAnchors.Clear();
     }
+
+    // The screen that holds this manager applies the saved choice when it opens.
+    private void Start()
+    {
+        ApplySafeZone();
+    }
     
     // Reset safe zone values to their defaults
     [Obfuscar.Obfuscate]

@@ -89,6 +89,27 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
+	public void CancelOnAnEmptySlotLeavesItEmptyAndTheLevelMountsNothingThere()
+	{
+		OpenGarage();
+		Host.Click("Item2");
+		Host.Click("Cancel");
+		Assert.Equal("Empty", Part("Item2", "Empty").GetComponent<UILabel>().text);
+		Host.Click("Play");
+		Assert.True(string.IsNullOrEmpty(Saved().ItemSlot_2));
+	}
+
+	[Fact]
+	public void WhileTheListIsOpenTheGarageBehindItCantBeClicked()
+	{
+		OpenGarage();
+		Host.Click("Primary2");
+		Assert.False(Host.Click("Play"));
+		Assert.True(Host.Click("Cancel"));
+		Assert.True(Host.Click("Play"));
+	}
+
+	[Fact]
 	public void BuyingAndUpgradingCostTheirPriceAndAreSavedButNotBeyondTheCredits()
 	{
 		OpenGarage();
@@ -149,6 +170,8 @@ public class GarageTests : GameTest
 		Application.LoadLevel(Scenes.Garage);
 		Engine.RunFrames(2);
 		Assert.NotNull(GameObject.Find("HelpBox"));
+		Assert.Equal(Localize.Text.Garage_Base_Help_Title, GameObject.Find("HelpTitle").GetComponent<UILabel>().text);
+		Assert.Equal(Localize.Text.Garage_Base_Tip_Message, GameObject.Find("HelpText").GetComponent<UILabel>().text);
 		Host.Click("HelpClose");
 		Assert.Null(GameObject.Find("HelpBox"));
 		Host.Click("Help");

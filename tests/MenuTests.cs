@@ -242,13 +242,13 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void OverscanMovesAnchorsInwardAndShrinksTheRootAndTurningItOffRestoresThem()
+	public void TheSavedOverscanMovesTheMenusAnchorsInwardAndShrinksItsRootAndTurningItOffRestoresThem()
 	{
 		Launch();
+		SaveData.Instance.PlayerData.OverscanCompensation = true;
+		Load(Scenes.Menu);
 		UIAnchor anchor = Find("Buttons").GetComponent<UIAnchor>();
 		UIRoot root = Find("UICamera").GetComponent<UIRoot>();
-		SaveData.Instance.PlayerData.OverscanCompensation = true;
-		SafeZoneManagerScript.ApplySafeZone();
 		Assert.Equal(new Vector2(0.05f, 0f), anchor.relativeOffset);
 		Assert.Equal(648, root.manualHeight);
 

@@ -122,6 +122,27 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
+	public void TheInventoryAnswerTakesBackARewardWhoseProductIsNotOwned()
+	{
+		Start();
+		// A reward for the no-ads product, bound as a scene binds one; Beam is in the new game's list.
+		IAPHandler handler = IAPManagerScript.Instance.IAPBindings.GetIAPHandler(Scenes.NoAdsProduct);
+		Engine.Build(() =>
+		{
+			AdderScript adder = new GameObject("Reward").AddComponent<AdderScript>();
+			adder.DisableForProducts = new[] { Scenes.NoAdsProduct };
+			adder.AddIds = new[] { "Beam" };
+			adder.EquipType = new[] { AdderScript.EqType.Weapon };
+			handler.Listener = adder.gameObject;
+		});
+		handler.Messageh = "DoCheck";
+
+		IAPManagerScript.Instance.QueryInventory();
+		Engine.RunFrames(2);
+		Assert.Null(SaveData.Instance.FindWeaponPrimarySlot("Beam"));
+	}
+
+	[Fact]
 	public void TheBannerShowsAfterItsDelayAndGoesWhenDisabledOrWhenNoAdsIsOwned()
 	{
 		Start();
