@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -16,6 +17,13 @@ public static partial class Scenes
 		gui.orthographic = true;
 		gui.orthographicSize = 1f;
 		home.CameraToAlignActive = gui;
+		// The ring dragged round to turn the guns: on the HUD, round the screen's middle, 360 pixels
+		// across, far beyond the play plane.
+		InputRotateScript ring = Object("RotateRing", null, new Vector3(0f, 0f, 500f)).AddComponent<InputRotateScript>();
+		ring.activeCamera = gui;
+		ring.collidingObject = ring.gameObject.AddComponent<SphereCollider>();
+		ring.masterSlice = Object("RingSlice", ring.gameObject);
+		ring.slaveSlice = Object("RingSliceTurningBack", ring.gameObject);
 		GameObject label = Object("ScoreNotification", null);
 		label.AddComponent<UpdateGUIToWorldPositionScript>();
 		Object("Label", label).AddComponent<UILabel>();
@@ -200,8 +208,18 @@ public static partial class Scenes
 		taker.m_rotationSpeed = 180f;
 		taker.Kills = 1;
 		hull.AddComponent<LifeTimeScript>().amountOfSeconds = 20f;
+		taker.radarDotModel = RadarDot("drone");
 		Shown(hull, "drone", true);
 		return Engine.Prefab(enemy);
+	}
+
+	/// <summary>The radar's dot for an enemy; the host says where it is each time it has moved 5 units.</summary>
+	static RadarDotScript RadarDot(string what)
+	{
+		GameObject dot = Object("RadarDot", null);
+		dot.AddComponent<MeshRenderer>();
+		Shown(dot, what + "'s radar dot", true).moves = 5f;
+		return Engine.Prefab(dot.AddComponent<RadarDotScript>());
 	}
 
 	static SpawnedObjectScript Satellite()
@@ -362,14 +380,16 @@ public static partial class Scenes
 }
 
 /// <summary>
-/// The host's, not the game's: prints a short line when the object it sits on appears or goes away
-/// and when its damage taker's health or speed changes, as the game records them; nothing once the
-/// level has ended.
+/// The host's, not the game's: prints a short line when the object it sits on appears, moves (each
+/// time it has gone the distance in moves) or goes away and when its damage taker's health or speed
+/// changes, as the game records them; nothing once the level has ended.
 /// </summary>
 public class OnScreen : MonoBehaviour
 {
 	public string what;
 	public bool appears = true;
+	public float moves;
+	Vector3 said;
 	bool shown;
 	DamageTakerScript self;
 	bool watching;
@@ -396,6 +416,7 @@ public class OnScreen : MonoBehaviour
 	void Start()
 	{
 		self = GetComponent<DamageTakerScript>();
+		said = transform.position;
 		MovementSeekScript seek = GetComponent<MovementSeekScript>();
 		if (appears && GetComponent<UpdateGUIToWorldPositionScript>() == null)
 			Say(what + " appears at " + Where(transform.position) + (seek != null && seek.target != null ? ", seeking " + Name(seek.target) + " at " + Where(seek.target.transform.position) : ""));
@@ -409,6 +430,8 @@ public class OnScreen : MonoBehaviour
 			shown = true;
 			Say(what + " \"" + GetComponentInChildren<UILabel>().text + "\" over " + Where(follow.WorldPosition));
 		}
+		if (moves > 0f && (transform.position - said).magnitude >= moves)
+			Say(what + " moves to " + Where(said = transform.position));
 		if (self == null)
 			return;
 		// The first look takes the values the damage taker started with.
@@ -431,5 +454,32 @@ public class OnScreen : MonoBehaviour
 		else if ((object)self != null && self.DamageTaken != DamageTakerScript.DamageType.None)
 			how = "is destroyed by " + (self.DamageTaken == DamageTakerScript.DamageType.DespawnedByWorld ? "a crash" : "the enemy");
 		Say(what + " " + how);
+	}
+}
+
+/// <summary>
+/// The host's, not the game's: on the music manager's object, says by clip name which music starts,
+/// stops or is muted, and each sound effect played.
+/// </summary>
+public class Heard : MonoBehaviour
+{
+	bool muted;
+
+	void Awake()
+	{
+		GameObject music = gameObject;
+		AudioSource.Heard = (source, clip, on) =>
+		{
+			if (source.gameObject == music)
+				Console.WriteLine("[host] music " + (on ? "starts: " : "stops: ") + clip.name);
+			else if (on)
+				Console.WriteLine("[host] sound: " + clip.name);
+		};
+	}
+
+	void LateUpdate()
+	{
+		if (GetComponent<MusicManagerScript>().Muted != muted)
+			Console.WriteLine("[host] music " + ((muted = !muted) ? "muted: " : "unmuted: ") + string.Join(", ", GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name)));
 	}
 }

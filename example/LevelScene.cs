@@ -200,6 +200,7 @@ public static partial class Scenes
 		health.Credits = 100;
 		health.Kills = 1;
 		health.Damage = 20f;
+		health.radarDotModel = RadarDot("enemy");
 		return Engine.Prefab(enemy);
 	}
 

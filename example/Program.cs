@@ -32,7 +32,7 @@ public static class Program
 /// </summary>
 public static class Host
 {
-	public const string Help = "Commands: frames N | seconds S | key K (one frame) | hold K | release K | axis NAME V | mouse X Y | load SCENE | click NAME | inspect NAME | gamepad on|off | scene | status | show NAME | quit";
+	public const string Help = "Commands: frames N | seconds S | key K (one frame) | hold K | release K | axis NAME V | mouse X Y | touch X Y|off | load SCENE | click NAME | inspect NAME | gamepad on|off | scene | status | show NAME | quit";
 
 	public static void Run(TextReader input, TextWriter output)
 	{
@@ -51,6 +51,7 @@ public static class Host
 				case "release": Input.SetKey(ParseKey(w[1]), false); break;
 				case "axis": Input.SetAxis(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;
 				case "load": Application.LoadLevel(w[1]); Engine.RunFrame(); break;
+				case "touch": Input.SetTouches(w[1] == "off" ? new Touch[0] : new[] { new Touch { position = new Vector2(float.Parse(w[1]), float.Parse(w[2])) } }); Engine.RunFrame(); break;
 				case "mouse": Input.mousePosition = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0f); break;
 				case "click": output.WriteLine(Click(string.Join(" ", w.Skip(1))) ? "clicked " + w[1] : "nothing clickable named " + w[1]); break;
 				case "inspect": output.WriteLine(Scenes.DescribeButton(string.Join(" ", w.Skip(1)))); break;
@@ -93,7 +94,8 @@ public static class Host
 		if (go == null)
 			return name + " is not shown";
 		return string.Join(Environment.NewLine, go.GetComponentsInChildren<Transform>().Select(t => t.gameObject).Select(g =>
-			g.name + (g.GetComponent<UILabel>() != null ? ": " + g.GetComponent<UILabel>().text : g.GetComponent<UISprite>() != null ? " (" + g.GetComponent<UISprite>().spriteName + ")" : "")));
+			g.name + (g.GetComponent<UILabel>() != null ? ": " + g.GetComponent<UILabel>().text : g.GetComponent<UISprite>() != null ? " (" + g.GetComponent<UISprite>().spriteName + ")" : "")
+			+ (g.GetComponent<UISlider>() != null ? ": fill " + (100f * g.GetComponent<UISlider>().sliderValue).ToString("F0") + "%" : "")));
 	}
 
 	/// <summary>What a person would see of a level on the screen.</summary>

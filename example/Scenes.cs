@@ -79,6 +79,10 @@ public static partial class Scenes
 		manager.musics = new[] { Clip("Main_Menu_Music"), Clip("Jungle_Level_Select_Music"), Clip(Localize.Keys.JakePlaneFast_Land_Music), Clip("baseline"), Clip(Strings.MainMusicName), Clip("MusicDefeat") };
 		manager.volumes = new[] { 1f, 1f, 1f, 1f, 1f, 1f };
 		manager.crossfadeTime = 1f;
+		music.AddComponent<Heard>();
+		// A clip for each type of sound effect, named after it.
+		SoundManagerScript sounds = new GameObject("SoundManager").AddComponent<SoundManagerScript>();
+		sounds.soundClips = Array.ConvertAll(Enum.GetNames(typeof(SoundManagerScript.SoundType)), n => n == "None" ? null : Clip(n));
 		StoreServices();
 		ChangeSceneScript change = new GameObject("ChangeScene").AddComponent<ChangeSceneScript>();
 		change.kUseExplicitPauseLength = true;

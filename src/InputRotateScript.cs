@@ -186,9 +186,9 @@ public class InputRotateScript : MonoBehaviour
 				}
 			}
 		}
-		// && binds tighter than ||, so rotation ends when no touch is active or when no touch hit
-		// this frame.
-		if (touchCount == 0 && pressedRotate || successfulTouch == false) {
+		// A rotation ends when no touch is active or when no touch hit this frame. Without one,
+		// the camera speed is left to the stick.
+		if (pressedRotate && (touchCount == 0 || successfulTouch == false)) {
 			EndRotations(previousDirection);
 		}
 	}

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays sound effects: a clip, or the clip the scene assigned to a SoundType, on an AudioSource of
-/// a GameObject or of a new object at a position, after a delay in seconds.
+/// a GameObject or of a new object at a position, after a delay in seconds. The manager is kept
+/// across scenes.
 /// </summary>
 public class SoundManagerScript : MonoBehaviour
 {
@@ -30,6 +31,7 @@ public class SoundManagerScript : MonoBehaviour
 	void Awake()
 	{
 		instance = this;
+		DontDestroyOnLoad(gameObject);
 	}
 
 	public static void PlaySound(GameObject target, SoundType type, float delay = 0f)

@@ -111,6 +111,43 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void EachEnemyHasARadarDotTowardsItThatGoesWithIt()
+	{
+		Play();
+		Assert.True(RunUntil(() => Enemies().Length == 3, 3f));
+		Engine.RunFrame();
+		Assert.All(Enemies(), e => Assert.InRange(Vector3.Angle(e.MapDot.transform.position, e.transform.position), 0f, 1f));
+		DamageTakerScript enemy = Enemies()[0];
+		RadarDotScript dot = enemy.MapDot;
+		enemy.DoDamage(100f, DamageTakerScript.DamageType.DestroyedByPlayer, enemy.transform.position);
+		Assert.True(RunUntil(() => dot == null, 0.1f));
+		Assert.Equal(2, All<RadarDotScript>().Length);
+	}
+
+	[Fact]
+	public void DraggingRoundTheRingTurnsTheGunsAndWithNoTouchTheStickDoes()
+	{
+		Play();
+		Engine.RunFrame();
+		Transform guns = WeaponSystemScript.Instance.transform;
+		Vector3 aim = guns.forward;
+		// A quarter of the way round the ring at the screen's middle: eight frames turning at full speed.
+		for (int a = 0; a <= 90; a += 10)
+		{
+			Input.SetTouches(new Touch { position = new Vector2(640f + 150f * Mathf.Cos(a * Mathf.Deg2Rad), 360f + 150f * Mathf.Sin(a * Mathf.Deg2Rad)) });
+			Engine.RunFrame();
+		}
+		Assert.InRange(Vector3.Angle(aim, guns.forward), 28f, 30f);
+
+		Input.SetTouches();
+		Input.SetAxis("Rotate", 1f);
+		Engine.RunFrames(2);
+		aim = guns.forward;
+		Engine.RunSeconds(0.5f);
+		Assert.InRange(Vector3.Angle(aim, guns.forward), 40f, 50f);
+	}
+
+	[Fact]
 	public void TheShockWaveHitsEachTargetOnceButNeverThePlanet()
 	{
 		Play();

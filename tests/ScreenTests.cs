@@ -142,6 +142,15 @@ public class ScreenTests : GameTest
 	}
 
 	[Fact]
+	public void PausePlaysTheClipOfItsSoundTypeFromTheManagerTheSplashKeeps()
+	{
+		StartLevel();
+		Host.Click("Pause");
+		AudioSource[] sources = Object.FindObjectOfType<PauseMenuScript>().GetComponents<AudioSource>();
+		Assert.Contains(sources, s => s.isPlaying && s.clip.name == SoundManagerScript.SoundType.FIRE_SIZE.ToString());
+	}
+
+	[Fact]
 	public void DialogsAnswerPageHideAndFade()
 	{
 		StartLevel();

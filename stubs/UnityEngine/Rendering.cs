@@ -158,12 +158,14 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         /// <summary>Stand-in only: the clip last started with PlayOneShot.</summary>
         public AudioClip LastOneShot { get; private set; }
-        public void Play() { isPlaying = clip != null; time = 0f; }
+        /// <summary>Stand-in only: told of each clip a source starts (Play, PlayOneShot: true) or stops (Stop, Pause: false).</summary>
+        public static System.Action<AudioSource, AudioClip, bool> Heard;
+        public void Play() { isPlaying = clip != null; time = 0f; if (isPlaying) Heard?.Invoke(this, clip, true); }
         public void Play(ulong delay) { Play(); }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { LastOneShot = clip; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { LastOneShot = clip; }
+        public void Stop() { if (isPlaying) Heard?.Invoke(this, clip, false); isPlaying = false; }
+        public void Pause() { Stop(); }
+        public void PlayOneShot(AudioClip clip) { LastOneShot = clip; Heard?.Invoke(this, clip, true); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
