@@ -55,7 +55,9 @@ public static partial class Scenes
 		garage.m_WindowsToHideWhenInfoShown = new[] { slots };
 		Object(Localize.Keys.Garage_Slots_Camera, null);
 		Button("Back", null, go, "OnMessageBack");
-		Button("Play", null, go, "OnMessagePlay");
+		// The UI camera reads the keys: Play is selected first, and closing the help returns to it.
+		new GameObject("UICamera").AddComponent<UICamera>();
+		Button("Play", null, go, "OnMessagePlay").AddComponent<UIButtonKeys>().startsSelected = true;
 		garage.m_ButtonGarageSelectStore = Button("Store", null, go, "OnMessageStore");
 		Button("Help", null, go, "OnMessageInfo");
 		Button("Info", null, go, "OnMessageBackFromInfo");
@@ -63,6 +65,8 @@ public static partial class Scenes
 		Label("InfoText", garage.m_Info, "Garage_Info");
 		Button("InfoBack", garage.m_Info, go, "OnMessageBackFromHelp");
 		garage.m_InfoBox = HelpBox(new GameObject("HelpBoxScript"), Object("HelpBox", null));
+		garage.m_InfoBox.callbackTarget = go;
+		garage.m_InfoBox.callbackMessage = "OnMessageBackFromHelp";
 		garage.m_GarageSlotSelector = SlotSelector(garage, atlas);
 	}
 

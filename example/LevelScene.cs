@@ -63,6 +63,9 @@ public static partial class Scenes
 		input.ChangeWeaponAxisName = "ChangeWeapon";
 		input.LeftStickX = "LeftStickX";
 		input.LeftStickY = "LeftStickY";
+		// The stick that moves the UI selection (the level hands these to UICamera).
+		input.HorizontalAxisName = "Horizontal";
+		input.VerticalAxisName = "Vertical";
 
 		// The home planet.
 		GameObject planet = Object("HomePlanet", null);

@@ -46,7 +46,8 @@ public static class Host
 			{
 				case "frames": Engine.RunFrames(w.Length > 1 ? int.Parse(w[1]) : 1); break;
 				case "seconds": Engine.RunSeconds(w.Length > 1 ? float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture) : 1f); break;
-				case "key": Input.TapKey(ParseKey(w[1])); Engine.RunFrame(); break;
+				// A key still down from the last command comes up for a frame first, so each key is a new press.
+				case "key": if (Input.GetKey(ParseKey(w[1]))) Engine.RunFrame(); Input.TapKey(ParseKey(w[1])); Engine.RunFrame(); break;
 				case "hold": Input.SetKey(ParseKey(w[1]), true); break;
 				case "release": Input.SetKey(ParseKey(w[1]), false); break;
 				case "axis": Input.SetAxis(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;
@@ -61,8 +62,13 @@ public static class Host
 				case "quit": case "exit": return;
 				default: output.WriteLine(Help); break;
 			}
+			Engine.StartPending();
+			if (UICamera.selectedObject != _selected)
+				output.WriteLine("selected " + ((_selected = UICamera.selectedObject) != null ? _selected.name : "nothing"));
 		}
 	}
+
+	static GameObject _selected;
 
 	static KeyCode ParseKey(string name)
 	{

@@ -30,9 +30,10 @@ public static partial class Scenes
 			Object(star, stars).AddComponent<UISlicedSprite>();
 		victory.StatusBox = status;
 		victory.DelayBeforeShown = VictoryDelay;
+		// The group a gamepad hides holds only the sharing buttons; Next and Back stay outside it.
 		victory.Buttons = Object("VictoryButtons", screen);
-		victory.FirstButton = Button("VictoryNext", victory.Buttons, victory.gameObject, "OnMessageNext");
-		Button("VictoryBack", victory.Buttons, victory.gameObject, "OnMessageBack");
+		victory.FirstButton = Button("VictoryNext", screen, victory.gameObject, "OnMessageNext");
+		Button("VictoryBack", screen, victory.gameObject, "OnMessageBack");
 		Button("VictoryFacebook", victory.Buttons, victory.gameObject, "OnMessageFacebook");
 		Button("VictoryTwitter", victory.Buttons, victory.gameObject, "OnMessageTwitter");
 

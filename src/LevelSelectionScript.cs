@@ -121,6 +121,7 @@ public class LevelSelectionScript : MonoBehaviour
 		// Hide an arrow when there is no world in its direction.
 		Utility.SetVisible(m_WorldLeft.gameObject, !String.IsNullOrEmpty(previousWorld));
 		Utility.SetVisible(m_WorldRight.gameObject, !String.IsNullOrEmpty(nextWorld));
+		m_StarRating.UpdateStars();
 
 		if (AssignGamepadButtonsScript.Instance != null) {
 				AssignGamepadButtonsScript.Instance.ReinitializeNeighbors (false);
@@ -140,7 +141,6 @@ public class LevelSelectionScript : MonoBehaviour
 		// second.
 		string texttoDisplay = selectedWorldRawName + "\n" + selectedWorld ;
 		m_Worldname.text = texttoDisplay;
-		m_StarRating.UpdateStars();
 
 	}
 

@@ -131,16 +131,16 @@ public class StarRatingScript : MonoBehaviour {
             NGUITools.SetActiveSelf(button.rating.gameObject, open);
         }
         
-        // The container, both outlines and the middle gold sprite follow the open state only; the
-        // next three follow the star count, so a closed level with stars still enables those
-        // children under a hidden container.
+        // The container and the three outlines follow the open state only; the gold stars
+        // follow the star count, so a closed level with stars still enables those children under
+        // a hidden container.
         NGUITools.SetActiveSelf(button.starContainer, open);
         NGUITools.SetActiveSelf(button.starOutlineLeft.gameObject, open);
         NGUITools.SetActiveSelf(button.starOutlineRight.gameObject, open);
-        NGUITools.SetActiveSelf(button.starGoldMiddle.gameObject, open);
+        NGUITools.SetActiveSelf(button.starOutlineMiddle.gameObject, open);
 
         // Thresholds: one star shows the middle sprite, two add the left, three add the right.
-        NGUITools.SetActiveSelf(button.starOutlineMiddle.gameObject, localizedStarCount > 0);
+        NGUITools.SetActiveSelf(button.starGoldMiddle.gameObject, localizedStarCount > 0);
         NGUITools.SetActiveSelf(button.starGoldLeft.gameObject, localizedStarCount > 1);
         NGUITools.SetActiveSelf(button.starGoldRight.gameObject, localizedStarCount > 2);
 

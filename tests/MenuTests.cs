@@ -117,7 +117,7 @@ public class MenuTests : GameTest
 			string button = "Level0" + (i + 1);
 			Assert.Equal((i + 1).ToString(), Find(button + "/Label").GetComponent<UILabel>().text);
 			Assert.Equal(scores[i].ToString(), Find(button + "/Rating").GetComponent<UILabel>().text);
-			Assert.Equal(i, new[] { "OutlineMiddle", "GoldLeft", "GoldRight" }.Count(star => Find(button + "/Stars/" + star) != null));
+			Assert.Equal(i, new[] { "GoldMiddle", "GoldLeft", "GoldRight" }.Count(star => Find(button + "/Stars/" + star) != null));
 		}
 		Assert.False(Find("Level05").collider.enabled);
 		Assert.Null(Find("Level05/Label"));
@@ -141,6 +141,40 @@ public class MenuTests : GameTest
 		Assert.Equal("Store", keys.selectOnDown.name);
 		Assert.Equal("Facebook", Find("Quit").GetComponent<UIButtonKeys>().selectOnRight.name);
 		Assert.Equal("Quit", Find("Facebook").GetComponent<UIButtonKeys>().selectOnLeft.name);
+	}
+
+	[Fact]
+	public void GamepadNeighboursFollowTheOpenLevelsOfTheWorldShown()
+	{
+		Input.SetJoystickNames("Gamepad");
+		Launch();
+		SaveData.Instance.GetWorld(Scenes.World).LevelInfo[1].Open = true;
+		Load(Scenes.LevelSelectionScene);
+		Host.Click("WorldRight");
+		Host.Click("WorldLeft");
+		Assert.Equal("Level02", Find("Level01").GetComponent<UIButtonKeys>().selectOnRight.name);
+	}
+
+	static void Press(KeyCode key)
+	{
+		Input.TapKey(key);
+		Engine.RunFrame();
+	}
+
+	[Fact]
+	public void WithAGamepadTheArrowsAndStickMoveTheSelectionAndReturnPressesIt()
+	{
+		Input.SetJoystickNames("Gamepad");
+		Launch();
+		Assert.Equal("Play", UICamera.selectedObject.name);
+		Press(KeyCode.DownArrow);
+		Assert.Equal("Store", UICamera.selectedObject.name);
+		Input.SetAxis("Vertical", 1f);
+		Engine.RunFrames(2);
+		Input.SetAxis("Vertical", 0f);
+		Assert.Equal("Play", UICamera.selectedObject.name);
+		Press(KeyCode.Return);
+		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
 	}
 
 	[Fact]

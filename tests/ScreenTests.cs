@@ -82,6 +82,17 @@ public class ScreenTests : GameTest
 		Assert.Equal(button == "VictoryNext" ? 1 : 0, SaveData.Instance.GetWorld(Scenes.World).SelectedLevel);
 	}
 
+	[Fact]
+	public void WithAGamepadTheVictoryScreenHidesOnlyTheSharingButtonsAndSelectsNext()
+	{
+		Input.SetJoystickNames("Gamepad");
+		Win();
+		Engine.RunSeconds(Scenes.VictoryDelay);
+		Assert.False(Shown("VictoryFacebook"));
+		Assert.Equal("VictoryNext", UICamera.selectedObject.name);
+		Assert.True(Host.Click("VictoryBack"));
+	}
+
 	[Theory]
 	[InlineData("DefeatRetry", "Level01")]
 	[InlineData("DefeatBack", "MenuScene")]

@@ -1,4 +1,4 @@
-// Stand-in for the NGUI library's UICamera, written for this project: it keeps the selection and input settings and reads no input.
+// Stand-in for the NGUI library's UICamera, written for this project: it keeps the selection and input settings; the arrow keys and the stick move the selection to the selected button's UIButtonKeys neighbour and Return clicks it.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -39,4 +39,25 @@ public class UICamera : MonoBehaviour
 
     public KeyCode nextKey = KeyCode.None;
     public KeyCode previousKey = KeyCode.None;
+    int _stickX, _stickY;
+
+    void Update()
+    {
+        int x = Stick(horizontalAxisName, ref _stickX), y = Stick(verticalAxisName, ref _stickY);
+        UIButtonKeys keys = _selected != null ? _selected.GetComponent<UIButtonKeys>() : null;
+        UIButtonKeys next = keys == null ? null : Input.GetKeyDown(keyUp) || y > 0 ? keys.selectOnUp : Input.GetKeyDown(keyDown) || y < 0 ? keys.selectOnDown
+            : Input.GetKeyDown(keyLeft) || x < 0 ? keys.selectOnLeft : Input.GetKeyDown(keyRight) || x > 0 ? keys.selectOnRight : null;
+        if (next != null) selectedObject = next.gameObject;
+        else if (_selected != null && Input.GetKeyDown(KeyCode.Return)) _selected.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>1 or -1 on the frame the stick is pushed past half way that way, else 0.</summary>
+    static int Stick(string axis, ref int last)
+    {
+        float v = Input.GetAxis(axis);
+        int now = v > 0.5f ? 1 : v < -0.5f ? -1 : 0;
+        int pushed = now != last ? now : 0;
+        last = now;
+        return pushed;
+    }
 }
