@@ -153,6 +153,8 @@ public static partial class Scenes
 		DamageTakerScript taker = Taker(go, 15f, 50, 5f);
 		taker.m_querySphereColliderRadius = 1.5f;
 		taker.m_buildsWeaponScore = 10;
+		// Shot down, it breaks in two; the pieces break no further.
+		go.AddComponent<ShatterTool>().GenerationLimit = 2;
 		Shown(go, "asteroid", true);
 		return Engine.Prefab(asteroid);
 	}

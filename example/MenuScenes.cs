@@ -108,11 +108,16 @@ public static partial class Scenes
 		text.uiLabelEffectDistance = new Vector2(2f, 2f);
 		text.uiLabelEffectColor = Color.black;
 		helpers.AddComponent<DisableCollidersManagerScript>();
-		// Without a gamepad this one removes its own object.
+		GamepadButtons();
+		return camera.AddComponent<Camera>();
+	}
+
+	/// <summary>Gamepad neighbours for the scene's buttons; without a gamepad it removes its own object.</summary>
+	static void GamepadButtons()
+	{
 		AssignGamepadButtonsScript gamepad = new GameObject("GamepadButtons").AddComponent<AssignGamepadButtonsScript>();
 		gamepad.kButtons = new UIButtonKeys[0];
 		gamepad.kAutomaticallySelectAButton = true;
-		return camera.AddComponent<Camera>();
 	}
 
 	/// <summary>A button as NGUI makes it: collider, colour, key navigation, a label and a sprite,

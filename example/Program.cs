@@ -32,7 +32,7 @@ public static class Program
 /// </summary>
 public static class Host
 {
-	public const string Help = "Commands: frames N | seconds S | key K (one frame) | hold K | release K | axis NAME V | mouse X Y | load SCENE | click NAME | inspect NAME | gamepad on|off | scene | status | show NAME | quit";
+	public const string Help = "Commands: frames N | seconds S | key K (one frame) | hold K | release K | axis NAME V | mouse X Y | framerate N | load SCENE | click NAME | inspect NAME | gamepad on|off | scene | status | show NAME | quit";
 
 	public static void Run(TextReader input, TextWriter output)
 	{
@@ -50,6 +50,7 @@ public static class Host
 				case "hold": Input.SetKey(ParseKey(w[1]), true); break;
 				case "release": Input.SetKey(ParseKey(w[1]), false); break;
 				case "axis": Input.SetAxis(w[1], float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture)); break;
+				case "framerate": Engine.FrameDeltaTime = 1f / float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture); break;
 				case "load": Application.LoadLevel(w[1]); Engine.RunFrame(); break;
 				case "mouse": Input.mousePosition = new Vector3(float.Parse(w[1]), float.Parse(w[2]), 0f); break;
 				case "click": output.WriteLine(Click(string.Join(" ", w.Skip(1))) ? "clicked " + w[1] : "nothing clickable named " + w[1]); break;

@@ -31,10 +31,10 @@ public static partial class Scenes
 		victory.StatusBox = status;
 		victory.DelayBeforeShown = VictoryDelay;
 		victory.Buttons = Object("VictoryButtons", screen);
-		victory.FirstButton = Button("VictoryNext", victory.Buttons, victory.gameObject, "OnMessageNext");
-		Button("VictoryBack", victory.Buttons, victory.gameObject, "OnMessageBack");
-		Button("VictoryFacebook", victory.Buttons, victory.gameObject, "OnMessageFacebook");
-		Button("VictoryTwitter", victory.Buttons, victory.gameObject, "OnMessageTwitter");
+		victory.FirstButton = Keys(Button("VictoryNext", victory.Buttons, victory.gameObject, "OnMessageNext"), -3f, 0f);
+		Keys(Button("VictoryBack", victory.Buttons, victory.gameObject, "OnMessageBack"), -1f, 0f);
+		Keys(Button("VictoryFacebook", victory.Buttons, victory.gameObject, "OnMessageFacebook"), 1f, 0f);
+		Keys(Button("VictoryTwitter", victory.Buttons, victory.gameObject, "OnMessageTwitter"), 3f, 0f);
 
 		// Defeat: the labels and progress bar at the paths it looks up, and the medal panel with
 		// its buttons.
@@ -47,16 +47,16 @@ public static partial class Scenes
 		defeat.JamsText = Label("JamsText", defeat.MedalPanel);
 		defeat.TimeText = Label("TimeText", defeat.MedalPanel);
 		defeat.MedalShowDelay = MedalDelay;
-		Button("DefeatRetry", defeat.MedalPanel, defeat.gameObject, "OnMessageRetry");
-		Button("DefeatBack", defeat.MedalPanel, defeat.gameObject, "OnMessageBack");
+		Keys(Button("DefeatRetry", defeat.MedalPanel, defeat.gameObject, "OnMessageRetry"), -1f, 0f);
+		Keys(Button("DefeatBack", defeat.MedalPanel, defeat.gameObject, "OnMessageBack"), 1f, 0f);
 
 		// Pause: the HUD's button opens the menu, which shows the control set in use.
 		PauseMenuScript pause = Object("PauseMenu", ui).AddComponent<PauseMenuScript>();
 		Button("Pause", ui, pause.gameObject, "OnMessageEnter");
 		GameObject root = pause.m_PauseRoot = Object("PauseRoot", pause.gameObject);
-		Button("PauseResume", root, pause.gameObject, "OnMessageResume");
-		Button("PauseRestart", root, pause.gameObject, "OnMessageRestart");
-		Button("PauseBack", root, pause.gameObject, "OnMessageBack");
+		Keys(Button("PauseResume", root, pause.gameObject, "OnMessageResume"), 0f, 2f);
+		Keys(Button("PauseRestart", root, pause.gameObject, "OnMessageRestart"), 0f, 0f);
+		Keys(Button("PauseBack", root, pause.gameObject, "OnMessageBack"), 0f, -2f);
 		pause.m_LeftHandControls = new[] { Object("LeftHandControls", root) };
 		pause.m_LeftHandGamepadControls = new[] { Object("LeftHandGamepadControls", root) };
 		pause.m_RightHandGamepadControls = new[] { Object("RightHandGamepadControls", root) };
@@ -69,6 +69,16 @@ public static partial class Scenes
 		state.helpInfo = help;
 		state.helpTitleIds = new[] { "helpTitle" };
 		state.helpTextIds = HelpTextIds;
+		// The screens' buttons get gamepad neighbours when they show, as in the menus.
+		GamepadButtons();
+	}
+
+	/// <summary>Gamepad keys on a screen's button, at its place on the screen.</summary>
+	static GameObject Keys(GameObject button, float x, float y)
+	{
+		button.AddComponent<UIButtonKeys>();
+		button.transform.localPosition = new Vector3(x, y, 0f);
+		return button;
 	}
 
 	/// <summary>A question box whose OK and Cancel buttons send okFunction or cancelFunction to the handler.</summary>

@@ -232,7 +232,8 @@ public class GameplayTests : GameTest
 		for (int frame = 0; frame < 2000; frame++)
 		{
 			Engine.RunFrame();
-			Assert.InRange(All<AsteroidScript>().Length, 0, 3);
+			// The caps count what the spawners spawn, not an asteroid's pieces.
+			Assert.InRange(All<AsteroidScript>().Count(a => a.name == "Asteroid(Clone)"), 0, 3);
 			Assert.InRange(All<SpawnedObjectScript>().Length, 0, 3);
 			asteroids.UnionWith(All<AsteroidScript>());
 			satellites.UnionWith(All<SpawnedObjectScript>());

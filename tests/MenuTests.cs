@@ -228,7 +228,7 @@ public class MenuTests : GameTest
 	public void LowFrameRateGivesTheWarningOnceAndItsBoxGoesAway()
 	{
 		Launch();
-		Time.timeScale = 2.5f; // 20 frames a second: under the first limit (30), not under the second (20).
+		Engine.FrameDeltaTime = 0.05f; // 20 frames a second: under the first limit (30), not under the second (20).
 		// The average falls under the limit within its first 32 frames; the warning comes 3 s (60 frames) later.
 		Engine.RunFrames(60);
 		Assert.False(FPSCounterScript.HasWarningBeenGiven(0));

@@ -60,6 +60,20 @@ public class SampleTests : GameTest
 	}
 
 	[Fact]
+	public void ClicksShatterOnlyUntilTheLastGeneration()
+	{
+		Load(Scenes.ShatterSample);
+		for (int i = 0; i < 4; i++)
+		{
+			Press(640, 360);
+			Release(640, 360);
+		}
+		// The block is the first generation of three: its pieces' pieces split no further.
+		Assert.NotEmpty(Named("Block(Clone)(Clone)"));
+		Assert.Empty(Named("Block(Clone)(Clone)(Clone)"));
+	}
+
+	[Fact]
 	public void DragSplitsEachBoxItCrossesOnce()
 	{
 		Load(Scenes.SplitSample);
@@ -155,30 +169,26 @@ public class SampleTests : GameTest
 	}
 
 	[Fact]
-	public void AnObjectDestroyedInALevelShattersIntoScatteredPiecesUntilItsLastGeneration()
+	public void AnAsteroidShotDownInALevelShattersIntoScatteredPiecesUntilItsLastGeneration()
 	{
 		// The level follows the splash, which loads the game data and the save.
 		Engine.LoadScene(Scenes.First);
 		Engine.RunSeconds(Scenes.SplashPause + 0.1f);
 		Load(Scenes.Levels[0]);
-		GameObject rock = new GameObject("Rock");
-		rock.transform.position = new Vector3(20f, 20f, 0f);
-		rock.AddComponent<SphereCollider>();
-		rock.AddComponent<Rigidbody>().useGravity = false;
-		rock.AddComponent<ShatterTool>().GenerationLimit = 2;
-		rock.AddComponent<DamageTakerScript>().maxHealth = 10f;
-		Engine.RunFrame();
-		rock.GetComponent<DamageTakerScript>().DoDamage(10f, DamageTakerScript.DamageType.DestroyedByPlayer, rock.transform.position);
+		// The spawner's first asteroids come within 9 s.
+		Engine.RunSeconds(9f);
+		GameObject rock = Named("Asteroid(Clone)")[0];
+		rock.GetComponent<DamageTakerScript>().DoDamage(15f, DamageTakerScript.DamageType.DestroyedByPlayer, rock.transform.position);
 		Engine.RunFrame();
 
-		GameObject[] pieces = Named("Rock(Clone)");
+		GameObject[] pieces = Named("Asteroid(Clone)(Clone)");
 		Assert.Equal(2, pieces.Length);
 		Assert.All(pieces, p => Assert.NotEqual(Vector3.zero, p.rigidbody.velocity));
 		// The pieces are the last generation: destroyed, they break no further.
-		pieces[0].GetComponent<DamageTakerScript>().DoDamage(10f, DamageTakerScript.DamageType.DestroyedByPlayer, pieces[0].transform.position);
+		pieces[0].GetComponent<DamageTakerScript>().DoDamage(15f, DamageTakerScript.DamageType.DestroyedByPlayer, pieces[0].transform.position);
 		Engine.RunFrame();
-		Assert.Single(Named("Rock(Clone)"));
-		Assert.Empty(Named("Rock(Clone)(Clone)"));
+		Assert.Single(Named("Asteroid(Clone)(Clone)"));
+		Assert.Empty(Named("Asteroid(Clone)(Clone)(Clone)"));
 	}
 
 	[Fact]

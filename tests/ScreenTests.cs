@@ -104,6 +104,18 @@ public class ScreenTests : GameTest
 	}
 
 	[Fact]
+	public void WithAGamepadThePauseMenuLinksItsButtonsAndSelectsTheFirst()
+	{
+		Input.SetJoystickNames("Gamepad");
+		StartLevel();
+		Host.Click("Pause");
+		UIButtonKeys resume = GameObject.Find("PauseResume").GetComponent<UIButtonKeys>();
+		Assert.Equal("PauseRestart", resume.selectOnDown.name);
+		Assert.Equal("PauseBack", resume.selectOnDown.selectOnDown.name);
+		Assert.Same(resume.gameObject, UICamera.selectedObject);
+	}
+
+	[Fact]
 	public void PauseStopsTimeAndWeaponsShowsTheControlSetInUseAndResumes()
 	{
 		StartLevel();

@@ -2,7 +2,7 @@
 // A split clones the object once for each side of each plane, nudges each piece a quarter unit to
 // its side, sends "PostSplit" with the new pieces to the object, then destroys the object. It sends
 // "PreSplit" with the planes first, and an object splits only once (later requests in the same frame,
-// before its destruction, do nothing).
+// before its destruction, do nothing). Shatter does nothing to the last generation.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -26,9 +26,14 @@ public class ShatterTool : MonoBehaviour
         get { return transform.position; }
     }
 
-    /// <summary>Splits the object with one plane of random direction through the point.</summary>
+    /// <summary>Splits the object with one plane of random direction through the point, unless it is
+    /// the last generation.</summary>
     public void Shatter(Vector3 point)
     {
+        if (IsLastGeneration)
+        {
+            return;
+        }
         Split(new Plane[] { new Plane(Random.onUnitSphere, point) });
     }
 

@@ -41,7 +41,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in _objects.ToList()) if (go.transform.parent == null) DestroyNow(go);
             _objects.Clear(); _deferred.Clear(); _toDestroy.Clear(); _routines.Clear(); _invokes.Clear();
-            _pendingScene = null; _fixedAccum = 0f; _building = 0; QuitRequested = false;
+            _pendingScene = null; _fixedAccum = 0f; _building = 0; QuitRequested = false; FrameDeltaTime = 0.02f;
             Time.ResetClock();
             Random.seed = 0;
             Input.ResetState();
