@@ -115,7 +115,7 @@ public class LevelTests : GameTest
 		var satelliteTimes = new System.Collections.Generic.List<float>();
 		for (int frame = 0; frame < 3000; frame++, Engine.RunFrame())
 		{
-			if (Object.FindObjectsOfType(typeof(AsteroidScript)).Cast<AsteroidScript>().Count(a => asteroids.Add(a)) > 0)
+			if (Object.FindObjectsOfType(typeof(AsteroidScript)).Cast<AsteroidScript>().Count(a => a.name == "Asteroid(Clone)" && asteroids.Add(a)) > 0)
 				asteroidTimes.Add(Time.time);
 			if (Object.FindObjectsOfType(typeof(SpawnedObjectScript)).Cast<SpawnedObjectScript>().Count(s => satellites.Add(s)) > 0)
 				satelliteTimes.Add(Time.time);
