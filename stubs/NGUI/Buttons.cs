@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
 {
-    public GameObject tweenTarget;
     [field: SerializeField] public Color defaultColor { get; set; } = Color.white;
     public GameObject overrideTextColorObject;
     public Color enabledOverrideTextColor = Color.white;
@@ -13,15 +12,7 @@ public class UIButtonColor : MonoBehaviour
 
 public class UIButton : UIButtonColor
 {
-    [SerializeField] bool _enabledWithoutCollider = true;
     public Color pressedOverrideTextColor = Color.white;
-
-    /// <summary>Whether the button takes input: its collider's enabled state.</summary>
-    public bool isEnabled
-    {
-        get { Collider c = collider; return c != null ? c.enabled : _enabledWithoutCollider; }
-        set { Collider c = collider; if (c != null) c.enabled = value; else _enabledWithoutCollider = value; }
-    }
 }
 
 public class UIButtonKeys : MonoBehaviour

@@ -5,7 +5,6 @@ using UnityEngine;
 public class UISlider : MonoBehaviour
 {
     [SerializeField] float _value = 1f;
-    public Transform foreground;
     public int numberOfSteps;
 
     /// <summary>The value, kept between 0 and 1 and, with two or more steps, on the nearest step.</summary>
@@ -23,12 +22,8 @@ public class UISlider : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    [SerializeField] string _text = "";
-    public string text { get { return _text; } set { _text = value ?? ""; } }
 }
 
 public class UIPopupList : MonoBehaviour
 {
-    public List<string> items = new List<string>();
-    public string selection;
 }

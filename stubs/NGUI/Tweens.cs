@@ -18,9 +18,6 @@ public abstract class UITweener : MonoBehaviour
     bool _started;
     float _startTime;
 
-    /// <summary>How far the tween is, from 0 (from) to 1 (to).</summary>
-    public float factor { get { return _factor; } }
-
     float Now { get { return ignoreTimeScale ? Time.realtimeSinceStartup : Time.time; } }
 
     void Update()
@@ -45,13 +42,6 @@ public abstract class UITweener : MonoBehaviour
             eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
     }
 
-    /// <summary>Plays towards to (forward) or back towards from.</summary>
-    public void Play(bool forward)
-    {
-        _direction = forward ? 1f : -1f;
-        enabled = true;
-    }
-
     /// <summary>Goes back to the start of the current direction and applies it; the delay counts again.</summary>
     public void Reset()
     {
@@ -62,29 +52,6 @@ public abstract class UITweener : MonoBehaviour
 
     /// <summary>Applies the value at the given factor.</summary>
     protected abstract void Apply(float factor);
-
-    /// <summary>Gets or adds the tweener on go and starts it forward from the beginning; with no duration it ends at once.</summary>
-    protected static T Begin<T>(GameObject go, float duration) where T : UITweener
-    {
-        T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
-        tween.duration = duration;
-        tween._started = false;
-        tween._factor = 0f;
-        tween._direction = 1f;
-        tween.eventReceiver = null;
-        tween.callWhenFinished = null;
-        tween.enabled = true;
-        return tween;
-    }
-
-    protected static T Finish<T>(T tween) where T : UITweener
-    {
-        if (tween.duration > 0f) return tween;
-        tween._factor = 1f;
-        tween.Apply(1f);
-        tween.enabled = false;
-        return tween;
-    }
 }
 
 public class TweenScale : UITweener
@@ -94,14 +61,6 @@ public class TweenScale : UITweener
 
     public Vector3 scale { get { return transform.localScale; } set { transform.localScale = value; } }
     protected override void Apply(float f) { scale = from * (1f - f) + to * f; }
-
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        TweenScale tween = Begin<TweenScale>(go, duration);
-        tween.from = tween.scale;
-        tween.to = scale;
-        return Finish(tween);
-    }
 }
 
 public class TweenPosition : UITweener
@@ -111,14 +70,6 @@ public class TweenPosition : UITweener
 
     public Vector3 position { get { return transform.localPosition; } set { transform.localPosition = value; } }
     protected override void Apply(float f) { position = from * (1f - f) + to * f; }
-
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-    {
-        TweenPosition tween = Begin<TweenPosition>(go, duration);
-        tween.from = tween.position;
-        tween.to = pos;
-        return Finish(tween);
-    }
 }
 
 /// <summary>Tweens the alpha of the widget on its object, or else of the panel there.</summary>
@@ -145,12 +96,4 @@ public class TweenAlpha : UITweener
         }
     }
     protected override void Apply(float f) { alpha = from * (1f - f) + to * f; }
-
-    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-    {
-        TweenAlpha tween = Begin<TweenAlpha>(go, duration);
-        tween.from = tween.alpha;
-        tween.to = alpha;
-        return Finish(tween);
-    }
 }

@@ -41,19 +41,16 @@ public class OuyaSDK
 
 	public interface IGetProductsListener
 	{
-		void OuyaGetProductsOnSuccess(List<Product> products);
 		void OuyaGetProductsOnFailure(int errorCode, string errorMessage);
 	}
 
 	public interface IPurchaseListener
 	{
-		void OuyaPurchaseOnSuccess(Product product);
 		void OuyaPurchaseOnFailure(int errorCode, string errorMessage);
 	}
 
 	public interface IGetReceiptsListener
 	{
-		void OuyaGetReceiptsOnSuccess(List<Receipt> receipts);
 		void OuyaGetReceiptsOnFailure(int errorCode, string errorMessage);
 	}
 

@@ -75,23 +75,16 @@ namespace UnityEngine
         /// <summary>Stand-in only: when set, messages are not printed.</summary>
         public static bool Quiet;
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogException(Exception exception)
         {
             string where = exception.StackTrace == null ? "" : exception.StackTrace.Split('\n')[0].Trim();
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + " " + where);
         }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
     }
 
     public class TextAsset : Object
@@ -109,9 +102,6 @@ namespace UnityEngine
     {
         /// <summary>Stand-in only: assets that the host registers under a Resources path.</summary>
         public static readonly Dictionary<string, Object> Registered = new Dictionary<string, Object>();
-
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (Registered.TryGetValue(path, out Object o) && systemTypeInstance.IsInstanceOfType(o)) return o;

@@ -436,20 +436,15 @@ namespace UnityEngine
         {
             _routines.RemoveAll(r => r.Owner == (object)owner && (name == null || r.Name == name));
         }
-        internal static void StopCoroutine(MonoBehaviour owner, object routine)
-        {
-            _routines.RemoveAll(r => r.Owner == (object)owner && (r.Root == routine || r.Handle == routine));
-        }
 
         // ---- Invoke ----
-        class InvokeEntry { public MonoBehaviour Owner; public string Name; public float Due; public float Repeat; }
+        class InvokeEntry { public MonoBehaviour Owner; public string Name; public float Due; }
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
-            _invokes.Add(new InvokeEntry { Owner = owner, Name = name, Due = Time.time + time, Repeat = repeat });
+            _invokes.Add(new InvokeEntry { Owner = owner, Name = name, Due = Time.time + time });
         }
         internal static void CancelInvoke(MonoBehaviour owner, string name) { _invokes.RemoveAll(i => i.Owner == (object)owner && (name == null || i.Name == name)); }
-        internal static bool IsInvoking(MonoBehaviour owner, string name) { return _invokes.Any(i => i.Owner == (object)owner && (name == null || i.Name == name)); }
 
         static void StepInvokes()
         {
@@ -457,7 +452,7 @@ namespace UnityEngine
             {
                 if (!_invokes.Contains(i) || i.Due > Time.time) continue;
                 if (i.Owner._destroyed) { _invokes.Remove(i); continue; }
-                if (i.Repeat > 0f) i.Due += i.Repeat; else _invokes.Remove(i);
+                _invokes.Remove(i);
                 if (!Call(i.Owner, i.Name)) Debug.LogError("Trying to Invoke method: " + i.Owner.GetType().Name + "." + i.Name + " couldn't be called.");
             }
         }

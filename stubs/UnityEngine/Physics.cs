@@ -115,17 +115,9 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-        public const int kDefaultRaycastLayers = -5;
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
         static readonly HashSet<(Collider, Collider)> _contacts = new HashSet<(Collider, Collider)>();
-        static readonly HashSet<(Collider, Collider)> _ignored = new HashSet<(Collider, Collider)>();
-
-        public static void IgnoreCollision(Collider a, Collider b) { IgnoreCollision(a, b, true); }
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore)
-        {
-            if (ignore) { _ignored.Add((a, b)); _ignored.Add((b, a)); } else { _ignored.Remove((a, b)); _ignored.Remove((b, a)); }
-        }
 
         static List<Collider> Live(int layerMask)
         {
@@ -139,8 +131,6 @@ namespace UnityEngine
         }
 
         public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray.origin, ray.direction, Mathf.Infinity, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray.origin, ray.direction, distance, DefaultRaycastLayers); }
-        public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return RaycastAll(ray.origin, ray.direction, distance, layerMask); }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             Ray ray = new Ray(origin, direction);
@@ -150,20 +140,11 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask); }
-        public static bool Raycast(Ray ray, float distance) { return Raycast(ray.origin, ray.direction, out RaycastHit h, distance, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return Raycast(origin, direction, out RaycastHit h, distance, layerMask); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             RaycastHit[] all = RaycastAll(origin, direction, distance, layerMask);
             hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
             return all.Length > 0;
-        }
-        public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
-        {
-            return Live(layerMask).Where(c => c.bounds.SqrDistance(position) <= radius * radius).ToArray();
         }
 
         internal static void Step(float dt)
@@ -178,7 +159,7 @@ namespace UnityEngine
                     Collider a = all[i], b = all[j];
                     if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
                     if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (_ignored.Contains((a, b)) || !a.bounds.Intersects(b.bounds)) continue;
+                    if (!a.bounds.Intersects(b.bounds)) continue;
                     now.Add((a, b));
                 }
             foreach (var pair in now) Raise(pair, _contacts.Contains(pair) ? "Stay" : "Enter");

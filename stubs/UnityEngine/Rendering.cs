@@ -21,14 +21,12 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; foreach (var p in source._props) _props[p.Key] = p.Value; foreach (var t in source._textures) _textures[t.Key] = t.Value; }
         public Shader shader { get; set; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetFloat(string name, float value) { _props[name] = value; }
         public float GetFloat(string name) { return _props.TryGetValue(name, out object v) && v is float f ? f : 0f; }
         public void SetColor(string name, Color value) { _props[name] = value; }
         public Color GetColor(string name) { return _props.TryGetValue(name, out object v) && v is Color c ? c : Color.white; }
         public void SetTexture(string name, Texture value) { _textures[name] = value; }
         public Texture GetTexture(string name) { return _textures.TryGetValue(name, out Texture t) ? t : null; }
-        public bool HasProperty(string name) { return _props.ContainsKey(name) || _textures.ContainsKey(name); }
     }
 
     public class Texture : Object { public int width { get; set; } public int height { get; set; } }
@@ -39,23 +37,13 @@ namespace UnityEngine
     {
         /// <summary>Draws nothing; it only records the last blit, for the host and tests.</summary>
         public static Material LastBlitMaterial { get; private set; }
-        public static void Blit(Texture source, RenderTexture dest) { LastBlitMaterial = null; }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { LastBlitMaterial = mat; }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { LastBlitMaterial = mat; }
     }
 
     public class Renderer : Component
     {
         Material[] _materials = { new Material((Shader)null) };
-        public bool enabled { get; set; } = true;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
         public Material material { get { return _materials[0]; } set { _materials[0] = value; } }
-        public Material sharedMaterial { get { return _materials[0]; } set { _materials[0] = value; } }
-        public Material[] materials { get { return _materials; } set { _materials = value; } }
-        public Material[] sharedMaterials { get { return _materials; } set { _materials = value; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
         internal override void CopyFrom(Component source) { _materials = ((Renderer)source)._materials.Select(m => m == null ? null : new Material(m)).ToArray(); }
     }
     public class MeshRenderer : Renderer { }
@@ -64,7 +52,6 @@ namespace UnityEngine
     {
         public static Camera main { get { return allCameras.FirstOrDefault(c => c.gameObject.CompareTag("MainCamera")); } }
         public static Camera mainCamera { get { return main; } }
-        public static Camera current { get { return main; } }
         public static Camera[] allCameras { get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray(); } }
 
         public float fieldOfView { get; set; } = 60f;
@@ -78,8 +65,6 @@ namespace UnityEngine
         public int cullingMask { get; set; } = -1;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
-        public float pixelWidth { get { return pixelRect.width; } }
-        public float pixelHeight { get { return pixelRect.height; } }
         public float aspect { get { return pixelRect.height == 0 ? 1f : pixelRect.width / pixelRect.height; } }
         public RenderTexture targetTexture { get; set; }
 
@@ -103,9 +88,7 @@ namespace UnityEngine
             Vector2 h = HalfExtent(orthographic ? 1f : position.z);
             return FromCamera(new Vector3((position.x * 2f - 1f) * h.x, (position.y * 2f - 1f) * h.y, position.z));
         }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-        public Vector3 ViewportToScreenPoint(Vector3 p) { Rect r = pixelRect; return new Vector3(r.x + p.x * r.width, r.y + p.y * r.height, p.z); }
         public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
         public Ray ViewportPointToRay(Vector3 p)
         {
@@ -118,21 +101,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public bool loop { get; set; }
-        public float duration { get; set; } = 5f;
-        public float startSpeed { get; set; } = 5f;
         public float startSize { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public float emissionRate { get; set; } = 10f;
-        public bool enableEmission { get; set; } = true;
-        public int particleCount { get { return 0; } }
-        public void Play() { isPlaying = true; }
-        public void Play(bool withChildren) { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Stop(bool withChildren) { isPlaying = false; }
-        public void Clear() { }
-        public void Emit(int count) { }
     }
 
     public class GUIElement : Behaviour { }
@@ -143,7 +112,7 @@ namespace UnityEngine
         public Color color { get { return material.color; } set { material.color = value; } }
     }
 
-    public class AudioClip : Object { public float length { get; set; } public int samples { get; set; } public int frequency { get; set; } = 44100; }
+    public class AudioClip : Object { public float length { get; set; } }
 
     public class AudioSource : Behaviour
     {
@@ -151,9 +120,7 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool ignoreListenerVolume { get; set; }
         public float time { get; set; }
         public bool isPlaying { get; private set; }
         /// <summary>Stand-in only: the clip last started with PlayOneShot.</summary>
@@ -166,8 +133,6 @@ namespace UnityEngine
         public void Pause() { Stop(); }
         public void PlayOneShot(AudioClip clip) { LastOneShot = clip; Heard?.Invoke(this, clip, true); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
     public class AudioListener : Behaviour
     {
