@@ -12,7 +12,6 @@ public static partial class Scenes
 	public const string SettingsScene = "SettingsScene";
 	public const string AboutScene = "AboutScene";
 	public const string ScoreScene = "ScoreScene";
-	public const float StatusBoxTime = StatusTime;
 	public static readonly string[] MenuButtons = { "Play", "Store", "Settings", "About", "Score", "Quit", "Facebook", "Twitter" };
 
 	static void MainMenu()

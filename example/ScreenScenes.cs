@@ -4,8 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The level scene's screens and dialogs, with the labels and buttons the scripts look up: the
 /// victory and defeat screens, the pause menu and its button, the status box the victory screen
-/// posts through and the help box the game state opens on the first level. The question box and
-/// the text fader, which nothing in the game opens, are built here for a caller to drive.
+/// posts through and the help box the game state opens on the first level.
 /// </summary>
 public static partial class Scenes
 {
@@ -80,42 +79,5 @@ public static partial class Scenes
 		button.AddComponent<UIButtonKeys>();
 		button.transform.localPosition = new Vector3(x, y, 0f);
 		return button;
-	}
-
-	/// <summary>A question box whose OK and Cancel buttons send okFunction or cancelFunction to the handler.</summary>
-	public static QuestionBoxScript QuestionBox(GameObject handler, string okFunction, string cancelFunction)
-	{
-		QuestionBoxScript question = null;
-		Engine.Build(() =>
-		{
-			question = new GameObject("QuestionBox").AddComponent<QuestionBoxScript>();
-			question.m_Window = Object("QuestionWindow", question.gameObject);
-			question.m_Title = Label("QuestionTitle", question.m_Window).GetComponent<UILocalize>();
-			question.m_Text = Label("QuestionText", question.m_Window).GetComponent<UILocalize>();
-			question.m_OkButton = Button("QuestionOk", question.m_Window, question.gameObject, "OnButtonMessageOk");
-			question.m_CancelButton = Button("QuestionCancel", question.m_Window, question.gameObject, "OnButtonMessageCancel");
-			question.m_OkButtonMessageHandler = question.m_CancelButtonMessageHandler = handler;
-			question.m_OkButtonFunction = okFunction;
-			question.m_CancelButtonFunction = cancelFunction;
-		});
-		return question;
-	}
-
-	/// <summary>Labels that fade in, show for a second and fade out in turn; then the target gets the message.</summary>
-	public static TextFaderScript TextFader(GameObject target, string message, params string[] labels)
-	{
-		TextFaderScript fader = null;
-		Engine.Build(() =>
-		{
-			fader = new GameObject("TextFader").AddComponent<TextFaderScript>();
-			fader.TextLabelsToFade = labels.Select(name => Label(name, fader.gameObject).gameObject).ToArray();
-			fader.FadeInTime = fader.FadeOutTime = 0.5f;
-			fader.TimeShown = 1f;
-			fader.TimeBetweenTexts = 0.2f;
-			fader.PauseBeforeLooping = 1f;
-			fader.ObjectToNotifyOnCompleted = target;
-			fader.MessageToSend = message;
-		});
-		return fader;
 	}
 }

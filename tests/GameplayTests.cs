@@ -222,15 +222,15 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void InvulnerabilitySwitchesTheShieldOffAndSweepsAwayWhatTouchesItWhileItLasts()
 	{
-		LevelScript level = Play();
+		LevelScript level = Play(save => Item2(save, "Invulnerability"));
 		Assert.True(RunUntil(() => Enemies().Length == 3, 3f));
 		DamageTakerScript[] enemies = Enemies();
 		PlayerShieldScript shield = All<PlayerShieldScript>().Single();
-		// No item slot holds it (the game data has no such item): made as the item system makes
-		// an item, from the level's item list.
-		int index = Array.IndexOf(ItemSystemScript.Instance.itemIdSequence, "Invulnerability");
-		ItemBaseScript bubble = (ItemBaseScript)Object.Instantiate(ItemSystemScript.Instance.itemSequence[index], Vector3.zero, Quaternion.Euler(90f, 0f, 0f));
-		bubble.customTimeMultiplier = 10f;
+		// Used from its slot once the enemies come near: it lasts its 4 s.
+		Assert.True(RunUntil(() => enemies.Min(e => e.transform.position.magnitude) < 20f, 10f));
+		Input.TapKey(KeyCode.Alpha2);
+		ItemBaseScript bubble = null;
+		Assert.True(RunUntil(() => (bubble = All<ItemBaseScript>().SingleOrDefault()) != null, 0.1f));
 		Engine.RunFrames(2);
 		Assert.Equal(PlayerShieldScript.ShieldState.Destroyed, shield.CurShieldState);
 
@@ -270,14 +270,19 @@ public class GameplayTests : GameTest
 		var satellites = new HashSet<SpawnedObjectScript>();
 		var drones = new HashSet<WanderToTargetScript>();
 		var seeking = new HashSet<MovementSeekScript>();
+		var asteroidTimes = new List<float>();
+		var satelliteTimes = new List<float>();
 		for (int frame = 0; frame < 2000; frame++)
 		{
 			Engine.RunFrame();
 			// The caps count what the spawners spawn, not an asteroid's pieces.
 			Assert.InRange(All<AsteroidScript>().Count(a => a.name == "Asteroid(Clone)"), 0, 3);
 			Assert.InRange(All<SpawnedObjectScript>().Length, 0, 3);
+			if (All<AsteroidScript>().Count(a => a.name == "Asteroid(Clone)" && asteroids.Add(a)) > 0)
+				asteroidTimes.Add(Time.time);
+			if (All<SpawnedObjectScript>().Count(s => satellites.Add(s)) > 0)
+				satelliteTimes.Add(Time.time);
 			asteroids.UnionWith(All<AsteroidScript>());
-			satellites.UnionWith(All<SpawnedObjectScript>());
 			drones.UnionWith(All<WanderToTargetScript>());
 			// A drone wanders 15 to 25 units off the planet and fires seeking shots at it.
 			// (once it has taken its first step)
@@ -287,9 +292,12 @@ public class GameplayTests : GameTest
 			foreach (MovementSeekScript shot in All<MovementSeekScript>())
 				Assert.Same(PlayerHomePlanetScript.Instance.mDamageTaker, shot.target);
 		}
-		// In 40 seconds: asteroids and satellites came and went; drones came at 15 and 30 s.
-		Assert.True(asteroids.Count > 3 && asteroids.Any(a => a == null));
-		Assert.True(satellites.Count > 3 && satellites.Any(s => s == null));
+		// In 40 seconds: asteroids and satellites came and went, never sooner than the example's
+		// minimums (7 s between asteroid groups, 5 s between satellite spawns); drones came at 15 and 30 s.
+		Assert.True(asteroidTimes.Count > 3 && asteroids.Any(a => a == null));
+		Assert.True(satelliteTimes.Count > 3 && satellites.Any(s => s == null));
+		Assert.All(asteroidTimes.Zip(asteroidTimes.Skip(1), (a, b) => b - a), gap => Assert.True(gap >= 7f - 0.03f, "asteroids after " + gap));
+		Assert.All(satelliteTimes.Zip(satelliteTimes.Skip(1), (a, b) => b - a), gap => Assert.True(gap >= 5f - 0.03f, "satellites after " + gap));
 		Assert.Equal(2, drones.Count);
 		Assert.NotEmpty(seeking);
 	}

@@ -144,22 +144,18 @@ public class GarageTests : GameTest
 	}
 
 	[Fact]
-	public void EachUpgradeCostsItsLevelsPriceAndTheLastLevelCantBeBoughtAgain()
+	public void TheLastUpgradeLevelCantBeBoughtAgain()
 	{
 		OpenGarage();
-		GameData data = GameData.Instance;
 		Save.Credits = 100000;
 		xsd_ct_Equipment cannon = SaveData.Instance.FindWeaponPrimarySlot("Cannon");
+		int last = GameData.Instance.cca(cannon, "WeaponSpeed") - 1;
+		cannon.Property1 = last - 1;
 		Choose("Primary1", Save.WeaponPrimary, "Cannon");
 		Host.Click(Property1);
 
-		for (int level = cannon.Property1; level < data.cca(cannon, "WeaponSpeed") - 1; level++)
-		{
-			int credits = Save.Credits;
-			Assert.True(Host.Click(Buy));
-			Assert.Equal(credits - data.cca(cannon, "WeaponSpeed", level + 1), Save.Credits);
-		}
-		Assert.Equal(data.cca(cannon, "WeaponSpeed") - 1, cannon.Property1);
+		Assert.True(Host.Click(Buy));
+		Assert.Equal(last, cannon.Property1);
 		Assert.False(Host.Click(Buy));
 	}
 

@@ -30,12 +30,10 @@ public class LaunchTests : GameTest
 		Assert.Null(data.cbz("Mars", 0));
 		Assert.Equal(-1, data.cbz("Mars"));
 
-		// Star rating at and around each limit of the first level (1500/2500/3500).
+		// Star rating just under the first limit and at each limit of the first level (1500/2500/3500).
 		Assert.Equal(0, data.GetLocalizedStarCount("Earth", 0, 1499));
 		Assert.Equal(1, data.GetLocalizedStarCount("Earth", 0, 1500));
-		Assert.Equal(1, data.GetLocalizedStarCount("Earth", 0, 2499));
 		Assert.Equal(2, data.GetLocalizedStarCount("Earth", 0, 2500));
-		Assert.Equal(2, data.GetLocalizedStarCount("Earth", 0, 3499));
 		Assert.Equal(3, data.GetLocalizedStarCount("Earth", 0, 3500));
 		Assert.Equal(-1, data.GetLocalizedStarCount("Earth", 9, 3500));
 

@@ -105,28 +105,6 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void TheNextSpawnIsNeverEarlierThanItsMinimum()
-	{
-		StartLevel();
-		PlayerHomePlanetScript.Instance.mDamageTaker.externalDamage = false;
-		var asteroids = new System.Collections.Generic.HashSet<AsteroidScript>();
-		var satellites = new System.Collections.Generic.HashSet<SpawnedObjectScript>();
-		var asteroidTimes = new System.Collections.Generic.List<float>();
-		var satelliteTimes = new System.Collections.Generic.List<float>();
-		for (int frame = 0; frame < 3000; frame++, Engine.RunFrame())
-		{
-			if (Object.FindObjectsOfType(typeof(AsteroidScript)).Cast<AsteroidScript>().Count(a => a.name == "Asteroid(Clone)" && asteroids.Add(a)) > 0)
-				asteroidTimes.Add(Time.time);
-			if (Object.FindObjectsOfType(typeof(SpawnedObjectScript)).Cast<SpawnedObjectScript>().Count(s => satellites.Add(s)) > 0)
-				satelliteTimes.Add(Time.time);
-		}
-		// The example's minimums: 7 s between asteroid groups, 5 s between satellite spawns.
-		Assert.True(asteroidTimes.Count > 3 && satelliteTimes.Count > 3);
-		Assert.All(asteroidTimes.Zip(asteroidTimes.Skip(1), (a, b) => b - a), gap => Assert.True(gap >= 7f - 0.03f, "asteroids after " + gap));
-		Assert.All(satelliteTimes.Zip(satelliteTimes.Skip(1), (a, b) => b - a), gap => Assert.True(gap >= 5f - 0.03f, "satellites after " + gap));
-	}
-
-	[Fact]
 	public void ALevelIsLostWhenEnoughEnemiesGetThrough()
 	{
 		LevelScript level = StartLevel();

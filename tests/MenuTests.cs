@@ -37,10 +37,9 @@ public class MenuTests : GameTest
 	}
 
 	[Theory]
+	// Store sets the scene it returns to; About, Settings and Score each log an event and load: About stands for them.
 	[InlineData("Store", Scenes.Store)]
-	[InlineData("Settings", Scenes.SettingsScene)]
 	[InlineData("About", Scenes.AboutScene)]
-	[InlineData("Score", Scenes.ScoreScene)]
 	public void MenuButtonsLoadTheirScenes(string button, string scene)
 	{
 		Launch();
@@ -194,7 +193,7 @@ public class MenuTests : GameTest
 		Assert.Equal(Localization.Localize(GameConstants.STRING_FB_LOGIN), Find("StatusText").GetComponent<UILabel>().text);
 		Assert.False(Host.Click("Play"));
 
-		Engine.RunSeconds(Scenes.StatusBoxTime);
+		Engine.RunSeconds(Scenes.StatusTime);
 		Assert.Null(Find("StatusRoot"));
 		Assert.True(Host.Click("Play"));
 	}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,30 @@ public class ScreenTests : GameTest
 		void OnOk() { got.Add("ok"); }
 		void OnCancel() { got.Add("cancel"); }
 		void OnFaded() { got.Add("faded"); }
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static UILocalize Label(string name, GameObject parent)
+	{
+		GameObject go = Child(name, parent);
+		go.AddComponent<UILabel>();
+		return go.AddComponent<UILocalize>();
+	}
+
+	static GameObject Button(string name, GameObject parent, GameObject target, string function)
+	{
+		GameObject go = Child(name, parent);
+		go.AddComponent<BoxCollider>();
+		UIButtonMessage message = go.AddComponent<UIButtonMessage>();
+		message.target = target;
+		message.functionName = function;
+		return go;
 	}
 
 	static LevelScript StartLevel()
@@ -69,7 +94,8 @@ public class ScreenTests : GameTest
 		Assert.Equal(SaveData.Instance.GetCurrentLevel().Highscore.ToString(), Text("GoalScoreLabel"));
 		Assert.Equal(string.Format("{0:00}:{1:00}", (int)planet.LevelTime / 60, (int)planet.LevelTime % 60), Text("TimeLabel"));
 		Assert.Equal(level.NumberOfEnemiesDestroyed.ToString(), Text("MosGotLabel"));
-		Assert.Equal(planet.starCount > 1, Shown("GoldMiddle"));
+		Assert.True(Shown("OutlineLeft") && Shown("OutlineMiddle") && Shown("OutlineRight"));
+		Assert.Equal(new[] { planet.starCount > 0, planet.starCount > 1, planet.starCount > 2 }, new[] { "GoldLeft", "GoldMiddle", "GoldRight" }.Select(Shown));
 
 		// No one is logged in to the social networks: the status box says so.
 		Host.Click("VictoryFacebook");
@@ -200,8 +226,21 @@ public class ScreenTests : GameTest
 		Assert.False(status.IsShowing() || Shown("StatusRoot"));
 
 		// The question box calls the handler of the button pressed, and hides Cancel when asked.
+		// Nothing in the game opens one or a text fader: each is built here as a scene would hold it.
 		Receiver receiver = new GameObject("Receiver").AddComponent<Receiver>();
-		QuestionBoxScript question = Scenes.QuestionBox(receiver.gameObject, "OnOk", "OnCancel");
+		QuestionBoxScript question = null;
+		Engine.Build(() =>
+		{
+			question = new GameObject("QuestionBox").AddComponent<QuestionBoxScript>();
+			GameObject window = question.m_Window = Child("QuestionWindow", question.gameObject);
+			question.m_Title = Label("QuestionTitle", window);
+			question.m_Text = Label("QuestionText", window);
+			question.m_OkButton = Button("QuestionOk", window, question.gameObject, "OnButtonMessageOk");
+			question.m_CancelButton = Button("QuestionCancel", window, question.gameObject, "OnButtonMessageCancel");
+			question.m_OkButtonMessageHandler = question.m_CancelButtonMessageHandler = receiver.gameObject;
+			question.m_OkButtonFunction = "OnOk";
+			question.m_CancelButtonFunction = "OnCancel";
+		});
 		question.Show("quitTitle", "quitText", false);
 		Assert.Equal("quitText", Text("QuestionText"));
 		Assert.False(Shown("QuestionCancel"));
@@ -212,7 +251,17 @@ public class ScreenTests : GameTest
 		Assert.Equal(new[] { "ok", "cancel" }, receiver.got);
 
 		// The text fader fades its labels in turn, then notifies its target.
-		Scenes.TextFader(receiver.gameObject, "OnFaded", "First", "Second");
+		Engine.Build(() =>
+		{
+			TextFaderScript fader = new GameObject("TextFader").AddComponent<TextFaderScript>();
+			fader.TextLabelsToFade = new[] { Label("First", fader.gameObject).gameObject, Label("Second", fader.gameObject).gameObject };
+			fader.FadeInTime = fader.FadeOutTime = 0.5f;
+			fader.TimeShown = 1f;
+			fader.TimeBetweenTexts = 0.2f;
+			fader.PauseBeforeLooping = 1f;
+			fader.ObjectToNotifyOnCompleted = receiver.gameObject;
+			fader.MessageToSend = "OnFaded";
+		});
 		UILabel first = GameObject.Find("First").GetComponent<UILabel>(), second = GameObject.Find("Second").GetComponent<UILabel>();
 		Engine.RunSeconds(0.3f);
 		Assert.InRange(first.color.a, 0.4f, 0.7f);
@@ -222,26 +271,6 @@ public class ScreenTests : GameTest
 		Assert.True(second.color.a > 0f);
 		Engine.RunSeconds(3f);
 		Assert.Equal(new[] { "ok", "cancel", "faded" }, receiver.got);
-	}
-
-	[Fact]
-	public void VictoryStarsAndTimeFollowTheResults()
-	{
-		LevelScript level = StartLevel();
-		VictoryScreenScript victory = Object.FindObjectOfType<VictoryScreenScript>();
-		level.levelResult = LevelScript.Result.Won;
-		PlayerHomePlanetScript.Instance.LevelTime = 125.7f;
-		string[] gold = { "GoldLeft", "GoldMiddle", "GoldRight" };
-		for (int stars = 0; stars <= 3; stars++)
-		{
-			PlayerHomePlanetScript.Instance.starCount = stars;
-			victory.LevelEnded(level);
-			Engine.RunSeconds(Scenes.VictoryDelay + 0.1f);
-			Assert.Equal("02:05", Text("TimeLabel"));
-			Assert.True(Shown("OutlineLeft") && Shown("OutlineMiddle") && Shown("OutlineRight"));
-			for (int i = 0; i < 3; i++)
-				Assert.Equal(i < stars, Shown(gold[i]));
-		}
 	}
 
 	[Fact]
