@@ -63,9 +63,10 @@ public static partial class Scenes
 		input.ChangeWeaponAxisName = "ChangeWeapon";
 		input.LeftStickX = "LeftStickX";
 		input.LeftStickY = "LeftStickY";
-		// The stick that moves the UI selection (the level hands these to UICamera).
+		// The keys and stick that move the UI camera's selection on the screens (the level hands these to UICamera).
 		input.HorizontalAxisName = "Horizontal";
 		input.VerticalAxisName = "Vertical";
+		new GameObject("UICamera").AddComponent<UICamera>();
 
 		// The home planet.
 		GameObject planet = Object("HomePlanet", null);

@@ -105,11 +105,14 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void ALevelIsLostWhenEnoughEnemiesGetThrough()
+	public void ALevelIsLostWhenEnoughEnemiesGetThroughAndTheAlarmRepeatsAsTheyCome()
 	{
 		LevelScript level = StartLevel();
+		int alarms = 0;
+		AudioSource.Heard = (source, clip, on) => alarms += on && clip.name == "alarm" ? 1 : 0;
 		Engine.RunSeconds(20f);
 
+		Assert.True(alarms > 1);
 		Assert.Equal(LevelScript.Result.Lost, level.levelResult);
 		Assert.Equal(0f, level.GetCurrentPercentage());
 		Assert.Equal(GameStateScript.GameState.Dead, GameStateScript.Instance.CurrentState);

@@ -116,7 +116,10 @@ public class ScreenTests : GameTest
 		Engine.RunSeconds(Scenes.VictoryDelay);
 		Assert.False(Shown("VictoryFacebook"));
 		Assert.Equal("VictoryNext", UICamera.selectedObject.name);
-		Assert.True(Host.Click("VictoryBack"));
+		Assert.True(Shown("VictoryBack"));
+		Input.TapKey(KeyCode.Return);
+		Engine.RunFrame();
+		Assert.Equal("Level02", Application.loadedLevelName);
 	}
 
 	[Theory]
@@ -141,7 +144,7 @@ public class ScreenTests : GameTest
 	}
 
 	[Fact]
-	public void WithAGamepadThePauseMenuLinksItsButtonsAndSelectsTheFirst()
+	public void WithAGamepadThePauseMenuLinksItsButtonsSelectsTheFirstAndTheKeysWorkIt()
 	{
 		Input.SetJoystickNames("Gamepad");
 		StartLevel();
@@ -150,6 +153,13 @@ public class ScreenTests : GameTest
 		Assert.Equal("PauseRestart", resume.selectOnDown.name);
 		Assert.Equal("PauseBack", resume.selectOnDown.selectOnDown.name);
 		Assert.Same(resume.gameObject, UICamera.selectedObject);
+		LevelScript level = LevelScript.Instance;
+		Input.TapKey(KeyCode.DownArrow);
+		Engine.RunFrame();
+		Assert.Equal("PauseRestart", UICamera.selectedObject.name);
+		Input.TapKey(KeyCode.Return);
+		Engine.RunFrame();
+		Assert.NotSame(level, LevelScript.Instance);
 	}
 
 	[Fact]

@@ -122,14 +122,17 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
-        public bool isPlaying { get; private set; }
+        bool _playing;
+        float _endsAt;
+        /// <summary>True from Play until Stop, or until a clip that doesn't loop has played its length of game time.</summary>
+        public bool isPlaying { get { return _playing && (loop || Time.time < _endsAt); } }
         /// <summary>Stand-in only: the clip last started with PlayOneShot.</summary>
         public AudioClip LastOneShot { get; private set; }
         /// <summary>Stand-in only: told of each clip a source starts (Play, PlayOneShot: true) or stops (Stop, Pause: false).</summary>
         public static System.Action<AudioSource, AudioClip, bool> Heard;
-        public void Play() { isPlaying = clip != null; time = 0f; if (isPlaying) Heard?.Invoke(this, clip, true); }
+        public void Play() { _playing = clip != null; time = 0f; if (_playing) { _endsAt = Time.time + clip.length; Heard?.Invoke(this, clip, true); } }
         public void Play(ulong delay) { Play(); }
-        public void Stop() { if (isPlaying) Heard?.Invoke(this, clip, false); isPlaying = false; }
+        public void Stop() { if (isPlaying) Heard?.Invoke(this, clip, false); _playing = false; }
         public void Pause() { Stop(); }
         public void PlayOneShot(AudioClip clip) { LastOneShot = clip; Heard?.Invoke(this, clip, true); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
