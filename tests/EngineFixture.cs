@@ -19,6 +19,13 @@ public abstract class GameTest : IDisposable
 		Scenes.Register();
 	}
 
+	/// <summary>Presses the key for one frame.</summary>
+	protected static void Press(KeyCode key)
+	{
+		Input.TapKey(key);
+		Engine.RunFrame();
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

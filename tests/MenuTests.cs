@@ -154,12 +154,6 @@ public class MenuTests : GameTest
 		Assert.Equal("Level02", Find("Level01").GetComponent<UIButtonKeys>().selectOnRight.name);
 	}
 
-	static void Press(KeyCode key)
-	{
-		Input.TapKey(key);
-		Engine.RunFrame();
-	}
-
 	[Fact]
 	public void WithAGamepadTheArrowsAndStickMoveTheSelectionAndReturnPressesIt()
 	{

@@ -117,8 +117,7 @@ public class ScreenTests : GameTest
 		Assert.False(Shown("VictoryFacebook"));
 		Assert.Equal("VictoryNext", UICamera.selectedObject.name);
 		Assert.True(Shown("VictoryBack"));
-		Input.TapKey(KeyCode.Return);
-		Engine.RunFrame();
+		Press(KeyCode.Return);
 		Assert.Equal("Level02", Application.loadedLevelName);
 	}
 
@@ -154,11 +153,9 @@ public class ScreenTests : GameTest
 		Assert.Equal("PauseBack", resume.selectOnDown.selectOnDown.name);
 		Assert.Same(resume.gameObject, UICamera.selectedObject);
 		LevelScript level = LevelScript.Instance;
-		Input.TapKey(KeyCode.DownArrow);
-		Engine.RunFrame();
+		Press(KeyCode.DownArrow);
 		Assert.Equal("PauseRestart", UICamera.selectedObject.name);
-		Input.TapKey(KeyCode.Return);
-		Engine.RunFrame();
+		Press(KeyCode.Return);
 		Assert.NotSame(level, LevelScript.Instance);
 	}
 
