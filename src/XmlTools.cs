@@ -34,9 +34,8 @@ public static class XmlTools
         if (schema != null)
         {
             XmlDocument Document = new XmlDocument();
-            // Loading the document reads the stream to its end, so with a schema the returned
-            // reader is already consumed.
-            Document.Load(_reader);
+            // The document reads a stream of its own, so the returned reader stays at the start.
+            Document.Load(XmlReader.Create(new MemoryStream(data.bytes)));
             // The validation result is ignored; loading continues even when validation fails.
             ValidateDocument(schema, Document);
         }
@@ -183,7 +182,7 @@ public static class XmlTools
             if (useSchema)
             {
                 XmlDocument Document = new XmlDocument();
-                Document.Load(_reader);
+                Document.Load(datafile);
 
                 ValidateDocument(schemaAsset, Document);
             }

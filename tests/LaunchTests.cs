@@ -71,4 +71,26 @@ public class LaunchTests : GameTest
 		Assert.Equal(data.WorldData[0].LevelData.Length, back.WorldData[0].LevelData.Length);
 		Assert.Equal(data.Equipment[1].Property[0].Level[1].Cost, back.Equipment[1].Property[0].Level[1].Cost);
 	}
+
+	[Fact]
+	public void XmlToolsLoadsADocumentCheckedAgainstASchema()
+	{
+		Directory.CreateDirectory(Engine.PersistentDataPath);
+		string dataPath = Path.Combine(Engine.PersistentDataPath, "config.xml");
+		string schemaPath = Path.Combine(Engine.PersistentDataPath, "config.xsd");
+		File.WriteAllText(dataPath, "<xsd_EDF_Config xmlns=\"http://www.telvitia.net\" Credits=\"1234\" SelectedWorld=\"Moon\" />");
+		File.WriteAllText(schemaPath, "<xs:schema xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" targetNamespace=\"http://www.telvitia.net\">"
+			+ "<xs:element name=\"xsd_EDF_Config\"><xs:complexType><xs:anyAttribute processContents=\"skip\" /></xs:complexType></xs:element></xs:schema>");
+		TextAsset schema = new TextAsset(schemaPath);
+
+		var reader = XmlTools.LoadFromTextAsset(new TextAsset(dataPath), schema, typeof(xsd_EDF_Config));
+		xsd_EDF_Config config = (xsd_EDF_Config)XmlTools.Serializer.Deserialize(reader);
+		XmlTools.ReleaseReader();
+		Assert.Equal(1234, config.Credits);
+
+		reader = XmlTools.LoadFromFile(dataPath, true, schema, typeof(xsd_EDF_Config));
+		config = (xsd_EDF_Config)XmlTools.Serializer.Deserialize(reader);
+		XmlTools.ReleaseReader();
+		Assert.Equal("Moon", config.SelectedWorld);
+	}
 }
