@@ -383,7 +383,7 @@ public class SaveData : MonoBehaviour {
 			int remaining = levelIndex;
 			if (remaining == 0) {
 				// remove the world
-				Utility.RemoveAt (_edf.WorldInfo, index);
+				_edf.WorldInfo = Utility.RemoveAt (_edf.WorldInfo, index);
 			}
 			else {
 				// remove the levels

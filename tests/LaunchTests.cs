@@ -54,6 +54,17 @@ public class LaunchTests : GameTest
 	}
 
 	[Fact]
+	public void RemovingAWorldFromItsFirstLevelDropsItFromTheSave()
+	{
+		Engine.LoadScene(Scenes.First);
+		SaveData save = SaveData.Instance;
+
+		save.AddLevel(save.GetWorld("Moon"), 0, 0);
+		Assert.Null(save.GetWorld("Moon"));
+		Assert.Single(save.PlayerData.WorldInfo);
+	}
+
+	[Fact]
 	public void XmlToolsLoadsADocumentAndSavesItBack()
 	{
 		var reader = XmlTools.LoadFromTextAsset(Scenes.Data("GameData.xml"), null, typeof(xsd_EDF_Data));
