@@ -102,15 +102,15 @@ public static class XmlTools
     }
 
     /// <summary>
-    /// This overload is the one chosen for the ValidationEventHandler delegate, and it ignores
-    /// every message.
+    /// This overload is the one chosen for the ValidationEventHandler delegate; it ignores
+    /// warnings and throws on errors, which ValidateDocument catches.
     /// </summary>
     private static void ValidationHandler(object sender, ValidationEventArgs args)
     {
         switch (args.Severity)
         {
             case XmlSeverityType.Error:
-                break;
+                throw new Exception("Error: " + args.Message);
             case XmlSeverityType.Warning:
                 break;
         }
@@ -162,7 +162,7 @@ public static class XmlTools
         }
         catch (Exception ex)
         {
-            string ErrorMessage = "Error loading " + document.Name + " (" + schema.name + "): " + ex.Message;
+            string ErrorMessage = "Error loading " + document.Name + " (" + (schema != null ? schema.name : null) + "): " + ex.Message;
             return false;
         }
 
@@ -189,8 +189,7 @@ public static class XmlTools
         }
         catch (Exception ex)
         {
-            // A null schemaAsset here throws inside the catch block itself.
-            string ErrorMessage = "Error loading " + datafile + " (" + schemaAsset.name + "): " + ex.Message;
+            string ErrorMessage = "Error loading " + datafile + " (" + (schemaAsset != null ? schemaAsset.name : null) + "): " + ex.Message;
             return null;
         }
 
@@ -221,8 +220,8 @@ public static class XmlTools
     }
     
     /// <summary>
-    /// The schema is added to doc but doc is never validated; the data is parsed again from the
-    /// file for deserializing.
+    /// doc is validated against the schema; the data is parsed again from the file for
+    /// deserializing.
     /// </summary>
     public static bool LoadExternalFileWithSchema(string datafile, string schemafile, System.Type myType, ref System.Object output)
     {
@@ -232,13 +231,15 @@ public static class XmlTools
             doc.Load(datafile);
 
             doc.Schemas.Add(null, schemafile);
+            doc.Validate(new ValidationEventHandler(ValidationHandler));
 
             _serializer = new XmlSerializer(myType);
-            XmlReader xmlReader = new XmlTextReader(datafile);
-            // output is set only on success; on failure it keeps its incoming value and false is
-            // returned.
-            output = _serializer.Deserialize(xmlReader);
-            xmlReader.Close();
+            using (XmlReader xmlReader = new XmlTextReader(datafile))
+            {
+                // output is set only on success; on failure it keeps its incoming value and false is
+                // returned.
+                output = _serializer.Deserialize(xmlReader);
+            }
 
             return true;
         }
