@@ -110,7 +110,7 @@ public static class Utility
 	    }
 	
 	    var md = frame.GetMethod();
-	    return (md.GetType().ToString());
+	    return (md.DeclaringType.ToString());
 	}
     
 	static public void CheckExpiryDate()
@@ -139,7 +139,8 @@ public static class Utility
 
 		foreach (UISprite s in sprites)
 		{
-			gameObjects.Add(s.gameObject);
+			if (!(s is UISlicedSprite))
+				gameObjects.Add(s.gameObject);
 		}
 	}
     #endregion
@@ -204,9 +205,9 @@ public static class Utility
     static public string GetCallStackInfo()
     {
 		// From inside GetMethodFullName, depth 1 is this method and depth 2 is whoever called it.
-		return Util.DELIM_METHOD + GetMethodFullName(0)
-			+ Util.DELIM_CALLER + GetMethodFullName(1)
-			+ Util.DELIM_CALLER_PARENT + GetMethodFullName(2);
+		return Util.DELIM_METHOD + GetMethodFullName(2)
+			+ Util.DELIM_CALLER + GetMethodFullName(3)
+			+ Util.DELIM_CALLER_PARENT + GetMethodFullName(4);
     }
 
     /// <summary>
@@ -223,7 +224,7 @@ public static class Utility
         }
 
         var method = frame.GetMethod();
-        return (method.GetType().ToString() + Util.DELIM_DOT + method.Name);
+        return (method.DeclaringType.ToString() + Util.DELIM_DOT + method.Name);
     }
 
 	/// <summary>
