@@ -37,7 +37,7 @@ public class AdSceneManagerScript : MonoBehaviour
         foreach (var s in DisableForProducts) {
             // Each product overwrites the flag, so the break keeps the first match from being
             // reset by a later product.
-            hasBeenDisabled = IAPManagerScript.Instance.CheckConsumed(s);
+            hasBeenDisabled = IAPManagerScript.Instance != null && IAPManagerScript.Instance.CheckConsumed(s);
             if (hasBeenDisabled) {
                 break;
             }

@@ -171,4 +171,21 @@ public class StoreTests : GameTest
 		Engine.RunFrames(2);
 		Assert.Null(AdMobAndroid.Banner);
 	}
+
+	[Fact]
+	public void WithoutAStoreTheBannerStillShowsAfterItsDelay()
+	{
+		// The store scene's banner, in a scene without the splash's store services.
+		Engine.Build(() =>
+		{
+			AdSceneManagerScript ads = new GameObject("AdSceneManager").AddComponent<AdSceneManagerScript>();
+			ads.BannerAppKey = "stand-in-banner-key";
+			ads.BannerEnabled = true;
+			ads.DisableForProducts = new[] { Scenes.NoAdsProduct };
+			ads.BannerDelay = 2f;
+		});
+
+		Engine.RunSeconds(2.1f);
+		Assert.Equal(AdMobAdPlacement.TopCenter, AdMobAndroid.Banner);
+	}
 }
