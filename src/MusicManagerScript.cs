@@ -90,7 +90,8 @@ public class MusicManagerScript : MonoBehaviour
             this.logVolume = (float)Mathf.Min(this.logVolume, 1f);
             // This needs load and outro to be assigned, which is why initialize sets the sources
             // before setting MasterVolume.
-            this.load.volume = this.MasterVolume;
+            this.cachedLoadVolume = this.trackVolume * this.MasterVolume;
+            this.load.volume = this.cachedLoadVolume;
             this.outro.volume = this.MasterVolume;
 
             // The clamped volume is written to the save data. Writing to disk is left to SaveData.
@@ -123,6 +124,8 @@ public class MusicManagerScript : MonoBehaviour
                 {
                     var g = new GameObject(Sg.Shmupery.Assets.Strings.WorldScriptKey);
                     DontDestroyOnLoad(g);
+                    g.AddComponent<AudioSource>();
+                    g.AddComponent<AudioSource>();
 
                     // AddComponent runs Awake immediately, while instance is still null, so Awake
                     // registers and initializes the new component.
@@ -226,15 +229,14 @@ public class MusicManagerScript : MonoBehaviour
             if (this.load != null && this.load.isPlaying)
             {
                 this.load.Pause();
+                this.wasLoadPlaying = true;
             }
 
             if (this.outro != null && this.outro.isPlaying)
             {
                 this.outro.Pause();
+                this.wasOutroPlaying = true;
             }
-
-            this.wasLoadPlaying = true;
-            this.wasOutroPlaying = true;
         }
         else
         {
@@ -249,7 +251,7 @@ public class MusicManagerScript : MonoBehaviour
             }
 
             this.wasLoadPlaying = false;
-            this.wasOutroPlaying = this.outro != null;
+            this.wasOutroPlaying = false;
         }
     }
 
@@ -317,8 +319,8 @@ public class MusicManagerScript : MonoBehaviour
         }
 
         // Music volume.
-        this.cachedLoadVolume = music < this.volumes.Length ? this.volumes[music] : 1f;
-        this.cachedLoadVolume *= this.MasterVolume;
+        this.trackVolume = music < this.volumes.Length ? this.volumes[music] : 1f;
+        this.cachedLoadVolume = this.trackVolume * this.MasterVolume;
 
         // Any pending wait or fade is stopped before a new transition starts. These coroutines are
         // started and stopped with the same string members, because StopCoroutine by name only
@@ -331,7 +333,7 @@ public class MusicManagerScript : MonoBehaviour
         {
             case SwitchMode.EndOfMusic:
                 this.crossfadeWaitTime = this.crossfadeTime;
-                this.PlayClip(this.musics[music], true, isLooping);
+                this.PlayClip(this.musics[music], this.load.isPlaying, isLooping);
                 break;
 
             case SwitchMode.Immediate:
@@ -339,6 +341,7 @@ public class MusicManagerScript : MonoBehaviour
                 break;
 
             case SwitchMode.CrossFade:
+                this.crossfadeWaitTime = this.crossfadeTime;
 
                 // If nothing is playing, there is nothing to fade from, so the clip starts at once
                 // on load.
@@ -346,6 +349,7 @@ public class MusicManagerScript : MonoBehaviour
                 {
                     this.outro.clip = this.musics[music];
                     this.outro.loop = isLooping;
+                    this.levelInOutro = true;
                     this.StartCoroutine(Sg.Shmupery.Memorandum._.MusicManagerScript_CrossFading);
                 }
                 else
@@ -479,7 +483,7 @@ public class MusicManagerScript : MonoBehaviour
             float v = elapsedTime / this.crossfadeWaitTime;
             this.outro.volume = this.cachedLoadVolume * v;
             this.load.volume = outroVolume * (1f - v);
-            yield return new WaitForSeconds(this.crossfadeWaitTime / 100f);
+            yield return null;
         }
 
         // v can pass 1 on the last step, so the final volumes are set exactly once the loop ends.
@@ -548,6 +552,11 @@ public class MusicManagerScript : MonoBehaviour
     /// Gets the volume of the loaded clip.
     /// </summary>
     private float cachedLoadVolume;
+
+    /// <summary>
+    /// The loaded clip's own volume, before the master volume.
+    /// </summary>
+    private float trackVolume;
 
     /// <summary>
     /// True while the "outro" audio source holds the clip being switched to.

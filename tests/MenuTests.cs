@@ -58,6 +58,73 @@ public class MenuTests : GameTest
 		Assert.True(Engine.QuitRequested);
 	}
 
+	/// <summary>The clips the music manager's sources play, with their volumes.</summary>
+	static string Playing()
+	{
+		return string.Join(", ", MusicManagerScript.Instance.GetComponents<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name + " " + s.volume.ToString("0.0")));
+	}
+
+	[Fact]
+	public void ACrossFadeTakesItsTimeAndAskingForTheSameMusicAgainLetsItGoOn()
+	{
+		Launch();
+		MusicManagerScript music = MusicManagerScript.Instance;
+		music.crossfadeTime = 4f;
+		music.PlayClip("Jungle_Level_Select_Music", MusicManagerScript.SwitchMode.CrossFade);
+		Engine.RunSeconds(2f);
+		Assert.Equal("Main_Menu_Music 0.5, Jungle_Level_Select_Music 0.5", Playing());
+
+		music.PlayClip("Jungle_Level_Select_Music", MusicManagerScript.SwitchMode.CrossFade);
+		Engine.RunSeconds(2.1f);
+		Assert.Equal("Jungle_Level_Select_Music 1.0", Playing());
+	}
+
+	[Fact]
+	public void AFirstMusicAskedAtTheEndOfMusicStartsAtOnce()
+	{
+		Engine.LoadScene(Scenes.First);
+		MusicManagerScript.Instance.PlayClip("Main_Menu_Music", MusicManagerScript.SwitchMode.EndOfMusic);
+		Engine.RunFrame();
+		Assert.Equal("Main_Menu_Music 1.0", Playing());
+	}
+
+	[Fact]
+	public void TheMasterVolumeScalesTheTracksOwnVolume()
+	{
+		Launch();
+		MusicManagerScript.Instance.volumes[1] = 0.5f;
+		Load(Scenes.LevelSelectionScene);
+		MusicManagerScript.Instance.MasterVolume = 0.6f;
+		Assert.Equal("Jungle_Level_Select_Music 0.3", Playing());
+	}
+
+	[Fact]
+	public void AFocusLossResumesOnlyTheMusicThatWasPlaying()
+	{
+		Launch();
+		MusicManagerScript music = MusicManagerScript.Instance;
+		music.SendMessage("OnApplicationFocus", false);
+		Assert.Equal("", Playing());
+		music.SendMessage("OnApplicationFocus", true);
+		Assert.Equal("Main_Menu_Music 1.0", Playing());
+
+		// Stopped, as the garage stops it before a level: it stays stopped.
+		music.StopMusic();
+		music.SendMessage("OnApplicationFocus", false);
+		music.SendMessage("OnApplicationFocus", true);
+		Assert.Equal("", Playing());
+	}
+
+	[Fact]
+	public void WithoutTheSplashsManagerOneIsMadeWithItsTwoSources()
+	{
+		Launch();
+		Object.Destroy(MusicManagerScript.Instance.gameObject);
+		Engine.RunFrame();
+		MusicManagerScript.Instance.StopMusic();
+		Assert.Equal(2, MusicManagerScript.Instance.GetComponents<AudioSource>().Length);
+	}
+
 	[Fact]
 	public void AnOpenLevelIsPickedAndALockedOneCannotBeAndBackReturnsToTheMenu()
 	{
