@@ -340,6 +340,11 @@ public class SlotSelectorScript : MonoBehaviour
                 Utility.SetVisible(slotChangeItem.m_selected1Label.gameObject, false);                
                 Utility.SetVisible(slotChangeItem.m_selected2Label.gameObject, false);
             }
+            else
+            {
+                Utility.SetVisible(slotChangeItem.m_selected1Label.gameObject, true);
+                Utility.SetVisible(slotChangeItem.m_selected2Label.gameObject, true);
+            }
             
             // The title label serves as the "new" marker and is visible only for new items.
             Utility.SetVisible(slotChangeItem.m_titleLabel.gameObject, slotChangeItem.m_isNew);
@@ -362,8 +367,8 @@ public class SlotSelectorScript : MonoBehaviour
     
     /// <summary>
     /// index must be below the number of slots found, or the list lookup throws. Each call also
-    /// appends id to m_slotIdList, whose count FinalizeSlots uses as the number of visible slots.
-    /// Call it once per slot.
+    /// appends id to m_slotIdList, whose count FinalizeSlots uses as the number of visible slots
+    /// and then clears. Call it once per slot.
     /// </summary>
     public void UpdateSelectorItem(int index, string id, string name, string selectedTopic, string selectedTopic2, string description, string iconId, bool isNew, bool canSelect)
     {
@@ -400,11 +405,13 @@ public class SlotSelectorScript : MonoBehaviour
     
     public void FinalizeSlots()
     {
-        // UpdateSlots runs inside this call before m_selectedIndex is set to 0. The highlight
-        // therefore uses the earlier index, while the info texts below use 0.
-        SetSlotSelectorPlacesActive(m_slotIdList.Count);
-        
+        // m_selectedIndex is set to 0 before UpdateSlots runs inside the next call, so the
+        // highlight and the info texts below both use slot 0.
         m_selectedIndex = 0;
+        
+        SetSlotSelectorPlacesActive(m_slotIdList.Count);
+        // The next fill counts its own slots.
+        m_slotIdList.Clear();
         
         UpdateInfoTexts();
     }

@@ -49,6 +49,28 @@ public class StoreTests : GameTest
 	}
 
 	[Fact]
+	public void AFilledAgainListShowsOnlyItsOwnSlotsFromTheFirstWithTheirTopics()
+	{
+		Start();
+		OpenStore(Scenes.Menu);
+		SlotSelectorScript slots = Object.FindObjectOfType<SlotSelectorScript>();
+		Assert.True(Host.Click("SlotButton_01"));
+
+		// Filled again with one bonus that has a description only.
+		slots.UpdateSelectorItem(0, "bonus", "Bonus", "", "", "A bonus.", "icon_bonus", false, true);
+		slots.FinalizeSlots();
+		Assert.Null(GameObject.Find("SlotButton_01"));
+		Assert.Equal("SlotButton_00", UICamera.selectedObject.name);
+		Assert.Equal("A bonus.", Text(GameConstants.NAME_EFFECT_CONTINUE_INFO_TEXT_LABEL));
+		Assert.Null(GameObject.Find("SlotButton_00/Selected1"));
+
+		// Then the slot is updated to a product that has topics (as a store answer updates it) and clicked.
+		slots.UpdateSelectorItem(0, Scenes.CreditsProduct, "5000 credits", "studsPurchase", "Adds 5000 credits.", "$0.99", "icon_credits", false, true);
+		Assert.True(Host.Click("SlotButton_00"));
+		Assert.Equal("studsPurchase", Text("SlotButton_00/Selected1"));
+	}
+
+	[Fact]
 	public void StateChangesShowTheirMessagesAndWaitingStatesHoldForASecond()
 	{
 		Start();
