@@ -27,8 +27,8 @@ public class QuestionBoxScript : MonoBehaviour
 		
 		m_Title.key = titleLocalizationKey;
 		m_Text.key = textLocalizationKey;
-		// Gamepad focus starts on Cancel.
-		UICamera.selectedObject = m_CancelButton;
+		// Gamepad focus starts on Cancel, or on Ok when Cancel is hidden.
+		UICamera.selectedObject = showCancel ? m_CancelButton : m_OkButton;
 
 		Utility.SetVisible(m_CancelButton, showCancel);
 		// Localize after the keys are assigned, or the old text stays.

@@ -251,7 +251,8 @@ public class ScreenTests : GameTest
 		question.Show("quitTitle", "quitText", false);
 		Assert.Equal("quitText", Text("QuestionText"));
 		Assert.False(Shown("QuestionCancel"));
-		Host.Click("QuestionOk");
+		// The gamepad's focus is on Ok, so Return answers.
+		Press(KeyCode.Return);
 		question.Show("quitTitle", "quitText");
 		Host.Click("QuestionCancel");
 		Assert.False(Shown("QuestionWindow"));
