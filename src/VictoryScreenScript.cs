@@ -195,7 +195,8 @@ public class VictoryScreenScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Three stars follow the count: one, two or three lit for counts above 0, 1 and 2.
+    /// Three stars follow the count: one, two or three lit for counts above 0, 1 and 2; as on the
+    /// level buttons, one star is the middle one, two add the left, three add the right.
     /// </summary>
     void SetLevelStars(bool sparkleOn) {
         int localCount = PlayerHomePlanetScript.Instance.starCount;
@@ -203,8 +204,8 @@ public class VictoryScreenScript : MonoBehaviour {
         NGUITools.SetActive(_levelStars.sprite1.gameObject, sparkleOn);
         NGUITools.SetActive(_levelStars.sprite3.gameObject, sparkleOn);
         NGUITools.SetActive(_levelStars.sprite2.gameObject, sparkleOn);
-        NGUITools.SetActive(_levelStars.sprite4.gameObject, sparkleOn && localCount > 0);
-        NGUITools.SetActive(_levelStars.sprite5.gameObject, sparkleOn && localCount > 1);
+        NGUITools.SetActive(_levelStars.sprite5.gameObject, sparkleOn && localCount > 0);
+        NGUITools.SetActive(_levelStars.sprite4.gameObject, sparkleOn && localCount > 1);
         NGUITools.SetActive(_levelStars.sprite6.gameObject, sparkleOn && localCount > 2);
     }
 }

@@ -81,12 +81,13 @@ public class ScreenTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("VictoryNext", "Level02")]
-	[InlineData("VictoryBack", "MenuScene")]
-	public void VictoryScreenShowsTheResultsAfterItsDelayPostsAndMovesOn(string button, string scene)
+	[InlineData("VictoryNext", "Level02", 1)]
+	[InlineData("VictoryBack", "MenuScene", 2)]
+	public void VictoryScreenShowsTheResultsAfterItsDelayPostsAndMovesOn(string button, string scene, int stars)
 	{
 		LevelScript level = Win();
 		PlayerHomePlanetScript planet = PlayerHomePlanetScript.Instance;
+		planet.starCount = stars;
 		Assert.False(Shown("VictoryScreen"));
 		Engine.RunSeconds(Scenes.VictoryDelay);
 		Assert.True(Shown("VictoryScreen"));
@@ -95,7 +96,7 @@ public class ScreenTests : GameTest
 		Assert.Equal(string.Format("{0:00}:{1:00}", (int)planet.LevelTime / 60, (int)planet.LevelTime % 60), Text("TimeLabel"));
 		Assert.Equal(level.NumberOfEnemiesDestroyed.ToString(), Text("MosGotLabel"));
 		Assert.True(Shown("OutlineLeft") && Shown("OutlineMiddle") && Shown("OutlineRight"));
-		Assert.Equal(new[] { planet.starCount > 0, planet.starCount > 1, planet.starCount > 2 }, new[] { "GoldLeft", "GoldMiddle", "GoldRight" }.Select(Shown));
+		Assert.Equal(new[] { planet.starCount > 0, planet.starCount > 1, planet.starCount > 2 }, new[] { "GoldMiddle", "GoldLeft", "GoldRight" }.Select(Shown));
 
 		// No one is logged in to the social networks: the status box says so.
 		Host.Click("VictoryFacebook");
