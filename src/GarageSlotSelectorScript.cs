@@ -113,9 +113,9 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       this.slotEquipmentIds.Clear();
 
       int i;
-      // Array position i is used as the slot index, so the array may hold at most as many entries
-      // as slotItems; an entry that is null or has no garage slot details leaves its slot showing
-      // whatever it held before.
+      // Each accepted entry fills the next slot, so slot and id indexes line up; the array may
+      // hold at most as many accepted entries as slotItems. An entry that is null or has no garage
+      // slot details is skipped.
       for (i = 0; i < array.Length; i++) {
          xsd_ct_Equipment equipment = array[i];
          if (equipment == null) {
@@ -127,7 +127,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          }
 
          this.slotEquipmentIds.Add(equipment.Id);
-         SlotChangeItem slot = this.slotItems[i];
+         SlotChangeItem slot = this.slotItems[this.slotEquipmentIds.Count - 1];
          slot.equipment = equipment;
          slot.nameLocalize.key = garageSlotDetails.LocalizationKey;
          slot.nameLocalize.Localize();
@@ -141,17 +141,15 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          }
       }
 
-      // The list shows array.Length entries, including any skipped above, while slotEquipmentIds
-      // holds only the accepted ones, so slot and id indexes line up only while nothing is
-      // skipped.
-      ShowSlotList(array.Length);
+      // The list shows only the accepted entries.
+      ShowSlotList(this.slotEquipmentIds.Count);
       TryGetEquippedItem(buttonType, out this.currentEquipment);
       if (this.currentEquipment != null) {
          this.currentSlotDetails = GameData.Instance.GetGarageEntry(this.currentEquipment.Id);
-         for (i = 0; i < array.Length; i++) {
+         for (i = 0; i < this.slotEquipmentIds.Count; i++) {
             // Matches by reference, so the equipped item must be the same object as the array
             // entry, not an equal copy.
-            if ((object)array[i] == (object)this.currentEquipment) {
+            if ((object)this.slotItems[i].equipment == (object)this.currentEquipment) {
                this.selectedIndex = i;
                break;
             }
@@ -174,6 +172,9 @@ public class GarageSlotSelectorScript : MonoBehaviour {
             if (slotChangeItem.equipment.Available) {
                if (slotChangeItem.availableLabel != null) {
                   slotChangeItem.availableLabel.enabled = true;
+               }
+               if (slotChangeItem.extraLabel != null) {
+                  slotChangeItem.extraLabel.enabled = true;
                }
             }
             else {
@@ -392,9 +393,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       if (draggablePanel) {
          draggablePanel.ResetPosition();
       }
-      // flag here holds the visibility of the last slot, not whether count is above 0, so focus is
-      // restored only when the last slot is hidden.
-      if (!flag) {
+      // Focus is restored only when the list closes (count 0), not while it is open.
+      if (count <= 0) {
          UICamera.selectedObject = this.previousSelectedObject;
       }
    }
@@ -407,7 +407,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          string text2 = string.Format(LanguageSupport.evl(), text, i);
          GameObject top_Panel = Utility.FindGameObject(text2);
          if (top_Panel == null) {
-            return;
+            break;
          }
          GameObject gameObject = Utility.FindGameObject(string.Format(LanguageSupport.evm(), text2));
          GameObject gameObject2 = Utility.FindGameObject(string.Format(LanguageSupport.evn(), text2));
