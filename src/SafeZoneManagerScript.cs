@@ -150,11 +150,11 @@ public sealed class SafeZoneManagerScript : MonoBehaviour
             // Throws if an anchor has no uiCamera assigned.
             Rect camRect = anchor.uiCamera.rect;
 
-            // The X input is divided by the viewport height and drives vertical moves; the Y input
-            // by the width drives horizontal moves. With a full-screen rect (1 x 1) the inputs
-            // pass through unchanged.
-            float offsetX = inputOffsetX / camRect.height;
-            float offsetY = inputOffsetY / camRect.width;
+            // offsetX drives vertical moves: the Y (vertical) input divided by the viewport height;
+            // offsetY drives horizontal moves: the X (horizontal) input divided by the width. With
+            // a full-screen rect (1 x 1) the inputs pass through unchanged.
+            float offsetX = inputOffsetY / camRect.height;
+            float offsetY = inputOffsetX / camRect.width;
 
             // Each edge moves toward the screen centre: bottom and left add, top and right
             // subtract. Center and unlisted sides are still recorded with their offset unchanged.
