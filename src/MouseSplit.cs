@@ -21,8 +21,8 @@ public class MouseSplit : MonoBehaviour {
       var cutPlaneNormal = cam.ScreenToWorldPoint (new Vector3 (ep.x, ep.y, near)) - cam.ScreenToWorldPoint (new Vector3 (_sp.x, _sp.y, near));
  
       // Samples lineThickness rays along the line; t runs from 0 to (n-1)/n, so the end point
-      // itself is not cast.
-      for (int i = 0; i < lineThickness; i++) {
+      // itself is not cast. A click without a line gives no plane and slices nothing.
+      for (int i = 0; i < lineThickness && cutPlaneNormal != Vector3.zero; i++) {
         var ray = cam.ScreenPointToRay (Vector3.Lerp (_sp, ep, (float)i / (float)lineThickness));
         RaycastHit outHit;
         if (Physics.Raycast (ray, out outHit)) {

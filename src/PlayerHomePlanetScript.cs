@@ -146,9 +146,8 @@ public class PlayerHomePlanetScript : MonoBehaviour {
             return this.itemCapacity;
         }
         set {
-            // The capacity is capped at ItemsCollected, so ItemsCollected must be set first or the
-            // new capacity gets clipped.
-            this.itemCapacity = Mathf.Min(value, this.ItemsCollected);
+            // The capacity is never below ItemsCollected, so it always holds what was collected.
+            this.itemCapacity = Mathf.Max(value, this.ItemsCollected);
         }
     }
 
@@ -285,11 +284,10 @@ public class PlayerHomePlanetScript : MonoBehaviour {
                     this.UpdateScoreAndCreditsToUI();
 
                     if (source.EnergyBonus > 0.0f) {
-                        // The energy and cash formats have no placeholder, so the key string
-                        // itself is shown. The number argument is ignored.
-                        notification = string.Format("NOTIFICATION_ENERGY", (int)(source.EnergyBonus * 100));
+                        // The energy and cash formats are localized texts that take the amount.
+                        notification = string.Format(Localization.Localize("NOTIFICATION_ENERGY"), (int)(source.EnergyBonus * 100));
                     } else if (source.Credits > 0) {
-                        notification = string.Format("NOTIFICATION_CASH", source.Credits);
+                        notification = string.Format(Localization.Localize("NOTIFICATION_CASH"), source.Credits);
                     } else if (source.Kills > 0) {
                         notification = string.Format("{0:000}", source.Kills);
                     }
@@ -375,9 +373,9 @@ public class PlayerHomePlanetScript : MonoBehaviour {
     }
 
     public void RestorePlanetEnergy(float amount = 1.1f) {
-        // The restore amount is a multiple of the current energy. The default of 1.1 adds 110% of
-        // what is left, so zero energy restores nothing.
-        this.mDamageTaker.DoDamage(-amount * this.mDamageTaker.damageReceived, DamageTakerScript.DamageType.None, Vector3.zero);
+        // The restore amount is a multiple of the energy lost. The default of 1.1 adds 110% of
+        // what is missing, so the planet is refilled.
+        this.mDamageTaker.DoDamage(-amount * (this.mDamageTaker.maxHealth - this.mDamageTaker.damageReceived), DamageTakerScript.DamageType.None, Vector3.zero);
     }
 
     public void RestorePercent(float amount) {

@@ -283,10 +283,10 @@ public class PlayerInputScript : MonoBehaviour
 			if ( Mathf.Abs ( leftStickX ) > LeftStickThreshold || Mathf.Abs ( leftStickY ) > LeftStickThreshold )
 			{
 				// Same dead-zone shift as the camera, but only the direction matters because the
-				// vector is normalized before use.
-				leftStickX += ( ( leftStickX < 0.0f ) ? LeftStickThreshold : -LeftStickThreshold ) ;
+				// vector is normalized before use; an axis within the dead zone goes to zero.
+				leftStickX += ( ( leftStickX < 0.0f ) ? Mathf.Min ( LeftStickThreshold, -leftStickX ) : -Mathf.Min ( LeftStickThreshold, leftStickX ) ) ;
 				leftStickX *= LeftStickMoveLowerMax ;
-				leftStickY += ( ( leftStickY < 0.0f ) ? LeftStickThreshold : -LeftStickThreshold ) ;
+				leftStickY += ( ( leftStickY < 0.0f ) ? Mathf.Min ( LeftStickThreshold, -leftStickY ) : -Mathf.Min ( LeftStickThreshold, leftStickY ) ) ;
 				leftStickY *= LeftStickMoveLowerMax ;
 				Vector2 leftStickPos = new Vector2 ( leftStickX, leftStickY ) ;
 				leftStickPos.Normalize ( ) ;

@@ -355,9 +355,9 @@ public class PlayerShieldScript : MonoBehaviour
 		// The arc widens from MinRangeOfChange at zero distance toward CurrentRangeOfChange at
 		// MaxDistance; the generator sets both equal, so the arc stays fixed unless they differ.
 		float radial = MinRangeOfChange + CurScaleFrac * (CurrentRangeOfChange - MinRangeOfChange);
-		float angularIncrement = ((float)Mathf.PI / 180.0f) * radial / CityScapeItems.Count;
-		// Starts half the arc before CurAngle so the segments sit around it; a single segment sits
-		// exactly on CurAngle.
+		float angularIncrement = ((float)Mathf.PI / 180.0f) * radial / (CityScapeItems.Count - 1);
+		// Starts half the arc before CurAngle and ends half the arc after it, so the segments sit
+		// around it; a single segment sits exactly on CurAngle.
 		float angle = CityScapeItems.Count == 1 ? CurAngle : CurAngle - 0.5f * ((float)Mathf.PI / 180.0f) * radial ;
 
 		for (int i = 0; i < CityScapeItems.Count; ++i)

@@ -98,7 +98,8 @@ public class VisualizerScript : MonoBehaviour
         {
             if (m_takeParentScale)
             {
-                m_prefabInstance.transform.localScale = new Vector3(m_prefabInstance.transform.localScale.x * transform.localScale.x, m_prefabInstance.transform.localScale.y * transform.localScale.y, m_prefabInstance.transform.localScale.z * transform.localScale.z);
+                // Taken from the prefab's scale every step, so the parent scale is applied once.
+                m_prefabInstance.transform.localScale = new Vector3(m_prefab.transform.localScale.x * transform.localScale.x, m_prefab.transform.localScale.y * transform.localScale.y, m_prefab.transform.localScale.z * transform.localScale.z);
             }
             else
             {

@@ -250,7 +250,8 @@ public class WeaponSystemScript : MonoBehaviour
         HealthBarScript energyBar = hardpoint.GetComponent<HealthBarScript>();
         if(data == null)
         {
-            energyBar.Show(false);
+            if (energyBar != null)
+                energyBar.Show(false);
             return;
         }
 

@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
+		Localization.instance.texts.Clear();
 		if (System.IO.Directory.Exists(Engine.PersistentDataPath))
 			System.IO.Directory.Delete(Engine.PersistentDataPath, true);
 	}

@@ -152,6 +152,32 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void TheLeftStickPushedOneWayMovesTheShieldThatWay()
+	{
+		Input.SetJoystickNames("Gamepad");
+		Play();
+		Engine.RunFrame();
+		Input.SetAxis("LeftStickX", 1f);
+		Engine.RunSeconds(2f);
+		// Straight along the stick's axis, turned as the radar turns it (the camera has not moved).
+		Vector3 along = Quaternion.AngleAxis(Mathf.Rad2Deg * GamePlayCamera.Instance.TotalRotationAngle + 90f, Vector3.forward) * Vector3.right;
+		Vector3 shield = All<PlayerShieldScript>().Single().transform.position - PlayerHomePlanetScript.Instance.transform.position;
+		Assert.InRange(Vector3.Angle(along, shield), 0f, 1f);
+	}
+
+	[Fact]
+	public void AVisualizerTakingItsParentsScaleGivesItsCompanionThatScaleOnce()
+	{
+		Play();
+		VisualizerScript visualizer = new GameObject("Visualized").AddComponent<VisualizerScript>();
+		visualizer.transform.localScale = new Vector3(2f, 2f, 2f);
+		visualizer.m_prefab = Engine.Prefab(new GameObject("Glow"));
+		visualizer.m_enableScaling = visualizer.m_takeParentScale = true;
+		Engine.RunFrames(5);
+		Assert.Equal(new Vector3(2f, 2f, 2f), visualizer.VisualizerGameObject.transform.localScale);
+	}
+
+	[Fact]
 	public void TheShockWaveHitsEachTargetOnceButNeverThePlanet()
 	{
 		Play();
@@ -245,6 +271,9 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void KillsDropBonusesThatPayWhenShotAndScoreLabelsFollowTheirWorldPoint()
 	{
+		// The pop-ups' localized texts take the amount.
+		Localization.instance.texts["NOTIFICATION_CASH"] = "+{0}";
+		Localization.instance.texts["NOTIFICATION_ENERGY"] = "+{0}%";
 		Play();
 		Input.SetKey(KeyCode.Return, true);
 		DamageTakerScript bonus = null;
@@ -257,6 +286,7 @@ public class GameplayTests : GameTest
 
 		Engine.RunFrame();
 		UpdateGUIToWorldPositionScript label = All<UpdateGUIToWorldPositionScript>().Last(l => Near(l.WorldPosition, spot));
+		Assert.Equal(bonus.EnergyBonus > 0f ? "+" + (int)(bonus.EnergyBonus * 100) + "%" : "+" + bonus.Credits, label.GetComponentInChildren<UILabel>().text);
 		// It goes after a second.
 		Assert.True(RunUntil(() => label == null, 1.1f));
 	}

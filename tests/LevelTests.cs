@@ -163,6 +163,30 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void AnEmptySlotOnAHardpointWithoutAnEnergyBarLeavesTheOtherWeaponsMounted()
+	{
+		StartLevel();
+		// The primary hardpoint has no energy bar; the new game's third primary slot is empty.
+		Object.DestroyImmediate(GameObject.Find(CodeRes.Palette_Name_Weapon).GetComponent<HealthBarScript>());
+		Engine.RunFrame();
+		Assert.Contains(Object.FindObjectsOfType(typeof(WeaponBaseScript)), w => w.name == "GuardCannon(Clone)");
+	}
+
+	[Fact]
+	public void ThePlanetGetsBackWhatItLostAndHoldsTheItemCapacitySet()
+	{
+		StartLevel();
+		Engine.RunFrame();
+		PlayerHomePlanetScript planet = PlayerHomePlanetScript.Instance;
+		planet.mDamageTaker.DoDamage(90f, DamageTakerScript.DamageType.DestroyedByEnemy, Vector3.zero);
+		planet.RestorePlanetEnergy(1f);
+		Assert.Equal(100f, planet.mDamageTaker.damageReceived);
+		// Nothing collected yet.
+		planet.ItemCapacity = 2;
+		Assert.Equal(2, planet.ItemCapacity);
+	}
+
+	[Fact]
 	public void APrimaryWeaponOrItemFillsOneSlotAtMost()
 	{
 		Engine.LoadScene(Scenes.First);

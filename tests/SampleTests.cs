@@ -62,6 +62,10 @@ public class SampleTests : GameTest
 	public void DragSplitsEachBoxItCrossesOnce()
 	{
 		Load(Scenes.SplitSample);
+		// A click without a drag draws no line: nothing splits.
+		Press(560, 360);
+		Release(560, 360);
+		Assert.Single(Named("Left Box"));
 		Press(560, 360);
 		Release(760, 360);
 
