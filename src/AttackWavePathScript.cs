@@ -74,6 +74,8 @@ public class AttackWavePathScript : MonoBehaviour
 								// so moving the wave object moves its whole path.
 								controlPoint.PathOffset = transform.position;
 						}
+						// The path runs through the points in m_pathIndex order, whatever the array order.
+						m_allPathPointsAsList.Sort (PPAccompareByIndex);
 						CalculatePath ();
 				}
 		}
@@ -160,7 +162,7 @@ public class AttackWavePathScript : MonoBehaviour
 				// canMove is judged from the unclamped projected distance: it is true only when
 				// that distance lies more than 0.01 beyond the path end in the travel direction,
 				// before the clamp below pulls the result back inside.
-				int absoluteDirection = ConvertDistanceToElevation (newPositionRelativeToDistance);
+				int absoluteDirection = ConvertDistanceToElevation (newPositionDistance);
 				canMove = ((absoluteDirection < 0 && direction < 0) || (absoluteDirection > 0 && direction > 0));			
 				// Clamp to [0, m_cumulativeDistance] so the returned point always lies on the
 				// path; e.g. a path of length 30 turns 34.5 into 30 and -2 into 0.
@@ -174,7 +176,7 @@ public class AttackWavePathScript : MonoBehaviour
 		{
 				// Within 5 units of the current control point the target moves to the next one,
 				// compared squared to avoid a square root; the index stops at the last point.
-				if ((m_allPathPointsAsList [m_clampedControlPointIndex].transform.position - currentPosition).sqrMagnitude < (5f * 5f)) {
+				if ((m_allPathPointsAsList [m_clampedControlPointIndex].Target - currentPosition).sqrMagnitude < (5f * 5f)) {
 						m_clampedControlPointIndex++;					
 				}
 				m_clampedControlPointIndex = Mathf.Min (m_clampedControlPointIndex, m_allPathPointsAsList.Count - 1);

@@ -29,6 +29,53 @@ public class LevelTests : GameTest
 		Engine.RunSeconds(10f);
 	}
 
+	/// <summary>A wave's path standing at the given place; its control points, at the given local
+	/// places under it or loose in the scene, take their path index from the place's order, but
+	/// the path's array holds them the other way round.</summary>
+	static AttackWavePathScript Path(Vector3 at, bool underThePath, params Vector3[] points)
+	{
+		AttackWavePathScript path = null;
+		Engine.Build(() =>
+		{
+			path = new GameObject("Path").AddComponent<AttackWavePathScript>();
+			path.transform.position = at;
+			path.m_controlPoints = points.Select((place, index) =>
+			{
+				MovementPathPointProxyScript point = new GameObject("Point" + index).AddComponent<MovementPathPointProxyScript>();
+				if (underThePath)
+					point.transform.parent = path.transform;
+				point.transform.localPosition = place;
+				point.m_pathIndex = index;
+				return point;
+			}).Reverse().ToArray();
+		});
+		return path;
+	}
+
+	[Fact]
+	public void APathRunsThroughItsPointsInIndexOrderWhereItStandsAndEndsAStepBeforeItsEnd()
+	{
+		// 40 units long, from (-30, 20) to (10, 20).
+		AttackWavePathScript path = Path(new Vector3(10f, 20f, 0f), true, new Vector3(-40f, 0f, 0f), Vector3.zero);
+		Assert.Equal(new Vector3(-30f, 20f, 0f), path.StartingPoint);
+
+		// A unit 35 units along whose step of 10 carries it past the end has completed the path;
+		// one 20 units along has not.
+		bool completed;
+		Assert.Equal(new Vector3(10f, 20f, 0f), path.CalculatePosition(false, 1f, new Vector3(5f, 20f, 0f), Vector3.zero, 1, 10f, out completed));
+		Assert.True(completed);
+		path.CalculatePosition(false, 1f, new Vector3(-10f, 20f, 0f), Vector3.zero, 1, 10f, out completed);
+		Assert.False(completed);
+	}
+
+	[Fact]
+	public void AUnitAtAControlPointOfAPathAwayFromTheOriginHeadsForTheNext()
+	{
+		// Loose points at (0, 0) and (0, 30) placed by the path at (50, 0).
+		AttackWavePathScript path = Path(new Vector3(50f, 0f, 0f), false, Vector3.zero, new Vector3(0f, 30f, 0f));
+		Assert.Equal(new Vector3(50f, 30f, 0f), path.CalculateXPosition(new Vector3(50f, 0f, 0f), Vector3.zero));
+	}
+
 	[Fact]
 	public void FirstRunSavesANewGameAndTheNextRunLoadsIt()
 	{
