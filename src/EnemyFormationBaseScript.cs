@@ -317,9 +317,9 @@ public class EnemyFormationBaseScript : MonoBehaviour
 		
 		for (int i=0;i<m_formationRouster.Count;i++)
 		{
-			// Slots whose order number is past the current count are skipped, so the map can hold
-			// fewer slots than the roster.
-			if (m_formationRouster[i].OrderInFormation > maxIncludedMemberAtIndex)
+			// Roster slots past the current count are skipped, so the map holds at most one slot
+			// per enemy, whatever order numbers the slots left by dead enemies took with them.
+			if (i > maxIncludedMemberAtIndex)
 			{
 				continue;
 			}

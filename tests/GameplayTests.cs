@@ -87,6 +87,22 @@ public class GameplayTests : GameTest
 		Assert.Equal(3, Enemies().Length);
 	}
 
+	[Fact]
+	public void WhenTheLeadingEnemyDiesTheFormationStillHoldsASlotForEverySurvivor()
+	{
+		Play();
+		Assert.True(RunUntil(() => Enemies().Length == 3, 3f));
+		Engine.RunFrame();
+		EnemyFormationBaseScript formation = GameObject.Find("Wave1").GetComponent<EnemyFormationBaseScript>();
+		// The first slot leads, nearest the planet.
+		EnemyBaseScript[] enemies = All<EnemyBaseScript>().OrderBy(e => e.transform.position.magnitude).ToArray();
+		enemies[0].m_myDamageTaker.DoDamage(100f, DamageTakerScript.DamageType.DestroyedByPlayer, enemies[0].transform.position);
+		// A survivor knocked out of its slot makes the formation hand the slots out again.
+		enemies[1].transform.position += new Vector3(0f, 20f, 0f);
+		Engine.RunSeconds(1f);
+		Assert.All(enemies.Skip(1), e => Assert.NotEqual(Vector3.zero, formation.GetRelativeOffset(e)));
+	}
+
 	[Theory]
 	[InlineData("Laser")]
 	[InlineData("Beam")]
