@@ -65,7 +65,7 @@ public static partial class Scenes
 		drones.m_enableSpawning = true;
 		drones.m_spawnMinini = 15f;
 		drones.m_mintimer = 15f;
-		drones.m_enemyMaxSpeed = 4f;
+		drones.m_enemyMinSpeed = drones.m_enemyMaxSpeed = 4f;
 		drones.m_enemyPrefab = Drone();
 
 		// A spawner above the planet sets satellites in a row below it, now and then.

@@ -131,6 +131,7 @@ public class EnemyShootingScript : MonoBehaviour
 			// succeeds; the burst counter still counts it.
 			if (MathHelpers.IsItOnRight(transform.rotation*Vector3.down, toTargetDirection,m_shootRangeAngle))
 			{
+				m_lastPlayerPos = aimPoint;
 				return;
 			}
 			

@@ -45,11 +45,10 @@ public class EnemySpawner : MonoBehaviour
         m_instance = this;
         _timerspawn = GameStateScript.Instance.GameTime() + m_spawnMinini;
         _timerTimerspawn = GameStateScript.Instance.GameTime() + m_time;
-        _enemySpeed = m_enemyMaxSpeed;
-        // Speed starts at m_enemyMaxSpeed. Growth stops at the first check after it exceeds ten
-        // times that, so it can overshoot. With max 5 and factor 2, speed goes 5, 10, 20, 40, 80,
-        // then stops.
-        _deltaSpeedspawn = 10 * m_enemyMaxSpeed;
+        _enemySpeed = m_enemyMinSpeed;
+        // Speed starts at m_enemyMinSpeed and grows up to m_enemyMaxSpeed, then stops. With min 1,
+        // max 5 and factor 2, speed goes 1, 2, 4, 5, then stops.
+        _deltaSpeedspawn = m_enemyMaxSpeed;
         _tipOfArrow = GameStateScript.Instance.GameTime() + m_enemyTimeIncrease;
     }
 
@@ -90,7 +89,7 @@ public class EnemySpawner : MonoBehaviour
             m_enableEnemyIncreaseSpeed = false;
             return ;
         }
-        _enemySpeed *= m_enemyIncreaseSpeed;
+        _enemySpeed = Mathf.Min(_enemySpeed * m_enemyIncreaseSpeed, _deltaSpeedspawn);
     }
 
     private void DoSpawnEnemy()

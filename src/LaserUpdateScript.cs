@@ -72,7 +72,8 @@ public class LaserUpdateScript : MonoBehaviour
 
         transform.position = sourceTransform.position + newDistance * shootingDirection;
 
-        transform.rotation = sourceTransform.rotation;
+        // Rolled as the shooting direction is, so the beam is stretched along it.
+        transform.rotation = Quaternion.AngleAxis(projectile.OriginalWeapon.yawAdjustment, Vector3.forward) * sourceTransform.rotation;
 
         if (endVisualizer != null)
         {

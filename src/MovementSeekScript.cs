@@ -73,6 +73,10 @@ public class MovementSeekScript : MonoBehaviour
 		// Clearing x and y keeps only the turn about the z axis.
 		angleToTarget.x = 0.0f;
 		angleToTarget.y = 0.0f;
+		// z and w are scaled back to a unit quaternion, so the turn goes by the right angle.
+		float length = Mathf.Sqrt(angleToTarget.z * angleToTarget.z + angleToTarget.w * angleToTarget.w);
+		angleToTarget.z /= length;
+		angleToTarget.w /= length;
 		result.rotation = angleToTarget;
 
 		return result;

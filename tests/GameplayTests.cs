@@ -31,6 +31,15 @@ public class GameplayTests : GameTest
 		SaveData.Instance.FindItemSlot(id).Number = 1;
 	}
 
+	/// <summary>Mounts a primary weapon alone, at its first level, and selects it.</summary>
+	static void Primary(xsd_EDF_Config save, string id)
+	{
+		xsd_ct_Equipment weapon = SaveData.Instance.FindWeaponPrimarySlot(id);
+		weapon.Property1 = weapon.Property2 = 0;
+		save.WeaponPrimarySlot_1 = save.WeaponPrimarySelected = id;
+		save.WeaponSecondarySlotLeft_1 = "";
+	}
+
 	/// <summary>Lets the enemies fly into the planet's middle and stay there: no planet to crash
 	/// into, no shield to touch.</summary>
 	static void OpenThePlanet()
@@ -88,6 +97,34 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void ABurstWhoseFirstShotIsOutOfTheCannonsReachAimsTheNextAtThePlanet()
+	{
+		Play();
+		Engine.RunFrame();
+		PlayerHomePlanetScript.Instance.transform.position = new Vector3(0f, 10f, 0f);
+		// A gunner beside the planet, its cannon pointing away from it: the burst's first shot is out of reach.
+		EnemyShootingScript guns = null;
+		Engine.Build(() =>
+		{
+			guns = new GameObject("Gunner", typeof(EnemyShootingScript)).GetComponent<EnemyShootingScript>();
+			guns.transform.position = new Vector3(20f, 0f, 0f);
+			guns.m_doesShoot = guns.m_aimingTargetPlayerShot = true;
+			guns.m_ammoType = GameObject.Find("Wave1").GetComponent<AttackWaveScript>().m_enemies[0].GetComponent<EnemyShootingScript>().m_ammoType;
+			guns.m_shootProjectileTryMaxNum = 2;
+			guns.m_subsequentShootTimeDelay = 0.25f;
+			guns.m_aimingPrecision = 1f;
+			guns.m_shootRangeAngle = 45f;
+		});
+		Engine.RunFrames(2);
+		Assert.DoesNotContain(All<ProjectileScript>(), p => p.OwningType == ProjectileScript.OwnerType.Enemy);
+		// Turned towards the planet, the gunner fires the next one at it.
+		guns.transform.rotation = Quaternion.AngleAxis(-90f, Vector3.forward);
+		ProjectileScript shot = null;
+		Assert.True(RunUntil(() => (shot = All<ProjectileScript>().SingleOrDefault(p => p.OwningType == ProjectileScript.OwnerType.Enemy)) != null, 0.5f));
+		Assert.InRange(Vector3.Angle(new Vector3(-20f, 10f, 0f), shot.rigidbody.velocity), 0f, 0.1f);
+	}
+
+	[Fact]
 	public void WhenTheLeadingEnemyDiesTheFormationStillHoldsASlotForEverySurvivor()
 	{
 		Play();
@@ -109,13 +146,7 @@ public class GameplayTests : GameTest
 	[InlineData("Electrifier")]
 	public void AnEquippedBeamWeaponFiresAndDestroysAnEnemy(string id)
 	{
-		LevelScript level = Play(save =>
-		{
-			xsd_ct_Equipment weapon = SaveData.Instance.FindWeaponPrimarySlot(id);
-			weapon.Property1 = weapon.Property2 = 0;
-			save.WeaponPrimarySlot_1 = save.WeaponPrimarySelected = id;
-			save.WeaponSecondarySlotLeft_1 = "";
-		});
+		LevelScript level = Play(save => Primary(save, id));
 		// The shots in flight are the equipped weapon's own (its update script on them), never the Cannon's.
 		Func<int> beams = id == "Laser" ? () => All<LaserUpdateScript>().Length : id == "Beam" ? () => All<BeamUpdateScript>().Length : (Func<int>)(() => All<ElectrifierUpdateScript>().Length);
 		bool fired = false, cannon = false;
@@ -128,6 +159,21 @@ public class GameplayTests : GameTest
 		}, 8f));
 		Assert.True(fired);
 		Assert.False(cannon);
+	}
+
+	[Fact]
+	public void ALaserTurnedByItsWeaponsAngleLiesAlongItsShootingDirection()
+	{
+		Play(save => Primary(save, "Laser"));
+		Input.SetKey(KeyCode.Return, true);
+		LaserUpdateScript beam = null;
+		Assert.True(RunUntil(() => (beam = All<LaserUpdateScript>().FirstOrDefault()) != null, 1f));
+		WeaponBaseScript laser = beam.GetComponent<ProjectileScript>().OriginalWeapon;
+		laser.yawAdjustment = 20f;
+		Engine.RunFrame();
+		Vector3 along = beam.transform.position - laser.transform.position;
+		Assert.InRange(Vector3.Angle(laser.transform.forward, along), 19.9f, 20.1f);
+		Assert.InRange(Vector3.Angle(beam.transform.forward, along), 0f, 0.1f);
 	}
 
 	[Fact]
@@ -275,6 +321,28 @@ public class GameplayTests : GameTest
 		UpdateGUIToWorldPositionScript label = All<UpdateGUIToWorldPositionScript>().Last(l => Near(l.WorldPosition, spot));
 		// It goes after a second.
 		Assert.True(RunUntil(() => label == null, 1.1f));
+	}
+
+	[Fact]
+	public void AnEndlessSpawnerSendsItsEnemiesFromItsMinimumSpeedUpToItsMaximum()
+	{
+		Play();
+		EnemySpawner spawner = null;
+		Engine.Build(() =>
+		{
+			spawner = new GameObject("FasterSpawner", typeof(EnemySpawner)).GetComponent<EnemySpawner>();
+			spawner.m_enemyPrefab = GameObject.Find("EnemySpawner").GetComponent<EnemySpawner>().m_enemyPrefab;
+			spawner.m_enableSpawning = spawner.m_enableEnemyIncreaseSpeed = true;
+			spawner.m_mintimer = spawner.m_enemyTimeIncrease = 1f;
+			spawner.m_enemyMinSpeed = 1f;
+			spawner.m_enemyMaxSpeed = 4f;
+			spawner.m_enemyIncreaseSpeed = 3f;
+		});
+		// One a second: at 1, then 3, then 4 from then on.
+		var speeds = new List<float>();
+		for (float end = Time.time + 5f; Time.time < end; Engine.RunFrame())
+			speeds.AddRange(spawner.EnemyList.Skip(speeds.Count).Select(e => e.transform.parent.rigidbody.velocity.magnitude));
+		Assert.Equal(new[] { 1f, 3f, 4f, 4f }, speeds.Take(4).Select(v => (float)Math.Round(v, 3)));
 	}
 
 	[Fact]
