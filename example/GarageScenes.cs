@@ -138,8 +138,8 @@ public static partial class Scenes
 	{
 		UIAtlas atlas = new GameObject("IconAtlas").AddComponent<UIAtlas>();
 		atlas.texture = new Texture2D(512, 512);
-		if (GameData.Instance != null && GameData.Instance.ffr != null)
-			foreach (xsd_ct_GarageSlot slot in GameData.Instance.ffr.Equipment.Where(e => !string.IsNullOrEmpty(e.IconId)))
+		if (GameData.Instance != null && GameData.Instance.Data != null)
+			foreach (xsd_ct_GarageSlot slot in GameData.Instance.Data.Equipment.Where(e => !string.IsNullOrEmpty(e.IconId)))
 				atlas.spriteList.Add(new UIAtlas.Sprite { name = slot.IconId, inner = new Rect(0f, 0f, 0.125f, 0.125f) });
 		return atlas;
 	}

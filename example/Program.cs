@@ -148,14 +148,14 @@ public static class Host
 	public static void ReportGameData(TextWriter output)
 	{
 		GameData data = GameData.Instance;
-		if (data == null || data.ffr == null)
+		if (data == null || data.Data == null)
 		{
 			output.WriteLine("Game data: not loaded");
 			return;
 		}
-		foreach (xsd_ct_WorldData world in data.ffr.WorldData)
-			output.WriteLine("Game data: world " + world.Id + ", " + data.cbz(world.Id) + " levels: "
-				+ string.Join(", ", Enumerable.Range(0, data.cbz(world.Id)).Select(i => data.cbz(world.Id, i))));
-		output.WriteLine("Game data: " + data.ffr.Equipment.Length + " pieces of equipment: " + string.Join(", ", data.ffr.Equipment.Select(e => e.Id)));
+		foreach (xsd_ct_WorldData world in data.Data.WorldData)
+			output.WriteLine("Game data: world " + world.Id + ", " + data.GetLevelCount(world.Id) + " levels: "
+				+ string.Join(", ", Enumerable.Range(0, data.GetLevelCount(world.Id)).Select(i => data.GetSceneName(world.Id, i))));
+		output.WriteLine("Game data: " + data.Data.Equipment.Length + " pieces of equipment: " + string.Join(", ", data.Data.Equipment.Select(e => e.Id)));
 	}
 }

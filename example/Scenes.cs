@@ -66,12 +66,12 @@ public static partial class Scenes
 	static void Splash()
 	{
 		new GameObject("ApplicationStart").AddComponent<ApplicationStartScript>();
-		new GameObject("GameData").AddComponent<GameData>().cbt = Data("GameData.xml");
+		new GameObject("GameData").AddComponent<GameData>().dataFile = Data("GameData.xml");
 		SaveData save = new GameObject("SaveData").AddComponent<SaveData>();
-		save.ccg = Data("NewGame.xml");
-		save.cci = new[] { World, "Moon" };
-		save.ccj = new[] { 0, 0 };
-		save.cck = new[] { 5, 2 };
+		save.newGameFile = Data("NewGame.xml");
+		save.newGameWorlds = new[] { World, "Moon" };
+		save.newGameFirstLevels = new[] { 0, 0 };
+		save.newGameLevelCounts = new[] { 5, 2 };
 		GameObject music = new GameObject("MusicManager");
 		music.AddComponent<AudioSource>();
 		music.AddComponent<AudioSource>();

@@ -12,7 +12,7 @@ public class GameData : MonoBehaviour {
 
 	private static GameData _instance = null;
 	
-	public TextAsset cbt;
+	public TextAsset dataFile;
 	public TextAsset cbu;
 	[HideInInspector]
 	public bool useAlternateCoreLoss;
@@ -21,7 +21,7 @@ public class GameData : MonoBehaviour {
 	private bool _dataIsLoaded = false;
 
 	[HideInInspector]
-	public static bool ffp { get	{ return _instance != null;} }
+	public static bool HasInstance { get	{ return _instance != null;} }
 	[HideInInspector]
 	public static GameData Instance {
 		get {
@@ -39,10 +39,10 @@ public class GameData : MonoBehaviour {
 	}
 	
 	[HideInInspector]
-	public xsd_EDF_Data ffr { get	{ return _edf;} }
+	public xsd_EDF_Data Data { get	{ return _edf;} }
 
 	[HideInInspector]
-	public bool ffs { get	{ return _dataIsLoaded;} set	{ _dataIsLoaded = value;} }
+	public bool DataIsLoaded { get	{ return _dataIsLoaded;} set	{ _dataIsLoaded = value;} }
 
 	void Awake () {
 		// Only the first instance loads the data; a duplicate is destroyed so _edf is never
@@ -73,14 +73,14 @@ public class GameData : MonoBehaviour {
 		// Cleared first; a failed read quits the application instead of leaving partial data.
 		_dataIsLoaded = false;
 		// Create a reader.
-		XmlReader r = XmlTools.LoadFromTextAsset (cbt, (TextAsset)null, _xsd_ct_EDF_Data);
+		XmlReader r = XmlTools.LoadFromTextAsset (dataFile, null, _xsd_ct_EDF_Data);
 		if (r != null) {			
 			// Deserialize the file, get settings.
 			_edf = (xsd_EDF_Data)XmlTools.Serializer.Deserialize (r);
 			// Releases the reader once deserialization has finished.
 			XmlTools.ReleaseReader ();
 		} else {
-			Debug.LogError(string.Format(LanguageSupport.erg(), cbt));
+			Debug.LogError(string.Format(LanguageSupport.erg(), dataFile));
 			Application.Quit ();
 		}
 	}
@@ -108,7 +108,7 @@ public class GameData : MonoBehaviour {
 	/// Number of upgrade levels defined for property s, or -1 when the slot, the property or its
 	/// level list is missing.
 	/// </summary>
-	public int cca (xsd_ct_Equipment p, string s) {
+	public int GetUpgradeLevelCount (xsd_ct_Equipment p, string s) {
 		xsd_ct_GarageSlot slot = GetGarageEntry (p.Id);
 		if (slot == null || slot.Property == null)
 			return -1;
@@ -124,7 +124,7 @@ public class GameData : MonoBehaviour {
 	/// Setter counterpart of the getter above; unlike it, both properties are written when both
 	/// names match.
 	/// </summary>
-	public void cbz (xsd_ct_Equipment p, string s, int i) {
+	public void SetUpgradeLevel (xsd_ct_Equipment p, string s, int i) {
 		xsd_ct_GarageSlot slot = GetGarageEntry (p.Id);
 		if (slot == null || slot.Property == null)
 			return;
@@ -139,7 +139,7 @@ public class GameData : MonoBehaviour {
 	/// <summary>
 	/// Cost of reaching upgrade value v of property s; -1 when no matching entry exists.
 	/// </summary>
-	public int cca (xsd_ct_Equipment p, string s, int v) {
+	public int GetUpgradeCost (xsd_ct_Equipment p, string s, int v) {
 		xsd_ct_GarageSlot slot = GetGarageEntry (p.Id);
 		if (slot == null || slot.Property == null)
 			return -1;
@@ -154,7 +154,7 @@ public class GameData : MonoBehaviour {
 		return -1;
 	}
 	
-	public xsd_ct_LevelData[] ccb (string s) {
+	public xsd_ct_LevelData[] GetLevelData (string s) {
 		xsd_ct_WorldData worldData = FindWorldData (s);
 		if (worldData == null)
 			return null;
@@ -162,7 +162,7 @@ public class GameData : MonoBehaviour {
 		return worldData.LevelData;
 	}
 	
-	public xsd_ct_LevelData cca (string worldID, int levelIndex) {
+	public xsd_ct_LevelData GetLevelData (string worldID, int levelIndex) {
 		xsd_ct_WorldData worldData = FindWorldData (worldID);
 		if (worldData == null)
 			return null;
@@ -174,8 +174,8 @@ public class GameData : MonoBehaviour {
 		return worldData.LevelData [levelIndex];
 	}
 	
-	public string cbz (string s, int i) {
-		xsd_ct_LevelData d = cca (s, i);
+	public string GetSceneName (string s, int i) {
+		xsd_ct_LevelData d = GetLevelData (s, i);
 		
 		if (d == null)
 			return null;
@@ -183,7 +183,7 @@ public class GameData : MonoBehaviour {
 		return d.SceneName;
 	}
 	
-	public int cbz (string s) {
+	public int GetLevelCount (string s) {
 		xsd_ct_WorldData d = FindWorldData (s);
 		
 		if (d == null)
@@ -196,8 +196,8 @@ public class GameData : MonoBehaviour {
 	/// Star rating for score j: the highest threshold reached wins. With limits 15000/30000/50000,
 	/// a score of 30000 gives 2 and 14999 gives 0. Unknown level gives -1.
 	/// </summary>
-	public int GetLocalizedStarCount (string s, int i, int j) {
-		xsd_ct_LevelData d = cca (s, i);
+	public int GetStarCount (string s, int i, int j) {
+		xsd_ct_LevelData d = GetLevelData (s, i);
 		
 		if (d == null)
 			return -1;
@@ -221,7 +221,7 @@ public class GameData : MonoBehaviour {
 		if (_edf == null || _edf.Equipment == null)
 			return null;
 		
-		foreach (xsd_ct_GarageSlot s in ffr.Equipment)
+		foreach (xsd_ct_GarageSlot s in Data.Equipment)
 			if (s.Id == id)
 				return s;
 		return null;
@@ -231,7 +231,7 @@ public class GameData : MonoBehaviour {
 		if (_edf == null || _edf.WorldData == null)
 			return null;
 		
-		foreach (xsd_ct_WorldData wd in ffr.WorldData)
+		foreach (xsd_ct_WorldData wd in Data.WorldData)
 			if (wd.Id == s)
 				return wd;
 		return null;

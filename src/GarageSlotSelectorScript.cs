@@ -276,11 +276,11 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          if (level > -1) {
             level++;
          }
-         num = instance.cca(this.currentEquipment, this.selectedProperty, level);
+         num = instance.GetUpgradeCost(this.currentEquipment, this.selectedProperty, level);
          if (num > credits) {
             return;
          }
-         instance.cbz(this.currentEquipment, this.selectedProperty, level);
+         instance.SetUpgradeLevel(this.currentEquipment, this.selectedProperty, level);
       }
       else {
          num = this.currentSlotDetails.Cost;
@@ -447,11 +447,11 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       bool flag2 = !flag && this.currentSlotDetails.Property != null;
       GameData instance = GameData.Instance;
       int num = instance.GetUpgradeLevel(this.currentEquipment, this.selectedProperty);
-      int num2 = instance.cca(this.currentEquipment, this.selectedProperty);
+      int num2 = instance.GetUpgradeLevelCount(this.currentEquipment, this.selectedProperty);
       // Treated as the top level when the current level reaches the maximum minus one; for
       // example, a maximum of 5 stops at level 4.
       bool flag3 = flag2 && num >= num2 - 1;
-      bool canPurchaseEquipment = flag2 && SaveData.Instance.ccz(this.currentEquipment.Id);
+      bool canPurchaseEquipment = flag2 && SaveData.Instance.CanAssignEquipment(this.currentEquipment.Id);
       bool flag4 = false;
       int num3 = 0;
       int credits = SaveData.Instance.PlayerData.Credits;
@@ -459,7 +459,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          num3 = this.currentSlotDetails.Cost;
       }
       else if (flag2 && !flag3) {
-         num3 = instance.cca(this.currentEquipment, this.selectedProperty, num + 1);
+         num3 = instance.GetUpgradeCost(this.currentEquipment, this.selectedProperty, num + 1);
       }
       // With no price, num3 stays 0, so this check passes even when no purchase is possible.
       flag4 = (num3 <= credits);
@@ -538,7 +538,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    }
 
    private void UpdateCountBasedView() {
-      bool flag = this.currentEquipment.Number > 0 && SaveData.Instance.ccz(this.currentEquipment.Id);
+      bool flag = this.currentEquipment.Number > 0 && SaveData.Instance.CanAssignEquipment(this.currentEquipment.Id);
       bool flag2 = this.currentEquipment.Id != LanguageSupport.erh();
       bool flag3 = false;
       int num = 0;

@@ -551,7 +551,7 @@ public class LevelScript : MonoBehaviour
             int levelIdx = world.SelectedLevel;
 
             // Stars the level's credits reach in the given world and level.
-            PlayerHomePlanetScript.Instance.starCount = GameData.Instance.GetLocalizedStarCount(
+            PlayerHomePlanetScript.Instance.starCount = GameData.Instance.GetStarCount(
                 world.ReferencesTo,
                 levelIdx,
                 PlayerHomePlanetScript.Instance.CreditsEarned);
@@ -566,7 +566,7 @@ public class LevelScript : MonoBehaviour
 
             // The level's high score and progress are recorded before the save so that the save
             // includes them.
-            SaveData.Instance.cct(PlayerHomePlanetScript.Instance.CreditsEarned);
+            SaveData.Instance.UpdateHighscore(PlayerHomePlanetScript.Instance.CreditsEarned);
             SaveData.Instance.SaveUpdatedProgress();
             SaveData.Instance.Save();
         }

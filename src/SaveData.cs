@@ -14,13 +14,13 @@ public class SaveData : MonoBehaviour {
 	private const string SaveFilename = "save_game.xml";
 	private static SaveData _instance = null;
 
-	public bool cce;
-	public TextAsset ccf;
-	public TextAsset ccg;
-	public TextAsset cch;
-	public string[] cci;
-	public int[] ccj;
-	public int[] cck;
+	public bool useAlternateNewGame;
+	public TextAsset saveSchema;
+	public TextAsset newGameFile;
+	public TextAsset alternateNewGameFile;
+	public string[] newGameWorlds;
+	public int[] newGameFirstLevels;
+	public int[] newGameLevelCounts;
 	private string _savePath;
 	private Texture2D _texture;
 
@@ -29,10 +29,10 @@ public class SaveData : MonoBehaviour {
 	private static xsd_EDF_Config _edf = null;
 	private static int _resHeight = 0;
 	private static int _resWidth = 0;
-	public static Dictionary<string, string> ccs = new Dictionary<string, string> ();
+	public static Dictionary<string, string> Resolutions = new Dictionary<string, string> ();
 
 	[HideInInspector]
-	public static bool fft { get {return _instance != null;} }
+	public static bool HasInstance { get {return _instance != null;} }
 	
 	[HideInInspector]
 	public xsd_EDF_Config PlayerData { get {return _edf; } }
@@ -71,18 +71,18 @@ public class SaveData : MonoBehaviour {
 			_resWidth = Screen.currentResolution.width;
 
 			string r = string.Format (LanguageSupport.esk (), _resWidth, _resHeight);
-			ccs.Add (LanguageSupport.esl (), r);
+			Resolutions.Add (LanguageSupport.esl (), r);
 			
 			// Scaled choices: at 1920x1080, dividing by 1.25, 1.5 and 2 gives 1536x864, 1280x720
 			// and 960x540.
 			r = string.Format (LanguageSupport.esk (), (int)(_resWidth / 1.25f), (int)(_resHeight / 1.25f));
-			ccs.Add (LanguageSupport.esm (), r);
+			Resolutions.Add (LanguageSupport.esm (), r);
 			
 			r = string.Format (LanguageSupport.esk (), (int)(_resWidth / 1.5f), (int)(_resHeight / 1.5f));
-			ccs.Add (LanguageSupport.esn (), r);
+			Resolutions.Add (LanguageSupport.esn (), r);
 			
 			r = string.Format (LanguageSupport.esk (), (int)(_resWidth / 2f), _resHeight / 2);
-			ccs.Add (LanguageSupport.eso (), r);
+			Resolutions.Add (LanguageSupport.eso (), r);
 		}
 		ApplyOptions ();
 	}
@@ -95,7 +95,7 @@ public class SaveData : MonoBehaviour {
 	/// <summary>
 	/// Only a strictly greater score counts, so equalling the high score does not replace it.
 	/// </summary>
-	public bool cct (xsd_ct_LevelInfo info, int score) {
+	public bool IsNewHighscore (xsd_ct_LevelInfo info, int score) {
 		if (info == null)
 			return false;
 		return score > info.Highscore;
@@ -104,9 +104,9 @@ public class SaveData : MonoBehaviour {
 	/// <summary>
 	/// On a new high score the old value is kept as the previous one before being overwritten.
 	/// </summary>
-	public bool cct(int score) {
+	public bool UpdateHighscore(int score) {
 		xsd_ct_LevelInfo currentLevel = GetCurrentLevel ();
-		bool newHighscore = cct (currentLevel, score);
+		bool newHighscore = IsNewHighscore (currentLevel, score);
 		if (newHighscore) {
 			currentLevel.HighscorePrevious = currentLevel.Highscore;
 			currentLevel.Highscore = score;
@@ -121,7 +121,7 @@ public class SaveData : MonoBehaviour {
 	/// </summary>
 	public int GetRankFromCredits (int credits) {
 		xsd_ct_WorldInfo info = GetWorld (PlayerData.SelectedWorld);
-		return info == null ? -1 : GameData.Instance.GetLocalizedStarCount (info.ReferencesTo, info.SelectedLevel, credits);
+		return info == null ? -1 : GameData.Instance.GetStarCount (info.ReferencesTo, info.SelectedLevel, credits);
 	}
 
 	public bool Load() {
@@ -202,20 +202,20 @@ public class SaveData : MonoBehaviour {
 			return null;
 		// Scene name of the selected level in the selected world, or null when either selection is
 		// unknown.
-		return GameData.Instance.cbz (currentWorld, info.SelectedLevel);
+		return GameData.Instance.GetSceneName (currentWorld, info.SelectedLevel);
 	}
 	
 	/// <summary>
 	/// When the loaded scene is not the selected level, selects the first world and level whose
 	/// scene name matches it; nothing changes if no match is found.
 	/// </summary>
-	public void ccx () {
+	public void SelectLoadedLevel () {
 		string current = Application.loadedLevelName;
 		if (GetSelectedSceneName () != current) {
 			foreach (xsd_ct_WorldInfo info in PlayerData.WorldInfo) {
-				int numLevels = GameData.Instance.cbz (info.ReferencesTo);
+				int numLevels = GameData.Instance.GetLevelCount (info.ReferencesTo);
 				for (int i = 0; i < numLevels; ++i) {
-					string level = GameData.Instance.cbz (info.ReferencesTo, i);
+					string level = GameData.Instance.GetSceneName (info.ReferencesTo, i);
 					if (level == current) {
 						PlayerData.SelectedWorld = info.ReferencesTo;
 						info.SelectedLevel = i;
@@ -251,7 +251,7 @@ public class SaveData : MonoBehaviour {
 		info.SelectedLevel = Mathf.Min (info.SelectedLevel + 1, info.LastOpenLevel);
 	}
 	
-	public bool ccz () {
+	public bool IsLastLevel () {
 		string currentWorld = PlayerData.SelectedWorld;
 		xsd_ct_WorldInfo info = GetWorld (currentWorld);
 		return info.SelectedLevel == info.LevelInfo.Length - 1;
@@ -284,7 +284,7 @@ public class SaveData : MonoBehaviour {
 		return info.LevelInfo [info.SelectedLevel];
 	}
 	
-	public void cdc () {
+	public void SaveScreenshot () {
 		string path = Path.Combine (LanguageSupport.esq (), LanguageSupport.esr ()) + LanguageSupport.ess ();
 		if (!File.Exists (path)) {
 			Application.CaptureScreenshot (path);
@@ -329,7 +329,7 @@ public class SaveData : MonoBehaviour {
 		
 		GameData gameData = GameData.Instance;
 		
-		xsd_ct_LevelData[] levelData = gameData.ccb (levelID);
+		xsd_ct_LevelData[] levelData = gameData.GetLevelData (levelID);
 		
 		if (levelData != null) {
 			// We should ensure that levels already played are not overwritten
@@ -396,7 +396,7 @@ public class SaveData : MonoBehaviour {
 	/// Whether the equipment may be assigned: a primary weapon or item may fill at most one of its
 	/// slots, while secondary weapons and shields always qualify; unknown ids give false.
 	/// </summary>
-	public bool ccz (string id) {
+	public bool CanAssignEquipment (string id) {
 		xsd_ct_Equipment p = FindWeaponPrimarySlot (id);
 		if (p != null) {
 			int c = 0;
@@ -509,31 +509,30 @@ public class SaveData : MonoBehaviour {
 		_savePath = Path.Combine (Application.persistentDataPath, LanguageSupport.esz ());
 		// Starts a new game whenever no save file exists or the existing one cannot be read.
 		if (!Load ()) {
-			cdj ();
+			StartNewGame ();
 		}
 	}
 	
 	private bool HasSaveFile () {
-		bool fileExist = File.Exists (_savePath);
-		return fileExist;
+		return File.Exists (_savePath);
 	}
 	
 	/// <summary>
-	/// Each world listed in cci is set up starting at the level in ccj with the count in cck; the
-	/// three arrays are read by the same index.
+	/// Each world listed in newGameWorlds is set up starting at the level in newGameFirstLevels with
+	/// the count in newGameLevelCounts; the three arrays are read by the same index.
 	/// </summary>
 	void SetupNewGame () {
 		NewConfig ();
-		for (int i = 0; i != cci.Length; ++i) {
-			AddLevel (cci [i], ccj [i], cck [i]);
+		for (int i = 0; i != newGameWorlds.Length; ++i) {
+			AddLevel (newGameWorlds [i], newGameFirstLevels [i], newGameLevelCounts [i]);
 		}
 	}
 	
 	void NewConfig () {
 		// Create a reader.
-		TextAsset t = cce ? cch : ccg;
+		TextAsset t = useAlternateNewGame ? alternateNewGameFile : newGameFile;
 		
-		XmlReader r = XmlTools.LoadFromTextAsset (t, (TextAsset)null, _xsd_CT_EDF_Data);
+		XmlReader r = XmlTools.LoadFromTextAsset (t, null, _xsd_CT_EDF_Data);
 		if (r != null) {
 			
 			// Deserialize the file, get settings.
@@ -555,7 +554,7 @@ public class SaveData : MonoBehaviour {
 	/// <summary>
 	/// Deletes the save, rebuilds the default progress and writes it out immediately.
 	/// </summary>
-	public void cdj () {
+	public void StartNewGame () {
 		if (HasSaveFile ()) {
 			File.Delete (_savePath);
 		}
@@ -564,9 +563,9 @@ public class SaveData : MonoBehaviour {
 	}
 
 	bool LoadConfig (string path) {
-		// ccf is passed to the reader together with the schema type used when reading the save
-		// file.
-		XmlReader r = XmlTools.LoadFromFile (path, false, ccf, _xsd_CT_EDF_Data);
+		// saveSchema is passed to the reader together with the schema type used when reading the
+		// save file.
+		XmlReader r = XmlTools.LoadFromFile (path, false, saveSchema, _xsd_CT_EDF_Data);
 		if (r == null)
 			return false;
 
@@ -577,6 +576,6 @@ public class SaveData : MonoBehaviour {
 	}
 
 	void SaveConfig (string path) {
-		bool r = XmlTools.Save (path, _xsd_CT_EDF_Data, _edf);
+		XmlTools.Save (path, _xsd_CT_EDF_Data, _edf);
 	}
 }

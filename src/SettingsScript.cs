@@ -7,13 +7,13 @@ using UnityEngine;
 public class SettingsScript : MonoBehaviour
 {
 	/// <summary>
-	/// The saved choice is one of the keys of SaveData.ccs, or the text of a resolution itself; the
+	/// The saved choice is one of the keys of SaveData.Resolutions, or the text of a resolution itself; the
 	/// first two numbers of that text are the width and the height. Anything else changes nothing.
 	/// </summary>
 	public static void SetResolution(string resolution)
 	{
 		string text;
-		if (string.IsNullOrEmpty(resolution) || !SaveData.ccs.TryGetValue(resolution, out text)) {
+		if (string.IsNullOrEmpty(resolution) || !SaveData.Resolutions.TryGetValue(resolution, out text)) {
 			text = resolution;
 		}
 		MatchCollection numbers = Regex.Matches(text ?? string.Empty, "[0-9]+");

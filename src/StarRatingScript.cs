@@ -86,8 +86,8 @@ public class StarRatingScript : MonoBehaviour {
             int highscore = world.LevelInfo[i].Highscore;
             // The star count comes from the game data's thresholds for this level, not from the
             // raw high score.
-            int localizedStarCount = GameData.Instance.GetLocalizedStarCount(world.ReferencesTo, i, highscore);
-            UpdateButtonStar(i, open, localizedStarCount, highscore, false);
+            int starCount = GameData.Instance.GetStarCount(world.ReferencesTo, i, highscore);
+            UpdateButtonStar(i, open, starCount, highscore, false);
         }
         for (; i<_levelButtons.Count; ++i) {
             UpdateButtonStar(i, false, 0, 0, true);
@@ -98,7 +98,7 @@ public class StarRatingScript : MonoBehaviour {
     /// An index past the found buttons is ignored, so a world with more levels than buttons never
     /// throws.
     /// </summary>
-    private void UpdateButtonStar(int i, bool open, int localizedStarCount, int highscore, bool pastLastLevel) {
+    private void UpdateButtonStar(int i, bool open, int starCount, int highscore, bool pastLastLevel) {
         if (i >= _levelButtons.Count)
             return;
         LevelButton button = _levelButtons[i];
@@ -140,9 +140,9 @@ public class StarRatingScript : MonoBehaviour {
         NGUITools.SetActiveSelf(button.starOutlineMiddle.gameObject, open);
 
         // Thresholds: one star shows the middle sprite, two add the left, three add the right.
-        NGUITools.SetActiveSelf(button.starGoldMiddle.gameObject, localizedStarCount > 0);
-        NGUITools.SetActiveSelf(button.starGoldLeft.gameObject, localizedStarCount > 1);
-        NGUITools.SetActiveSelf(button.starGoldRight.gameObject, localizedStarCount > 2);
+        NGUITools.SetActiveSelf(button.starGoldMiddle.gameObject, starCount > 0);
+        NGUITools.SetActiveSelf(button.starGoldLeft.gameObject, starCount > 1);
+        NGUITools.SetActiveSelf(button.starGoldRight.gameObject, starCount > 2);
 
         if (button.labelBackgroundSlicedSprite != null) {
             if (open) {

@@ -130,13 +130,13 @@ public class GarageTests : GameTest
 		Choose("Primary1", Save.WeaponPrimary, "Cannon");
 		Host.Click(Property1);
 		Assert.True(Host.Click(Buy));
-		credits -= data.cca(cannon, "WeaponSpeed", level + 1);
+		credits -= data.GetUpgradeCost(cannon, "WeaponSpeed", level + 1);
 		Assert.Equal(level + 1, Saved().WeaponPrimary.First(e => e.Id == "Cannon").Property1);
 		Assert.Equal(credits, Save.Credits);
 		Assert.Equal(level + 2, LitStars(LanguageSupport.evh() + LanguageSupport.evi()));
 
 		// The next level costs more than is left: the button is off and a buy changes nothing.
-		Assert.True(data.cca(cannon, "WeaponSpeed", level + 2) > credits);
+		Assert.True(data.GetUpgradeCost(cannon, "WeaponSpeed", level + 2) > credits);
 		Assert.False(Host.Click(Buy));
 		UnityEngine.Object.FindObjectOfType<GarageSlotSelectorScript>().OnMessageSlotSelectorBuy();
 		Assert.Equal(level + 1, SaveData.Instance.FindWeaponPrimarySlot("Cannon").Property1);
@@ -149,7 +149,7 @@ public class GarageTests : GameTest
 		OpenGarage();
 		Save.Credits = 100000;
 		xsd_ct_Equipment cannon = SaveData.Instance.FindWeaponPrimarySlot("Cannon");
-		int last = GameData.Instance.cca(cannon, "WeaponSpeed") - 1;
+		int last = GameData.Instance.GetUpgradeLevelCount(cannon, "WeaponSpeed") - 1;
 		cannon.Property1 = last - 1;
 		Choose("Primary1", Save.WeaponPrimary, "Cannon");
 		Host.Click(Property1);

@@ -9,7 +9,7 @@ public class LaunchTests : GameTest
 	public void SplashLoadsGameDataAndMovesToTheMenuAfterItsPause()
 	{
 		Engine.LoadScene(Scenes.First);
-		Assert.Equal(5, GameData.Instance.cbz("Earth"));
+		Assert.Equal(5, GameData.Instance.GetLevelCount("Earth"));
 
 		Engine.RunSeconds(Scenes.SplashPause - 0.1f);
 		Assert.Equal(Scenes.First, Application.loadedLevelName);
@@ -25,32 +25,32 @@ public class LaunchTests : GameTest
 		Engine.LoadScene(Scenes.First);
 		GameData data = GameData.Instance;
 
-		Assert.Equal("Level01", data.cbz("Earth", 0));
-		Assert.Null(data.cbz("Earth", 5));
-		Assert.Null(data.cbz("Mars", 0));
-		Assert.Equal(-1, data.cbz("Mars"));
+		Assert.Equal("Level01", data.GetSceneName("Earth", 0));
+		Assert.Null(data.GetSceneName("Earth", 5));
+		Assert.Null(data.GetSceneName("Mars", 0));
+		Assert.Equal(-1, data.GetLevelCount("Mars"));
 
 		// Star rating just under the first limit and at each limit of the first level (1500/2500/3500).
-		Assert.Equal(0, data.GetLocalizedStarCount("Earth", 0, 1499));
-		Assert.Equal(1, data.GetLocalizedStarCount("Earth", 0, 1500));
-		Assert.Equal(2, data.GetLocalizedStarCount("Earth", 0, 2500));
-		Assert.Equal(3, data.GetLocalizedStarCount("Earth", 0, 3500));
-		Assert.Equal(-1, data.GetLocalizedStarCount("Earth", 9, 3500));
+		Assert.Equal(0, data.GetStarCount("Earth", 0, 1499));
+		Assert.Equal(1, data.GetStarCount("Earth", 0, 1500));
+		Assert.Equal(2, data.GetStarCount("Earth", 0, 2500));
+		Assert.Equal(3, data.GetStarCount("Earth", 0, 3500));
+		Assert.Equal(-1, data.GetStarCount("Earth", 9, 3500));
 
 		// Upgrade levels and costs of a weapon property.
 		xsd_ct_Equipment cannon = new xsd_ct_Equipment { Id = "Cannon", Property1 = 2, Property2 = 0 };
-		Assert.Equal(5, data.cca(cannon, "WeaponSpeed"));
-		Assert.Equal(500, data.cca(cannon, "WeaponSpeed", 1));
-		Assert.Equal(-1, data.cca(cannon, "WeaponSpeed", 5));
+		Assert.Equal(5, data.GetUpgradeLevelCount(cannon, "WeaponSpeed"));
+		Assert.Equal(500, data.GetUpgradeCost(cannon, "WeaponSpeed", 1));
+		Assert.Equal(-1, data.GetUpgradeCost(cannon, "WeaponSpeed", 5));
 		Assert.Equal(2, data.GetUpgradeLevel(cannon, "WeaponSpeed"));
 		Assert.Equal(0, data.GetUpgradeLevel(cannon, "NoSuchProperty"));
-		data.cbz(cannon, "ProjectileSize", 3);
+		data.SetUpgradeLevel(cannon, "ProjectileSize", 3);
 		Assert.Equal(3, cannon.Property2);
 
 		xsd_ct_Equipment unknown = new xsd_ct_Equipment { Id = "NoSuchThing" };
 		Assert.Null(data.GetGarageEntry("NoSuchThing"));
 		Assert.Equal(-1, data.GetUpgradeLevel(unknown, "WeaponSpeed"));
-		Assert.Equal(-1, data.cca(unknown, "WeaponSpeed", 1));
+		Assert.Equal(-1, data.GetUpgradeCost(unknown, "WeaponSpeed", 1));
 	}
 
 	[Fact]

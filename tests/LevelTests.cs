@@ -110,7 +110,7 @@ public class LevelTests : GameTest
 		Assert.Equal(level.achievementRequirement, planet.creditsForPlanet);
 		Assert.Equal((int)(level.bonusPerShield * shieldAtEnd), planet.creditsForShields);
 		Assert.Equal((int)(level.bonusPerPlanet * planetAtEnd / 100f), planet.creditsForPlanetStrength);
-		Assert.Equal(GameData.Instance.GetLocalizedStarCount(Scenes.World, 0, planet.CreditsEarned), planet.starCount);
+		Assert.Equal(GameData.Instance.GetStarCount(Scenes.World, 0, planet.CreditsEarned), planet.starCount);
 
 		// Saved: the credits, the high score and the next level opened.
 		Engine.Reset();
@@ -238,14 +238,14 @@ public class LevelTests : GameTest
 	{
 		Engine.LoadScene(Scenes.First);
 		SaveData save = SaveData.Instance;
-		Assert.True(save.ccz("Cannon"));
+		Assert.True(save.CanAssignEquipment("Cannon"));
 		save.PlayerData.WeaponPrimarySlot_3 = "Cannon";
-		Assert.False(save.ccz("Cannon"));
+		Assert.False(save.CanAssignEquipment("Cannon"));
 		save.PlayerData.ItemSlot_2 = "ShockWave";
-		Assert.False(save.ccz("ShockWave"));
+		Assert.False(save.CanAssignEquipment("ShockWave"));
 		// Guards and shields may be mounted anywhere; unknown ids never.
 		save.PlayerData.WeaponSecondarySlotRight_1 = "GuardCannon";
-		Assert.True(save.ccz("GuardCannon"));
-		Assert.False(save.ccz("NoSuchThing"));
+		Assert.True(save.CanAssignEquipment("GuardCannon"));
+		Assert.False(save.CanAssignEquipment("NoSuchThing"));
 	}
 }

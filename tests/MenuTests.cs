@@ -169,7 +169,7 @@ public class MenuTests : GameTest
 	{
 		Launch();
 		xsd_ct_LevelInfo[] levels = SaveData.Instance.GetWorld(Scenes.World).LevelInfo;
-		xsd_ct_LevelData[] limits = GameData.Instance.ccb(Scenes.World);
+		xsd_ct_LevelData[] limits = GameData.Instance.GetLevelData(Scenes.World);
 		// Just under the first limit of level 1, then on the first, second and third limit of levels 2-4.
 		int[] scores = { limits[0].ScoreLimitStar_1 - 1, limits[1].ScoreLimitStar_1, limits[2].ScoreLimitStar_2, limits[3].ScoreLimitStar_3 };
 		for (int i = 0; i < scores.Length; i++)
