@@ -101,8 +101,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    /************************************************************************/
    public void ShowSlots(GarageButtonType buttonType) {
       // Throws KeyNotFoundException for a button type that Awake did not register.
-      xsd_ct_Equipment[] array = this.equipmentByButton[buttonType];
-      if (array == null) {
+      xsd_ct_Equipment[] equipmentList = this.equipmentByButton[buttonType];
+      if (equipmentList == null) {
          return;
       }
 
@@ -116,8 +116,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       // Each accepted entry fills the next slot, so slot and id indexes line up; the array may
       // hold at most as many accepted entries as slotItems. An entry that is null or has no garage
       // slot details is skipped.
-      for (i = 0; i < array.Length; i++) {
-         xsd_ct_Equipment equipment = array[i];
+      for (i = 0; i < equipmentList.Length; i++) {
+         xsd_ct_Equipment equipment = equipmentList[i];
          if (equipment == null) {
             continue;
          }
@@ -162,13 +162,13 @@ public class GarageSlotSelectorScript : MonoBehaviour {
 
    /// <summary>
    /// Colors every filled slot as selected or not and, when asked, moves gamepad focus and scrolls
-   /// to the selected one. num counts only filled slots, so it is the scroll index only while the
+   /// to the selected one. filledIndex counts only filled slots, so it is the scroll index only while the
    /// filled slots come first.
    /// </summary>
    public void UpdateSlotStates(bool focusSelected) {
-      int num = 0;
+      int filledIndex = 0;
       foreach (SlotChangeItem slotChangeItem in this.slotItems) {
-         if (slotChangeItem.equipment != (xsd_ct_Equipment)null) {
+         if (slotChangeItem.equipment != null) {
             if (slotChangeItem.equipment.Available) {
                if (slotChangeItem.availableLabel != null) {
                   slotChangeItem.availableLabel.enabled = true;
@@ -185,23 +185,23 @@ public class GarageSlotSelectorScript : MonoBehaviour {
                   slotChangeItem.extraLabel.enabled = false;
                }
             }
-            if ((UnityEngine.Object)slotChangeItem.lockedLabel != (UnityEngine.Object)null) {
+            if (slotChangeItem.lockedLabel != null) {
                // The equipment with the id from erh never shows as locked, even when not
                // available.
                slotChangeItem.lockedLabel.enabled = !slotChangeItem.equipment.Available && slotChangeItem.equipment.Id != LanguageSupport.erh();
             }
-            bool flag = (object)this.currentEquipment == (object)slotChangeItem.equipment;
-            if ((bool)((UnityEngine.Object)slotChangeItem.icon)) {
-               slotChangeItem.icon.color = flag ? this.selectedIconColor : this.unselectedIconColor;
+            bool isSelected = (object)this.currentEquipment == (object)slotChangeItem.equipment;
+            if (slotChangeItem.icon) {
+               slotChangeItem.icon.color = isSelected ? this.selectedIconColor : this.unselectedIconColor;
             }
-            if ((bool)((UnityEngine.Object)slotChangeItem.nameLabel)) {
-               slotChangeItem.nameLabel.color = flag ? this.selectedNameColor : this.unselectedNameColor;
+            if (slotChangeItem.nameLabel) {
+               slotChangeItem.nameLabel.color = isSelected ? this.selectedNameColor : this.unselectedNameColor;
             }
-            if (focusSelected && flag) {
+            if (focusSelected && isSelected) {
                UICamera.selectedObject = slotChangeItem.root;
-               ScrollToSlot(num, slotChangeItem.root.name);
+               ScrollToSlot(filledIndex, slotChangeItem.root.name);
             }
-            num++;
+            filledIndex++;
          }
       }
       if (AssignGamepadButtonsScript.Instance != null) {
@@ -258,33 +258,33 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       if (this.currentSlotDetails == null) {
          return;
       }
-      GameData instance = GameData.Instance;
+      GameData gameData = GameData.Instance;
       int credits = SaveData.Instance.PlayerData.Credits;
-      int num = 0;
+      int cost = 0;
 
       if (this.currentSlotDetails.CountBased) {
-         num = currentSlotDetails.Cost;
-         if (num > credits) {
+         cost = currentSlotDetails.Cost;
+         if (cost > credits) {
             return;
          }
          this.currentEquipment.Number++;
       }
       else if (this.currentEquipment.Available) {
-         int level = instance.GetUpgradeLevel(this.currentEquipment, this.selectedProperty);
+         int level = gameData.GetUpgradeLevel(this.currentEquipment, this.selectedProperty);
          // A level of -1 is kept as is rather than raised, so no upgrade step is priced or applied
          // from it.
          if (level > -1) {
             level++;
          }
-         num = instance.GetUpgradeCost(this.currentEquipment, this.selectedProperty, level);
-         if (num > credits) {
+         cost = gameData.GetUpgradeCost(this.currentEquipment, this.selectedProperty, level);
+         if (cost > credits) {
             return;
          }
-         instance.SetUpgradeLevel(this.currentEquipment, this.selectedProperty, level);
+         gameData.SetUpgradeLevel(this.currentEquipment, this.selectedProperty, level);
       }
       else {
-         num = this.currentSlotDetails.Cost;
-         if (num > credits) {
+         cost = this.currentSlotDetails.Cost;
+         if (cost > credits) {
             return;
          }
          if (!string.IsNullOrEmpty(this.currentSlotDetails.Property1)) {
@@ -298,7 +298,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       this.currentEquipment.Available = true;
       // Credits are taken only after the checks pass, then the slot is applied and the save is
       // written, in that order, so the saved data includes the purchase.
-      SaveData.Instance.PlayerData.Credits = credits - num;
+      SaveData.Instance.PlayerData.Credits = credits - cost;
       ApplySlotSelection(this.selectedIndex);
       SaveData.Instance.Save();
       RefreshView(true);
@@ -367,28 +367,28 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    /// </summary>
    private void ShowSlotList(int count) {
       this.visibleSlotCount = count;
-      bool flag = count > 0;
-      if (flag) {
+      bool visible = count > 0;
+      if (visible) {
          this.previousSelectedObject = UICamera.selectedObject;
          UICamera.selectedObject = null;
       }
       
-      NGUITools.SetActiveChildren(slotSelectorRoot, flag);
-      NGUITools.SetActive(slotSelectorRoot, flag);
+      NGUITools.SetActiveChildren(slotSelectorRoot, visible);
+      NGUITools.SetActive(slotSelectorRoot, visible);
 
-      UIButtonKeys uibuttonKeys = null;
+      UIButtonKeys previousButtonKeys = null;
       for (int i = 0; i < this.slotItems.Count; i++) {
          SlotChangeItem changeItem = this.slotItems[i];
-         flag = (i < count);
+         visible = (i < count);
          // Links each slot's gamepad navigation to the previous one, so up and down moves stay
          // among the visible slots; a hidden slot cuts the chain.
-         if (uibuttonKeys) {
-            changeItem.buttonKeys.selectOnDown = (flag ? uibuttonKeys : null);
-            uibuttonKeys.selectOnUp = (flag ? changeItem.buttonKeys : null);
+         if (previousButtonKeys) {
+            changeItem.buttonKeys.selectOnDown = (visible ? previousButtonKeys : null);
+            previousButtonKeys.selectOnUp = (visible ? changeItem.buttonKeys : null);
          }
-         NGUITools.SetActiveChildren(changeItem.root, flag);
-         NGUITools.SetActive(changeItem.root, flag);
-         uibuttonKeys = changeItem.buttonKeys;
+         NGUITools.SetActiveChildren(changeItem.root, visible);
+         NGUITools.SetActive(changeItem.root, visible);
+         previousButtonKeys = changeItem.buttonKeys;
       }
       if (draggablePanel) {
          draggablePanel.ResetPosition();
@@ -440,33 +440,33 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    /// at its top level disables buying.
    /// </summary>
    private void UpdatePropertyView() {
-      bool flag = !this.currentEquipment.Available;
-      if (flag) {
+      bool isLocked = !this.currentEquipment.Available;
+      if (isLocked) {
          this.selectedProperty = string.Empty;
       }
-      bool flag2 = !flag && this.currentSlotDetails.Property != null;
-      GameData instance = GameData.Instance;
-      int num = instance.GetUpgradeLevel(this.currentEquipment, this.selectedProperty);
-      int num2 = instance.GetUpgradeLevelCount(this.currentEquipment, this.selectedProperty);
+      bool isUpgradable = !isLocked && this.currentSlotDetails.Property != null;
+      GameData gameData = GameData.Instance;
+      int level = gameData.GetUpgradeLevel(this.currentEquipment, this.selectedProperty);
+      int levelCount = gameData.GetUpgradeLevelCount(this.currentEquipment, this.selectedProperty);
       // Treated as the top level when the current level reaches the maximum minus one; for
       // example, a maximum of 5 stops at level 4.
-      bool flag3 = flag2 && num >= num2 - 1;
-      bool canPurchaseEquipment = flag2 && SaveData.Instance.CanAssignEquipment(this.currentEquipment.Id);
-      bool flag4 = false;
-      int num3 = 0;
+      bool isMaxLevel = isUpgradable && level >= levelCount - 1;
+      bool canSelect = isUpgradable && SaveData.Instance.CanAssignEquipment(this.currentEquipment.Id);
+      bool canAfford = false;
+      int cost = 0;
       int credits = SaveData.Instance.PlayerData.Credits;
-      if (flag) {
-         num3 = this.currentSlotDetails.Cost;
+      if (isLocked) {
+         cost = this.currentSlotDetails.Cost;
       }
-      else if (flag2 && !flag3) {
-         num3 = instance.GetUpgradeCost(this.currentEquipment, this.selectedProperty, num + 1);
+      else if (isUpgradable && !isMaxLevel) {
+         cost = gameData.GetUpgradeCost(this.currentEquipment, this.selectedProperty, level + 1);
       }
-      // With no price, num3 stays 0, so this check passes even when no purchase is possible.
-      flag4 = (num3 <= credits);
-      SetSelectButtonState(canPurchaseEquipment);
+      // With no price, cost stays 0, so this check passes even when no purchase is possible.
+      canAfford = (cost <= credits);
+      SetSelectButtonState(canSelect);
 
-      if (flag2) {
-         if (flag3) {
+      if (isUpgradable) {
+         if (isMaxLevel) {
             this.buyButtonLocalize.key = LanguageSupport.evs();
             this.infoLocalize.key = LanguageSupport.evt();
             this.buyButton.GetComponent<UIButtonSound>().audioClip = null;
@@ -477,7 +477,7 @@ public class GarageSlotSelectorScript : MonoBehaviour {
             this.buyButton.GetComponent<UIButtonSound>().audioClip = this.upgradeSound;
          }
       }
-      else if (flag) {
+      else if (isLocked) {
          this.buyButtonLocalize.key = LanguageSupport.evw();
          this.infoLocalize.key = LanguageSupport.evx();
          this.buyButton.GetComponent<UIButtonSound>().audioClip = this.buySound;
@@ -488,16 +488,16 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          this.buyButton.GetComponent<UIButtonSound>().audioClip = null;
       }
       // Overrides the hint chosen above whenever owned equipment has no property selected yet.
-      if (!flag && string.IsNullOrEmpty(this.selectedProperty)) {
+      if (!isLocked && string.IsNullOrEmpty(this.selectedProperty)) {
          this.infoLocalize.key = LanguageSupport.evz();
       }
-      this.property1Levels.SetOwner(flag2);
-      this.property2Levels.SetOwner(flag2);
-      this.costLabel.enabled = !flag3;
-      this.costLabel.text = string.Format(LanguageSupport.esw(), flag3 ? LanguageSupport.ewa() : num3.ToString());
+      this.property1Levels.SetOwner(isUpgradable);
+      this.property2Levels.SetOwner(isUpgradable);
+      this.costLabel.enabled = !isMaxLevel;
+      this.costLabel.text = string.Format(LanguageSupport.esw(), isMaxLevel ? LanguageSupport.ewa() : cost.ToString());
       this.buyButtonLocalize.Localize();
       this.infoLocalize.Localize();
-      SetBuyButtonState((flag2 || flag) && flag4 && !flag3);
+      SetBuyButtonState((isUpgradable || isLocked) && canAfford && !isMaxLevel);
 
       int matchingPropertyLevel1 = -1;
       int matchingPropertyLevel2 = -1;
@@ -509,8 +509,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       }
       // A level of -1 marks a property this equipment does not have; locked equipment gets an
       // empty key, so no property names show.
-      this.property1Levels.Reset(matchingPropertyLevel1, flag ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty1, string.IsNullOrEmpty(this.currentSlotDetails.Property1) || this.selectedProperty != this.currentSlotDetails.Property1);
-      this.property2Levels.Reset(matchingPropertyLevel2, flag ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty2, string.IsNullOrEmpty(this.currentSlotDetails.Property2) || this.selectedProperty != this.currentSlotDetails.Property2);
+      this.property1Levels.Reset(matchingPropertyLevel1, isLocked ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty1, string.IsNullOrEmpty(this.currentSlotDetails.Property1) || this.selectedProperty != this.currentSlotDetails.Property1);
+      this.property2Levels.Reset(matchingPropertyLevel2, isLocked ? string.Empty : this.currentSlotDetails.LocalizationKeyProperty2, string.IsNullOrEmpty(this.currentSlotDetails.Property2) || this.selectedProperty != this.currentSlotDetails.Property2);
       if (this.selectedProperty == this.currentSlotDetails.Property1) {
          this.property1Levels.SetLabelColor(Color.white);
       }
@@ -538,14 +538,14 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    }
 
    private void UpdateCountBasedView() {
-      bool flag = this.currentEquipment.Number > 0 && SaveData.Instance.CanAssignEquipment(this.currentEquipment.Id);
-      bool flag2 = this.currentEquipment.Id != LanguageSupport.erh();
-      bool flag3 = false;
-      int num = 0;
+      bool canSelect = this.currentEquipment.Number > 0 && SaveData.Instance.CanAssignEquipment(this.currentEquipment.Id);
+      bool isBuyable = this.currentEquipment.Id != LanguageSupport.erh();
+      bool canAfford = false;
+      int cost = 0;
       int credits = SaveData.Instance.PlayerData.Credits;
-      if (flag2) {
-         num = this.currentSlotDetails.Cost;
-         flag3 = (num <= credits);
+      if (isBuyable) {
+         cost = this.currentSlotDetails.Cost;
+         canAfford = (cost <= credits);
          this.buyButtonLocalize.key = LanguageSupport.evw();
          this.infoLocalize.key = LanguageSupport.evx();
          this.buyButton.GetComponent<UIButtonSound>().audioClip = this.buySound;
@@ -555,8 +555,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          this.infoLocalize.key = LanguageSupport.evs();
          this.buyButton.GetComponent<UIButtonSound>().audioClip = null;
       }
-      this.costLabel.enabled = flag2;
-      this.costLabel.text = string.Format(LanguageSupport.esw(), flag2 ? num.ToString() : LanguageSupport.ewa());
+      this.costLabel.enabled = isBuyable;
+      this.costLabel.text = string.Format(LanguageSupport.esw(), isBuyable ? cost.ToString() : LanguageSupport.ewa());
       this.itemCountTitleLocalize.key = LanguageSupport.ewb();
       this.itemCountTitleLocalize.Localize();
       this.itemCountTitleLabel.enabled = true;
@@ -564,25 +564,25 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       this.itemCountLabel.text = string.Format(LanguageSupport.esw(), this.currentEquipment.Number);
       this.buyButtonLocalize.Localize();
       this.infoLocalize.Localize();
-      SetBuyButtonState(flag3);
-      SetSelectButtonState(flag);
+      SetBuyButtonState(canAfford);
+      SetSelectButtonState(canSelect);
    }
 
    /// <summary>
    /// The collider is what takes clicks, so turning it off makes the button inert; the background
    /// hides while the label has no text.
    /// </summary>
-   private void SetBuyButtonState(bool flag) {
-      this.buyButton.collider.enabled = flag;
-      this.buyButtonLabel.color = (flag ? this.normalLabelColor : this.disabledLabelColor);
-      this.buyButtonBackground.color = (flag ? this.normalSpriteColor : this.disabledSpriteColor);
+   private void SetBuyButtonState(bool isEnabled) {
+      this.buyButton.collider.enabled = isEnabled;
+      this.buyButtonLabel.color = (isEnabled ? this.normalLabelColor : this.disabledLabelColor);
+      this.buyButtonBackground.color = (isEnabled ? this.normalSpriteColor : this.disabledSpriteColor);
       this.buyButtonBackground.enabled = !string.IsNullOrEmpty(this.buyButtonLabel.text);
    }
 
-   private void SetSelectButtonState(bool flag) {
-      this.selectButton.collider.enabled = flag;
-      this.selectButtonLabel.color = (flag ? this.normalLabelColor : this.disabledLabelColor);
-      this.selectButtonBackground.color = (flag ? this.normalSpriteColor : this.disabledSpriteColor);
+   private void SetSelectButtonState(bool isEnabled) {
+      this.selectButton.collider.enabled = isEnabled;
+      this.selectButtonLabel.color = (isEnabled ? this.normalLabelColor : this.disabledLabelColor);
+      this.selectButtonBackground.color = (isEnabled ? this.normalSpriteColor : this.disabledSpriteColor);
       this.selectButtonBackground.enabled = !string.IsNullOrEmpty(this.selectButtonLabel.text);
    }
 
@@ -603,9 +603,9 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    private void RefreshView(bool focusSelected) {
       this.creditsLabel.text = string.Format(LanguageSupport.esw(), SaveData.Instance.PlayerData.Credits);
       // The equipment with the id from erh counts as an empty slot.
-      bool flag = this.currentEquipment == null || this.currentSlotDetails == null || this.currentEquipment.Id == LanguageSupport.erh();
+      bool isEmptySlot = this.currentEquipment == null || this.currentSlotDetails == null || this.currentEquipment.Id == LanguageSupport.erh();
       Utility.SetVisible(this.emptySlotLocalize.gameObject, false, false);
-      if (flag) {
+      if (isEmptySlot) {
          HidePropertyLevels();
          HideItemCount();
          this.infoLocalize.key = LanguageSupport.evy();
@@ -654,12 +654,12 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       }
       // Maps the index to a 0..1 scroll position, with an inner slot pushed by half a slot width;
       // for example, with 5 visible slots, index 2 gives 2/4 + 0.5/5 = 0.6.
-      float num = (float)((this.visibleSlotCount > 1) ? (this.visibleSlotCount - 1) : 1);
-      float num2 = (float)index / num;
+      float lastIndex = (float)((this.visibleSlotCount > 1) ? (this.visibleSlotCount - 1) : 1);
+      float position = (float)index / lastIndex;
       if (index > 0 && index < this.visibleSlotCount - 1) {
-         num2 += 0.5f / (float)this.visibleSlotCount;
+         position += 0.5f / (float)this.visibleSlotCount;
       }
-      this.draggablePanel.relativePositionOnReset = new Vector2(num2, 0f);
+      this.draggablePanel.relativePositionOnReset = new Vector2(position, 0f);
       this.draggablePanel.ResetPosition();
    }
 
