@@ -400,33 +400,33 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    }
 
    private void CollectSlotItems() {
-      string text = LanguageSupport.evk();
+      string slotRootName = LanguageSupport.evk();
       // At most ten slots; the search stops at the first missing panel, so slot panels must be
       // numbered without gaps.
       for (int i = 0; i < 10; i++) {
-         string text2 = string.Format(LanguageSupport.evl(), text, i);
-         GameObject top_Panel = Utility.FindGameObject(text2);
-         if (top_Panel == null) {
+         string slotName = string.Format(LanguageSupport.evl(), slotRootName, i);
+         GameObject slotRoot = Utility.FindGameObject(slotName);
+         if (slotRoot == null) {
             break;
          }
-         GameObject gameObject = Utility.FindGameObject(string.Format(LanguageSupport.evm(), text2));
-         GameObject gameObject2 = Utility.FindGameObject(string.Format(LanguageSupport.evn(), text2));
-         GameObject gameObject3 = Utility.FindGameObject(string.Format(LanguageSupport.evo(), text2));
-         GameObject gameObject4 = Utility.FindGameObject(string.Format(LanguageSupport.evp(), text2));
-         GameObject gameObject5 = Utility.FindGameObject(string.Format(LanguageSupport.evq(), text2));
-         GameObject gameObject6 = Utility.FindGameObject(string.Format(LanguageSupport.evr(), text2));
+         GameObject nameObject = Utility.FindGameObject(string.Format(LanguageSupport.evm(), slotName));
+         GameObject lockedObject = Utility.FindGameObject(string.Format(LanguageSupport.evn(), slotName));
+         GameObject availableObject = Utility.FindGameObject(string.Format(LanguageSupport.evo(), slotName));
+         GameObject extraObject = Utility.FindGameObject(string.Format(LanguageSupport.evp(), slotName));
+         GameObject iconObject = Utility.FindGameObject(string.Format(LanguageSupport.evq(), slotName));
+         GameObject backgroundObject = Utility.FindGameObject(string.Format(LanguageSupport.evr(), slotName));
          this.slotItems.Add(new SlotChangeItem {
-            root = top_Panel,
-            buttonKeys = top_Panel.GetComponent<UIButtonKeys>(),
-            lockedLabel = (gameObject2 ? gameObject2.GetComponent<UILabel>() : null),
-            nameLabel = (gameObject ? gameObject.GetComponent<UILabel>() : null),
-            availableLabel = (gameObject3 ? gameObject3.GetComponent<UILabel>() : null),
-            extraLabel = (gameObject4 ? gameObject4.GetComponent<UILabel>() : null),
-            lockedLocalize = (gameObject2 ? gameObject2.GetComponent<UILocalize>() : null),
-            nameLocalize = (gameObject ? gameObject.GetComponent<UILocalize>() : null),
-            availableLocalize = (gameObject3 ? gameObject3.GetComponent<UILocalize>() : null),
-            icon = (gameObject5 ? gameObject5.GetComponent<UISprite>() : null),
-            background = (gameObject6 ? gameObject6.GetComponent<UISlicedSprite>() : null)
+            root = slotRoot,
+            buttonKeys = slotRoot.GetComponent<UIButtonKeys>(),
+            lockedLabel = (lockedObject ? lockedObject.GetComponent<UILabel>() : null),
+            nameLabel = (nameObject ? nameObject.GetComponent<UILabel>() : null),
+            availableLabel = (availableObject ? availableObject.GetComponent<UILabel>() : null),
+            extraLabel = (extraObject ? extraObject.GetComponent<UILabel>() : null),
+            lockedLocalize = (lockedObject ? lockedObject.GetComponent<UILocalize>() : null),
+            nameLocalize = (nameObject ? nameObject.GetComponent<UILocalize>() : null),
+            availableLocalize = (availableObject ? availableObject.GetComponent<UILocalize>() : null),
+            icon = (iconObject ? iconObject.GetComponent<UISprite>() : null),
+            background = (backgroundObject ? backgroundObject.GetComponent<UISlicedSprite>() : null)
          });
       }
       if (AddButtonSoundsScript.Instance != null) {
