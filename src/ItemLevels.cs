@@ -34,11 +34,11 @@ public class ItemLevels
 			
 		if(useLabel)
 		{
-			GameObject gameLevelLabelGameObject = Utility.FindGameObject(String.Format("{0}{1}", baseId, LabelSuffix));
-			if(gameLevelLabelGameObject != null)
+			GameObject labelObject = Utility.FindGameObject(String.Format("{0}{1}", baseId, LabelSuffix));
+			if(labelObject != null)
 			{
-				m_Label = gameLevelLabelGameObject.GetComponent<UILabel>();
-				m_LabelLocalize = gameLevelLabelGameObject.GetComponent<UILocalize>();
+				m_Label = labelObject.GetComponent<UILabel>();
+				m_LabelLocalize = labelObject.GetComponent<UILocalize>();
 				m_LabelColor = m_Label.color;
 			}
 		}
@@ -141,9 +141,9 @@ public class ItemLevels
 
 	/// <summary>
 	/// stars is the index of the highest lit star: 0 lights one, 4 lights all five, and -1 lights
-	/// none and disables the button. -2 or lower also hides the outlines, as does useLabeLocalize.
+	/// none and disables the button. -2 or lower also hides the outlines, as does hideOutlines.
 	/// </summary>
-	public void Reset(int stars, string label ="", bool useLabeLocalize = false)
+	public void Reset(int stars, string label ="", bool hideOutlines = false)
 	{
 		bool displayLabel = !String.IsNullOrEmpty(label);
 
@@ -178,7 +178,7 @@ public class ItemLevels
 			NGUITools.SetActive(starOn, i <= stars);
 
 			GameObject starOff = m_Outlines[i].gameObject;
-			NGUITools.SetActive(starOff, !useLabeLocalize && stars > -2);
+			NGUITools.SetActive(starOff, !hideOutlines && stars > -2);
 		}
 	}
 }
