@@ -330,8 +330,7 @@ public class GarageScreenScript : MonoBehaviour
         // camera object.
         OnMessageEnableButtons(false);
 
-        var w = Utility.FindGameObject(Localize.Keys.Garage_Slots_Camera);
-        UICamera.selectedObject = w;
+        UICamera.selectedObject = Utility.FindGameObject(Localize.Keys.Garage_Slots_Camera);
     }
 
     #endregion //Slot Selection
@@ -367,9 +366,9 @@ public class GarageScreenScript : MonoBehaviour
         {
             // A disabled slot is hidden if its object is found. No dictionary entry is made, so
             // nothing else may index this type.
-            var w = Utility.FindGameObject(string.Format(Localize.Keys.Garage_Slots_Format_Base, Localize.Keys.Garage_Slots, slotName));
-            if (w != null)
-                Utility.SetVisible(w, false, true);
+            var slotObject = Utility.FindGameObject(string.Format(Localize.Keys.Garage_Slots_Format_Base, Localize.Keys.Garage_Slots, slotName));
+            if (slotObject != null)
+                Utility.SetVisible(slotObject, false, true);
         }
     }
 
@@ -517,7 +516,7 @@ public class GarageScreenScript : MonoBehaviour
 
     #region Invalid Slot Utilities
 
-    private bool ValidGamseSlot(xsd_ct_Equipment equipment)
+    private bool ValidGameSlot(xsd_ct_Equipment equipment)
     {
         // A Number of 0 counts as invalid. Negative numbers pass.
         return (equipment != null && equipment.Available && equipment.Number != 0);
@@ -533,70 +532,70 @@ public class GarageScreenScript : MonoBehaviour
         bool reset = false;
 
         xsd_ct_Equipment weaponPrimarySlot_1 = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_1);
-        if (!ValidGamseSlot(weaponPrimarySlot_1))
+        if (!ValidGameSlot(weaponPrimarySlot_1))
         {
             SaveData.Instance.PlayerData.WeaponPrimarySlot_1 = string.Empty;
             reset = true;
         }
 
         xsd_ct_Equipment weaponPrimarySlot_2 = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_2);
-        if (!ValidGamseSlot(weaponPrimarySlot_2))
+        if (!ValidGameSlot(weaponPrimarySlot_2))
         {
             SaveData.Instance.PlayerData.WeaponPrimarySlot_2 = string.Empty;
             reset = true;
         }
 
         xsd_ct_Equipment weaponPrimarySlot_3 = SaveData.Instance.FindWeaponPrimarySlot(SaveData.Instance.PlayerData.WeaponPrimarySlot_3);
-        if (!ValidGamseSlot(weaponPrimarySlot_3))
+        if (!ValidGameSlot(weaponPrimarySlot_3))
         {
             SaveData.Instance.PlayerData.WeaponPrimarySlot_3 = string.Empty;
             reset = true;
         }
 
         xsd_ct_Equipment weaponSecondaryLeftSlot_1 = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_1);
-        if (!ValidGamseSlot(weaponSecondaryLeftSlot_1))
+        if (!ValidGameSlot(weaponSecondaryLeftSlot_1))
         {
             SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_1 = string.Empty;
             reset = true;
         }
 
         xsd_ct_Equipment weaponSecondaryLeftSlot_2 = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_2);
-        if (!ValidGamseSlot(weaponSecondaryLeftSlot_2))
+        if (!ValidGameSlot(weaponSecondaryLeftSlot_2))
         {
             SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_2 = string.Empty;
             reset = true;
         }
 
         xsd_ct_Equipment weaponSecondaryRightSlot_1 = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotRight_1);
-        if (!ValidGamseSlot(weaponSecondaryRightSlot_1))
+        if (!ValidGameSlot(weaponSecondaryRightSlot_1))
         {
             SaveData.Instance.PlayerData.WeaponSecondarySlotRight_1 = string.Empty;
             reset = true;
         }
 
         xsd_ct_Equipment weaponSecondaryRightSlot_2 = SaveData.Instance.FindWeaponSecondarySlot(SaveData.Instance.PlayerData.WeaponSecondarySlotRight_2);
-        if (!ValidGamseSlot(weaponSecondaryRightSlot_2))
+        if (!ValidGameSlot(weaponSecondaryRightSlot_2))
         {
             SaveData.Instance.PlayerData.WeaponSecondarySlotRight_2 = string.Empty;
             reset = true;
         }
 
         xsd_ct_Equipment itemSlot_1 = SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_1);
-        if (!ValidGamseSlot(itemSlot_1))
+        if (!ValidGameSlot(itemSlot_1))
         {
             SaveData.Instance.PlayerData.ItemSlot_1 = string.Empty;
             reset = true;
         }
 
         xsd_ct_Equipment itemSlot_2 = SaveData.Instance.FindItemSlot(SaveData.Instance.PlayerData.ItemSlot_2);
-        if (!ValidGamseSlot(itemSlot_2))
+        if (!ValidGameSlot(itemSlot_2))
         {
             SaveData.Instance.PlayerData.ItemSlot_2 = string.Empty;
             reset = true;
         }
 
         xsd_ct_Equipment shieldSlot = SaveData.Instance.FindShieldSlot(SaveData.Instance.PlayerData.ShieldSlot);
-        if (!ValidGamseSlot(shieldSlot))
+        if (!ValidGameSlot(shieldSlot))
         {
             SaveData.Instance.PlayerData.ShieldSlot = string.Empty;
             reset = true;
