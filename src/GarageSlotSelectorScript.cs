@@ -631,8 +631,8 @@ public class GarageSlotSelectorScript : MonoBehaviour {
    private void ScrollToObject(GameObject target) {
       int i;
       for (i = 0; i < this.slotGrid.transform.GetChildCount(); i++) {
-         GameObject gameObject = this.slotGrid.transform.GetChild(i).gameObject;
-         if (target == gameObject) {
+         GameObject child = this.slotGrid.transform.GetChild(i).gameObject;
+         if (target == child) {
             break;
          }
       }
