@@ -54,7 +54,7 @@ public class SlotSelectorScript : MonoBehaviour
     private UISlicedSprite m_countSprite = null;
     private Color m_countSpriteOriginalColor;
     private Color m_countLabelOriginalColor;
-    private UILocalize m_nameLocalize = null;
+    private UILocalize m_countLocalize = null;
     private UILabel m_nameInfoLabel = null;
     private UILabel m_effectInfoLabel = null;
     private UILabel m_effectContinueInfoLabel = null;
@@ -72,19 +72,19 @@ public class SlotSelectorScript : MonoBehaviour
         m_countUnitRootGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_COUNTUNIT, true);
         m_countLabel = Utility.FindChildByName(m_countUnitRootGameObject, GameConstants.NAME_COUNT_LABEL, true).GetComponent<UILabel>();
         m_countSprite = Utility.FindChildByName(m_countUnitRootGameObject, GameConstants.NAME_COUNT_SPRITE, true).GetComponent<UISlicedSprite>();
-        m_nameLocalize = m_countLabel.GetComponent<UILocalize>();
+        m_countLocalize = m_countLabel.GetComponent<UILocalize>();
 
         m_countSpriteOriginalColor = m_countSprite.color;
         m_countLabelOriginalColor = m_countLabel.color;
 
-        GameObject nameInfoLabelRootGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_EFFECT_INFO_NAME_LABEL, true);
-        m_nameInfoLabel = nameInfoLabelRootGameObject.GetComponent<UILabel>();
+        GameObject labelGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_EFFECT_INFO_NAME_LABEL, true);
+        m_nameInfoLabel = labelGameObject.GetComponent<UILabel>();
 
-        nameInfoLabelRootGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_EFFECT_INFO_TEXT_LABEL, true);
-        m_effectInfoLabel = nameInfoLabelRootGameObject.GetComponent<UILabel>();
+        labelGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_EFFECT_INFO_TEXT_LABEL, true);
+        m_effectInfoLabel = labelGameObject.GetComponent<UILabel>();
 
-        nameInfoLabelRootGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_EFFECT_CONTINUE_INFO_TEXT_LABEL, true);
-        m_effectContinueInfoLabel = nameInfoLabelRootGameObject.GetComponent<UILabel>();
+        labelGameObject = Utility.FindChildByName(rootGameObject, GameConstants.NAME_EFFECT_CONTINUE_INFO_TEXT_LABEL, true);
+        m_effectContinueInfoLabel = labelGameObject.GetComponent<UILabel>();
 
         // Starts with no slots and the template hidden. The first real slot count comes from
         // FinalizeSlots.
@@ -240,20 +240,20 @@ public class SlotSelectorScript : MonoBehaviour
         
         for (int i = 0; i < 10; ++i)
         {
-            string sIndex = string.Format(GameData.Instance.m_templateDataSource.m_propertyIndexFormat, buttonSlotRootGameObjectName, i);
+            string slotName = string.Format(GameData.Instance.m_templateDataSource.m_propertyIndexFormat, buttonSlotRootGameObjectName, i);
             
-            GameObject buttonSlotRootGameObject = Utility.FindGameObject(sIndex);
+            GameObject buttonSlotRootGameObject = Utility.FindGameObject(slotName);
             if (buttonSlotRootGameObject == null)
             {
                 return;
             }
 
-            GameObject nameLabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_nameLabel, sIndex));
-            GameObject countLabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_countLabel, sIndex));
-            GameObject selected1LabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_selected1Label, sIndex));
-            GameObject selected2LabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_selected2Label, sIndex));
-            GameObject unitSpriteRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_unitSprite, sIndex));
-            GameObject infoIconRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_infoIconSprite, sIndex));
+            GameObject nameLabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_nameLabel, slotName));
+            GameObject countLabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_countLabel, slotName));
+            GameObject selected1LabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_selected1Label, slotName));
+            GameObject selected2LabelRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_selected2Label, slotName));
+            GameObject unitSpriteRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_unitSprite, slotName));
+            GameObject infoIconRootGameObject = Utility.FindGameObject(string.Format(GameData.Instance.m_templateDataSource.m_infoIconSprite, slotName));
             
             m_slotChangeItemList.Add(
                 new SlotChangeItem 
@@ -323,7 +323,7 @@ public class SlotSelectorScript : MonoBehaviour
     /// </summary>
     public void UpdateSlots()
     {
-        int activeSlotCount = 0;
+        int filledSlotIndex = 0;
 
         foreach (var slotChangeItem in m_slotChangeItemList)
         {
@@ -349,7 +349,7 @@ public class SlotSelectorScript : MonoBehaviour
             // The title label serves as the "new" marker and is visible only for new items.
             Utility.SetVisible(slotChangeItem.m_titleLabel.gameObject, slotChangeItem.m_isNew);
             
-            bool isSelected = (m_selectedIndex == activeSlotCount);
+            bool isSelected = (m_selectedIndex == filledSlotIndex);
             
             slotChangeItem.m_unitSprite.color = ((isSelected) ? m_countColorSelected : m_countColorNormal);
             slotChangeItem.m_nameLabel.color = ((isSelected) ? m_nameColorSelected : m_nameColorNormal);
@@ -358,10 +358,10 @@ public class SlotSelectorScript : MonoBehaviour
             {
                 // Gives the selected slot keyboard focus as well as scrolling it into view.
                 UICamera.selectedObject = slotChangeItem.m_rootGameObject;
-                ScrollTo(activeSlotCount, slotChangeItem.m_rootGameObject.name);
+                ScrollTo(filledSlotIndex, slotChangeItem.m_rootGameObject.name);
             }
             
-            ++activeSlotCount;
+            ++filledSlotIndex;
         }        
     }
     
@@ -426,16 +426,16 @@ public class SlotSelectorScript : MonoBehaviour
         
         // True when there is no item at the index. In that case the button is disabled and greyed.
         // It is also disabled for an item whose m_canBeSelected is false.
-        bool canSelectValid = (slotChangeItem == null); 
-        bool itemIsValid = (!canSelectValid && slotChangeItem.m_canBeSelected);
+        bool noItem = (slotChangeItem == null); 
+        bool itemIsValid = (!noItem && slotChangeItem.m_canBeSelected);
 
-        if (canSelectValid)
+        if (noItem)
         {
-            m_nameLocalize.key = GameConstants.STRING_NOT_AVAILABLE;
+            m_countLocalize.key = GameConstants.STRING_NOT_AVAILABLE;
         }
         else
         {
-            m_nameLocalize.key = GameConstants.STRING_CONTINUE;
+            m_countLocalize.key = GameConstants.STRING_CONTINUE;
         }
         
         m_countUnitRootGameObject.collider.enabled = itemIsValid;   // collider is same as UIImageButton
@@ -443,11 +443,11 @@ public class SlotSelectorScript : MonoBehaviour
         m_countLabel.color = (itemIsValid) ? m_countLabelOriginalColor : m_nameMessageColor; // show inactive state, but can't use enabled/disabled normal due to code that interpret that as the entire object should be disabled
         m_countSprite.color = (itemIsValid) ? m_countSpriteOriginalColor : m_nameInfoIconMessageColor; // -"-
         
-        m_nameInfoLabel.text = (canSelectValid ? string.Empty : slotChangeItem.m_selectedTopic);
-        m_effectInfoLabel.text = (canSelectValid ? string.Empty : slotChangeItem.m_selectedTopic2);
-        m_effectContinueInfoLabel.text = (canSelectValid ? string.Empty : slotChangeItem.m_descriptionText);
+        m_nameInfoLabel.text = (noItem ? string.Empty : slotChangeItem.m_selectedTopic);
+        m_effectInfoLabel.text = (noItem ? string.Empty : slotChangeItem.m_selectedTopic2);
+        m_effectContinueInfoLabel.text = (noItem ? string.Empty : slotChangeItem.m_descriptionText);
 
-        m_nameLocalize.Localize();
+        m_countLocalize.Localize();
         
         if (AssignGamepadButtonsScript.Instance != null)
         {
