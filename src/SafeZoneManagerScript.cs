@@ -150,43 +150,42 @@ public sealed class SafeZoneManagerScript : MonoBehaviour
             // Throws if an anchor has no uiCamera assigned.
             Rect camRect = anchor.uiCamera.rect;
 
-            // offsetX drives vertical moves: the Y (vertical) input divided by the viewport height;
-            // offsetY drives horizontal moves: the X (horizontal) input divided by the width. With
-            // a full-screen rect (1 x 1) the inputs pass through unchanged.
-            float offsetX = inputOffsetY / camRect.height;
-            float offsetY = inputOffsetX / camRect.width;
+            // The Y (vertical) input is divided by the viewport height and the X (horizontal) input
+            // by the width. With a full-screen rect (1 x 1) the inputs pass through unchanged.
+            float verticalOffset = inputOffsetY / camRect.height;
+            float horizontalOffset = inputOffsetX / camRect.width;
 
             // Each edge moves toward the screen centre: bottom and left add, top and right
             // subtract. Center and unlisted sides are still recorded with their offset unchanged.
             switch(anchor.side)
             {
                 case UIAnchor.Side.Bottom:
-                    anchor.relativeOffset.y += offsetX;
+                    anchor.relativeOffset.y += verticalOffset;
                     break;
                 case UIAnchor.Side.Top:
-                    anchor.relativeOffset.y -= offsetX;
+                    anchor.relativeOffset.y -= verticalOffset;
                     break;
                 case UIAnchor.Side.Left:
-                    anchor.relativeOffset.x += offsetY;
+                    anchor.relativeOffset.x += horizontalOffset;
                     break;
                 case UIAnchor.Side.Right:
-                    anchor.relativeOffset.x -= offsetY;
+                    anchor.relativeOffset.x -= horizontalOffset;
                     break;
                 case UIAnchor.Side.BottomLeft:
-                    anchor.relativeOffset.x += offsetY;
-                    anchor.relativeOffset.y += offsetX;
+                    anchor.relativeOffset.x += horizontalOffset;
+                    anchor.relativeOffset.y += verticalOffset;
                     break;
                 case UIAnchor.Side.TopLeft:
-                    anchor.relativeOffset.y -= offsetX;
-                    anchor.relativeOffset.x += offsetY;
+                    anchor.relativeOffset.y -= verticalOffset;
+                    anchor.relativeOffset.x += horizontalOffset;
                     break;
                 case UIAnchor.Side.TopRight:
-                    anchor.relativeOffset.x -= offsetY;
-                    anchor.relativeOffset.y -= offsetX;
+                    anchor.relativeOffset.x -= horizontalOffset;
+                    anchor.relativeOffset.y -= verticalOffset;
                     break;
                 case UIAnchor.Side.BottomRight:
-                    anchor.relativeOffset.x -= offsetY;
-                    anchor.relativeOffset.y += offsetX;
+                    anchor.relativeOffset.x -= horizontalOffset;
+                    anchor.relativeOffset.y += verticalOffset;
                 
                     break;
             }
