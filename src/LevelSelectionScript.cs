@@ -135,12 +135,11 @@ public class LevelSelectionScript : MonoBehaviour
 				UICamera.selectedObject = m_WorldLeft.gameObject;
 		}
 
-		System.String selectedWorldRawName = Localization.Localize("studsWorldName"); 
+		System.String worldHeading = Localization.Localize("studsWorldName"); 
 		String selectedWorld = SaveData.Instance.PlayerData.SelectedWorld;
 		// The localized heading goes on the first line and the raw selected world name on the
 		// second.
-		string texttoDisplay = selectedWorldRawName + "\n" + selectedWorld ;
-		m_Worldname.text = texttoDisplay;
+		m_Worldname.text = worldHeading + "\n" + selectedWorld ;
 
 	}
 
