@@ -12,11 +12,11 @@ public class SettingsScript : MonoBehaviour
 	/// </summary>
 	public static void SetResolution(string resolution)
 	{
-		string text;
-		if (string.IsNullOrEmpty(resolution) || !SaveData.Resolutions.TryGetValue(resolution, out text)) {
-			text = resolution;
+		string resolutionText;
+		if (string.IsNullOrEmpty(resolution) || !SaveData.Resolutions.TryGetValue(resolution, out resolutionText)) {
+			resolutionText = resolution;
 		}
-		MatchCollection numbers = Regex.Matches(text ?? string.Empty, "[0-9]+");
+		MatchCollection numbers = Regex.Matches(resolutionText ?? string.Empty, "[0-9]+");
 		if (numbers.Count >= 2) {
 			Screen.SetResolution(int.Parse(numbers[0].Value), int.Parse(numbers[1].Value), Screen.fullScreen);
 		}
