@@ -8,7 +8,7 @@ public class ChangeSceneScript : MonoBehaviour
 	public float kExplicitPauseLength;
 	public string kTheSceneName;
 
-	/* PROTECTED VARIABLES */
+	/* PRIVATE VARIABLES */
 	
 	private float _pauseStopTime;
 
