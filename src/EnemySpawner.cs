@@ -28,11 +28,11 @@ public class EnemySpawner : MonoBehaviour
     {
     }
 
-    float _timerspawn;
-    float _timerTimerspawn;
+    float _nextSpawnTime;
+    float _nextSpawnReductionTime;
     float _enemySpeed;
-    float _deltaSpeedspawn;
-    float _tipOfArrow;
+    float _enemyMaxSpeed;
+    float _nextSpeedIncreaseTime;
     [HideInInspector]
     public static EnemySpawner Instance
     {
@@ -43,13 +43,13 @@ public class EnemySpawner : MonoBehaviour
     {
         // Instance stays null until Start has run.
         m_instance = this;
-        _timerspawn = GameStateScript.Instance.GameTime() + m_spawnMinini;
-        _timerTimerspawn = GameStateScript.Instance.GameTime() + m_time;
+        _nextSpawnTime = GameStateScript.Instance.GameTime() + m_spawnMinini;
+        _nextSpawnReductionTime = GameStateScript.Instance.GameTime() + m_time;
         _enemySpeed = m_enemyMinSpeed;
         // Speed starts at m_enemyMinSpeed and grows up to m_enemyMaxSpeed, then stops. With min 1,
         // max 5 and factor 2, speed goes 1, 2, 4, 5, then stops.
-        _deltaSpeedspawn = m_enemyMaxSpeed;
-        _tipOfArrow = GameStateScript.Instance.GameTime() + m_enemyTimeIncrease;
+        _enemyMaxSpeed = m_enemyMaxSpeed;
+        _nextSpeedIncreaseTime = GameStateScript.Instance.GameTime() + m_enemyTimeIncrease;
     }
 
     void Update()
@@ -58,22 +58,22 @@ public class EnemySpawner : MonoBehaviour
         {
             return ;
         }
-        if(m_enableSpawning && GameStateScript.Instance.GameTime() > _timerspawn)
+        if(m_enableSpawning && GameStateScript.Instance.GameTime() > _nextSpawnTime)
         {
             DoSpawnEnemy();
-            _timerspawn = GameStateScript.Instance.GameTime() + m_mintimer;
+            _nextSpawnTime = GameStateScript.Instance.GameTime() + m_mintimer;
         }
 
-        if(m_enableFacterSpawning && GameStateScript.Instance.GameTime() > _timerTimerspawn)
+        if(m_enableFacterSpawning && GameStateScript.Instance.GameTime() > _nextSpawnReductionTime)
         {
-            DoReductSpawnTime();
-            _timerTimerspawn = GameStateScript.Instance.GameTime() + m_time;
+            DoReduceSpawnTime();
+            _nextSpawnReductionTime = GameStateScript.Instance.GameTime() + m_time;
         }
 
-        if(m_enableEnemyIncreaseSpeed && GameStateScript.Instance.GameTime() > _tipOfArrow)
+        if(m_enableEnemyIncreaseSpeed && GameStateScript.Instance.GameTime() > _nextSpeedIncreaseTime)
         {
             DoIncreaseEnemySpeed();
-            _tipOfArrow = GameStateScript.Instance.GameTime() + m_enemyTimeIncrease;
+            _nextSpeedIncreaseTime = GameStateScript.Instance.GameTime() + m_enemyTimeIncrease;
         }
     }
 
@@ -84,12 +84,12 @@ public class EnemySpawner : MonoBehaviour
 
     private void DoIncreaseEnemySpeed()
     {
-        if (_enemySpeed > _deltaSpeedspawn)
+        if (_enemySpeed > _enemyMaxSpeed)
         {
             m_enableEnemyIncreaseSpeed = false;
             return ;
         }
-        _enemySpeed = Mathf.Min(_enemySpeed * m_enemyIncreaseSpeed, _deltaSpeedspawn);
+        _enemySpeed = Mathf.Min(_enemySpeed * m_enemyIncreaseSpeed, _enemyMaxSpeed);
     }
 
     private void DoSpawnEnemy()
@@ -123,7 +123,7 @@ public class EnemySpawner : MonoBehaviour
         EnemyList.Add(damageTaker);
     }
 
-    private void DoReductSpawnTime()
+    private void DoReduceSpawnTime()
     {
         // With m_timerConst below 1 the interval shrinks until it drops under 1.5. For example, 4
         // * 0.5 gives 2, then 1, then it stops. At 1 or above it never drops under 1.5.
