@@ -35,21 +35,20 @@ public class EnemyShootingScript : MonoBehaviour
 	public GameObject m_shootEffect;
 	// shooting effect prefab offset along the forward axis
 	public float m_effectOffset;
-	// Timer for initial shots
-	private float m_firstShootTimeLeft;
+	// Game time of the next shot
+	private float m_nextShootTime;
 	private int m_shootProjectileTryNum;
-	private float m_subsequentShootTimeLeft;
+	private float m_aimSpread;
 	
 	private bool lockedOn;
 	private Vector3 m_lastPlayerPos;
 	void Start () 
 	{
-		// Despite the name, this holds the absolute time of the next shot, not a time span.
-		m_firstShootTimeLeft = GameStateScript.Instance.GameTime() + m_firstShootTimeDeplay;
+		m_nextShootTime = GameStateScript.Instance.GameTime() + m_firstShootTimeDeplay;
 		m_shootProjectileTryNum = m_shootProjectileTryMaxNum;
 		// The spread scale is fixed at start from the error and the planet speed; it is reused as
 		// the aim offset size, not as a delay.
-		m_subsequentShootTimeLeft=m_aimingError*PlayerHomePlanetScript.Instance.GetSpeed();
+		m_aimSpread=m_aimingError*PlayerHomePlanetScript.Instance.GetSpeed();
 		lockedOn = true;
 	}
 		
@@ -57,7 +56,7 @@ public class EnemyShootingScript : MonoBehaviour
 	void Update () 
 	{		
 		float currentTime = GameStateScript.Instance.GameTime();
-		if (currentTime > m_firstShootTimeLeft)
+		if (currentTime > m_nextShootTime)
 		{
 			Shoot();
 			// Each burst fires m_shootProjectileTryMaxNum times, spaced by
@@ -65,7 +64,7 @@ public class EnemyShootingScript : MonoBehaviour
 			m_shootProjectileTryNum--;
 			if (m_shootProjectileTryNum > 0)
 			{
-				m_firstShootTimeLeft = currentTime + m_subsequentShootTimeDelay;
+				m_nextShootTime = currentTime + m_subsequentShootTimeDelay;
 				if (m_aimingTargetPlayerShot)
 				{
 					// After the first shot of a burst, shots that aim at the player reuse the
@@ -76,7 +75,7 @@ public class EnemyShootingScript : MonoBehaviour
 			else
 			{
 				lockedOn = true;
-				m_firstShootTimeLeft = currentTime + m_firstShootTimeDeplay + UnityEngine.Random.Range(0.0f,m_readyShootInterval); // it's ready
+				m_nextShootTime = currentTime + m_firstShootTimeDeplay + UnityEngine.Random.Range(0.0f,m_readyShootInterval); // it's ready
 				m_shootProjectileTryNum = m_shootProjectileTryMaxNum;
 			}
 		}
@@ -99,9 +98,6 @@ public class EnemyShootingScript : MonoBehaviour
 		Vector3 toTargetDirection;
 		// compute turret heading diff with shooting direction
 		Vector3 positionAtShootMarker = transform.position;
-		Quaternion emittionPointRotation = transform.rotation;						
-		emittionPointRotation.x = 0;
-		emittionPointRotation.y = 0;
 		
 		// calculate offset from enemy spawn position to where the projectile will get spawned
 		positionAtShootMarker +=				m_shootVelocityPitch * (transform.rotation * Vector3.down);
@@ -118,7 +114,7 @@ public class EnemyShootingScript : MonoBehaviour
 			h.Normalize();
 			// The sideways error is scaled by (1 - precision), so a precision of 1 aims exactly at
 			// the planet's center.
-			float offset = (1-m_aimingPrecision)*UnityEngine.Random.Range(-1.0f,1.0f)*m_subsequentShootTimeLeft;
+			float offset = (1-m_aimingPrecision)*UnityEngine.Random.Range(-1.0f,1.0f)*m_aimSpread;
 			aimPoint += offset*h;			
 		}
 				
@@ -140,7 +136,7 @@ public class EnemyShootingScript : MonoBehaviour
 			MovementSeekScript bulletSeek = (MovementSeekScript)bullet.GetComponent(typeof(MovementSeekScript));
 			if (bulletSeek)
 			{
-				bulletSeek.target = ((GameObject)PlayerHomePlanetScript.Instance.gameObject).GetComponent<DamageTakerScript>();
+				bulletSeek.target = PlayerHomePlanetScript.Instance.gameObject.GetComponent<DamageTakerScript>();
 				Vector3 toEmitter = positionAtShootMarker - transform.position;
 				toEmitter.Normalize();
 				// Seeking rounds start along the emitter offset and then steer by themselves.
