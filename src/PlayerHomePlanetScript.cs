@@ -24,7 +24,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 	private int missileMissed;
 	private int keysCollected;
 	private int enemiesDestroyed;
-	private int enemiesDestroyedActual;
+	private int enemiesSpawned;
 	private int creditsEarned;
 	private int itemsCollected;
 	private int itemCapacity;
@@ -176,7 +176,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
         get {
             // The score result counts enemy-base damage takers as they spawn, not as they are
             // destroyed.
-            return this.enemiesDestroyedActual;
+            return this.enemiesSpawned;
         }
     }
 
@@ -208,7 +208,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 	}
 	
 	void Start() {
-		enemiesDestroyedActual = 0;
+		enemiesSpawned = 0;
 		itemCapacity = 0;
 		creditsEarned = 0;
 		shotsFired = 0;
@@ -260,7 +260,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 
     public void DamageTakerSpawned(DamageTakerScript source) {
         if (source.transform.parent != null && source.transform.parent.gameObject.GetComponent<EnemyBaseScript>() != null) {
-        this.enemiesDestroyedActual++;
+        this.enemiesSpawned++;
         }
     }
 
@@ -294,8 +294,8 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 
                     if (ScoreNotificationPrefab && !string.IsNullOrEmpty(notification)) {
                         GameObject scoreEntry = (GameObject)Instantiate(ScoreNotificationPrefab, Vector3.zero, Quaternion.identity);
-                        UILabel text = scoreEntry.GetComponentInChildren<UILabel>();
-                        text.text = notification;
+                        UILabel label = scoreEntry.GetComponentInChildren<UILabel>();
+                        label.text = notification;
 
                         UpdateGUIToWorldPositionScript scorer = scoreEntry.GetComponent<UpdateGUIToWorldPositionScript>();
                         if (scorer) {
@@ -329,23 +329,23 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 	}
 
     void OnCollisionEnter (Collision hit) {
-		DamageTakerScript mDamageTaker = hit.gameObject.GetComponent<DamageTakerScript>();
-		if (!mDamageTaker) {
-			mDamageTaker = hit.gameObject.GetComponentInChildren<DamageTakerScript>();
+		DamageTakerScript hitDamageTaker = hit.gameObject.GetComponent<DamageTakerScript>();
+		if (!hitDamageTaker) {
+			hitDamageTaker = hit.gameObject.GetComponentInChildren<DamageTakerScript>();
 		}
 		
-		if (mDamageTaker) {
-			if (mDamageTaker.IsPlayer()) {
+		if (hitDamageTaker) {
+			if (hitDamageTaker.IsPlayer()) {
 				return;
 			}
 			
 			// The planet takes the object's Damage as impact damage. The object is then given one
 			// more than its remaining energy, so one hit always destroys it.
 			if (this.mDamageTaker != null) {
-				this.mDamageTaker.DoDamage(mDamageTaker.Damage, DamageTakerScript.DamageType.DestroyedByEnemy, hit.transform.position);
+				this.mDamageTaker.DoDamage(hitDamageTaker.Damage, DamageTakerScript.DamageType.DestroyedByEnemy, hit.transform.position);
 			}
 
-			mDamageTaker.DoDamage(mDamageTaker.damageReceived + 1.0f, DamageTakerScript.DamageType.DespawnedByWorld, hit.transform.position);
+			hitDamageTaker.DoDamage(hitDamageTaker.damageReceived + 1.0f, DamageTakerScript.DamageType.DespawnedByWorld, hit.transform.position);
 		}
 	}
 	
