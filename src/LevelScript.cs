@@ -219,7 +219,7 @@ public class LevelScript : MonoBehaviour
                 if (wave.m_repeat)
                 {
                     // Continuous waves are launched at level start.
-                    this.rawWaves.Add(wave);
+                    this.continuousWaves.Add(wave);
                 }
                 else
                 {
@@ -248,7 +248,7 @@ public class LevelScript : MonoBehaviour
         this.setNextWave(firstIndex);
 
         // Register attack launch and end.
-        foreach (var wave in this.rawWaves)
+        foreach (var wave in this.continuousWaves)
         {
             // Continuous waves subscribe only here. AttackWaveEnded restarts them and never
             // removes them, so they stay in currentWaves for the whole level.
@@ -481,18 +481,18 @@ public class LevelScript : MonoBehaviour
     /// </summary>
     private void changeAlarmStateIfNecessary()
     {
-        // The factor passed on is the smallest CurrentAlarmFactor among running waves, capped at
+        // The factor passed on is the smallest m_formationSpeedFactor among running waves, capped at
         // 1. With no running waves it stays 1.
-        float maxAlarmFactor = 1f;
+        float alarmFactor = 1f;
 
         foreach (var wave in this.currentWaves)
         {
-            maxAlarmFactor = Mathf.Min(maxAlarmFactor, wave.m_formationSpeedFactor);
+            alarmFactor = Mathf.Min(alarmFactor, wave.m_formationSpeedFactor);
         }
 
         if (PlayerHomePlanetScript.Instance != null)
         {
-            PlayerHomePlanetScript.Instance.SetAlarmFactor(maxAlarmFactor);
+            PlayerHomePlanetScript.Instance.SetAlarmFactor(alarmFactor);
         }
     }
 
@@ -533,16 +533,16 @@ public class LevelScript : MonoBehaviour
             PlayerHomePlanetScript.Instance.creditsForShields = creditsFromShield;
             PlayerHomePlanetScript.Instance.CreditsEarned += creditsFromShield;
 
-            int creditsFromRandomDamage = 0;
+            int creditsFromPlanetStrength = 0;
             // A zero maximum planet health gives no bonus rather than dividing by zero, and the
             // result is truncated after a float division: 200 with 30 of 40 health left gives 150.
             if (PlayerHomePlanetScript.Instance.mDamageTaker.maxHealth > 0)
             {
-                creditsFromRandomDamage = (int)(1f * this.bonusPerPlanet * PlayerHomePlanetScript.Instance.mDamageTaker.damageReceived / PlayerHomePlanetScript.Instance.mDamageTaker.maxHealth);
+                creditsFromPlanetStrength = (int)(1f * this.bonusPerPlanet * PlayerHomePlanetScript.Instance.mDamageTaker.damageReceived / PlayerHomePlanetScript.Instance.mDamageTaker.maxHealth);
             }
 
-            PlayerHomePlanetScript.Instance.creditsForPlanetStrength = creditsFromRandomDamage;
-            PlayerHomePlanetScript.Instance.CreditsEarned += creditsFromRandomDamage;
+            PlayerHomePlanetScript.Instance.creditsForPlanetStrength = creditsFromPlanetStrength;
+            PlayerHomePlanetScript.Instance.CreditsEarned += creditsFromPlanetStrength;
 
             SaveData save = SaveData.Instance;
 
@@ -681,7 +681,7 @@ public class LevelScript : MonoBehaviour
     /// <summary>
     /// List of waves that should be started at the beginning.
     /// </summary>
-    private List<AttackWaveScript> rawWaves = new List<AttackWaveScript>();
+    private List<AttackWaveScript> continuousWaves = new List<AttackWaveScript>();
 
     /// <summary>
     /// List of running waves.
