@@ -40,7 +40,7 @@ public class AttackWavePathScript : MonoBehaviour
 		/// <summary>
 		/// Orders by m_pathIndex with nulls first.
 		/// </summary>
-		private static int PPAccompareByIndex (MovementPathPointProxyScript a, MovementPathPointProxyScript b)
+		private static int CompareByPathIndex (MovementPathPointProxyScript a, MovementPathPointProxyScript b)
 		{
 				if (a == null) {
 						if (b == null) {
@@ -75,7 +75,7 @@ public class AttackWavePathScript : MonoBehaviour
 								controlPoint.PathOffset = transform.position;
 						}
 						// The path runs through the points in m_pathIndex order, whatever the array order.
-						m_allPathPointsAsList.Sort (PPAccompareByIndex);
+						m_allPathPointsAsList.Sort (CompareByPathIndex);
 						CalculatePath ();
 				}
 		}
@@ -110,13 +110,13 @@ public class AttackWavePathScript : MonoBehaviour
 				// planet itself.
 				if (m_allPathPointsAsList.Count == 0) {				
 						if (m_waveEntrance != null) {
-								Vector3 currentCameraPos = PlayerHomePlanetScript.Instance.transform.position;
+								Vector3 homePlanetPos = PlayerHomePlanetScript.Instance.transform.position;
 								float rads = Mathf.PI * UnityEngine.Random.Range (0f, 2f);
 								float attackRange = GamePlayCamera.Instance.maxExtent;
-								Vector3 entrancePoint = new Vector3 (currentCameraPos.x + attackRange * Mathf.Cos (rads), currentCameraPos.y + attackRange * Mathf.Sin (rads), currentCameraPos.z);
+								Vector3 entrancePoint = new Vector3 (homePlanetPos.x + attackRange * Mathf.Cos (rads), homePlanetPos.y + attackRange * Mathf.Sin (rads), homePlanetPos.z);
 								MovementPathPointProxyScript entrance = (MovementPathPointProxyScript)Instantiate (m_waveEntrance, entrancePoint, Quaternion.identity);
 								entrance.m_pathIndex = 0;
-								MovementPathPointProxyScript exit = (MovementPathPointProxyScript)Instantiate (m_waveEntrance, currentCameraPos, Quaternion.identity);
+								MovementPathPointProxyScript exit = (MovementPathPointProxyScript)Instantiate (m_waveEntrance, homePlanetPos, Quaternion.identity);
 								exit.m_pathIndex = 1;
 								m_allPathPointsAsList.Add (entrance);
 								m_allPathPointsAsList.Add (exit);
@@ -168,8 +168,7 @@ public class AttackWavePathScript : MonoBehaviour
 				// path; e.g. a path of length 30 turns 34.5 into 30 and -2 into 0.
 				newPositionDistance = Mathf.Min (newPositionDistance, m_cumulativeDistance);
 				newPositionDistance = Mathf.Max (newPositionDistance, 0);
-				Vector3 newSegmentPosition = ConvertDistanceTo3dPosition(newPositionDistance);
-				return newSegmentPosition;
+				return ConvertDistanceTo3dPosition(newPositionDistance);
 		}
 
 		public Vector3 CalculateXPosition (Vector3 currentPosition, Vector3 targetObject)
@@ -214,13 +213,13 @@ public class AttackWavePathScript : MonoBehaviour
 
 		private float PositionAsDistance (Vector3 position, int startSegmentIndex, int endSegmentIndex)
 		{
-				float distance = MathHelpers.FindPercentageAtPoint (position, m_allPathPointsAsList [startSegmentIndex].Target, m_allPathPointsAsList [endSegmentIndex].Target);
+				float fraction = MathHelpers.FindPercentageAtPoint (position, m_allPathPointsAsList [startSegmentIndex].Target, m_allPathPointsAsList [endSegmentIndex].Target);
 				bool below;
 				bool inLine = MathHelpers.IsOtherPointCloser (position, m_allPathPointsAsList [startSegmentIndex].Target, m_allPathPointsAsList [endSegmentIndex].Target, out below);
 				float direction = (!inLine && below) ? -1 : 1;
 				// Result is the segment's start distance plus a signed distance scaled by segment
 				// length, negative when the point lies off and below the segment start.
-				return m_pathSegments [startSegmentIndex].m_startDistance + (direction * distance * m_pathSegments [startSegmentIndex].m_distance);
+				return m_pathSegments [startSegmentIndex].m_startDistance + (direction * fraction * m_pathSegments [startSegmentIndex].m_distance);
 		}
 
 		private Vector3 Convert3dPositionTo2dPosition (bool empasis, Vector3 position, int direction, out int absoluteStartSegmentIndex, out int absoluteEndSegmentIndex)
@@ -280,8 +279,8 @@ public class AttackWavePathScript : MonoBehaviour
 				int closestPoint = 0;
 				float shortestDistance_SqrMag = (m_allPathPointsAsList [0].Target - position).sqrMagnitude;
 				for (int i = 1; i < m_allPathPointsAsList.Count; i++) {
-						MovementPathPointProxyScript ppss = m_allPathPointsAsList [i];
-						float distance_SqrMag = (ppss.Target - position).sqrMagnitude;
+						MovementPathPointProxyScript point = m_allPathPointsAsList [i];
+						float distance_SqrMag = (point.Target - position).sqrMagnitude;
 						if (distance_SqrMag < shortestDistance_SqrMag) {
 								closestPoint = i;
 								shortestDistance_SqrMag = distance_SqrMag;
