@@ -142,7 +142,7 @@ public class EnemyFormationBaseScript : MonoBehaviour
 		}
 		
 		// Update center position of enemy formation
-		Vector3 minPos = new Vector3(0,0,0);
+		Vector3 positionSum = new Vector3(0,0,0);
 		EnemyBaseScript minEnemy = null;
 		float minDistanceSqr = float.MaxValue;
 		Vector3 minEnemyDir = Vector3.zero;
@@ -161,12 +161,12 @@ public class EnemyFormationBaseScript : MonoBehaviour
 				minEnemyDir = toCurrPos;
 				minDistanceSqr = distSqr;			
 			}
-			minPos += currPos;
+			positionSum += currPos;
 			Utility.DrawCircleXY(e.m_targetPosition,12.0f,10u,Color.gray,0.0f);
 		}
 		
 		if (m_formation.Count > 0)
-			m_currentCenter = 1.0f/m_formation.Count * minPos;
+			m_currentCenter = 1.0f/m_formation.Count * positionSum;
 		
 		transform.position = m_averageSpeedPosition;
 		// If the closest enemy lags more than about 7 units behind the target, the anchor is
@@ -420,7 +420,7 @@ public class EnemyFormationBaseScript : MonoBehaviour
 		// Slots alternate sides by column: 1,2 go to column 1 and 3,4 to column 2, with even slots
 		// on one side.
 		int column = 1 + (orderInFormation - 1) / 2;
-		Vector3 temp;
+		Vector3 swarmAxis;
 		switch (m_formation1)
 		{
 			// line of units in horizontal line
@@ -462,10 +462,10 @@ public class EnemyFormationBaseScript : MonoBehaviour
 				}
 			break;
 			case FormationType.Swarm:
-				temp = Vector3.Cross(inactiveUnitSquareH,inactiveUnitLine);
+				swarmAxis = Vector3.Cross(inactiveUnitSquareH,inactiveUnitLine);
 				// Slots are spread evenly round a circle; for example, with 8 enemies, slot 3 sits
 				// at 135 degrees.
-				deltaPos = Quaternion.AngleAxis(360.0f*orderInFormation/m_numOfEnemies, temp) * inactiveUnitSquareH;
+				deltaPos = Quaternion.AngleAxis(360.0f*orderInFormation/m_numOfEnemies, swarmAxis) * inactiveUnitSquareH;
 			break;
 		}
 		
@@ -493,7 +493,7 @@ public class EnemyFormationBaseScript : MonoBehaviour
 	}
 	
 	// call once this enemy 'slot' is dynamically determined
-	public void AddEnemy(EnemyBaseScript anEnemy, Vector3 initialWPProyLocation)
+	public void AddEnemy(EnemyBaseScript anEnemy, Vector3 initialPathLocation)
 	{
 		FormationEntry fEntry = new FormationEntry();		
 		fEntry.ThisEnemy = anEnemy;
@@ -504,8 +504,8 @@ public class EnemyFormationBaseScript : MonoBehaviour
 			dt.Died += RemoveEnemy;
 		}
 		bool isPathCompleted;
-		Vector3 dir = m_wayPointProxy.CalculatePosition(m_pathTargetFormation1, m_pathToSlotDistanceFromTarget, initialWPProyLocation, m_averageSpeed, m_currentDir ,m_maxDistanceFromSlot, out isPathCompleted);
-		Vector3 dirFromPlayer = m_pathFacingFormation1 ? dir - initialWPProyLocation : PlayerHomePlanetScript.Instance.transform.position-initialWPProyLocation;
+		Vector3 pathPosition = m_wayPointProxy.CalculatePosition(m_pathTargetFormation1, m_pathToSlotDistanceFromTarget, initialPathLocation, m_averageSpeed, m_currentDir ,m_maxDistanceFromSlot, out isPathCompleted);
+		Vector3 dirFromPlayer = m_pathFacingFormation1 ? pathPosition - initialPathLocation : PlayerHomePlanetScript.Instance.transform.position-initialPathLocation;
 		// Below one unit the direction is unreliable, so it falls back to straight up.
 		if(dirFromPlayer.sqrMagnitude < 1.0f)
 			dirFromPlayer = Vector3.up;
