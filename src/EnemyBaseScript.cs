@@ -50,8 +50,7 @@ public class EnemyBaseScript : MonoBehaviour
 	{		                  
 		Utility.DrawCircleXY(m_targetPosition,12.0f,10u,Color.gray,0.0f);
 		// even if there are no players it's good to have a target position to rest on (HomePlanet pos). 
-		Vector3 toTarget = m_targetPosition;
-		Vector3 dir = toTarget - transform.position;
+		Vector3 dir = m_targetPosition - transform.position;
 		Vector3 velocity = Vector3.zero;
 		
 		// find direction, update velocity towards it
