@@ -59,7 +59,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
     private bool AlarmLoopActive;
     private float AlarmCurrentInterval;
     private float AlarmDisableTime;
-    private AudioSource alarmTimer;
+    private AudioSource alarmSource;
 
     public delegate void PlayerDied(PlayerHomePlanetScript sender);
     private event PlayerDied OnPlayerDied;
@@ -221,8 +221,8 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 
         // The alarm source is created silent and stopped here. Update replays it at the interval
         // set by SetAlarmFactor.
-        alarmTimer = SoundManagerScript.PlaySound(this.gameObject, this.AlarmAudio, false, false, 1f, 0f);
-        alarmTimer.Stop();
+        alarmSource = SoundManagerScript.PlaySound(this.gameObject, this.AlarmAudio, false, false, 1f, 0f);
+        alarmSource.Stop();
 
         this.UpdateScoreAndCreditsToUI();
 	}
@@ -233,14 +233,14 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 			return;
 		}
 		
-		if (this.AlarmLoopActive && alarmTimer != null) {
+		if (this.AlarmLoopActive && alarmSource != null) {
 			float time = GameStateScript.Instance.GameTime();
 			// While the clip is playing, the end time keeps moving forward, so the interval is
 			// measured from when the clip stops and not from when it started.
-			if (alarmTimer.isPlaying) {
+			if (alarmSource.isPlaying) {
 				this.AlarmDisableTime = time;
 			} else if (AlarmDisableTime + AlarmCurrentInterval < time) {
-				alarmTimer.Play();
+				alarmSource.Play();
 			}
 		}
 		// Spins the planet at 15 degrees per game-second.
