@@ -51,10 +51,10 @@ public class PlayerShieldGeneratorScript : MonoBehaviour
 		if (shieldProto == null) return ;
 		
 		Vector3 PlanetDefPos = PlayerHomePlanetScript.Instance.transform.position;
-		float radarStering = RadarControlScript.Instance.GetRadarRadius();
+		float radarRadius = RadarControlScript.Instance.GetRadarRadius();
 		// The radar radius is used both as the shield's maximum distance and as an x
 		// offset from the planet.
-		AssignShield(shieldProto, currentShield, radarStering,	new Vector3(PlanetDefPos.x - radarStering, PlanetDefPos.y, PlanetDefPos.z));
+		AssignShield(shieldProto, currentShield, radarRadius,	new Vector3(PlanetDefPos.x - radarRadius, PlanetDefPos.y, PlanetDefPos.z));
 	}
     
 	public void DoDie()

@@ -118,7 +118,7 @@ public class PlayerShieldScript : MonoBehaviour
 				// Health grows linearly during recharge; with RechargeTime 4 and 1 left,
 				// CurSizeFrac is 0.75.
 				CurSizeFrac = (PlayerShieldGeneratorScript.Instance.RechargeTime - rechargeElapsedTime)
-					/ (float)PlayerShieldGeneratorScript.Instance.RechargeTime;
+					/ PlayerShieldGeneratorScript.Instance.RechargeTime;
 			}
 			else
 			{
@@ -177,7 +177,7 @@ public class PlayerShieldScript : MonoBehaviour
 		
 		CurAngle = Mathf.MoveTowardsAngle(CurAngle,
 			                              admissibleAngle,
-			                              GameStateScript.Instance.DeltaTime() * MillisecondsExclude * ((float)Mathf.PI / 180.0f));
+			                              GameStateScript.Instance.DeltaTime() * MillisecondsExclude * Mathf.Deg2Rad);
 		
 		CurDistance = Mathf.MoveTowards(CurDistance,
 		                                      myDestDist,
@@ -223,10 +223,10 @@ public class PlayerShieldScript : MonoBehaviour
 
 		Vector3 PlanetPos = PlayerHomePlanetScript.Instance.transform.position;
 		Vector3 deltaP = transform.position - PlanetPos;
-		float radarRange = deltaP.magnitude;
+		float distance = deltaP.magnitude;
 		
 		// CurScaleFrac grows with distance from the planet; MaxDistance must not be zero.
-		CurScaleFrac = radarRange / MaxDistance;
+		CurScaleFrac = distance / MaxDistance;
 
 		UpdateBarrierStatus();
 
@@ -355,10 +355,10 @@ public class PlayerShieldScript : MonoBehaviour
 		// The arc widens from MinRangeOfChange at zero distance toward CurrentRangeOfChange at
 		// MaxDistance; the generator sets both equal, so the arc stays fixed unless they differ.
 		float radial = MinRangeOfChange + CurScaleFrac * (CurrentRangeOfChange - MinRangeOfChange);
-		float angularIncrement = ((float)Mathf.PI / 180.0f) * radial / (CityScapeItems.Count - 1);
+		float angularIncrement = Mathf.Deg2Rad * radial / (CityScapeItems.Count - 1);
 		// Starts half the arc before CurAngle and ends half the arc after it, so the segments sit
 		// around it; a single segment sits exactly on CurAngle.
-		float angle = CityScapeItems.Count == 1 ? CurAngle : CurAngle - 0.5f * ((float)Mathf.PI / 180.0f) * radial ;
+		float angle = CityScapeItems.Count == 1 ? CurAngle : CurAngle - 0.5f * Mathf.Deg2Rad * radial ;
 
 		for (int i = 0; i < CityScapeItems.Count; ++i)
 		{
