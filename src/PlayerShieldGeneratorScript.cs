@@ -197,7 +197,7 @@ public class PlayerShieldGeneratorScript : MonoBehaviour
 	{
 		if (shield != null)
 		{
-			shield.ActivateRechargeState(shield.transform.position);
+			shield.SetTargetPosition(shield.transform.position);
 		}
 	}
 	
@@ -205,7 +205,7 @@ public class PlayerShieldGeneratorScript : MonoBehaviour
 	{
 		if (shield != null)
 		{
-			shield.ActivateRechargeState(position);
+			shield.SetTargetPosition(position);
 		}
 	}
 }

@@ -200,10 +200,10 @@ public class PlayerShieldScript : MonoBehaviour
 			needsToInitialize = false;
 			// we have to wait for the ShieldElements' Awake/Start to finish.
 			// in that, we create a list of objects to store in CityScapeItems.
-			// if you do ActivateRechargeState before that happens (even in Start), it has nothing to enable/disable.
+			// if you do SetTargetPosition before that happens (even in Start), it has nothing to enable/disable.
 			// so we set a bool so we know to wait.
 			// and, this also prevents stuff from being all crazy on the first frame
-			ActivateRechargeState(myOriginalPosition);
+			SetTargetPosition(myOriginalPosition);
 			positionTarg = myOriginalPosition;
 			CreateColliderPlacements();
 
@@ -290,7 +290,7 @@ public class PlayerShieldScript : MonoBehaviour
 	/// Sets a new target angle and distance from a world position, kept at least at the planet
 	/// radius.
 	/// </summary>
-	public void ActivateRechargeState(Vector3 pos)
+	public void SetTargetPosition(Vector3 pos)
 	{
 		Vector3 PlanetPos = PlayerHomePlanetScript.Instance.transform.position;
 		float PlanetRad = PlayerHomePlanetScript.Instance.GetBoundingRadiusSize() ;
@@ -327,7 +327,7 @@ public class PlayerShieldScript : MonoBehaviour
 		}
 	}
 
-	private void ActivateHitSpawn(Vector3 spawnPosition)
+	private void SpawnElement(Vector3 spawnPosition)
 	{
 		PlayerShieldElementScript createdElement = (PlayerShieldElementScript) Instantiate(ShieldElementProtoType,
 		                                                                                   spawnPosition,
@@ -375,7 +375,7 @@ public class PlayerShieldScript : MonoBehaviour
 		// Segments are created once, on the first Update, after the shield counts are assigned.
 		for (int i = 0; i < CurShieldItemCount; ++i)
 		{
-			ActivateHitSpawn(transform.position);
+			SpawnElement(transform.position);
 		}
 	}
 
