@@ -65,7 +65,7 @@ public class ElectrifierUpdateScript : MonoBehaviour {
     /// Returns the gun position plus the clamped distance along the unit direction; rayOut becomes
     /// that unit vector and min the clamped distance.
     /// </summary>
-    private Vector3 GetAfterCalcRayOut(out Vector3 rayOut, out float min, Vector3 targetPosition) {
+    private Vector3 GetReachablePoint(out Vector3 rayOut, out float min, Vector3 targetPosition) {
         Transform gunTransform = _projectileScript.OriginalWeapon.transform;
         rayOut = targetPosition - gunTransform.position;
         min = Mathf.Min(_armTipDistanceLimit, rayOut.magnitude);
@@ -83,25 +83,25 @@ public class ElectrifierUpdateScript : MonoBehaviour {
             _projectileScript.DepleteMyself();
             return;
         }
-        Vector3 startPosition;
-        float intendedDiffMag;
-        _sparkGoal = GetAfterCalcRayOut(out startPosition, out intendedDiffMag,
+        Vector3 direction;
+        float targetDistance;
+        _sparkGoal = GetReachablePoint(out direction, out targetDistance,
             (_sparkTarget != null) ? _sparkTarget.transform.position : _sparkGoal);
-        Vector3 endPosition = _projectileScript.OriginalWeapon.transform.position;
+        Vector3 gunPosition = _projectileScript.OriginalWeapon.transform.position;
 
-        // Arc length grows at moveRate; e.g. 8 units per second after 0.5 s gives 4.
+        // Arc length grows at the projectile speed; e.g. 8 units per second after 0.5 s gives 4.
         float between = _projectileScript._CurSpeed * elapsed;
         float scale = 1;
         // Reaching 99% of the range or the target starts the fizzle; the spark effect spawns only
         // once at the arc's tip.
-        if (between >= _armTipDistanceLimit * 0.99f || between >= intendedDiffMag) {
-            between = Mathf.Min(intendedDiffMag, between);
+        if (between >= _armTipDistanceLimit * 0.99f || between >= targetDistance) {
+            between = Mathf.Min(targetDistance, between);
             between = Mathf.Min(_armTipDistanceLimit, between);
             if (!_fizzling) {
                 _fizzling = true;
                 _fizzleTime = thisTime + electrifyTimeAfterZero;
                 if (sparkLayer1 && _fizzleCount < 1) {
-                    SparkTarget(sparkLayer1, endPosition + between * startPosition);
+                    SparkTarget(sparkLayer1, gunPosition + between * direction);
                     _fizzleCount++;
                 }
             }
@@ -110,7 +110,7 @@ public class ElectrifierUpdateScript : MonoBehaviour {
         }
 
         // The mesh is centred halfway along the arc, with its Z scale equal to the arc length.
-        transform.position = endPosition + 0.5f * between * startPosition;
+        transform.position = gunPosition + 0.5f * between * direction;
         transform.localScale = new Vector3(scale * _origScale.x, scale *
             _origScale.y, between);
         transform.LookAt(_sparkGoal, Vector3.left);
