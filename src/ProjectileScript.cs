@@ -45,7 +45,7 @@ public class ProjectileScript : MonoBehaviour
 
 	private bool _hasCollision;
 
-	private bool _needsToAssignHomePlanet = true;
+	private bool _needsToCountHit = true;
 
 	private Dictionary<DamageTakerScript, float> onTriggerStayUpdate = new Dictionary<DamageTakerScript, float>();
 
@@ -72,7 +72,7 @@ public class ProjectileScript : MonoBehaviour
 			_CurLifetime = WeaponLifetimes[0];
 		}
 		
-		_needsToAssignHomePlanet = true;
+		_needsToCountHit = true;
 	}
 
 	private void Update()
@@ -85,11 +85,11 @@ public class ProjectileScript : MonoBehaviour
 			bool isAway = MathHelpers.IsItOnRight(transform.position, 
 														  PlayerHomePlanetScript.Instance.transform.position, 
 				                                          rigidbody.velocity);
-			float radarRange = (transform.position - PlayerHomePlanetScript.Instance.transform.position).sqrMagnitude;
+			float sqrDistance = (transform.position - PlayerHomePlanetScript.Instance.transform.position).sqrMagnitude;
 
 			// Squared distance is compared to 600 squared, so shots are removed only when more
 			// than 600 units out and moving away.
-			isLost = radarRange > 600 * 600 && isAway;
+			isLost = sqrDistance > 600 * 600 && isAway;
 		}
 
 		// if it's off screen vertically stop tracking it
@@ -243,9 +243,9 @@ public class ProjectileScript : MonoBehaviour
 		}
 
 		// Counts each player shot once toward the missile hits, on its first hit.
-		if (OwningType == OwnerType.Player && _needsToAssignHomePlanet)
+		if (OwningType == OwnerType.Player && _needsToCountHit)
 		{
-			_needsToAssignHomePlanet = false;
+			_needsToCountHit = false;
 			PlayerHomePlanetScript.Instance.MissileHits++;
 		}
 
