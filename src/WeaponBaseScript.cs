@@ -35,7 +35,7 @@ public class WeaponBaseScript : MonoBehaviour
 	private int _powerupCount;
 	private int _powerupSpeed;
 	private int _powerupSize;
-	private float _autoFireDelay = 0.0f;
+	private float _requiredEnergy = 0.0f;
     private List<ProjectileScript> _projectiles = new List<ProjectileScript>();
 #endregion
 
@@ -104,12 +104,12 @@ public class WeaponBaseScript : MonoBehaviour
                 // After running dry, the weapon must regain bfgThreshold energy before it fires
                 // again. Clearing the flag alone is not enough, because the caller may set firing
                 // again on the next frame.
-                if (_energyRemaining >= _autoFireDelay
+                if (_energyRemaining >= _requiredEnergy
                     && _energyRemaining >= cost)
                 {
                     FireProjectile();
 
-                    _autoFireDelay = 0f;
+                    _requiredEnergy = 0f;
                     _energyRemaining -= cost;
                     // Keeps energy in the 0 to 1 range.
                     _energyRemaining = Mathf.Max(0, _energyRemaining);
@@ -117,7 +117,7 @@ public class WeaponBaseScript : MonoBehaviour
                     if(_energyRemaining < cost)
                     {
                         FireWeapon(false);
-                        _autoFireDelay = bfgThreshold;
+                        _requiredEnergy = bfgThreshold;
                     }
                 }
 			}
@@ -150,8 +150,7 @@ public class WeaponBaseScript : MonoBehaviour
         }
 
         // Fire a new projectile along the weapon's forward direction.
-        Quaternion facingTowardEnemy = transform.rotation;
-        Vector3 direction = facingTowardEnemy * Vector3.forward;
+        Vector3 direction = transform.rotation * Vector3.forward;
         direction.Normalize();
 
         // Composing with the prefab's local rotation keeps the prefab's authored orientation
