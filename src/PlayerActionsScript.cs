@@ -404,11 +404,11 @@ public class PlayerActionsScript : MonoBehaviour {
 	private void UpdateGUIDataForItems() {
 		// Go through the items and determine if we only have 1 1 1 or 0
 		for (int i = 0; i < ItemSystemScript.Instance.equipmentSlots.Length; i++) {
-			xsd_ct_Equipment tmpUsed = ItemSystemScript.Instance.equipmentSlots[i];
-			bool active = (tmpUsed != null);
+			xsd_ct_Equipment equipment = ItemSystemScript.Instance.equipmentSlots[i];
+			bool active = (equipment != null);
 			Utility.SetVisible(mItemLabels[i].gameObject, active, true);
 			if (active) {
-				mItemLabels[i].text = string.Format("{0:000}", tmpUsed.Number);
+				mItemLabels[i].text = string.Format("{0:000}", equipment.Number);
 			}
 		}
 	}
@@ -416,7 +416,7 @@ public class PlayerActionsScript : MonoBehaviour {
 	/// <summary>
 	/// A and B toggle the children of their quadrant panes, not the pane objects themselves.
 	/// </summary>
-	private void EnableDisableOuyaPanes(bool newStateA, bool newStateB, bool ToggleATimerAndWatCounter, bool VisibleB) {
+	private void EnableDisableOuyaPanes(bool newStateA, bool newStateB, bool visibleWeapon5And6, bool visibleBoost) {
 		foreach (GameObject pane in OuyaPanesA) {
 			NGUITools.SetActiveChildren(pane, newStateA);
 		}
@@ -429,9 +429,9 @@ public class PlayerActionsScript : MonoBehaviour {
 		GameObject weapon6Button = GameObject.Find("OUYA_UI_Weapon6");
 		GameObject boostButton = GameObject.Find("OUYA_UI_Boost");
 		
-		Utility.SetVisible(weapon5Button, ToggleATimerAndWatCounter, true);
-		Utility.SetVisible(weapon6Button, ToggleATimerAndWatCounter, true);
-		Utility.SetVisible(boostButton, VisibleB, true);
+		Utility.SetVisible(weapon5Button, visibleWeapon5And6, true);
+		Utility.SetVisible(weapon6Button, visibleWeapon5And6, true);
+		Utility.SetVisible(boostButton, visibleBoost, true);
 	}
 	
 	public void UpdateGUIDataForWeapons() {
