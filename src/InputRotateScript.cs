@@ -23,14 +23,14 @@ public class InputRotateScript : MonoBehaviour
 	private Vector3 previousDirection;
 	private Vector3 direction;
 	private int directionMeasurementLength;
-	private float inchingControllmentLimit;
-	private float inchingControllmentWidth = 0.1f;
+	private float slipToleranceSqr;
+	private float slipTolerance = 0.1f;
 	
 	#region Monobehaviour events
 	void Awake()
 	{
 		// Squared because it is compared with sqrMagnitude. A width of 0.1 gives 0.01.
-		inchingControllmentLimit = inchingControllmentWidth * inchingControllmentWidth;
+		slipToleranceSqr = slipTolerance * slipTolerance;
 		Utility.SetVisible(slaveSlice, false, false);
 	}
 
@@ -93,9 +93,9 @@ public class InputRotateScript : MonoBehaviour
 		if (returnValue == false && rapidIncrease && directionMeasurementLength > 1)
 		{
 			Vector3 adjustedVector = new Vector3(inputRay.origin.x, inputRay.origin.y, collidingObject.transform.position.z);
-			float distance = (direction - adjustedVector).sqrMagnitude;
+			float sqrDistance = (direction - adjustedVector).sqrMagnitude;
 
-			if (distance < inchingControllmentLimit)
+			if (sqrDistance < slipToleranceSqr)
 			{
                 previousDirection = direction;
                 direction = adjustedVector;
