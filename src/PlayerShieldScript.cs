@@ -52,7 +52,7 @@ public class PlayerShieldScript : MonoBehaviour
 	[HideInInspector]
 	public xsd_ct_Equipment CurEquipment;
 	
-	private List<PlayerShieldElementScript> CityScapeItems = new List<PlayerShieldElementScript>();
+	private List<PlayerShieldElementScript> ShieldElements = new List<PlayerShieldElementScript>();
 	
 	private Vector3 positionTarg = Vector3.zero;
 	
@@ -199,7 +199,7 @@ public class PlayerShieldScript : MonoBehaviour
 		{
 			needsToInitialize = false;
 			// we have to wait for the ShieldElements' Awake/Start to finish.
-			// in that, we create a list of objects to store in CityScapeItems.
+			// in that, we create a list of objects to store in ShieldElements.
 			// if you do SetTargetPosition before that happens (even in Start), it has nothing to enable/disable.
 			// so we set a bool so we know to wait.
 			// and, this also prevents stuff from being all crazy on the first frame
@@ -240,23 +240,23 @@ public class PlayerShieldScript : MonoBehaviour
 
 	void OnDestroy()
 	{
-		for ( int i = 0; i < CityScapeItems.Count; i++ )
+		for ( int i = 0; i < ShieldElements.Count; i++ )
 		{
-			if ( CityScapeItems[i] == null )
+			if ( ShieldElements[i] == null )
 			{
 				continue ;
 			}
 			
-			if (CityScapeItems[i].gameObject == null)
+			if (ShieldElements[i].gameObject == null)
 			{
 				continue;
 			}
 	
 			// need extra lookups here, because the Destroy() method is not synchronized
-			Destroy(CityScapeItems[i].gameObject);
+			Destroy(ShieldElements[i].gameObject);
 		}
 		
-		CityScapeItems.Clear();
+		ShieldElements.Clear();
 	}
     
 	/// <summary>
@@ -316,13 +316,13 @@ public class PlayerShieldScript : MonoBehaviour
 	private void ToggleColliders(bool enabled)
 	{
 		// neutralize the barrier colliders
-		for (int i = 0; i < CityScapeItems.Count; ++i)
+		for (int i = 0; i < ShieldElements.Count; ++i)
 		{
-			if (CityScapeItems[i] == null) continue;
+			if (ShieldElements[i] == null) continue;
 			
-			if (CityScapeItems[i].collider != null)
+			if (ShieldElements[i].collider != null)
 			{
-				CityScapeItems[i].collider.enabled = enabled;
+				ShieldElements[i].collider.enabled = enabled;
 			}
 		}
 	}
@@ -334,7 +334,7 @@ public class PlayerShieldScript : MonoBehaviour
 		                                                                                   Quaternion.identity);
 		createdElement.SetShield(this);
 
-		CityScapeItems.Add(createdElement);
+		ShieldElements.Add(createdElement);
 	}
 
 	private void UpdateShieldParticles()
@@ -355,14 +355,14 @@ public class PlayerShieldScript : MonoBehaviour
 		// The arc widens from MinRangeOfChange at zero distance toward CurrentRangeOfChange at
 		// MaxDistance; the generator sets both equal, so the arc stays fixed unless they differ.
 		float radial = MinRangeOfChange + CurScaleFrac * (CurrentRangeOfChange - MinRangeOfChange);
-		float angularIncrement = Mathf.Deg2Rad * radial / (CityScapeItems.Count - 1);
+		float angularIncrement = Mathf.Deg2Rad * radial / (ShieldElements.Count - 1);
 		// Starts half the arc before CurAngle and ends half the arc after it, so the segments sit
 		// around it; a single segment sits exactly on CurAngle.
-		float angle = CityScapeItems.Count == 1 ? CurAngle : CurAngle - 0.5f * Mathf.Deg2Rad * radial ;
+		float angle = ShieldElements.Count == 1 ? CurAngle : CurAngle - 0.5f * Mathf.Deg2Rad * radial ;
 
-		for (int i = 0; i < CityScapeItems.Count; ++i)
+		for (int i = 0; i < ShieldElements.Count; ++i)
 		{
-			CityScapeItems[i].transform.position = new Vector3((PlanetPos.x + CurDistance * Mathf.Cos(angle)),
+			ShieldElements[i].transform.position = new Vector3((PlanetPos.x + CurDistance * Mathf.Cos(angle)),
 			                                                   (PlanetPos.y + CurDistance * Mathf.Sin(angle)),
 			                                                   PlanetPos.z);
 			angle += angularIncrement;
