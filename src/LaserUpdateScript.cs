@@ -29,10 +29,10 @@ public class LaserUpdateScript : MonoBehaviour
 
         Transform sourceTransform = projectile.OriginalWeapon.transform;
 
-        Vector3 cameraForward = sourceTransform.rotation * Vector3.forward;
+        Vector3 sourceForward = sourceTransform.rotation * Vector3.forward;
 
         // Rolls the source's forward vector about the world z axis by the source's angle.
-        Vector3 shootingDirection = Quaternion.AngleAxis(projectile.OriginalWeapon.yawAdjustment, Vector3.forward) * cameraForward;
+        Vector3 shootingDirection = Quaternion.AngleAxis(projectile.OriginalWeapon.yawAdjustment, Vector3.forward) * sourceForward;
 
         shootingDirection.Normalize();
 
