@@ -49,10 +49,10 @@ public class ElectrifierUpdateScript : MonoBehaviour {
         if (go == null)      {
             return;
         }
-        GameObject collision =
+        GameObject effect =
             (GameObject)Instantiate(go, position, transform.rotation *
             go.transform.localRotation);
-        collision.active = true;
+        effect.active = true;
     }
 
     private bool FindSparkTarget() {
