@@ -52,7 +52,7 @@ public class PlayerShieldScript : MonoBehaviour
 	[HideInInspector]
 	public xsd_ct_Equipment CurEquipment;
 	
-	private List<PlayerShieldElementScript> CityScapeItems = new List<PlayerShieldElementScript>();
+	private List<PlayerShieldElementScript> ShieldElements = new List<PlayerShieldElementScript>();
 	
 	private Vector3 positionTarg = Vector3.zero;
 	
@@ -118,7 +118,7 @@ public class PlayerShieldScript : MonoBehaviour
 				// Health grows linearly during recharge; with RechargeTime 4 and 1 left,
 				// CurSizeFrac is 0.75.
 				CurSizeFrac = (PlayerShieldGeneratorScript.Instance.RechargeTime - rechargeElapsedTime)
-					/ (float)PlayerShieldGeneratorScript.Instance.RechargeTime;
+					/ PlayerShieldGeneratorScript.Instance.RechargeTime;
 			}
 			else
 			{
@@ -177,7 +177,7 @@ public class PlayerShieldScript : MonoBehaviour
 		
 		CurAngle = Mathf.MoveTowardsAngle(CurAngle,
 			                              admissibleAngle,
-			                              GameStateScript.Instance.DeltaTime() * MillisecondsExclude * ((float)Mathf.PI / 180.0f));
+			                              GameStateScript.Instance.DeltaTime() * MillisecondsExclude * Mathf.Deg2Rad);
 		
 		CurDistance = Mathf.MoveTowards(CurDistance,
 		                                      myDestDist,
@@ -199,11 +199,11 @@ public class PlayerShieldScript : MonoBehaviour
 		{
 			needsToInitialize = false;
 			// we have to wait for the ShieldElements' Awake/Start to finish.
-			// in that, we create a list of objects to store in CityScapeItems.
-			// if you do ActivateRechargeState before that happens (even in Start), it has nothing to enable/disable.
+			// in that, we create a list of objects to store in ShieldElements.
+			// if you do SetTargetPosition before that happens (even in Start), it has nothing to enable/disable.
 			// so we set a bool so we know to wait.
 			// and, this also prevents stuff from being all crazy on the first frame
-			ActivateRechargeState(myOriginalPosition);
+			SetTargetPosition(myOriginalPosition);
 			positionTarg = myOriginalPosition;
 			CreateColliderPlacements();
 
@@ -223,10 +223,10 @@ public class PlayerShieldScript : MonoBehaviour
 
 		Vector3 PlanetPos = PlayerHomePlanetScript.Instance.transform.position;
 		Vector3 deltaP = transform.position - PlanetPos;
-		float radarRange = deltaP.magnitude;
+		float distance = deltaP.magnitude;
 		
 		// CurScaleFrac grows with distance from the planet; MaxDistance must not be zero.
-		CurScaleFrac = radarRange / MaxDistance;
+		CurScaleFrac = distance / MaxDistance;
 
 		UpdateBarrierStatus();
 
@@ -240,23 +240,23 @@ public class PlayerShieldScript : MonoBehaviour
 
 	void OnDestroy()
 	{
-		for ( int i = 0; i < CityScapeItems.Count; i++ )
+		for ( int i = 0; i < ShieldElements.Count; i++ )
 		{
-			if ( CityScapeItems[i] == null )
+			if ( ShieldElements[i] == null )
 			{
 				continue ;
 			}
 			
-			if (CityScapeItems[i].gameObject == null)
+			if (ShieldElements[i].gameObject == null)
 			{
 				continue;
 			}
 	
 			// need extra lookups here, because the Destroy() method is not synchronized
-			Destroy(CityScapeItems[i].gameObject);
+			Destroy(ShieldElements[i].gameObject);
 		}
 		
-		CityScapeItems.Clear();
+		ShieldElements.Clear();
 	}
     
 	/// <summary>
@@ -290,7 +290,7 @@ public class PlayerShieldScript : MonoBehaviour
 	/// Sets a new target angle and distance from a world position, kept at least at the planet
 	/// radius.
 	/// </summary>
-	public void ActivateRechargeState(Vector3 pos)
+	public void SetTargetPosition(Vector3 pos)
 	{
 		Vector3 PlanetPos = PlayerHomePlanetScript.Instance.transform.position;
 		float PlanetRad = PlayerHomePlanetScript.Instance.GetBoundingRadiusSize() ;
@@ -316,25 +316,25 @@ public class PlayerShieldScript : MonoBehaviour
 	private void ToggleColliders(bool enabled)
 	{
 		// neutralize the barrier colliders
-		for (int i = 0; i < CityScapeItems.Count; ++i)
+		for (int i = 0; i < ShieldElements.Count; ++i)
 		{
-			if (CityScapeItems[i] == null) continue;
+			if (ShieldElements[i] == null) continue;
 			
-			if (CityScapeItems[i].collider != null)
+			if (ShieldElements[i].collider != null)
 			{
-				CityScapeItems[i].collider.enabled = enabled;
+				ShieldElements[i].collider.enabled = enabled;
 			}
 		}
 	}
 
-	private void ActivateHitSpawn(Vector3 spawnPosition)
+	private void SpawnElement(Vector3 spawnPosition)
 	{
 		PlayerShieldElementScript createdElement = (PlayerShieldElementScript) Instantiate(ShieldElementProtoType,
 		                                                                                   spawnPosition,
 		                                                                                   Quaternion.identity);
 		createdElement.SetShield(this);
 
-		CityScapeItems.Add(createdElement);
+		ShieldElements.Add(createdElement);
 	}
 
 	private void UpdateShieldParticles()
@@ -355,14 +355,14 @@ public class PlayerShieldScript : MonoBehaviour
 		// The arc widens from MinRangeOfChange at zero distance toward CurrentRangeOfChange at
 		// MaxDistance; the generator sets both equal, so the arc stays fixed unless they differ.
 		float radial = MinRangeOfChange + CurScaleFrac * (CurrentRangeOfChange - MinRangeOfChange);
-		float angularIncrement = ((float)Mathf.PI / 180.0f) * radial / (CityScapeItems.Count - 1);
+		float angularIncrement = Mathf.Deg2Rad * radial / (ShieldElements.Count - 1);
 		// Starts half the arc before CurAngle and ends half the arc after it, so the segments sit
 		// around it; a single segment sits exactly on CurAngle.
-		float angle = CityScapeItems.Count == 1 ? CurAngle : CurAngle - 0.5f * ((float)Mathf.PI / 180.0f) * radial ;
+		float angle = ShieldElements.Count == 1 ? CurAngle : CurAngle - 0.5f * Mathf.Deg2Rad * radial ;
 
-		for (int i = 0; i < CityScapeItems.Count; ++i)
+		for (int i = 0; i < ShieldElements.Count; ++i)
 		{
-			CityScapeItems[i].transform.position = new Vector3((PlanetPos.x + CurDistance * Mathf.Cos(angle)),
+			ShieldElements[i].transform.position = new Vector3((PlanetPos.x + CurDistance * Mathf.Cos(angle)),
 			                                                   (PlanetPos.y + CurDistance * Mathf.Sin(angle)),
 			                                                   PlanetPos.z);
 			angle += angularIncrement;
@@ -375,7 +375,7 @@ public class PlayerShieldScript : MonoBehaviour
 		// Segments are created once, on the first Update, after the shield counts are assigned.
 		for (int i = 0; i < CurShieldItemCount; ++i)
 		{
-			ActivateHitSpawn(transform.position);
+			SpawnElement(transform.position);
 		}
 	}
 
