@@ -79,7 +79,7 @@ public static partial class Scenes
 		spawner.minimumNumberToSpawn = 1;
 		spawner.maximumNumberToSpawn = 2;
 		spawner.distance = 10f;
-		spawner.issue = 4f;
+		spawner.spacing = 4f;
 		spawner.spawnedObject = Satellite();
 		spawner.instantiatedObject = Effect("WarpFlash", 0.5f);
 		spawner.AppearanceSound = Clip("warp");

@@ -47,9 +47,9 @@ public class SpawnerScript : MonoBehaviour
     public float distance;
 
     /// <summary>
-    /// Issue in height and width of spawned elements.
+    /// Spacing between spawned elements, across the spawn direction.
     /// </summary>
-    public float issue;
+    public float spacing;
 
     /// <summary>
     /// The spawned object prefab.
@@ -181,10 +181,10 @@ public class SpawnerScript : MonoBehaviour
         var normalToOrientation = this.transform.rotation * Vector3.left;
         orientation.Normalize();
         normalToOrientation.Normalize();
-        normalToOrientation *= this.issue;
+        normalToOrientation *= this.spacing;
 
         // Objects are lined up across the spawn direction and centred on it. Three objects with an
-        // issue of 2 sit at offsets -2, 0 and +2.
+        // spacing of 2 sit at offsets -2, 0 and +2.
         var firstPosition = this.transform.position + this.distance * orientation - 0.5f * (number - 1) * normalToOrientation;
 
         for (int i = 0; i < number; ++i)
