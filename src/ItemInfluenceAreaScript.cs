@@ -10,7 +10,7 @@ public class ItemInfluenceAreaScript : MonoBehaviour
     public float rotationAngle;
     private Vector3 _originalScale;
     private Vector3 _maxScale;
-    private ItemBaseScript _excellent;
+    private ItemBaseScript _baseScript;
     private float _deltaInfluence;
     private float _lifeChangeIndicator;
     private SoundScript _sound;
@@ -23,7 +23,7 @@ public class ItemInfluenceAreaScript : MonoBehaviour
 
 	void Awake ()
 	{
-	    _excellent = GetComponent<ItemBaseScript>();
+	    _baseScript = GetComponent<ItemBaseScript>();
         _sound = GetComponent<SoundScript>();
 	}
 
@@ -33,7 +33,7 @@ public class ItemInfluenceAreaScript : MonoBehaviour
         _maxScale = maximumScaleFactor*_originalScale;
         // Only x and z grow; y stays at its original value.
         _maxScale.y = _originalScale.y;
-        _excellent.Depleted += ItemDepleted;
+        _baseScript.Depleted += ItemDepleted;
 
         // Time needed to shrink back, e.g. factor 3 at 1.5 per second gives 2 seconds.
         _lifeChangeIndicator = maximumScaleFactor/percentageGrowthPerSecond;
@@ -44,7 +44,7 @@ public class ItemInfluenceAreaScript : MonoBehaviour
         float delta = percentageGrowthPerSecond * GameStateScript.Instance.DeltaTime();
 
         // Within that final window the area shrinks instead of growing.
-        if (_excellent.TimeLeftSeconds < _lifeChangeIndicator)
+        if (_baseScript.TimeLeftSeconds < _lifeChangeIndicator)
         {
             delta *= -1;
         }

@@ -11,11 +11,11 @@ public class ItemMineLauncherScript : MonoBehaviour
     public float velocity;
     public float extraForward; // in times the distance from center
 
-    private ItemBaseScript _excellent;
+    private ItemBaseScript _baseScript;
 
     void Awake()
     {
-        _excellent = GetComponent<ItemBaseScript>();
+        _baseScript = GetComponent<ItemBaseScript>();
     }
 
     void Start()
@@ -55,8 +55,8 @@ public class ItemMineLauncherScript : MonoBehaviour
             ProjectileScript instance = (ProjectileScript)Instantiate(launchedPrefab, position, Quaternion.identity);
             MovementSeekScript seekInstance = instance.GetComponent<MovementSeekScript>();
             // customHealthMultiplier sets the seek radius, and wandering uses half of it.
-            seekInstance.maxTargetSearchDistance = _excellent.customHealthMultiplier;
-            seekInstance.wanderingRadius = 0.5f*_excellent.customHealthMultiplier;
+            seekInstance.maxTargetSearchDistance = _baseScript.customHealthMultiplier;
+            seekInstance.wanderingRadius = 0.5f*_baseScript.customHealthMultiplier;
             instance.gameObject.rigidbody.velocity = directionFromCenter*velocity;
         }
 

@@ -11,13 +11,13 @@ public class ItemShockWaveScript : MonoBehaviour
     public int rainbowCount;
 
     private Vector3 _oldScale;
-    private ItemBaseScript _excellent;
+    private ItemBaseScript _baseScript;
     private List<GameObject> _damagedEntities = new List<GameObject>();
     private List<VisualizerScript> _rainbows = new List<VisualizerScript>(); 
 
 	void Awake()
 	{
-	    _excellent = GetComponent<ItemBaseScript>();
+	    _baseScript = GetComponent<ItemBaseScript>();
 	}
 
 	void Start ()
@@ -35,7 +35,7 @@ public class ItemShockWaveScript : MonoBehaviour
                 // Arcs take on this item's scale so their size matches the wave.
                 rainbow.transform.localScale = new Vector3(rainbow.transform.localScale.x*transform.localScale.x, rainbow.transform.localScale.y*transform.localScale.y, rainbow.transform.localScale.z*transform.localScale.z);
 	            rainbow.m_launchDirection = new Vector3(Mathf.Cos(rot), Mathf.Sin(rot), 0);
-	            rainbow.m_projectileSpeed = 0.5f*_excellent.customHealthMultiplier;
+	            rainbow.m_projectileSpeed = 0.5f*_baseScript.customHealthMultiplier;
                 rot += step;
 
                 _rainbows.Add(rainbow);
@@ -61,7 +61,7 @@ public class ItemShockWaveScript : MonoBehaviour
     {
         renderer.material.SetFloat("_ActiveTime", Time.time);
 
-        float deltaSpeed = _excellent.customHealthMultiplier*GameStateScript.Instance.DeltaTime();
+        float deltaSpeed = _baseScript.customHealthMultiplier*GameStateScript.Instance.DeltaTime();
         // Grows by customHealthMultiplier per scaled second in x and z, without limit.
         transform.localScale = new Vector3(transform.localScale.x + deltaSpeed, _oldScale.y, transform.localScale.z + deltaSpeed);
     }
@@ -80,7 +80,7 @@ public class ItemShockWaveScript : MonoBehaviour
             _damagedEntities.Add(hit.gameObject);
 
             // customCostMultiplier is the damage applied on the first contact.
-            damageTaker.DoDamage(_excellent.customCostMultiplier, DamageTakerScript.DamageType.DestroyedByPlayerWeapons, hit.transform.position);
+            damageTaker.DoDamage(_baseScript.customCostMultiplier, DamageTakerScript.DamageType.DestroyedByPlayerWeapons, hit.transform.position);
         }
     }
 
