@@ -113,7 +113,7 @@ public class ItemSystemScript : MonoBehaviour
 	
 	private void InstantiateItem(ItemBaseScript itemTemplate, xsd_ct_Equipment item)
 	{
-		GameData monitoringProxy = GameData.Instance;
+		GameData gameData = GameData.Instance;
 		ItemBaseScript actualItem = null;
 		if(itemTemplate != null)
 		{
@@ -122,13 +122,13 @@ public class ItemSystemScript : MonoBehaviour
 			// table leaves the recorded value unset. Example: templateTimeFactor {5, 8, 12} with progress 1
 			// gives 8.
 			if(actualItem.templateTimeFactor.Length > 0) {
-				actualItem.customTimeMultiplier = actualItem.templateTimeFactor[monitoringProxy.GetUpgradeLevel(item, Schema.progressIdLifeTime)];
+				actualItem.customTimeMultiplier = actualItem.templateTimeFactor[gameData.GetUpgradeLevel(item, Schema.progressIdLifeTime)];
 			}
 			if(actualItem.templateHealthFactor.Length > 0) {
-				actualItem.customHealthMultiplier = actualItem.templateHealthFactor[monitoringProxy.GetUpgradeLevel(item, Schema.progressIdEffectiveness)];
+				actualItem.customHealthMultiplier = actualItem.templateHealthFactor[gameData.GetUpgradeLevel(item, Schema.progressIdEffectiveness)];
 			}
 			if(actualItem.templateCostFactor.Length > 0) {
-				actualItem.customCostMultiplier = actualItem.templateCostFactor[monitoringProxy.GetUpgradeLevel(item, Schema.progressIdDamage)];
+				actualItem.customCostMultiplier = actualItem.templateCostFactor[gameData.GetUpgradeLevel(item, Schema.progressIdDamage)];
 			}
 			actualItem.Depleted += new ItemBaseScript.ItemDepleted(ItemDepleted);
 			createdItems.Add(actualItem);
