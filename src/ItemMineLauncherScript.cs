@@ -52,12 +52,12 @@ public class ItemMineLauncherScript : MonoBehaviour
                 particle.active = true;
             }
 
-            ProjectileScript instance = (ProjectileScript)Instantiate(launchedPrefab, position, Quaternion.identity);
-            MovementSeekScript seekInstance = instance.GetComponent<MovementSeekScript>();
+            ProjectileScript mine = (ProjectileScript)Instantiate(launchedPrefab, position, Quaternion.identity);
+            MovementSeekScript seekInstance = mine.GetComponent<MovementSeekScript>();
             // customHealthMultiplier sets the seek radius, and wandering uses half of it.
             seekInstance.maxTargetSearchDistance = _baseScript.customHealthMultiplier;
             seekInstance.wanderingRadius = 0.5f*_baseScript.customHealthMultiplier;
-            instance.gameObject.rigidbody.velocity = directionFromCenter*velocity;
+            mine.gameObject.rigidbody.velocity = directionFromCenter*velocity;
         }
 
         Destroy(gameObject);
