@@ -12,7 +12,7 @@ public class ItemInfluenceAreaScript : MonoBehaviour
     private Vector3 _maxScale;
     private ItemBaseScript _baseScript;
     private float _deltaInfluence;
-    private float _lifeChangeIndicator;
+    private float _shrinkDuration;
     private SoundScript _sound;
 
     [HideInInspector]
@@ -36,7 +36,7 @@ public class ItemInfluenceAreaScript : MonoBehaviour
         _baseScript.Depleted += ItemDepleted;
 
         // Time needed to shrink back, e.g. factor 3 at 1.5 per second gives 2 seconds.
-        _lifeChangeIndicator = maximumScaleFactor/percentageGrowthPerSecond;
+        _shrinkDuration = maximumScaleFactor/percentageGrowthPerSecond;
     }
 
     void Update()
@@ -44,7 +44,7 @@ public class ItemInfluenceAreaScript : MonoBehaviour
         float delta = percentageGrowthPerSecond * GameStateScript.Instance.DeltaTime();
 
         // Within that final window the area shrinks instead of growing.
-        if (_baseScript.TimeLeftSeconds < _lifeChangeIndicator)
+        if (_baseScript.TimeLeftSeconds < _shrinkDuration)
         {
             delta *= -1;
         }
