@@ -13,16 +13,16 @@ public class VisualizerScript : MonoBehaviour
     [HideInInspector] public Vector3 m_launchDirection;
     [HideInInspector] public float m_projectileSpeed;
 
-    public float m_speed = 1f;
+    public float m_directionLocalZ = 1f;
     public bool m_reparentToMe = true;
     public bool m_enableScaling;
-    public bool m_disableUpdatingPosition = true;
-    public bool m_disableUpdatingAngle = true;
+    public bool m_updatePosition = true;
+    public bool m_updateAngle = true;
     public bool m_takeParentScale;
     public bool m_applyParentScaleOnStart;
     public float m_visualizerBaseScale;
     public float m_scalingRate;
-    public float m_sttrDistance;
+    public float m_launchDelay;
     public float m_distanceFromVisualizer;
     public bool m_fixedSizeVisualizer;
     public bool m_automaticLaunch;
@@ -43,10 +43,10 @@ public class VisualizerScript : MonoBehaviour
 
     void Awake()
     {
-        // m_speed is the z part of the offset direction. For example, x 1, y 0 and speed 1 gives
+        // The offset direction is normalized. For example, x 1, y 0 and z 1 gives
         // about (0.707, 0, 0.707). All zeros leaves a zero vector, and the companion sits on this
         // object.
-        m_directionLocalNormalized = new Vector3(m_directionLocalX, m_directionLocalY, m_speed);
+        m_directionLocalNormalized = new Vector3(m_directionLocalX, m_directionLocalY, m_directionLocalZ);
         m_directionLocalNormalized.Normalize();
     }
 
@@ -71,7 +71,7 @@ public class VisualizerScript : MonoBehaviour
             m_scaledBaseScale = (m_visualizerBaseScale * m_prefabInstance.transform.localScale);
         }
 
-        m_launchTime = GameStateScript.Instance.GameTime() + m_sttrDistance;
+        m_launchTime = GameStateScript.Instance.GameTime() + m_launchDelay;
         m_launchNow = true;
         m_particleSystem = GetComponentInChildren<ParticleSystem>();
     }
@@ -84,12 +84,12 @@ public class VisualizerScript : MonoBehaviour
         }
         
         // When set, the companion copies this object's rotation every step.
-        if (m_disableUpdatingAngle)
+        if (m_updateAngle)
         {
             m_prefabInstance.transform.rotation = transform.rotation;
         }
         
-        if (m_disableUpdatingPosition)
+        if (m_updatePosition)
         {
             m_prefabInstance.transform.position = (transform.position + (transform.rotation * (m_distanceFromVisualizer * m_directionLocalNormalized)));
         }
@@ -118,7 +118,7 @@ public class VisualizerScript : MonoBehaviour
             }
         }
         
-        // Fires once, m_sttrDistance after Start. m_launchDirection and m_projectileSpeed must be
+        // Fires once, m_launchDelay after Start. m_launchDirection and m_projectileSpeed must be
         // set before then.
         if (m_automaticLaunch && m_launchNow && (m_launchTime < GameStateScript.Instance.GameTime()))
         {
