@@ -39,7 +39,7 @@ public static partial class Scenes
 
 		AsteroidSpawnerScript asteroids = new GameObject("AsteroidSpawner").AddComponent<AsteroidSpawnerScript>();
 		asteroids.m_maxTotalAsteroids = 3;
-		asteroids.m_randomScaleFromOrigininalScale = 0.5f;
+		asteroids.m_randomScaleFromOriginalScale = 0.5f;
 		asteroids.m_nextSpawnTimeMinimum = 7f;
 		asteroids.m_nextSpawnTimeRange = 2f;
 		asteroids.m_spawnProbability = 1f;

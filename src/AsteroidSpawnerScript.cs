@@ -10,7 +10,7 @@ public class AsteroidSpawnerScript : MonoBehaviour
 {
     public int m_maxTotalAsteroids;
 
-    public float m_randomScaleFromOrigininalScale;
+    public float m_randomScaleFromOriginalScale;
     
     public float m_nextSpawnTimeMinimum;
     public float m_nextSpawnTimeRange;
@@ -141,7 +141,7 @@ public class AsteroidSpawnerScript : MonoBehaviour
 
         AsteroidScript asteroidClone = (AsteroidScript)GameObject.Instantiate(m_asteroidPrefabs[randomAsteroidPrefab], asteroidPosition, Quaternion.identity);
 
-        float randomScale = (1.0f + (m_randomScaleFromOrigininalScale * Random.Range(0f, 1f)));
+        float randomScale = (1.0f + (m_randomScaleFromOriginalScale * Random.Range(0f, 1f)));
         
         asteroidClone.transform.localScale *= randomScale;
 
