@@ -88,8 +88,8 @@ public class GamePlayCamera : MonoBehaviour
 	void Update()
 	{
 		// The value is in radians, because totalRotationAngle is fed to Mathf.Cos and Mathf.Sin.
-		float deltaDegrees = currentRotationBound * GameStateScript.Instance.DeltaTime();
-		totalRotationAngle += deltaDegrees;
+		float deltaRadians = currentRotationBound * GameStateScript.Instance.DeltaTime();
+		totalRotationAngle += deltaRadians;
 		UpdateCameraPosition();
 		WeaponSystemScript.Instance.AlignWithPlayer();
 	}
