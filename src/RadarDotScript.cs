@@ -13,7 +13,7 @@ public class RadarDotScript : MonoBehaviour
     private float m_factorFromPlayer;
     
     private float m_planetRadius;
-    private float m_radarMaxBlink;
+    private float m_radarSpan;
     
     private Vector3 m_position = Vector3.zero;
     
@@ -36,7 +36,7 @@ public class RadarDotScript : MonoBehaviour
         
         m_planetRadius = (PlayerHomePlanetScript.Instance.GetBoundingRadiusSize() + 10.0f);    // +10 to take account of origin of radar UI
         
-        m_radarMaxBlink = (RadarControlScript.Instance.GetRadarRadius() - m_planetRadius);    // take account of origin of radar UI
+        m_radarSpan = (RadarControlScript.Instance.GetRadarRadius() - m_planetRadius);    // take account of origin of radar UI
     }
     
     private void Update()
@@ -71,7 +71,7 @@ public class RadarDotScript : MonoBehaviour
         // Flash goes from 0 at 250 units to 1 at the planet edge. For example, 125 gives 0.5.
         m_alphaValue = ((distanceFromPlayer < 250f) ? ((250f - distanceFromPlayer) / 250f) : 0f);
 
-        m_position = (PlayerHomePlanetScript.Instance.transform.position + ((m_factorFromPlayer * m_radarMaxBlink + m_planetRadius) * direction));
+        m_position = (PlayerHomePlanetScript.Instance.transform.position + ((m_factorFromPlayer * m_radarSpan + m_planetRadius) * direction));
         
         return m_position;
     }
