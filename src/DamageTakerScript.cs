@@ -163,8 +163,7 @@ public class DamageTakerScript : MonoBehaviour
 	#region DamageTakerScript methods
 	public bool IsPlayer()
 	{
-		PlayerHomePlanetScript playerScript = gameObject.GetComponent<PlayerHomePlanetScript>();
-		return playerScript != null;
+		return gameObject.GetComponent<PlayerHomePlanetScript>() != null;
 	}
 	
 	public bool IsEnemy()
