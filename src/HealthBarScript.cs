@@ -38,10 +38,10 @@ public class HealthBarScript : MonoBehaviour
         }        
     }
 
-    public void Show(bool v)
+    public void Show(bool visible)
     {
-        Utility.SetVisible (Slider.gameObject, v, true);
-        Utility.SetVisible (Fill.gameObject, v, true);
+        Utility.SetVisible (Slider.gameObject, visible, true);
+        Utility.SetVisible (Fill.gameObject, visible, true);
     }
 
     public void Set(float progress)
