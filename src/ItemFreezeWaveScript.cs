@@ -8,7 +8,7 @@ using System.Collections.Generic;
 public class ItemFreezeWaveScript : MonoBehaviour
 {
     private List<DamageTakerScript> _frozenItems = new List<DamageTakerScript>();
-    private List<ProjectileScript> _possesedProjectiles = new List<ProjectileScript>();
+    private List<ProjectileScript> _slowedProjectiles = new List<ProjectileScript>();
     private ItemBaseScript _baseScript;
 
     void Awake()
@@ -36,10 +36,10 @@ public class ItemFreezeWaveScript : MonoBehaviour
             ProjectileScript projectile = hit.gameObject.GetComponent<ProjectileScript>();
             if (projectile && (projectile.OwningType == ProjectileScript.OwnerType.Unknown))
             {
-                if (_possesedProjectiles.Contains(projectile))
+                if (_slowedProjectiles.Contains(projectile))
                     return;
 
-                _possesedProjectiles.Add(projectile);
+                _slowedProjectiles.Add(projectile);
                 // Scales current velocity once; projectiles keep the reduced speed after leaving.
                 projectile.rigidbody.velocity = _baseScript.customCostMultiplier * projectile.rigidbody.velocity;
             }
