@@ -67,7 +67,7 @@ public class SpawnerScript : MonoBehaviour
     public AudioClip AppearanceSound;
 
     /// <summary>
-    /// Nest time for spawn.
+    /// Next time for spawn.
     /// </summary>
     private float nextTimeForSpawn;
 
