@@ -13,14 +13,14 @@ public class RotateEarthScript : MonoBehaviour
 
 	public bool RotateLocally;
 
-	private float valPerSec;
+	private float radiansPerSec;
 	private Vector3 axis;
 
 	// Use this for initialization
 	void Start()
 	{
 		// Converted to radians; 0.5 revolutions per second gives about 3.14 rad/s.
-		valPerSec = (2.0f * Mathf.PI) * revsPerSec;
+		radiansPerSec = (2.0f * Mathf.PI) * revsPerSec;
 		axis = new Vector3(axisX, axisY, axisZ);
 		axis.Normalize();
 	}
@@ -30,11 +30,11 @@ public class RotateEarthScript : MonoBehaviour
 	{
 		if (RotateLocally)
 		{
-			transform.RotateAroundLocal(axis, valPerSec * Time.deltaTime);
+			transform.RotateAroundLocal(axis, radiansPerSec * Time.deltaTime);
 		}
 		else
 		{
-			transform.RotateAround(axis, valPerSec * Time.deltaTime);
+			transform.RotateAround(axis, radiansPerSec * Time.deltaTime);
 		}
 	}
 }
