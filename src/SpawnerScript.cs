@@ -105,8 +105,8 @@ public class SpawnerScript : MonoBehaviour
 
         if (this.instantiatedObject)
         {
-            var g = (GameObject)GameObject.Instantiate(this.instantiatedObject, position, spawned.transform.rotation);
-            g.active = true;
+            var effect = (GameObject)GameObject.Instantiate(this.instantiatedObject, position, spawned.transform.rotation);
+            effect.active = true;
         }
 
         if (this.AppearanceSound)
