@@ -72,7 +72,7 @@ public class ItemShockWaveScript : MonoBehaviour
         // The home planet is excluded from damage.
         if (damageTaker && damageTaker.gameObject.GetComponent<PlayerHomePlanetScript>() == null)
         {
-            // Don't hit player:
+            // Don't hit a target twice:
             if (_damagedEntities.Contains(hit.gameObject))
                 return;
 
