@@ -39,7 +39,7 @@ public static partial class Scenes
 
 		AsteroidSpawnerScript asteroids = new GameObject("AsteroidSpawner").AddComponent<AsteroidSpawnerScript>();
 		asteroids.m_maxTotalAsteroids = 3;
-		asteroids.m_randomScaleFromOrigininalScale = 0.5f;
+		asteroids.m_randomScaleFromOriginalScale = 0.5f;
 		asteroids.m_nextSpawnTimeMinimum = 7f;
 		asteroids.m_nextSpawnTimeRange = 2f;
 		asteroids.m_spawnProbability = 1f;
@@ -79,7 +79,7 @@ public static partial class Scenes
 		spawner.minimumNumberToSpawn = 1;
 		spawner.maximumNumberToSpawn = 2;
 		spawner.distance = 10f;
-		spawner.issue = 4f;
+		spawner.spacing = 4f;
 		spawner.spawnedObject = Satellite();
 		spawner.instantiatedObject = Effect("WarpFlash", 0.5f);
 		spawner.AppearanceSound = Clip("warp");

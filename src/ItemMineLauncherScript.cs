@@ -11,11 +11,11 @@ public class ItemMineLauncherScript : MonoBehaviour
     public float velocity;
     public float extraForward; // in times the distance from center
 
-    private ItemBaseScript _excellent;
+    private ItemBaseScript _baseScript;
 
     void Awake()
     {
-        _excellent = GetComponent<ItemBaseScript>();
+        _baseScript = GetComponent<ItemBaseScript>();
     }
 
     void Start()
@@ -52,12 +52,12 @@ public class ItemMineLauncherScript : MonoBehaviour
                 particle.active = true;
             }
 
-            ProjectileScript instance = (ProjectileScript)Instantiate(launchedPrefab, position, Quaternion.identity);
-            MovementSeekScript seekInstance = instance.GetComponent<MovementSeekScript>();
+            ProjectileScript mine = (ProjectileScript)Instantiate(launchedPrefab, position, Quaternion.identity);
+            MovementSeekScript seekInstance = mine.GetComponent<MovementSeekScript>();
             // customHealthMultiplier sets the seek radius, and wandering uses half of it.
-            seekInstance.maxTargetSearchDistance = _excellent.customHealthMultiplier;
-            seekInstance.wanderingRadius = 0.5f*_excellent.customHealthMultiplier;
-            instance.gameObject.rigidbody.velocity = directionFromCenter*velocity;
+            seekInstance.maxTargetSearchDistance = _baseScript.customHealthMultiplier;
+            seekInstance.wanderingRadius = 0.5f*_baseScript.customHealthMultiplier;
+            mine.gameObject.rigidbody.velocity = directionFromCenter*velocity;
         }
 
         Destroy(gameObject);
