@@ -62,7 +62,7 @@ public class MusicManagerScript : MonoBehaviour
 
         set
         {
-            this.MasterVolume = this.isMuted == true ? this.physicalVolume : 0f;
+            this.MasterVolume = this.isMuted == true ? this.previousVolume : 0f;
         }
     }
 
@@ -76,18 +76,18 @@ public class MusicManagerScript : MonoBehaviour
     {
         get
         {
-            return this.logVolume;
+            return this.masterVolume;
         }
 
         set
         {
             // The previous volume is kept before the change.
-            this.physicalVolume = this.logVolume;
+            this.previousVolume = this.masterVolume;
             // At or below 0.01 the music is muted and set to 0. Values above 1 are clamped, so
             // 0.005 gives 0 and 1.4 gives 1.
             this.isMuted = value <= minVolume;
-            this.logVolume = this.isMuted == true ? 0f : value;
-            this.logVolume = (float)Mathf.Min(this.logVolume, 1f);
+            this.masterVolume = this.isMuted == true ? 0f : value;
+            this.masterVolume = Mathf.Min(this.masterVolume, 1f);
             // This needs load and outro to be assigned, which is why initialize sets the sources
             // before setting MasterVolume.
             this.cachedLoadVolume = this.trackVolume * this.MasterVolume;
@@ -95,7 +95,7 @@ public class MusicManagerScript : MonoBehaviour
             this.outro.volume = this.MasterVolume;
 
             // The clamped volume is written to the save data. Writing to disk is left to SaveData.
-            SaveData.Instance.PlayerData.MusicVolume = this.logVolume;
+            SaveData.Instance.PlayerData.MusicVolume = this.masterVolume;
         }
     }
 
@@ -122,14 +122,14 @@ public class MusicManagerScript : MonoBehaviour
 
                 if (MusicManagerScript.instance == null)
                 {
-                    var g = new GameObject(Sg.Shmupery.Assets.Strings.WorldScriptKey);
-                    DontDestroyOnLoad(g);
-                    g.AddComponent<AudioSource>();
-                    g.AddComponent<AudioSource>();
+                    var managerObject = new GameObject(Sg.Shmupery.Assets.Strings.MusicManagerObjectName);
+                    DontDestroyOnLoad(managerObject);
+                    managerObject.AddComponent<AudioSource>();
+                    managerObject.AddComponent<AudioSource>();
 
                     // AddComponent runs Awake immediately, while instance is still null, so Awake
                     // registers and initializes the new component.
-                    MusicManagerScript.instance = g.AddComponent<MusicManagerScript>();
+                    MusicManagerScript.instance = managerObject.AddComponent<MusicManagerScript>();
                 }
             }
 
@@ -474,7 +474,7 @@ public class MusicManagerScript : MonoBehaviour
         this.outro.Play();
         // The outgoing clip fades from its current volume, and the incoming clip rises to
         // cachedLoadVolume.
-        float outroVolume = this.load.volume;
+        float loadStartVolume = this.load.volume;
 
         // With a crossfadeWaitTime of 0, the loop is skipped and the sources swap at once.
         while (elapsedTime < this.crossfadeWaitTime)
@@ -482,7 +482,7 @@ public class MusicManagerScript : MonoBehaviour
             elapsedTime += Time.deltaTime;
             float v = elapsedTime / this.crossfadeWaitTime;
             this.outro.volume = this.cachedLoadVolume * v;
-            this.load.volume = outroVolume * (1f - v);
+            this.load.volume = loadStartVolume * (1f - v);
             yield return null;
         }
 
@@ -504,14 +504,14 @@ public class MusicManagerScript : MonoBehaviour
     private const float minVolume = 0.01f;
 
     /// <summary>
-    /// Volume in physical unit.
+    /// The master volume before the last change.
     /// </summary>
-    private float physicalVolume = 1f;
+    private float previousVolume = 1f;
 
     /// <summary>
-    /// Volume in log unit.
+    /// The master volume.
     /// </summary>
-    private float logVolume = 1f;
+    private float masterVolume = 1f;
 
     /// <summary>
     /// Is music muted?

@@ -5,7 +5,7 @@ namespace Sg.Shmupery.Assets
 	/// </summary>
 	public static class Strings
 	{
-		public const string WorldScriptKey = "MusicManager";
+		public const string MusicManagerObjectName = "MusicManager";
 	}
 }
 
