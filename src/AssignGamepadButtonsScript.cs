@@ -156,8 +156,8 @@ public class AssignGamepadButtonsScript : MonoBehaviour
 
 			// True when the object has no UISlider; such objects get both axes, while UISlider
 			// objects get only the axes their flags allow.
-			bool isSlider = (ourButton.GetComponent<UISlider>() == null);
-			if (isSlider || kAssignUpDownNavigationToSliders)
+			bool isNotSlider = (ourButton.GetComponent<UISlider>() == null);
+			if (isNotSlider || kAssignUpDownNavigationToSliders)
 			{
 				// Down
 				neighbor = GetButtonNeighbor(ourButton, _cachedButtons, Direction.kDown, true);
@@ -185,7 +185,7 @@ public class AssignGamepadButtonsScript : MonoBehaviour
 				}
 			}
 
-			if (isSlider || kAssignLeftRightNavigationToSliders)
+			if (isNotSlider || kAssignLeftRightNavigationToSliders)
 			{
 				// Right
 				neighbor = GetButtonNeighbor(ourButton, _cachedButtons, Direction.kRight, true);
