@@ -85,22 +85,22 @@ public sealed class AddSelectionColorToButtonsScript : MonoBehaviour
 		_deselectedAtStart = false;
 		// Colours are added in the editor or when the gamepad is used; otherwise
 		// _deselectedAtStart makes Start clear the selection.
-		bool shouldDeselectGamepad = true;
+		bool shouldAddColors = true;
 		if (!OuyaInputWrapper.UseGamepad)
 		{
-			shouldDeselectGamepad = false;
+			shouldAddColors = false;
 			_deselectedAtStart = true;
 		}
 		
 		// Test
 		if (Application.isEditor)
 		{
-			shouldDeselectGamepad = true;
+			shouldAddColors = true;
 		}
 
-		if (shouldDeselectGamepad)
+		if (shouldAddColors)
 		{
-			AddDefaultSoundsToButtons();
+			AddSelectionColorsToButtons();
 		}
 
 		// Collects next and previous keys from every UICamera; KeyCode.None is skipped, and the
@@ -220,7 +220,7 @@ public sealed class AddSelectionColorToButtonsScript : MonoBehaviour
 	/// <summary>
 	/// This adds selection colours, not sounds; UIButtons are handled before UIButtonColors.
 	/// </summary>
-	public void AddDefaultSoundsToButtons()
+	public void AddSelectionColorsToButtons()
 	{
 		AddToUIButtons();
 		AddToUIButtonColors();
@@ -293,7 +293,7 @@ public sealed class AddSelectionColorToButtonsScript : MonoBehaviour
 	/// <summary>
 	/// Return value is next available index
 	/// </summary>
-	private int AddSelectionColorToButton(int index, UIButton button, GameObject overrideTextColorObject, Color normalColor, Color hoverColor, Color pressedColor, float tweenSpeed)
+	private int AddSelectionColorToButton(int index, UIButton button, GameObject overrideTextColorObject, Color normalColor, Color disabledColor, Color pressedColor, float tweenSpeed)
 	{	
 		UIButton uiButton = null;
 		UIButton[] uiButtons = button.GetComponents<UIButton>();
@@ -321,7 +321,7 @@ public sealed class AddSelectionColorToButtonsScript : MonoBehaviour
 		
 		uiButton.overrideTextColorObject = overrideTextColorObject;
 		uiButton.enabledOverrideTextColor = normalColor;
-		uiButton.disabledOverrideTextColor = hoverColor;
+		uiButton.disabledOverrideTextColor = disabledColor;
 		// Every added component copies the scanned button's base colour, so all slots start from
 		// the same colour.
 		uiButton.defaultColor = button.defaultColor;
@@ -397,7 +397,7 @@ public sealed class AddSelectionColorToButtonsScript : MonoBehaviour
 	/// <summary>
 	/// Return value is next available index
 	/// </summary>
-	private int AddSelectionColorToButton(int index, UIButtonColor button, GameObject overrideTextColorObject, Color normalColor, Color hoverColor, float tweenSpeed)
+	private int AddSelectionColorToButton(int index, UIButtonColor button, GameObject overrideTextColorObject, Color normalColor, Color disabledColor, float tweenSpeed)
 	{	
 		UIButtonColor uiButton = null;
 		UIButtonColor[] uiButtons = button.GetComponents<UIButtonColor>();
@@ -423,7 +423,7 @@ public sealed class AddSelectionColorToButtonsScript : MonoBehaviour
 		
 		uiButton.overrideTextColorObject = overrideTextColorObject;
 		uiButton.enabledOverrideTextColor = normalColor;
-		uiButton.disabledOverrideTextColor = hoverColor;
+		uiButton.disabledOverrideTextColor = disabledColor;
 		uiButton.defaultColor = button.defaultColor;
 		uiButton.tweenOverridePressedSpeed = tweenSpeed;
 		uiButton.enabled = true;
