@@ -17,9 +17,9 @@ public class PauseMenuScript : MonoBehaviour
 		// reset on resume.
 		UnityEngine.Object[] tweeners = UnityEngine.Object.FindObjectsOfType( typeof(UITweener) );
 		
-		foreach(UnityEngine.Object obj in tweeners)
+		foreach(UnityEngine.Object tweener in tweeners)
 		{
-			m_AllTweeners.Add( (UITweener)obj );
+			m_AllTweeners.Add( (UITweener)tweener );
 		}
 
 		// Hidden only after collection, so tweeners under the pause root are included.
@@ -29,7 +29,7 @@ public class PauseMenuScript : MonoBehaviour
 	public void OnMessageEnter()
 	{
 		Utility.SetVisible(m_PauseRoot, true, true);
-		SetVisiblity();
+		SetVisibility();
 		GameStateScript.Instance.PrepareToShow();
 		GameStateScript.Instance.PauseGame = true; 
 		if (AssignGamepadButtonsScript.Instance != null) {
@@ -65,7 +65,7 @@ public class PauseMenuScript : MonoBehaviour
 		Application.LoadLevel("LevelSelectionScene");
 	}
 
-	private void SetVisiblity()
+	private void SetVisibility()
 	{
 		// A gamepad hides both gamepad control sets. Touch play hides the left-hand controls and
 		// one gamepad set.
@@ -90,8 +90,8 @@ public class PauseMenuScript : MonoBehaviour
 
 			// Controls is lower-cased before the check, so the marker must be lower case to match.
 			// A match hides the right-hand set.
-			GameObject[] active = SaveData.Instance.PlayerData.Controls.ToLowerInvariant().Contains(Utility.m_LeftHandControls) ? m_RightHandGamepadControls : m_LeftHandGamepadControls;
-			foreach(GameObject gameObject in active)
+			GameObject[] hiddenControls = SaveData.Instance.PlayerData.Controls.ToLowerInvariant().Contains(Utility.m_LeftHandControls) ? m_RightHandGamepadControls : m_LeftHandGamepadControls;
+			foreach(GameObject gameObject in hiddenControls)
 			{
 				Utility.SetVisible(gameObject, false);
 			}
