@@ -48,13 +48,13 @@ public class InfoBoxScript : MonoBehaviour {
       this.currentIndex = 0;
       // The delay is put on every scale and alpha tween, including inactive ones, before the box
       // is shown, so the opening animation and sound start together.
-      TweenScale[] componentsInChildren = this.boxRoot.GetComponentsInChildren<TweenScale>(true);
-      for (int i = 0; i < componentsInChildren.Length; i++) {
-         componentsInChildren[i].delay = delay;
+      TweenScale[] scaleTweens = this.boxRoot.GetComponentsInChildren<TweenScale>(true);
+      for (int i = 0; i < scaleTweens.Length; i++) {
+         scaleTweens[i].delay = delay;
       }
-      TweenAlpha[] componentsInChildren2 = this.boxRoot.GetComponentsInChildren<TweenAlpha>(true);
-      for (int i = 0; i < componentsInChildren2.Length; i++) {
-         componentsInChildren2[i].delay = delay;
+      TweenAlpha[] alphaTweens = this.boxRoot.GetComponentsInChildren<TweenAlpha>(true);
+      for (int i = 0; i < alphaTweens.Length; i++) {
+         alphaTweens[i].delay = delay;
       }
       Utility.SetVisible(this.boxRoot, true, false);
       UpdateText(this.currentIndex);
