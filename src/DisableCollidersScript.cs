@@ -115,7 +115,7 @@ public sealed class DisableCollidersScript : MonoBehaviour
 		_initializeColliders = false;
 	}
 	
-	private void DoChangeColliders(bool doChange)
+	private void DoChangeColliders(bool enable)
 	{		
 		if (_initializeColliders) 
 		{
@@ -132,7 +132,7 @@ public sealed class DisableCollidersScript : MonoBehaviour
 			
 			// Disabling turns every recorded collider off; restoring turns them on, or with
 			// kDisableCollidersOnEnabled back to the state saved at the last scan.
-			aCollider.Key.enabled = doChange && (!kDisableCollidersOnEnabled || aCollider.Value);
+			aCollider.Key.enabled = enable && (!kDisableCollidersOnEnabled || aCollider.Value);
 		}
 	}
 }
