@@ -53,10 +53,10 @@ public class DefeatScreenScript : MonoBehaviour
         if (sender.levelResult == LevelScript.Result.Lost) {
             m_JamsText.text = string.Format ("{0}", sender.NumberOfEnemiesDestroyed);
             m_TimeText.text = string.Format ("{0}", GameStateScript.Instance.initialTime);
-            var defenseProgress = m_ProgressBar.transform.localScale;
+            var barScale = m_ProgressBar.transform.localScale;
             // Scales x by mission progress, and 0.001 keeps the bar from collapsing to zero width.
             // Example: progress 0.5 on x 200 gives 100.001.
-            m_ProgressBar.transform.localScale = new Vector3 (0.001f + sender.GetCurrentPercentage () * defenseProgress.x, defenseProgress.y, defenseProgress.z);
+            m_ProgressBar.transform.localScale = new Vector3 (0.001f + sender.GetCurrentPercentage () * barScale.x, barScale.y, barScale.z);
 
             // The deadline is on the mission clock, so it starts counting from the moment of
             // defeat.
