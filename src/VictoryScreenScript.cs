@@ -199,13 +199,13 @@ public class VictoryScreenScript : MonoBehaviour {
     /// level buttons, one star is the middle one, two add the left, three add the right.
     /// </summary>
     void SetLevelStars(bool sparkleOn) {
-        int localCount = PlayerHomePlanetScript.Instance.starCount;
+        int starCount = PlayerHomePlanetScript.Instance.starCount;
         NGUITools.SetActive(_levelStars.starsGameObject, sparkleOn);
         NGUITools.SetActive(_levelStars.sprite1.gameObject, sparkleOn);
         NGUITools.SetActive(_levelStars.sprite3.gameObject, sparkleOn);
         NGUITools.SetActive(_levelStars.sprite2.gameObject, sparkleOn);
-        NGUITools.SetActive(_levelStars.sprite5.gameObject, sparkleOn && localCount > 0);
-        NGUITools.SetActive(_levelStars.sprite4.gameObject, sparkleOn && localCount > 1);
-        NGUITools.SetActive(_levelStars.sprite6.gameObject, sparkleOn && localCount > 2);
+        NGUITools.SetActive(_levelStars.sprite5.gameObject, sparkleOn && starCount > 0);
+        NGUITools.SetActive(_levelStars.sprite4.gameObject, sparkleOn && starCount > 1);
+        NGUITools.SetActive(_levelStars.sprite6.gameObject, sparkleOn && starCount > 2);
     }
 }
