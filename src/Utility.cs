@@ -29,13 +29,13 @@ public static class Utility
 		val2 = tmp;
 	}
 
-	static public void SetVisible(GameObject go, bool isVisible, bool _isIncludeInactive = true)
+	static public void SetVisible(GameObject go, bool isVisible, bool _isIncludeChildren = true)
 	{
 		if (go != null)
 		{
 			// Children are switched before go itself. When false, only go's own active state
 			// changes.
-			if (_isIncludeInactive == true)
+			if (_isIncludeChildren == true)
 				NGUITools.SetActiveChildren(go, isVisible);
 			
 			NGUITools.SetActive(go, isVisible);
@@ -44,8 +44,8 @@ public static class Utility
 	
     static public void ResetTweeners(GameObject obj)
     {
-        UITweener[] continueLoadTweeners = obj.transform.GetComponentsInChildren<UITweener>(true) as UITweener[];
-        foreach (UITweener t in continueLoadTweeners)
+        UITweener[] tweeners = obj.transform.GetComponentsInChildren<UITweener>(true);
+        foreach (UITweener t in tweeners)
         {
             t.enabled = true;
             t.Reset();
@@ -196,9 +196,7 @@ public static class Utility
 	
 	static public GameObject FindGameObject(string _name)
 	{
-		GameObject go = GameObject.Find(_name);
-	
-		return go;
+		return GameObject.Find(_name);
 	}
 
 
@@ -234,34 +232,34 @@ public static class Utility
 	/// </summary>
 	static public float GetAngle(Vector3 vVector)
 	{
-		float num = 0.0f;
+		float angle = 0.0f;
 
 		if (vVector.x < 0)
 		{
 			if (vVector.y < 0)
 			{
-				num = (float) Math.PI + Mathf.Atan (vVector.y / vVector.x);
+				angle = (float) Math.PI + Mathf.Atan (vVector.y / vVector.x);
 			}
 			else
 			{
-				num = (float) Math.PI + Mathf.Atan (vVector.y / vVector.x);
+				angle = (float) Math.PI + Mathf.Atan (vVector.y / vVector.x);
 			}
 		}
 		else
 		{
-			num = Mathf.Atan (vVector.y / vVector.x);
+			angle = Mathf.Atan (vVector.y / vVector.x);
 		}
 		
-		if (num < 0)
+		if (angle < 0)
 		{
-			num = num + 2 * (float) Math.PI;
+			angle = angle + 2 * (float) Math.PI;
 		}
-		else if (num > 2 * (float) Math.PI)
+		else if (angle > 2 * (float) Math.PI)
 		{
-			num = num - 2 * (float) Math.PI;
+			angle = angle - 2 * (float) Math.PI;
 		}
 
-		return num;
+		return angle;
 	}
     #region ScaleSprite
     /// <summary>
