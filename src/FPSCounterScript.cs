@@ -185,7 +185,7 @@ public sealed class FPSCounterScript : MonoBehaviour
         }
 
         // E.g. 32 samples of 136 ticks: 4352 / 8192 / 32 = 0.0166 s, about 60 fps.
-        float deltaTimeAvg = (float)( m_tickSum/8192.0f/MAX_SAMPLES );
+        float deltaTimeAvg = m_tickSum/8192.0f/MAX_SAMPLES;
         // The floor avoids dividing by zero and caps the reported rate at 10000 fps.
         if( deltaTimeAvg < 0.0001f )
         {

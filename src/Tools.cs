@@ -6,9 +6,7 @@ public static class Tools
     {
         // get normal of triangle
         Vector3 triangleNormal = Vector3.Cross(triangle1 - triangle0, triangle2 - triangle0);
-        bool result = IsPointInsideTriangle(ref point, ref triangle0, ref triangle1, ref triangle2, ref triangleNormal);
-
-        return result;
+        return IsPointInsideTriangle(ref point, ref triangle0, ref triangle1, ref triangle2, ref triangleNormal);
     }
 
     public static bool IsPointInsideTriangle(ref Vector3 point, ref Vector3 triangle0, ref Vector3 triangle1, ref Vector3 triangle2, ref Vector3 triangleNormal)
