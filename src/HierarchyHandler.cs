@@ -48,9 +48,9 @@ public class HierarchyHandler : MonoBehaviour {
 
         // Every other piece gets its own Rigidbody so it falls freely instead of staying attached.
         if (childOldParent) {
-          foreach (var temp in newShatterTool) {
-            if (temp != null && temp != newParent) {
-              temp.gameObject.AddComponent<Rigidbody>();
+          foreach (var piece in newShatterTool) {
+            if (piece != null && piece != newParent) {
+              piece.gameObject.AddComponent<Rigidbody>();
             }
           }
         }

@@ -55,8 +55,8 @@ public class MathHelpers
 	/// </summary>
 	public static Vector3 GetRandomVectorAtDistance(float distance, int sign)
 	{
-		float f = UnityEngine.Random.Range(0f, 2f * Mathf.PI);
-		return new Vector3(distance * sign * Mathf.Cos(f), distance * sign * Mathf.Sin(f), 0);
+		float angle = UnityEngine.Random.Range(0f, 2f * Mathf.PI);
+		return new Vector3(distance * sign * Mathf.Cos(angle), distance * sign * Mathf.Sin(angle), 0);
 	}
 	public static bool IsItOnRight(Vector3 origin, Vector3 target, Vector3 centralVector)
     {

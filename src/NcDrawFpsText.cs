@@ -3,7 +3,7 @@ using UnityEngine;
 public class NcDrawFpsText : MonoBehaviour
 {
 	public float m_nUpdateTime = 0.5f;
-    float m_deltaTime = 0;
+    float m_fpsSum = 0;
 	int m_nFrameCount = 0;
     float m_nNextUpdateTime = 0;
     // Use this for initialization
@@ -25,12 +25,12 @@ public class NcDrawFpsText : MonoBehaviour
         m_nNextUpdateTime -= Time.deltaTime;
         // Adds each frame's rate scaled by time scale. At 0.02 s frames and scale 1, 25 frames add
         // 1250, which averages to 50.
-        m_deltaTime += Time.timeScale/Time.deltaTime;
+        m_fpsSum += Time.timeScale/Time.deltaTime;
         ++m_nFrameCount;
 
         if (m_nNextUpdateTime <= 0)
         {
-            float fps = m_deltaTime / m_nFrameCount;
+            float fps = m_fpsSum / m_nFrameCount;
             string str = string.Format(NcCoUtil.GetStringCode(),fps);
             guiText.text = str;
 			if(fps < 10)
@@ -40,7 +40,7 @@ public class NcDrawFpsText : MonoBehaviour
             else
                 guiText.material.color = Color.green;
             m_nNextUpdateTime = m_nUpdateTime;
-            m_deltaTime = 0.0f;
+            m_fpsSum = 0.0f;
             m_nFrameCount = 0;
         }
     }
