@@ -96,8 +96,7 @@ public static class XmlTools
         }
         else if (args.Severity == XmlSeverityType.Error)
         {
-            string ErrorMessage = "Error: " + args.Message;
-            throw new Exception(ErrorMessage);
+            throw new Exception("Error: " + args.Message);
         }
     }
 
@@ -122,7 +121,7 @@ public static class XmlTools
     }
 
     /// <summary>
-    /// Returns false only if no exception occurs before the writer closes; a serialization error
+    /// Returns true once the writer has closed; it never returns false, as a serialization error
     /// throws instead.
     /// </summary>
     public static bool Save(string destinationFile, Type type, object obj)
@@ -160,9 +159,8 @@ public static class XmlTools
             ValidationEventHandler eventHandler = new ValidationEventHandler(ValidationHandler);
             document.Validate(eventHandler);
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            string ErrorMessage = "Error loading " + document.Name + " (" + (schema != null ? schema.name : null) + "): " + ex.Message;
             return false;
         }
 
@@ -187,9 +185,8 @@ public static class XmlTools
                 ValidateDocument(schemaAsset, Document);
             }
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            string ErrorMessage = "Error loading " + datafile + " (" + (schemaAsset != null ? schemaAsset.name : null) + "): " + ex.Message;
             return null;
         }
 
@@ -243,9 +240,8 @@ public static class XmlTools
 
             return true;
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-            string ErrorMessage = "Error loading " + datafile + " (" + schemafile + "): " + ex.Message;
         }
 
         return false;
