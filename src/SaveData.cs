@@ -24,7 +24,7 @@ public class SaveData : MonoBehaviour {
 	private string _savePath;
 	private Texture2D _texture;
 
-	private Type _xsd_CT_EDF_Data = typeof(xsd_EDF_Config);
+	private Type _configType = typeof(xsd_EDF_Config);
 	
 	private static xsd_EDF_Config _edf = null;
 	private static int _resHeight = 0;
@@ -532,7 +532,7 @@ public class SaveData : MonoBehaviour {
 		// Create a reader.
 		TextAsset t = useAlternateNewGame ? alternateNewGameFile : newGameFile;
 		
-		XmlReader r = XmlTools.LoadFromTextAsset (t, null, _xsd_CT_EDF_Data);
+		XmlReader r = XmlTools.LoadFromTextAsset (t, null, _configType);
 		if (r != null) {
 			
 			// Deserialize the file, get settings.
@@ -565,7 +565,7 @@ public class SaveData : MonoBehaviour {
 	bool LoadConfig (string path) {
 		// saveSchema is passed to the reader together with the schema type used when reading the
 		// save file.
-		XmlReader r = XmlTools.LoadFromFile (path, false, saveSchema, _xsd_CT_EDF_Data);
+		XmlReader r = XmlTools.LoadFromFile (path, false, saveSchema, _configType);
 		if (r == null)
 			return false;
 
@@ -576,6 +576,6 @@ public class SaveData : MonoBehaviour {
 	}
 
 	void SaveConfig (string path) {
-		XmlTools.Save (path, _xsd_CT_EDF_Data, _edf);
+		XmlTools.Save (path, _configType, _edf);
 	}
 }
