@@ -1,6 +1,6 @@
 /// <summary>
-/// Object names and format strings that the files name; the class holding them is not in the
-/// files. Object names agree with the scenes the example builds.
+/// Object, scene and music names, format strings and localization keys of the level buttons and
+/// the victory screen.
 /// </summary>
 public static class Strings
 {
