@@ -8,7 +8,7 @@ using UnityEngine;
 /// survives scene loads and later copies destroy themselves.
 /// </summary>
 public class GameData : MonoBehaviour {
-	private Type _xsd_ct_EDF_Data = typeof(xsd_EDF_Data);
+	private Type _dataType = typeof(xsd_EDF_Data);
 
 	private static GameData _instance = null;
 	
@@ -73,7 +73,7 @@ public class GameData : MonoBehaviour {
 		// Cleared first; a failed read quits the application instead of leaving partial data.
 		_dataIsLoaded = false;
 		// Create a reader.
-		XmlReader r = XmlTools.LoadFromTextAsset (dataFile, null, _xsd_ct_EDF_Data);
+		XmlReader r = XmlTools.LoadFromTextAsset (dataFile, null, _dataType);
 		if (r != null) {			
 			// Deserialize the file, get settings.
 			_edf = (xsd_EDF_Data)XmlTools.Serializer.Deserialize (r);
