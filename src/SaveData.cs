@@ -327,9 +327,7 @@ public class SaveData : MonoBehaviour {
 		if (worldInfo != null && worldInfo.LevelInfo.Length > levelIndex)
 			return;
 		
-		GameData gameData = GameData.Instance;
-		
-		xsd_ct_LevelData[] levelData = gameData.GetLevelData (levelID);
+		xsd_ct_LevelData[] levelData = GameData.Instance.GetLevelData (levelID);
 		
 		if (levelData != null) {
 			// We should ensure that levels already played are not overwritten
