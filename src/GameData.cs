@@ -154,8 +154,8 @@ public class GameData : MonoBehaviour {
 		return -1;
 	}
 	
-	public xsd_ct_LevelData[] GetLevelData (string s) {
-		xsd_ct_WorldData worldData = FindWorldData (s);
+	public xsd_ct_LevelData[] GetLevelData (string worldID) {
+		xsd_ct_WorldData worldData = FindWorldData (worldID);
 		if (worldData == null)
 			return null;
 		
@@ -174,8 +174,8 @@ public class GameData : MonoBehaviour {
 		return worldData.LevelData [levelIndex];
 	}
 	
-	public string GetSceneName (string s, int i) {
-		xsd_ct_LevelData d = GetLevelData (s, i);
+	public string GetSceneName (string worldID, int levelIndex) {
+		xsd_ct_LevelData d = GetLevelData (worldID, levelIndex);
 		
 		if (d == null)
 			return null;
@@ -183,8 +183,8 @@ public class GameData : MonoBehaviour {
 		return d.SceneName;
 	}
 	
-	public int GetLevelCount (string s) {
-		xsd_ct_WorldData d = FindWorldData (s);
+	public int GetLevelCount (string worldID) {
+		xsd_ct_WorldData d = FindWorldData (worldID);
 		
 		if (d == null)
 			return -1;
@@ -193,22 +193,22 @@ public class GameData : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Star rating for score j: the highest threshold reached wins. With limits 15000/30000/50000,
+	/// Star rating for a score: the highest threshold reached wins. With limits 15000/30000/50000,
 	/// a score of 30000 gives 2 and 14999 gives 0. Unknown level gives -1.
 	/// </summary>
-	public int GetStarCount (string s, int i, int j) {
-		xsd_ct_LevelData d = GetLevelData (s, i);
+	public int GetStarCount (string worldID, int levelIndex, int score) {
+		xsd_ct_LevelData d = GetLevelData (worldID, levelIndex);
 		
 		if (d == null)
 			return -1;
 		
 		// Checked from highest to lowest so the first match is the best rating; this assumes the
 		// limits increase.
-		if (j >= d.ScoreLimitStar_3)
+		if (score >= d.ScoreLimitStar_3)
 			return 3;
-		if (j >= d.ScoreLimitStar_2)
+		if (score >= d.ScoreLimitStar_2)
 			return 2;
-		if (j >= d.ScoreLimitStar_1)
+		if (score >= d.ScoreLimitStar_1)
 			return 1;
 		
 		return 0;
@@ -227,12 +227,12 @@ public class GameData : MonoBehaviour {
 		return null;
 	}
 	
-	private xsd_ct_WorldData FindWorldData (string s) {
+	private xsd_ct_WorldData FindWorldData (string worldID) {
 		if (_edf == null || _edf.WorldData == null)
 			return null;
 		
 		foreach (xsd_ct_WorldData wd in Data.WorldData)
-			if (wd.Id == s)
+			if (wd.Id == worldID)
 				return wd;
 		return null;
 	}
