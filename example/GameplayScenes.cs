@@ -437,10 +437,10 @@ public class OnScreen : MonoBehaviour
 		if (self == null)
 			return;
 		// The first look takes the values the damage taker started with.
-		if (watching && (self.damageReceived != health || self.maxSpeed != speed))
-			Say(what + ": health " + self.damageReceived.ToString("F0") + (self.maxSpeed != speed ? ", speed " + self.maxSpeed + " of " + self.originalMaxSpeed : ""));
+		if (watching && (self.currentHealth != health || self.maxSpeed != speed))
+			Say(what + ": health " + self.currentHealth.ToString("F0") + (self.maxSpeed != speed ? ", speed " + self.maxSpeed + " of " + self.originalMaxSpeed : ""));
 		watching = true;
-		health = self.damageReceived;
+		health = self.currentHealth;
 		speed = self.maxSpeed;
 	}
 

@@ -75,8 +75,8 @@ public static partial class Scenes
 	{
 		MusicScript music = new GameObject("Music").AddComponent<MusicScript>();
 		music.name = "Main_Menu_Music";
-		music.mmode = MusicManagerScript.SwitchMode.Immediate;
-		music.downscale = true;
+		music.switchMode = MusicManagerScript.SwitchMode.Immediate;
+		music.isLooping = true;
 		ResolutionChangerScript resolution = new GameObject("Resolution").AddComponent<ResolutionChangerScript>();
 		resolution.Enabled = true;
 	}

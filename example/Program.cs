@@ -116,7 +116,7 @@ public static class Host
 		ItemSystemScript items = ItemSystemScript.Instance;
 		return string.Format("{0} at {1:F1}s: wave {2}, enemies destroyed {3} of {4}, in flight {5}, planet health {6:F0}, credits earned {7}, weapon {8}, items left {10}, result {9}",
 			Application.loadedLevelName, Time.time, level.CurrentWaveIndex, level.NumberOfEnemiesDestroyed, level.TotalNumberOfEnemies,
-			UnityEngine.Object.FindObjectsOfType(typeof(EnemyBaseScript)).Length, planet.mDamageTaker.damageReceived, planet.CreditsEarned,
+			UnityEngine.Object.FindObjectsOfType(typeof(EnemyBaseScript)).Length, planet.mDamageTaker.currentHealth, planet.CreditsEarned,
 			weapons != null ? weapons.GetDefaultWeaponIndex() : -1, level.levelResult,
 			items != null && items.equipmentSlots != null ? string.Join("/", items.equipmentSlots.Select(e => e == null ? "-" : e.Id + " x" + e.Number)) : "-");
 	}

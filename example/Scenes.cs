@@ -76,7 +76,7 @@ public static partial class Scenes
 		music.AddComponent<AudioSource>();
 		music.AddComponent<AudioSource>();
 		MusicManagerScript manager = music.AddComponent<MusicManagerScript>();
-		manager.musics = new[] { Clip("Main_Menu_Music"), Clip("Jungle_Level_Select_Music"), Clip(Localize.Keys.JakePlaneFast_Land_Music), Clip("baseline"), Clip(Strings.MainMusicName), Clip("MusicDefeat") };
+		manager.musics = new[] { Clip("Main_Menu_Music"), Clip("Jungle_Level_Select_Music"), Clip(Localize.Keys.JakePlaneFast_Land_Music), Clip("baseline"), Clip(Strings.VictoryMusicName), Clip("MusicDefeat") };
 		manager.volumes = new[] { 1f, 1f, 1f, 1f, 1f, 1f };
 		manager.crossfadeTime = 1f;
 		music.AddComponent<Heard>();

@@ -24,7 +24,7 @@ public static partial class Scenes
 		GameObject screen = victory.VictoryScreen = Object("VictoryScreen", victory.gameObject);
 		foreach (System.Reflection.FieldInfo f in typeof(VictoryScreenScript).GetFields().Where(f => f.FieldType == typeof(UILabel)))
 			f.SetValue(victory, Label(f.Name, screen));
-		GameObject stars = Object("Stars", Object(Strings.ParBeatsStarMosPrefix, screen));
+		GameObject stars = Object("Stars", Object(Strings.VictoryStarsPrefix, screen));
 		foreach (string star in StarNames)
 			Object(star, stars).AddComponent<UISlicedSprite>();
 		victory.StatusBox = status;

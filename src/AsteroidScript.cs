@@ -9,7 +9,7 @@ public class AsteroidScript : MonoBehaviour
 		if (!GamePlayCamera.Instance.IsVisible(collider))
 		{
             if (PlayerHomePlanetScript.Instance == null
-                || (MathHelpers.IsItOnRight(transform.position, PlayerHomePlanetScript.Instance.transform.position, rigidbody.velocity)))
+                || (MathHelpers.IsOutsideAngle(transform.position, PlayerHomePlanetScript.Instance.transform.position, rigidbody.velocity)))
             {
                 DamageTakerScript damageTaker = GetComponent<DamageTakerScript>();
                 damageTaker.MakeDisappear();

@@ -29,7 +29,7 @@ public class DamageTakerScript : MonoBehaviour
 	/// Holds the remaining hit points. Start resets it to maxHealth and DoDamage subtracts from it.
 	/// Zero or less means destroyed.
 	/// </summary>
-	public float damageReceived;
+	public float currentHealth;
 	public float maxHealth;
 	public float startingHealth;
 	public float minimumHealth;
@@ -107,7 +107,7 @@ public class DamageTakerScript : MonoBehaviour
 	[HideInInspector]
 	public float CurrentHealthPercentage {
 		// Fraction of maxHealth remaining, capped at 1. Example: 30 left of 120 gives 0.25.
-		get { return Mathf.Min(1.0f, damageReceived/maxHealth); }
+		get { return Mathf.Min(1.0f, currentHealth/maxHealth); }
 	}
 	#endregion
 
@@ -138,7 +138,7 @@ public class DamageTakerScript : MonoBehaviour
 			Died += PlayerHomePlanetScript.Instance.DidDie;
 		}
 		// Overrides any inspector value, so every object starts at full health.
-		damageReceived = maxHealth;
+		currentHealth = maxHealth;
 		// instantiate the radarDotModel if it exists
 		if(radarDotModel && RadarControlScript.Instance != null)
 		{
@@ -183,7 +183,7 @@ public class DamageTakerScript : MonoBehaviour
 	public void MakeDisappear()
 	{
 		damageTaken = DamageType.None;
-		damageReceived = 0;
+		currentHealth = 0;
 
 		if (Died != null) {
 			Died(this);
@@ -210,21 +210,21 @@ public class DamageTakerScript : MonoBehaviour
 		// When externalDamage is false, the hit changes nothing, but sound and effects still
 		// follow the current value.
 		if (externalDamage) {
-			damageReceived -= amount;
+			currentHealth -= amount;
 			if(healthBar != null)
 			{
 				healthBar.Set(CurrentHealthPercentage);
 			}
 		}
 		
-		if (damageReceived <= 0 && destroyedAudio) {
+		if (currentHealth <= 0 && destroyedAudio) {
 			SoundManagerScript.PlaySound(transform.position, destroyedAudio, 0f);
-		} else if(damageReceived > 0 && impactAudio) {
+		} else if(currentHealth > 0 && impactAudio) {
 			SoundManagerScript.PlaySound(transform.position, impactAudio, 0f);
 		}
 
 		float time = GameStateScript.Instance.GameTime();
-		if (damageReceived <= 0) {
+		if (currentHealth <= 0) {
 			// Set before Died fires so handlers can read who made the kill.
 			damageTaken = damageSource;
 			if (Died != null) {

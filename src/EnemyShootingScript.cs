@@ -125,7 +125,7 @@ public class EnemyShootingScript : MonoBehaviour
 			
 			// A shot is dropped, not delayed, when this angle check on the cannon direction
 			// succeeds; the burst counter still counts it.
-			if (MathHelpers.IsItOnRight(transform.rotation*Vector3.down, toTargetDirection,m_shootRangeAngle))
+			if (MathHelpers.IsOutsideAngle(transform.rotation*Vector3.down, toTargetDirection,m_shootRangeAngle))
 			{
 				m_lastPlayerPos = aimPoint;
 				return;

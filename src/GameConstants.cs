@@ -3,8 +3,8 @@
 /// </summary>
 public static class GameConstants
 {
-	public const string SYTRING_SHADER_KEY_FLASH = "_Flash";
-	public const string SYTRING_SHADER_KEY_TIME = "_FlashTime";
+	public const string STRING_SHADER_KEY_FLASH = "_Flash";
+	public const string STRING_SHADER_KEY_TIME = "_FlashTime";
 
 	// Localization keys of the status box's answers to a Facebook or Twitter post.
 	public const string STRING_FB_TITLE = "studsFacebookTitle";

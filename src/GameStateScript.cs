@@ -39,7 +39,7 @@ public class GameStateScript : MonoBehaviour
 	}
 	
 	[HideInInspector]
-	public bool PauseWeaponSystem {
+	public bool FireWeapons {
 		set {
 			if (WeaponSystemScript.Instance != null) {
 				WeaponSystemScript.Instance.FireWeapons(value);
@@ -130,7 +130,7 @@ public class GameStateScript : MonoBehaviour
 	public void SetPauseWeaponSystem(float time)
 	{
 		pausedUntil = GameTime() + time;
-		PauseWeaponSystem = false;	
+		FireWeapons = false;	
 	}
 	
 	public void PrepareToHide()
@@ -145,7 +145,7 @@ public class GameStateScript : MonoBehaviour
 		// The state is set before ModifySystems, so the time scale changes at once instead of on
 		// the next Update.
 		currentState = GameState.Quit;
-		PauseWeaponSystem = false;
+		FireWeapons = false;
 		ModifySystems();
 		MusicManagerScript.Instance.PlayOrStop(true);
 	}

@@ -24,7 +24,7 @@ public class ItemInvulnearabilityScript : MonoBehaviour
         if (damageTaker && !damageTaker.IsPlayer())
         {
             // Passing more than the remaining health so that any non-player target hit is removed.
-            damageTaker.DoDamage(damageTaker.damageReceived + 1, DamageTakerScript.DamageType.DespawnedByWorld, hit.transform.position);
+            damageTaker.DoDamage(damageTaker.currentHealth + 1, DamageTakerScript.DamageType.DespawnedByWorld, hit.transform.position);
         }
         else
         {

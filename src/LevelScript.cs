@@ -428,7 +428,7 @@ public class LevelScript : MonoBehaviour
             foreach (var damageTaker in this.damageTakers)
             {
                 actualHP += damageTaker.maxHealth;
-                currentHP += damageTaker.damageReceived;
+                currentHP += damageTaker.currentHealth;
             }
 
             return 1f - currentHP / actualHP;
@@ -538,7 +538,7 @@ public class LevelScript : MonoBehaviour
             // result is truncated after a float division: 200 with 30 of 40 health left gives 150.
             if (PlayerHomePlanetScript.Instance.mDamageTaker.maxHealth > 0)
             {
-                creditsFromPlanetStrength = (int)(1f * this.bonusPerPlanet * PlayerHomePlanetScript.Instance.mDamageTaker.damageReceived / PlayerHomePlanetScript.Instance.mDamageTaker.maxHealth);
+                creditsFromPlanetStrength = (int)(1f * this.bonusPerPlanet * PlayerHomePlanetScript.Instance.mDamageTaker.currentHealth / PlayerHomePlanetScript.Instance.mDamageTaker.maxHealth);
             }
 
             PlayerHomePlanetScript.Instance.creditsForPlanetStrength = creditsFromPlanetStrength;

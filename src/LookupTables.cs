@@ -13,7 +13,7 @@ namespace Tactile
 			public const string ProjectileSpeed_Index = "WeaponSpeed";
 			public const string ProjectileSize_Index = "ProjectileSize";
 			// Indexes the projectile lifetimes.
-			public const string ProjectilesFired_Index = "LifeTime";
+			public const string ProjectileLifeTime_Index = "LifeTime";
 		}
 	}
 }

@@ -58,16 +58,16 @@ public class MathHelpers
 		float angle = UnityEngine.Random.Range(0f, 2f * Mathf.PI);
 		return new Vector3(distance * sign * Mathf.Cos(angle), distance * sign * Mathf.Sin(angle), 0);
 	}
-	public static bool IsItOnRight(Vector3 origin, Vector3 target, Vector3 centralVector)
+	public static bool IsOutsideAngle(Vector3 origin, Vector3 target, Vector3 centralVector)
     {
 		Vector3 toTarget = target - origin;
-		return IsItOnRight(toTarget, centralVector, 90.0f);
+		return IsOutsideAngle(toTarget, centralVector, 90.0f);
 	}
 	/// <summary>
 	/// True when the angle between the two vectors exceeds the given angle in degrees; with 90 this
 	/// means the target lies behind the central vector.
 	/// </summary>
-	public static bool IsItOnRight(Vector3 toTarget, Vector3 centralVector, float angle)
+	public static bool IsOutsideAngle(Vector3 toTarget, Vector3 centralVector, float angle)
 	{
 		toTarget.Normalize();
 		centralVector.Normalize();

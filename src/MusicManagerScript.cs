@@ -325,8 +325,8 @@ public class MusicManagerScript : MonoBehaviour
         // Any pending wait or fade is stopped before a new transition starts. These coroutines are
         // started and stopped with the same string members, because StopCoroutine by name only
         // affects coroutines started by name.
-        this.StopCoroutine(Sg.Shmupery.Memorandum.MusicManagerCoroutinesAndMessage.MusicManagerScript_WaitingForEnd);
-        this.StopCoroutine(Sg.Shmupery.Memorandum.MusicManagerCoroutinesAndMessage.MusicManagerScript_CrossFading);
+        this.StopCoroutine(Sg.Shmupery.Memorandum.MusicManagerStrings.MusicManagerScript_WaitingForEnd);
+        this.StopCoroutine(Sg.Shmupery.Memorandum.MusicManagerStrings.MusicManagerScript_CrossFading);
         this.levelInOutro = false;
 
         switch (switchMode)
@@ -350,7 +350,7 @@ public class MusicManagerScript : MonoBehaviour
                     this.outro.clip = this.musics[music];
                     this.outro.loop = isLooping;
                     this.levelInOutro = true;
-                    this.StartCoroutine(Sg.Shmupery.Memorandum.MusicManagerCoroutinesAndMessage.MusicManagerScript_CrossFading);
+                    this.StartCoroutine(Sg.Shmupery.Memorandum.MusicManagerStrings.MusicManagerScript_CrossFading);
                 }
                 else
                 {
@@ -375,7 +375,7 @@ public class MusicManagerScript : MonoBehaviour
         // Exactly two AudioSources are expected: the first becomes load and the second outro.
         if (sources.Length != 2)
         {
-            Debug.LogError(string.Format(Sg.Shmupery.Memorandum.MusicManagerCoroutinesAndMessage.MusicManagerScript_SourceErrorMessage, sources.Length));
+            Debug.LogError(string.Format(Sg.Shmupery.Memorandum.MusicManagerStrings.MusicManagerScript_SourceErrorMessage, sources.Length));
         }
 
         this.load = sources[0];
@@ -404,7 +404,7 @@ public class MusicManagerScript : MonoBehaviour
             this.outro.volume = 0f;
             this.outro.loop = isLooping;
             this.levelInOutro = true;
-            this.StartCoroutine(Sg.Shmupery.Memorandum.MusicManagerCoroutinesAndMessage.MusicManagerScript_WaitingForEnd);
+            this.StartCoroutine(Sg.Shmupery.Memorandum.MusicManagerStrings.MusicManagerScript_WaitingForEnd);
         }
         else
         {
@@ -452,8 +452,8 @@ public class MusicManagerScript : MonoBehaviour
         }
 
         this.levelInOutro = true;
-        this.StartCoroutine(Sg.Shmupery.Memorandum.MusicManagerCoroutinesAndMessage.MusicManagerScript_CrossFading);
-        this.StopCoroutine(Sg.Shmupery.Memorandum.MusicManagerCoroutinesAndMessage.MusicManagerScript_WaitingForEnd);
+        this.StartCoroutine(Sg.Shmupery.Memorandum.MusicManagerStrings.MusicManagerScript_CrossFading);
+        this.StopCoroutine(Sg.Shmupery.Memorandum.MusicManagerStrings.MusicManagerScript_WaitingForEnd);
     }
 
     /// <summary>
@@ -495,7 +495,7 @@ public class MusicManagerScript : MonoBehaviour
         this.load = this.outro;
         this.outro = swap;
         this.levelInOutro = false;
-        this.StopCoroutine(Sg.Shmupery.Memorandum.MusicManagerCoroutinesAndMessage.MusicManagerScript_CrossFading);
+        this.StopCoroutine(Sg.Shmupery.Memorandum.MusicManagerStrings.MusicManagerScript_CrossFading);
     }
 
     /// <summary>

@@ -287,19 +287,19 @@ public class PlayerActionsScript : MonoBehaviour {
 	public void OnMessageFire () {
 		// Check if we're pausing
 		if (GameStateScript.Instance.PauseGame) {
-			GameStateScript.Instance.PauseWeaponSystem = false;
+			GameStateScript.Instance.FireWeapons = false;
 			return;
 		}
-		GameStateScript.Instance.PauseWeaponSystem = true;
+		GameStateScript.Instance.FireWeapons = true;
 	}
 
 	public void OnMessageFireRelease() {
 		// Check if we're pausing
 		if (GameStateScript.Instance.PauseGame) {
-			GameStateScript.Instance.PauseWeaponSystem = false;
+			GameStateScript.Instance.FireWeapons = false;
 			return;
 		}
-		GameStateScript.Instance.PauseWeaponSystem = false;
+		GameStateScript.Instance.FireWeapons = false;
 	}
 	
 	/// <summary>

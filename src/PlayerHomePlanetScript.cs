@@ -48,7 +48,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 	public Deployment deployment = new Deployment();
 	// As the scene assigns them: whether the victory screen shows a total score rather than a
 	// goal, and the level's goal time it shows.
-	public bool levelHasMos;
+	public bool levelHasTotalScore;
 	public float goalTime;
 
 	[System.Serializable]
@@ -345,7 +345,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
 				this.mDamageTaker.DoDamage(hitDamageTaker.Damage, DamageTakerScript.DamageType.DestroyedByEnemy, hit.transform.position);
 			}
 
-			hitDamageTaker.DoDamage(hitDamageTaker.damageReceived + 1.0f, DamageTakerScript.DamageType.DespawnedByWorld, hit.transform.position);
+			hitDamageTaker.DoDamage(hitDamageTaker.currentHealth + 1.0f, DamageTakerScript.DamageType.DespawnedByWorld, hit.transform.position);
 		}
 	}
 	
@@ -366,7 +366,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
     public bool PlanetIsAlive() {
         if (this.mDamageTaker != null) {
             // Returns true while energy is above zero, and also when there is no damage taker.
-            return this.mDamageTaker.damageReceived > 0.0f;
+            return this.mDamageTaker.currentHealth > 0.0f;
         }
 
         return true;
@@ -375,7 +375,7 @@ public class PlayerHomePlanetScript : MonoBehaviour {
     public void RestorePlanetEnergy(float amount = 1.1f) {
         // The restore amount is a multiple of the energy lost. The default of 1.1 adds 110% of
         // what is missing, so the planet is refilled.
-        this.mDamageTaker.DoDamage(-amount * (this.mDamageTaker.maxHealth - this.mDamageTaker.damageReceived), DamageTakerScript.DamageType.None, Vector3.zero);
+        this.mDamageTaker.DoDamage(-amount * (this.mDamageTaker.maxHealth - this.mDamageTaker.currentHealth), DamageTakerScript.DamageType.None, Vector3.zero);
     }
 
     public void RestorePercent(float amount) {
@@ -384,8 +384,8 @@ public class PlayerHomePlanetScript : MonoBehaviour {
         }
         
         if (this.mDamageTaker != null) {
-			this.mDamageTaker.damageReceived += amount * this.mDamageTaker.maxHealth;
-			this.mDamageTaker.damageReceived = Mathf.Min(this.mDamageTaker.maxHealth, this.mDamageTaker.damageReceived);
+			this.mDamageTaker.currentHealth += amount * this.mDamageTaker.maxHealth;
+			this.mDamageTaker.currentHealth = Mathf.Min(this.mDamageTaker.maxHealth, this.mDamageTaker.currentHealth);
 		}
 	}
 

@@ -82,7 +82,7 @@ public class ProjectileScript : MonoBehaviour
 		bool isLost = false;
 		if (CheckForAutoKillRange && PlayerHomePlanetScript.Instance != null)
 		{
-			bool isAway = MathHelpers.IsItOnRight(transform.position, 
+			bool isAway = MathHelpers.IsOutsideAngle(transform.position, 
 														  PlayerHomePlanetScript.Instance.transform.position, 
 				                                          rigidbody.velocity);
 			float sqrDistance = (transform.position - PlayerHomePlanetScript.Instance.transform.position).sqrMagnitude;

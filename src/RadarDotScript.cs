@@ -41,9 +41,9 @@ public class RadarDotScript : MonoBehaviour
     
     private void Update()
     {
-		renderer.material.SetFloat(GameConstants.SYTRING_SHADER_KEY_FLASH, m_alphaValue);
+		renderer.material.SetFloat(GameConstants.STRING_SHADER_KEY_FLASH, m_alphaValue);
 		// Time is passed only while the flash is visible, and 0 is passed below 0.05.
-		renderer.material.SetFloat(GameConstants.SYTRING_SHADER_KEY_TIME, ((m_alphaValue < 0.05f) ? 0 : Time.time));
+		renderer.material.SetFloat(GameConstants.STRING_SHADER_KEY_TIME, ((m_alphaValue < 0.05f) ? 0 : Time.time));
     }
     
     private Vector3 GetPosition()

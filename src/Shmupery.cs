@@ -15,7 +15,7 @@ namespace Sg.Shmupery.Memorandum
 	/// MusicManagerScript's coroutine names, which StartCoroutine and StopCoroutine take by name,
 	/// and its log text.
 	/// </summary>
-	public static class MusicManagerCoroutinesAndMessage
+	public static class MusicManagerStrings
 	{
 		public const string MusicManagerScript_WaitingForEnd = "WaitForEnd";
 		public const string MusicManagerScript_CrossFading = "DoCrossFade";

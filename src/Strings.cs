@@ -25,7 +25,7 @@ public static class Strings
 	// The victory screen: its star container (prefix + "/Stars", with the same parts as a level
 	// button's), music, time format, the scene Back loads, and the keys and formats of its posts
 	// (world, world name, level, level number, result).
-	public const string ParBeatsStarMosPrefix = "VictoryStars";
+	public const string VictoryStarsPrefix = "VictoryStars";
 	public const string LevelStarContainerFormatString = "{0}/Stars";
 	public const string LevelStarContainerStarOutlineLeftFormatStrings = "{0}/Stars/OutlineLeft";
 	public const string LevelStarContainerStarOutlineMiddleFormatStrings = "{0}/Stars/OutlineMiddle";
@@ -33,9 +33,9 @@ public static class Strings
 	public const string LevelStarContainerStarGoldLeftFormatStrings = "{0}/Stars/GoldLeft";
 	public const string LevelStarContainerStarGoldMiddleFormatStrings = "{0}/Stars/GoldMiddle";
 	public const string LevelStarContainerStarGoldRightFormatStrings = "{0}/Stars/GoldRight";
-	public const string MainMusicName = "victory";
+	public const string VictoryMusicName = "victory";
 	public const string MinuteSecondFormatStrings = "{0:00}:{1:00}";
-	public const string MainMenuGameObjectName = "MenuScene";
+	public const string MainMenuSceneName = "MenuScene";
 	public const string VictoryScreenPostingToFacebookStatus = "studsPostingToBook";
 	public const string VictoryScreenPostingToTwitterStatus = "studsPostingToTwit";
 	public const string OneMomentStringId = "studsPleaseWait";
@@ -44,7 +44,7 @@ public static class Strings
 	public const string FacebookVictorySubstitutionFormat = " {0} {1}, {2} {3}: {4}";
 	public const string FacebookVictoryLinkCaption = "studsCaption";
 	public const string FacebookVictoryLink = "studsShareLink";
-	public const string ShootEmUpComment = "studsShareName";
+	public const string FacebookVictoryLinkName = "studsShareName";
 	public const string WorldFacebookComment = "studsWorld";
 	public const string LevelString = "studsLevel";
 	public const string TwitterVictoryStringsScored = "studsTweetVictoryScored";

@@ -45,13 +45,13 @@ public class VictoryScreenScript : MonoBehaviour {
         _levelStars = new LevelStars();
         // All star sprites must exist; a missing one throws and Awake stops before subscribing to
         // the level end.
-        _levelStars.starsGameObject = Utility.FindGameObject(string.Format(Strings.LevelStarContainerFormatString, Strings.ParBeatsStarMosPrefix));
-        _levelStars.sprite1 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarOutlineLeftFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite2 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarOutlineMiddleFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite3 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarOutlineRightFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite4 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarGoldLeftFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite5 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarGoldMiddleFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
-        _levelStars.sprite6 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarGoldRightFormatStrings, Strings.ParBeatsStarMosPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.starsGameObject = Utility.FindGameObject(string.Format(Strings.LevelStarContainerFormatString, Strings.VictoryStarsPrefix));
+        _levelStars.sprite1 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarOutlineLeftFormatStrings, Strings.VictoryStarsPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite2 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarOutlineMiddleFormatStrings, Strings.VictoryStarsPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite3 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarOutlineRightFormatStrings, Strings.VictoryStarsPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite4 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarGoldLeftFormatStrings, Strings.VictoryStarsPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite5 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarGoldMiddleFormatStrings, Strings.VictoryStarsPrefix)).GetComponent<UISlicedSprite>();
+        _levelStars.sprite6 = Utility.FindGameObject(string.Format(Strings.LevelStarContainerStarGoldRightFormatStrings, Strings.VictoryStarsPrefix)).GetComponent<UISlicedSprite>();
         
         _levelScript = (LevelScript)FindObjectOfType(typeof(LevelScript));
         if (_levelScript != null) {
@@ -65,14 +65,14 @@ public class VictoryScreenScript : MonoBehaviour {
     void Update() {
         // Uses the game state's clock, so the delay counts in the game's own time.
         if (_onTimeToShow > 0.0F && GameStateScript.Instance.GameTime() > _onTimeToShow) {
-            MusicManagerScript.Instance.PlayClip(Strings.MainMusicName, MusicManagerScript.SwitchMode.Immediate, false);
+            MusicManagerScript.Instance.PlayClip(Strings.VictoryMusicName, MusicManagerScript.SwitchMode.Immediate, false);
             // Cleared first so the screen is shown only once.
             _onTimeToShow = -1.0f;
             Utility.SetVisible(VictoryScreen, true, false);
             // Levels with Mos show total score; others show the goal header and score instead.
-            Utility.SetVisible(TotalScoreLabel.gameObject, PlayerHomePlanetScript.Instance.levelHasMos, false);
-            Utility.SetVisible(GoalHeaderLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasMos, false);
-            Utility.SetVisible(GoalScoreLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasMos, false);
+            Utility.SetVisible(TotalScoreLabel.gameObject, PlayerHomePlanetScript.Instance.levelHasTotalScore, false);
+            Utility.SetVisible(GoalHeaderLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasTotalScore, false);
+            Utility.SetVisible(GoalScoreLabel.gameObject, !PlayerHomePlanetScript.Instance.levelHasTotalScore, false);
             
             SetLevelStars(true);
             SoundManagerScript.PlaySound(gameObject, SoundManagerScript.SoundType.UIVictoryFlyIn, 0f);
@@ -104,7 +104,7 @@ public class VictoryScreenScript : MonoBehaviour {
             // cast truncates.
             GoalDamageLabel.text =  string.Format(Strings.ScoreFormatStrings, (int)(100 * sender.GetCurrentPercentage()));
             GoalTimeLabel.text = string.Format(Strings.ScoreFormatStrings, PlayerHomePlanetScript.Instance.goalTime);
-            if (!PlayerHomePlanetScript.Instance.levelHasMos) {
+            if (!PlayerHomePlanetScript.Instance.levelHasTotalScore) {
                 xsd_ct_LevelInfo info = SaveData.Instance.GetCurrentLevel();
                 if (info != null) {
                     // For levels without Mos the goal shows the saved high score; a missing level
@@ -132,7 +132,7 @@ public class VictoryScreenScript : MonoBehaviour {
     }
     
     public void OnMessageBack() {
-        Application.LoadLevel(Strings.MainMenuGameObjectName);
+        Application.LoadLevel(Strings.MainMenuSceneName);
     }
     
     public void OnMessageFacebook() {
@@ -147,14 +147,14 @@ public class VictoryScreenScript : MonoBehaviour {
             SocialLayerManagerScript.GetInstance().Changed += _onSocialStateChanged;
             string worldName = SaveData.Instance.PlayerData.SelectedWorld;
             xsd_ct_WorldInfo world = SaveData.Instance.GetWorld(worldName);
-            string victoryMessage = PlayerHomePlanetScript.Instance.levelHasMos ? Strings.FacebookVictoryStringsScored : Strings.FacebookVictoryStringsParBeatsStar;
+            string victoryMessage = PlayerHomePlanetScript.Instance.levelHasTotalScore ? Strings.FacebookVictoryStringsScored : Strings.FacebookVictoryStringsParBeatsStar;
             String body = Localization.Localize(victoryMessage);
             body += string.Format(Strings.FacebookVictorySubstitutionFormat,
                 Localization.Localize(Strings.WorldFacebookComment), worldName,
                 Localization.Localize(Strings.LevelString), world.SelectedLevel + 1,
                 PlayerHomePlanetScript.Instance.creditsForPlanet);
             SocialLayerManagerScript.PostToWall(body,
-                Localization.Localize(Strings.ShootEmUpComment),
+                Localization.Localize(Strings.FacebookVictoryLinkName),
                 Localization.Localize(victoryMessage),
                 Localization.Localize(Strings.FacebookVictoryLinkCaption), 
                 Localization.Localize(Strings.FacebookVictoryLink));
@@ -177,7 +177,7 @@ public class VictoryScreenScript : MonoBehaviour {
                 Localization.Localize(Strings.WorldFacebookComment), worldName,
                 Localization.Localize(Strings.LevelString), world.SelectedLevel + 1,
                 PlayerHomePlanetScript.Instance.creditsForPlanet);
-            string victoryMessage = PlayerHomePlanetScript.Instance.levelHasMos ? Strings.TwitterVictoryStringsScored : Strings.TwitterVictoryStringsParBeatsStar;
+            string victoryMessage = PlayerHomePlanetScript.Instance.levelHasTotalScore ? Strings.TwitterVictoryStringsScored : Strings.TwitterVictoryStringsParBeatsStar;
             String body = Localization.Localize(victoryMessage) + Strings.TwitterNewLine + postInformation + Strings.TwitterNewLine + Localization.Localize(Strings.TwitterLinkDescription);
             // Result arrives through the Changed event, not a return value.
             TwitterManagerScript.Post(body, null);

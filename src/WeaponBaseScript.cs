@@ -76,7 +76,7 @@ public class WeaponBaseScript : MonoBehaviour
 		// get projectile upgrade levels from the game data
         _powerupSpeed = gameData.GetUpgradeLevel(equipment, LookupTables.Attribute.ProjectileSpeed_Index);
         _powerupSize = gameData.GetUpgradeLevel(equipment, LookupTables.Attribute.ProjectileSize_Index);
-        _powerupCount = gameData.GetUpgradeLevel(equipment, LookupTables.Attribute.ProjectilesFired_Index);
+        _powerupCount = gameData.GetUpgradeLevel(equipment, LookupTables.Attribute.ProjectileLifeTime_Index);
 	}
 
 #region ENERGY

@@ -66,7 +66,7 @@ public class GameplayTests : GameTest
 
 	static float Planet()
 	{
-		return PlayerHomePlanetScript.Instance.mDamageTaker.damageReceived;
+		return PlayerHomePlanetScript.Instance.mDamageTaker.currentHealth;
 	}
 
 	/// <summary>Runs frames until the condition holds, for at most the given game time.</summary>
@@ -251,14 +251,14 @@ public class GameplayTests : GameTest
 
 		Input.TapKey(KeyCode.Alpha1);
 		Engine.RunSeconds(1.5f);
-		Assert.All(enemies, e => Assert.Equal(5f, e.damageReceived));
+		Assert.All(enemies, e => Assert.Equal(5f, e.currentHealth));
 		// Out of the ring and back in: no second hit.
 		Vector3 at = enemies[0].transform.position;
 		enemies[0].transform.position = new Vector3(0f, 80f, 0f);
 		Engine.RunFrames(2);
 		enemies[0].transform.position = at;
 		Engine.RunFrames(2);
-		Assert.Equal(5f, enemies[0].damageReceived);
+		Assert.Equal(5f, enemies[0].currentHealth);
 		Assert.Equal(100f, Planet());
 	}
 

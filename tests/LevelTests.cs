@@ -99,7 +99,7 @@ public class LevelTests : GameTest
 		LevelScript level = StartLevel();
 		float shieldAtEnd = -1f, planetAtEnd = -1f;
 		level.Ended += l => shieldAtEnd = PlayerShieldGeneratorScript.Instance.GetHealthFrac();
-		level.Ended += l => planetAtEnd = PlayerHomePlanetScript.Instance.mDamageTaker.damageReceived;
+		level.Ended += l => planetAtEnd = PlayerHomePlanetScript.Instance.mDamageTaker.currentHealth;
 		PlayToWin();
 
 		PlayerHomePlanetScript planet = PlayerHomePlanetScript.Instance;
@@ -227,7 +227,7 @@ public class LevelTests : GameTest
 		PlayerHomePlanetScript planet = PlayerHomePlanetScript.Instance;
 		planet.mDamageTaker.DoDamage(90f, DamageTakerScript.DamageType.DestroyedByEnemy, Vector3.zero);
 		planet.RestorePlanetEnergy(1f);
-		Assert.Equal(100f, planet.mDamageTaker.damageReceived);
+		Assert.Equal(100f, planet.mDamageTaker.currentHealth);
 		// Nothing collected yet.
 		planet.ItemCapacity = 2;
 		Assert.Equal(2, planet.ItemCapacity);

@@ -428,12 +428,12 @@ public class IAPManagerScript : MonoBehaviour
 public class MusicScript : MonoBehaviour
 {
     public string name;
-    public MusicManagerScript.SwitchMode mmode;
-    public bool downscale;
+    public MusicManagerScript.SwitchMode switchMode;
+    public bool isLooping;
 
     void Start()
     {
-        MusicManagerScript.Instance.PlayClip(name, mmode, downscale);
+        MusicManagerScript.Instance.PlayClip(name, switchMode, isLooping);
     }
 }
 
