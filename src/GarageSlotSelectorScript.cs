@@ -717,84 +717,84 @@ public class GarageSlotSelectorScript : MonoBehaviour {
       if (index < 0 || index >= this.slotEquipmentIds.Count) {
          return;
       }
-      bool flag = false;
-      bool flag2 = false;
-      bool flag3 = false;
-      bool flag4 = false;
-      bool flag5 = false;
-      bool flag6 = false;
-      bool flag7 = false;
-      bool flag8 = false;
-      bool flag9 = false;
-      bool flag10 = false;
+      bool refreshPrimary1 = false;
+      bool refreshPrimary2 = false;
+      bool refreshPrimary3 = false;
+      bool refreshItem1 = false;
+      bool refreshItem2 = false;
+      bool refreshSecondary1 = false;
+      bool refreshSecondary2 = false;
+      bool refreshSecondary3 = false;
+      bool refreshSecondary4 = false;
+      bool refreshShield = false;
       switch (this.currentButtonType) {
          case GarageButtonType.Weapon_Primary_01:
-            flag = true;
-            flag2 = true;
-            flag3 = true;
+            refreshPrimary1 = true;
+            refreshPrimary2 = true;
+            refreshPrimary3 = true;
             SaveData.Instance.PlayerData.WeaponPrimarySlot_1 = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindWeaponPrimarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Primary_02:
-            flag = true;
-            flag2 = true;
-            flag3 = true;
+            refreshPrimary1 = true;
+            refreshPrimary2 = true;
+            refreshPrimary3 = true;
             SaveData.Instance.PlayerData.WeaponPrimarySlot_2 = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindWeaponPrimarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Primary_03:
-            flag = true;
-            flag2 = true;
-            flag3 = true;
+            refreshPrimary1 = true;
+            refreshPrimary2 = true;
+            refreshPrimary3 = true;
             SaveData.Instance.PlayerData.WeaponPrimarySlot_3 = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindWeaponPrimarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Item_01:
-            flag4 = true;
-            flag5 = true;
+            refreshItem1 = true;
+            refreshItem2 = true;
             SaveData.Instance.PlayerData.ItemSlot_1 = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindItemSlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Item_02:
-            flag4 = true;
-            flag5 = true;
+            refreshItem1 = true;
+            refreshItem2 = true;
             SaveData.Instance.PlayerData.ItemSlot_2 = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindItemSlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Shield:
-            flag10 = true;
+            refreshShield = true;
             SaveData.Instance.PlayerData.ShieldSlot = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindShieldSlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Secondary_01:
-            flag6 = true;
-            flag7 = true;
-            flag8 = true;
-            flag9 = true;
+            refreshSecondary1 = true;
+            refreshSecondary2 = true;
+            refreshSecondary3 = true;
+            refreshSecondary4 = true;
             SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_1 = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindWeaponSecondarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Secondary_02:
-            flag6 = true;
-            flag7 = true;
-            flag8 = true;
-            flag9 = true;
+            refreshSecondary1 = true;
+            refreshSecondary2 = true;
+            refreshSecondary3 = true;
+            refreshSecondary4 = true;
             SaveData.Instance.PlayerData.WeaponSecondarySlotLeft_2 = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindWeaponSecondarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Secondary_03:
-            flag6 = true;
-            flag7 = true;
-            flag8 = true;
-            flag9 = true;
+            refreshSecondary1 = true;
+            refreshSecondary2 = true;
+            refreshSecondary3 = true;
+            refreshSecondary4 = true;
             SaveData.Instance.PlayerData.WeaponSecondarySlotRight_1 = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindWeaponSecondarySlot(this.slotEquipmentIds[index]);
             break;
          case GarageButtonType.Weapon_Secondary_04:
-            flag6 = true;
-            flag7 = true;
-            flag8 = true;
-            flag9 = true;
+            refreshSecondary1 = true;
+            refreshSecondary2 = true;
+            refreshSecondary3 = true;
+            refreshSecondary4 = true;
             SaveData.Instance.PlayerData.WeaponSecondarySlotRight_2 = this.slotEquipmentIds[index];
             this.currentEquipment = SaveData.Instance.FindWeaponSecondarySlot(this.slotEquipmentIds[index]);
             break;
@@ -808,21 +808,21 @@ public class GarageSlotSelectorScript : MonoBehaviour {
          this.currentSlotDetails = GameData.Instance.GetGarageEntry(this.slotEquipmentIds[index]);
       }
       this.garageScreen.ToggleMainSlots(new bool[] {
-         flag,
-         flag2,
-         flag3
+         refreshPrimary1,
+         refreshPrimary2,
+         refreshPrimary3
       });
       this.garageScreen.ToggleExtraSlots(new bool[] {
-         flag4,
-         flag5
+         refreshItem1,
+         refreshItem2
       });
       this.garageScreen.ToggleAuxSlots(new bool[] {
-         flag6,
-         flag7,
-         flag8,
-         flag9
+         refreshSecondary1,
+         refreshSecondary2,
+         refreshSecondary3,
+         refreshSecondary4
       });
-      if (flag10) {
+      if (refreshShield) {
          this.garageScreen.ToggleShieldSlot();
       }
    }
