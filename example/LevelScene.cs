@@ -172,7 +172,7 @@ public static partial class Scenes
 		shield.ShieldElementProtoType = elementScript;
 		shield.BarrierScales = Levels5(1f);
 		shield.TransitionSpeedChanges = Levels5(1f);
-		shield.MillisecondsExcludeChanges = Levels5(100f);
+		shield.RotationSpeedChanges = Levels5(100f);
 		shield.ShieldItemCounts = new[] { 3, 4, 5, 6, 7 };
 		shield.BarrierDamage = 10f;
 		shield.TransitionSpeed = 20f;

@@ -140,7 +140,7 @@ public class PlayerShieldGeneratorScript : MonoBehaviour
 			shield.TransitionSpeed = shield.TransitionSpeedChanges[index];
 			// Uses the same index as TransitionSpeedChanges, so both arrays need at least as many
 			// entries.
-			shield.MillisecondsExclude = shield.MillisecondsExcludeChanges[index];
+			shield.RotationSpeed = shield.RotationSpeedChanges[index];
 		}
 		
 		// See if we have a valid item count values count:

@@ -10,7 +10,7 @@ public class PlayerShieldScript : MonoBehaviour
 	public PlayerShieldElementScript ShieldElementProtoType;
 	public float[] BarrierScales;
 	public float[] TransitionSpeedChanges;
-	public float[] MillisecondsExcludeChanges;
+	public float[] RotationSpeedChanges;
 	public int[] ShieldItemCounts;
 	
 	public AudioClip myRotatingAudio;
@@ -22,7 +22,7 @@ public class PlayerShieldScript : MonoBehaviour
 	public float TransitionSpeed;
 	
 	[HideInInspector]
-	public float MillisecondsExclude;
+	public float RotationSpeed;
 	
 	[HideInInspector]
 	public int CurShieldItemCount;
@@ -177,7 +177,7 @@ public class PlayerShieldScript : MonoBehaviour
 		
 		CurAngle = Mathf.MoveTowardsAngle(CurAngle,
 			                              admissibleAngle,
-			                              GameStateScript.Instance.DeltaTime() * MillisecondsExclude * Mathf.Deg2Rad);
+			                              GameStateScript.Instance.DeltaTime() * RotationSpeed * Mathf.Deg2Rad);
 		
 		CurDistance = Mathf.MoveTowards(CurDistance,
 		                                      myDestDist,

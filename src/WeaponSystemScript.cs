@@ -32,7 +32,7 @@ public class WeaponSystemScript : MonoBehaviour
 	private Transform _secondaryHardpoint_left;
 	private Transform _secondaryHardpoint_right;
 	private Transform _secondaryHardpoint_centerTop;
-	private int _defPrimaryWeapon = 0;
+	private int _defaultWeaponIndex = 0;
 	
 	#endregion
 
@@ -154,7 +154,7 @@ public class WeaponSystemScript : MonoBehaviour
 
         // The index counts only primaries that were actually created, not save slots. If slot 1 is
         // empty and slot 2 is selected, the index is 0.
-        _defPrimaryWeapon = index;
+        _defaultWeaponIndex = index;
 
         // Toggle the old weapon away.
         ToggleWeapon(_defaultWeapon, false, _primaryHardpoint);
@@ -169,7 +169,7 @@ public class WeaponSystemScript : MonoBehaviour
     /// </summary>
     public int GetDefaultWeaponIndex()
     {
-        return _defPrimaryWeapon;
+        return _defaultWeaponIndex;
     }
 
 	/// <summary>
@@ -275,7 +275,7 @@ public class WeaponSystemScript : MonoBehaviour
             {
                 _defaultWeapon = instantiation;
                 // Count taken before the Add below equals this weapon's index in the list.
-                _defPrimaryWeapon = spawnlist.Count;
+                _defaultWeaponIndex = spawnlist.Count;
             }
 
             // Turn the guards slightly given their design is to point upward.
