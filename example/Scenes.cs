@@ -49,7 +49,7 @@ public static partial class Scenes
 			case ForceSample: ForceScene(); break;
 			case CollisionSample: CollisionScene(); break;
 			case FxSample: FxScene(); break;
-			default: Console.WriteLine("[host] " + name + ": its objects are not in the build yet"); break;
+			default: Console.WriteLine("[host] " + name + ": holds nothing the game's code needs"); break;
 		}
 	}
 
